@@ -1,0 +1,1751 @@
+using UnityEngine;
+using Boo.Lang.Runtime; using UnityScript.Lang;
+
+/// <summary>
+/// Player-controlled rabbit. All per-step behaviour runs in FixedUpdate, which dispatches on
+/// _characterState. Timed actions go through Invoke by method name, so renaming a method such as
+/// Enfadar, torito, salto, reizq, reder, parado, mordisco or dust silently breaks those calls.
+/// </summary>
+[System.Serializable]
+public class Rabbit : IBPlayer {
+
+	public Rabbit() {
+		speed = 5.0f;
+		angryValue = 0.05f;
+		angryOffset = 1.0f;
+		timeLastTouch = -1.0f;
+		journeyTime = 0.7f;
+		debug = true;
+		debug2 = true;
+		rotationTarget = Quaternion.identity;
+	}
+
+	public override void PlayDerecha (){playDerecha = true;playSusto = false;playTorito=false;}
+	public override void StopDerecha (){playDerecha = false;}
+	public override void PlaySusto (){playSusto = true;}
+	public override void parado (){this._characterState = RabbitState.Idle;}
+	/// <summary>
+	/// The impulse is delayed 0.25 s, and the state returns to Idle after 1 s. FixedUpdate ignores
+	/// the rabbit while it is Repelido.
+	/// </summary>
+	public override void RepelerIzquierda (){      	
+		this._characterState = RabbitState.Repelido;
+		Invoke("reizq",0.25f);
+		Invoke("parado",1f);
+	}
+	public override void reizq (){
+		Vector3 position = transform.position;
+		position.y += 2.0f;
+		Instantiate(Resources.Load("Prefabs/GolpePaloma"), position, Quaternion.identity);
+		Vector3 velocity = rigidbody.velocity;
+		// The left and right repels differ only in the sign of z: left gives +15, right gives -15.
+		velocity.z = 15.0f;
+		rigidbody.velocity = velocity;
+		audio.clip = punchedSound;
+		audio.volume = Preferences.GetFXVolume() / 100f;
+		audio.Play();
+		animation.CrossFade(repelidoAnim.name);
+		Debug.Log("Repeler Conejo Izquierda");
+	}
+
+	public override void RepelerDerecha (){
+		this._characterState = RabbitState.Repelido;
+		Invoke("reder",0.25f);
+		Invoke("parado",1f);
+	}
+	public override void reder (){
+		Vector3 position = transform.position;
+		position.y += 2.0f;
+		Instantiate(Resources.Load("Prefabs/GolpePaloma"), position, Quaternion.identity);
+		Vector3 velocity = rigidbody.velocity;
+		velocity.z = -15.0f;
+		rigidbody.velocity = velocity;
+		audio.clip = punchedSound;
+		audio.volume = Preferences.GetFXVolume() / 100f;
+		audio.Play();
+		animation.CrossFade(repelidoAnim.name);
+		Debug.Log("Repeler Conejo Derecha");
+	}
+
+	public override void TakeLikeBomb (){this._characterState = RabbitState.Taken;}
+
+	public override void OnBomb (){onBomb = true;}
+
+	public override void NotOnBomb (){onBomb = false;}
+
+	public override bool IsOnBomb (){return onBomb;}
+
+	public override void TakeBySpider (GameObject s){
+		_characterState = RabbitState.TakenBySpider;
+		spider = s;
+		startTime = Time.time;
+		// The carried pose faces -x, then tips 35 degrees toward the up-facing rotation.
+		targetRot = Quaternion.LookRotation(-Vector3.right, Vector3.up);
+		Quaternion antirotation =  Quaternion.LookRotation(Vector3.up, Vector3.right);
+		targetRot = Quaternion.RotateTowards(targetRot, antirotation, 35.0f);
+	}
+
+	/// <summary>
+	/// Returns the rabbit to physics and clears the parent. Init also calls this, so it must work
+	/// without a spider.
+	/// </summary>
+	public override void UnTakeBySpider (){
+		spider = null;
+		_characterState = RabbitState.Falling;
+		((Transform)((Component)this).transform).gameObject.layer = 11;
+		((Transform)((Component)this).transform).rigidbody.isKinematic = false;
+		this.transform.parent = null;
+		if (IsInvoking("Enfadar")) CancelInvoke("Enfadar");
+	}
+
+	public override Rabbit.RabbitDirection checkLibera (){
+		checkAxis();
+		Rabbit.RabbitDirection result;
+		// Edge detector for escaping the spider. A direction is reported only when the stick moves
+		// out of the dead zone of 0.1 after having rested inside it. Holding the stick to one side
+		// therefore counts once, and the player must return to center between pushes.
+		if (!sinMover){
+			if (Mathf.Abs(x) <= 0.1f) {
+				sinMover = true;
+				result = Rabbit.RabbitDirection.Stop;
+				return result;
+			}
+		} else {
+			if (x > 0.1f) {
+				sinMover = false;
+				result = Rabbit.RabbitDirection.Right;
+				return result;
+			}
+			if (x < -0.1f) {
+				sinMover = false;
+				result = Rabbit.RabbitDirection.Left;
+				return result;
+			}
+		}
+		result = Rabbit.RabbitDirection.Stop;
+		return result;
+	}
+
+	public override void checkAxis (){
+		// Only the controlled rabbit reads input. SetIsTaking(false) is cleared on every input
+		// poll by that rabbit.
+		if (this.soyYo()) {
+			((IslaBombaScript)mainScript).SetIsTaking(false);
+			if (playDerecha) {
+				// Scripted walk to the right uses x = speed, which is 5 by default. This is far
+				// above the 0.125 that stick input can reach.
+				this.x = 1.0f * this.speed;
+			} else 	if (!this.mainScript.mogaConnected && Application.platform == RuntimePlatform.IPhonePlayer) {
+				if (this.mainScript.isLeft) {
+					if (this.axisSimulation > 0){
+						this.axisSimulation = 0;
+					} else if (this.axisSimulation > -1.0f){
+						this.axisSimulation -= 0.25f;
+					}
+					// Touch input ramps axisSimulation in steps of 0.25 per physics step, reaching
+					// the range -1 to 1 in four steps. Reversing direction first snaps it to 0.
+					// With speed 5, full tilt gives x = 1 * 0.025 * 5 = 0.125.
+					this.x = this.axisSimulation * 0.025f * this.speed;
+				} else if (this.mainScript.isRight) {
+					if (this.axisSimulation < 0){
+						this.axisSimulation = 0;
+					} else if (this.axisSimulation < 1.0f){
+						this.axisSimulation += 0.25f;
+					}
+					this.x = this.axisSimulation * 0.025f * this.speed;
+				} else {
+					if (this.axisSimulation < 0){
+						this.axisSimulation += 0.25f;
+					} else if (this.axisSimulation > 0){
+						this.axisSimulation -= 0.25f;
+					}
+					this.x = this.axisSimulation * 0.025f * this.speed;
+				}
+			} else {
+				float hor = IBInput.Instance().GetHorizontal(playerNum);
+				this.x = hor * 0.025f * this.speed;
+				// With a joystick, x follows the raw axis while it is held, but axisSimulation is
+				// still tracked. Once the stick is released, x decays from that value in 0.25
+				// steps instead of stopping at once.
+				if (IBInput.Instance().IsUsingJoystick(playerNum)) {
+					if(hor < 0){
+						if (this.axisSimulation > 0){
+							this.axisSimulation = 0;
+						} else if (this.axisSimulation > -1.0f){
+							this.axisSimulation -= 0.25f;
+						}
+					}
+					else if(hor > 0){
+						if (this.axisSimulation < 0){
+							this.axisSimulation = 0;
+						} else if (this.axisSimulation < 1.0f){
+							this.axisSimulation += 0.25f;
+						}
+
+					}
+					else{
+						if (this.axisSimulation < 0){
+							this.axisSimulation += 0.25f;
+						} else if (this.axisSimulation > 0){
+							this.axisSimulation -= 0.25f;
+						}
+						// Decay back to rest: 0.25 per step towards 0. A full 1.0 needs four
+						// physics steps to reach zero.
+						this.x = this.axisSimulation * 0.025f * this.speed;
+					}
+				}
+			}
+		} else {
+			// A rabbit that is not the controlled one eases its axis back to zero. This keeps it
+			// from keeping residual input after control moves to another character.
+			if (this.axisSimulation < 0){
+				this.axisSimulation += 0.25f;
+			} else if (this.axisSimulation > 0){
+				this.axisSimulation -= 0.25f;
+			}
+			this.x = this.axisSimulation * 0.025f * this.speed;
+		}
+	}
+
+	public override void Throw (){
+		this._characterState = RabbitState.Thrown;
+		shapekeys.SetBlendShapeWeight (2, 100.0f);
+		// Throw turns the rabbit to face its current direction. Any other direction value leaves
+		// rotationTarget unchanged.
+		RabbitDirection dir = (RabbitDirection)this._characterDirection;
+		if (dir == RabbitDirection.Right) {
+			rotationTarget = Quaternion.LookRotation(-Vector3.forward, Vector3.up);
+			this.rotationStartTime = Time.time;
+			this.rotationLength = Quaternion.Angle((Quaternion)this.transform.rotation, this.rotationTarget);
+		} else if (dir == RabbitDirection.Left) {
+			rotationTarget = Quaternion.LookRotation(Vector3.forward, Vector3.up);
+			this.rotationStartTime = Time.time;
+			this.rotationLength = Quaternion.Angle((Quaternion)this.transform.rotation, this.rotationTarget);
+		}
+	}
+
+	public override bool IsJumping (){
+		bool result = this._characterState == RabbitState.Jumping;
+		if (!result){
+			result = this._characterState == RabbitState.Falling;
+		}
+		return result;
+	}
+
+	public override void Start() {
+		// A separate AudioSource is added for one-shot jump, hit and other sounds, so they do not
+		// cut off footsteps playing on the main audio.
+		audioSrc = (AudioSource)((Component)this).gameObject.AddComponent (typeof(AudioSource));
+		audioSrc.loop = false;
+		audioSrc.playOnAwake = false;
+		audioSrc.clip = jumpSound;
+		audioSrc.volume = 0.6f;
+		
+	}
+
+	/// <summary>
+	/// Defeat and zoom happen only if the level is not already won. The drowning pose is applied
+	/// either way.
+	/// </summary>
+	public override void Ahogar (){
+		if (!((IslaBombaScript)mainScript).GetVictoria()) {
+			mainScript.Derrota(Vector3.zero);
+			mainScript.ZoomWithPlayer(this.transform);
+		}
+		this._characterState = RabbitState.Ahogado;
+		shapekeys.SetBlendShapeWeight (2, 100.0f);
+		shapekeys.SetBlendShapeWeight (0, 0);
+		shapekeys.SetBlendShapeWeight (1, 0);
+		shapekeys.SetBlendShapeWeight (3, 0);
+		shapekeys.SetBlendShapeWeight (4, 0);
+		shapekeys.SetBlendShapeWeight (5, 0);
+		timeAhogado = Time.time;
+		rotationTarget = Quaternion.LookRotation(-Vector3.right, Vector3.up);
+		this.rotationLength = Quaternion.Angle((Quaternion)this.transform.rotation, this.rotationTarget);
+		audioSrc.PlayOneShot (chapoteoSound, 0.95F * (Preferences.GetFXVolume() / 100f));
+	}
+
+	public override void Awake() {
+		// Any direction other than Right starts at angle -180. FixedUpdate's turning treats 0 and
+		// -180 as the two resting facings.
+		angle = (!_characterDirection.Equals (RabbitDirection.Right) ? -180 : 0);
+		if (!(bool)this.animation) {
+			Debug.Log ("The character you would like to control doesn't have animations. Moving her might look weird.");
+		} else {
+			// The jump clip holds its last frame for as long as the rabbit stays airborne.
+			this.animation [jumpAnimation.name].wrapMode = WrapMode.ClampForever;
+		}
+		Transform bone = this.transform.Find("RabbitMesh");
+		this.shapekeys = (SkinnedMeshRenderer)bone.GetComponent (typeof(SkinnedMeshRenderer));
+		// alternativo raises speed to 255, so even joystick x becomes 255 * 0.025 = 6.375 at full
+		// tilt.
+		if (alternativo) speed = 255;
+		// Removes the blend-shape curves from every clip once, so animations cannot overwrite the
+		// face weights that this script sets each step.
+		if (!skinCurvesDeleted) {
+			foreach (object state in this.animation) {
+				AnimationState animationState = state as AnimationState;
+				AnimationClip animationClip = animationState.clip;
+				animationClip.SetCurve ("RabbitMesh", typeof(SkinnedMeshRenderer), "blendShape.Angry", null);
+				animationClip.SetCurve ("RabbitMesh", typeof(SkinnedMeshRenderer), "blendShape.Eyes", null);
+				animationClip.SetCurve ("RabbitMesh", typeof(SkinnedMeshRenderer), "blendShape.OH", null);
+				animationClip.SetCurve ("RabbitMesh", typeof(SkinnedMeshRenderer), "blendShape.EmpujarRight", null);
+				animationClip.SetCurve ("RabbitMesh", typeof(SkinnedMeshRenderer), "blendShape.EmpujarLeft", null);
+				animationClip.SetCurve ("RabbitMesh", typeof(SkinnedMeshRenderer), "blendShape.OverBomb", null);
+			}
+			skinCurvesDeleted = true;
+		}
+	}
+
+	public override void InitRight (){
+		transform.rotation = Quaternion.identity;
+		transform.rotation = Quaternion.LookRotation (-Vector3.forward, Vector3.up);
+		_characterDirection = RabbitDirection.Right;
+		angle = 0;
+		Init ();
+	}
+
+	public override  void InitLeft (){
+		transform.rotation = Quaternion.identity;
+		transform.rotation = Quaternion.LookRotation (Vector3.forward, Vector3.up);
+		_characterDirection = RabbitDirection.Left;
+		angle = -180;
+		Init ();
+	}
+
+	/// <summary>
+	/// Resets to a standing rabbit: full scale, no crate, no spider, no turtle, all face weights 0,
+	/// and no motion. x movement and all rotation are frozen. UnTakeBySpider also sets Falling,
+	/// which is overwritten to Idle further down.
+	/// </summary>
+	public override void Init (){
+		saltos = 0;
+		float scale = 0.8f;
+		Vector3 sca = transform.localScale;
+		sca.y = scale;
+		transform.localScale = sca;
+		DejarDeEmpujar ();
+		UnTakeBySpider ();
+		isOnTurtle = false;
+		rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
+		introDone = false;
+		derrotaDone = false;
+		girando = false;
+		
+		topaOrejas = false;
+		horizontalForce = 0;
+		Debug.Log ("Initalizing Rabbit at "+Time.realtimeSinceStartup);
+		mainCamera = GameObject.Find("/Camera");
+		if (!(bool)mainCamera) {
+			Debug.Log("No Camera found");
+		}else {
+			mainScript = (MainScript)mainCamera.GetComponent(typeof(MainScript));
+			if (!(bool)mainScript) {
+				Debug.Log("No MainScript found");
+			}
+		}
+		GameObject Larrow = GameObject.Find("/HUD/MainHUD/Camera/Anchor/Panel/LeftArrow");
+		GameObject Rarrow = GameObject.Find("/HUD/MainHUD/Camera/Anchor/Panel/RightArrow");
+		leftDPad = Larrow.collider;
+		rightDPad = Rarrow.collider;
+		if (IsInvoking("Enfadar")) CancelInvoke("Enfadar");
+		angryValue = 0.05f;
+		// Init starts angryOffset at 0.05, while the constructor starts it at 1.0. Any positive
+		// value makes the angry envelope rise first.
+		angryOffset = 0.05f;
+
+		shapekeys.SetBlendShapeWeight (0, 0);
+		shapekeys.SetBlendShapeWeight (1, 0);
+		shapekeys.SetBlendShapeWeight (2, 0);
+		shapekeys.SetBlendShapeWeight (3, 0);
+		shapekeys.SetBlendShapeWeight (4, 0);
+		shapekeys.SetBlendShapeWeight (5, 0);
+		((Transform)((Component)this.transform).transform).rigidbody.isKinematic = false;
+		((Transform)((Component)this.transform).transform).rigidbody.velocity = Vector3.zero;
+		((Transform)((Component)this.transform).transform).rigidbody.angularVelocity = Vector3.zero;
+		// The first blink is held back 5 s.
+		timeStartEyes = Time.time + 5.0f;
+		eyesValue = 0;
+		// The first blink comes 5 s after Init, using the same 26 in 100 double-blink chance as
+		// setNextEye.
+		doubleEye = !(Random.Range(0, 100) > 25.0f);
+		_characterState = RabbitState.Idle;
+		animation.Stop ();
+		Debug.Log ("Rabbit initialized at "+Time.realtimeSinceStartup);
+		((Takeable)this.transform.GetComponent("Takeable")).Init();
+		axisSimulation = 0;
+	}
+
+	/// <summary>
+	/// Levels 28, and 26 once won, always count as controlled. Otherwise a second-or-later player
+	/// in multiplayer counts, or the character selected by the main script.
+	/// </summary>
+	public override bool soyYo (){
+		if ((this.mainScript.level == 26 && ((IslaBombaScript)this.mainScript).GetVictoria()) || this.mainScript.level == 28)
+			return true;
+		return (this.mainScript.numeroJugadores > 1 && this.playerNum > 0) || this.transform.transform.gameObject == ((IslaBombaScript)this.mainScript).GetSelectedCharacter();
+	}
+
+	/// <summary>
+	/// Controlled and giving input beyond the 0.1 dead zone.
+	/// </summary>
+	public override bool soyYo2 (){
+		bool result = this.soyYo();
+		if (result){
+			result = (Mathf.Abs(this.x) > 0.1f);
+		}
+		return result;
+	}
+
+	public override void setNextEye (){ 
+		// Next blink in 3.0 to 6.9 s. Random.Range on ints excludes the top, so 30 to 69 gives
+		// tenths. A double blink happens for 26 of 100 values.
+		int num4 = Random.Range(30, 70);
+		this.timeStartEyes = Time.time + (float)num4 / 10f;
+		int num5 = Random.Range(0, 100);
+		this.doubleEye = !((float)num5 > 25f);
+	}
+
+	/// <summary>
+	/// torito and PlayTorito share timing: bite sound at 0.5 s, dust at 0.8 s and 1.5 s. PlayTorito
+	/// also sets playTorito, which ends FixedUpdate after the face update.
+	/// </summary>
+	public override void torito (){
+		animation [angryAnimation.name].speed = 1f;
+		animation.CrossFade (angryAnimation.name);
+		angryControl = true;
+		timeStamp = Time.time;
+		Invoke ("mordisco",0.5f);
+		Invoke ("dust",0.8f);
+		Invoke ("dust",1.5f);
+	}
+
+	public override void dust (){
+		float x =  transform.position.x;
+		float y =  transform.position.y - 0.5f;
+		float z =  transform.position.z ;
+
+		float movDust;
+		if (_characterDirection == RabbitDirection.Right){
+			movDust = 1f;
+		}else{
+			movDust = -1f;
+		}
+
+		// Dust spawns 0.5 below and 1 unit along +z for Right, or -z otherwise, facing backwards.
+		Vector3 pos = new Vector3 (x, y, z + movDust);
+		Instantiate(Resources.Load("Prefabs/RabbitDust"), pos, Quaternion.LookRotation(-this.transform.forward, Vector3.up));
+	}
+
+
+	public override void mordisco (){
+		audioSrc.PlayOneShot(mordiscoSound, 0.45F * (Preferences.GetFXVolume() / 100f));
+	}
+
+	public override void Left (){_characterDirection = RabbitDirection.Left; angle = -180;}
+
+	public override void Right (){_characterDirection = RabbitDirection.Right; angle = 0;}
+
+	public override void Enfadar (){
+		this.angryControl = true;
+		this.timeStamp = Time.time;
+		this.angryValue = 0.05f;
+		this.angryOffset = 0.05f;
+	}
+
+	public override void Pulsar (){
+		this.sinPulsar = false;
+		// While held by a spider, the action press clears sinPulsar but does not jump. The spider
+		// handling in FixedUpdate uses the press instead.
+		if (spider) return;
+
+		// When carried like a bomb, pressing action first releases the Takeable and stops the
+		// repeating Enfadar, then jumps.
+		if (_characterState == RabbitState.Taken){
+			Takeable takeable = ((Takeable)((object)this.transform.GetComponent("Takeable")));
+			takeable.UnTake(false);
+			if (IsInvoking("Enfadar")) CancelInvoke("Enfadar");
+		}
+		this.salto ();
+	}
+
+	public override bool checkAction (){
+		bool result;
+		// Without control from the main script, no action is read and sinPulsar is not updated.
+		if (!((IslaBombaScript)this.mainScript).GetControl()) {
+			result = false;
+		} else {
+			// sinPulsar means the action button has been released. A press fires Pulsar only when
+			// sinPulsar is true, and Pulsar clears it. Holding the button therefore never repeats
+			// a jump until the button is let go.
+			if (this.sinPulsar) {
+				if (Application.platform == RuntimePlatform.IPhonePlayer) {
+					if (this.mainScript.mogaConnected) {
+						if (IBInput.Instance().GetAction(playerNum)) {
+							this.Pulsar ();
+							result = true;
+							return result;
+						}
+					} else if (this.mainScript.isAPressed) {	
+						this.Pulsar();
+						result = true;
+						return result;
+					}
+				}  else if (IBInput.Instance().GetAction(playerNum)) {
+						this.Pulsar ();
+						result = true;
+						return result;
+				}
+			} else {
+				if (Application.platform == RuntimePlatform.IPhonePlayer) {
+					if (this.mainScript.mogaConnected) {
+						if (!IBInput.Instance().GetAction(playerNum)) sinPulsar = true;
+					} else if (Input.touchCount == 0){
+						sinPulsar = true;	
+					} else
+						sinPulsar = !this.mainScript.isAPressed;
+				} else if (!IBInput.Instance().GetAction(playerNum)) sinPulsar = true;
+			}
+			result = false;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Remembers the crate so DejarDeEmpujar can release it later.
+	/// </summary>
+	public override void EmpujarCaja (GameObject _caja, float _dir){
+		this.caja = _caja;
+		this.caja.SendMessage ("Empujar", _dir);
+	}
+
+	/// <summary>
+	/// Tells the crate to stop before forgetting it. Safe to call with no crate.
+	/// </summary>
+	public override void DejarDeEmpujar (){
+		if ((bool)this.caja) {
+			this.caja.SendMessage ("DejarDeEmpujar");
+		}
+		this.caja = null;
+	}
+
+	public override void LateUpdate (){
+		// LateUpdate runs after animation, so writing the ear bones' X angle to -70 here overrides
+		// the animated pose for this frame.
+		if (this.topaOrejas) {
+			float degrees = -70f;
+			Quaternion localRotation = ((Transform)this.orejaIzq).localRotation;
+		Vector3 eulerAngles = localRotation.eulerAngles;
+		eulerAngles.x = degrees;
+		localRotation.eulerAngles = eulerAngles;
+		((Transform)this.orejaIzq).localRotation = localRotation;
+		float degrees2 = -70f;
+		Quaternion localRotation2 = ((Transform)this.orejaDer).localRotation;
+		Vector3 eulerAngles2 = localRotation2.eulerAngles;
+		eulerAngles2.x = degrees2;
+		localRotation2.eulerAngles = eulerAngles2;
+		((Transform)this.orejaDer).localRotation = localRotation2;
+		}
+	}
+
+	public override void PlayTorito(){
+		playTorito = true;
+		playSusto = false;
+		animation [angryAnimation.name].speed = 1f;
+		animation.CrossFade (angryAnimation.name);
+		angryControl = true;
+		timeStamp = Time.time;
+		Invoke ("mordisco",0.5f);
+		Invoke ("dust",0.8f);
+		Invoke ("dust",1.5f);
+		shapekeys.SetBlendShapeWeight (2, 0);
+	}
+
+	public override void FixedUpdate(){
+		if (!(bool)mainCamera) {
+			mainCamera = GameObject.Find("/Camera");
+			if (!(bool)mainCamera) return;
+			mainScript = (MainScript)mainCamera.GetComponent(typeof(MainScript));
+			if (!(bool)mainScript) {
+				Debug.Log("No MainScript found");
+			}
+		}
+		// The scripted scare overrides everything each step until PlayDerecha or PlayTorito clear
+		// playSusto.
+		if (playSusto) {
+			animation.CrossFade(stampingAnimation.name);
+			shapekeys.SetBlendShapeWeight (2, 100.0f);
+			shapekeys.SetBlendShapeWeight (0, 0);
+			shapekeys.SetBlendShapeWeight (1, 0);
+			shapekeys.SetBlendShapeWeight (3, 0);
+			shapekeys.SetBlendShapeWeight (4, 0);
+			shapekeys.SetBlendShapeWeight (5, 0);
+			return;
+		}
+
+		// Parented to a Pool, missing the main script, or being repelled all stop FixedUpdate
+		// here. The repel impulse set in reizq and reder is then left to physics.
+		if ((bool)((Component)this.transform).transform.parent && ((Object)((Component)this.transform).transform.parent).name == "Pool" || (!this.mainScript  || this._characterState == RabbitState.Repelido)) return;
+		if (this.mainScript.level == 25) {
+			// Level 25: falling below y = -5 loses. Above 44.3, anything within 1.5 below squashes
+			// the rabbit.
+			if (((Component) this).transform.position.y<-5)this.mainScript.Derrota(Vector3.zero);
+			else if (((Component) this).transform.position.y>44.3f)
+			{
+				Debug.Log("aquí");						
+				if (Physics.Raycast(((Component) this).transform.position, -Vector3.up, 1.5f))
+				{
+					Debug.Log("Y aquí");
+					this.Aplastar();
+				}
+			}
+		}
+		// A controlled rabbit giving input, not riding a penguin, or any rabbit after defeat, is
+		// detached and made dynamic. On a turtle it also snaps to the exact facing when more than
+		// 5 degrees off.
+		if (this.soyYo2() && ((Object)((Component)this.transform).transform.parent == (Object)null || !((Object)((Component)((Component)this.transform).transform.parent).gameObject).name.StartsWith("penguin")) || ((IslaBombaScript)this.mainScript).GetDerrota()) {
+			((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
+			((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
+			((Component)((Component)this.transform).transform).collider.isTrigger = false;
+			if (this.isOnTurtle) {
+				Quaternion a = Quaternion.LookRotation (-Vector3.forward, Vector3.up);
+				float num12 = ((Component)this).transform.rotation.eulerAngles.x;
+				Vector3 eulerAngles10 = a.eulerAngles;
+				eulerAngles10.x = num12;
+				a.eulerAngles = eulerAngles10;
+				Quaternion b = Quaternion.LookRotation (Vector3.forward, Vector3.up);
+				float num13 = ((Component)this).transform.rotation.eulerAngles.x;
+				Vector3 eulerAngles11 = b.eulerAngles;
+				eulerAngles11.x = num13;
+				b.eulerAngles = eulerAngles11;
+				if (this.angle == 0 && !(Quaternion.Angle (((Component)this).transform.rotation, a) <= 5f)) {
+					((Component)this).transform.rotation = Quaternion.identity;
+					((Component)this).transform.rotation = b;
+					this.angle = (-180f);
+					this._characterDirection = RabbitDirection.Left;
+				} else if (this.angle == -180 && !(Quaternion.Angle (((Component)this).transform.rotation, b) <= 5f)) {
+					((Component)this).transform.rotation = Quaternion.identity;
+					((Component)this).transform.rotation = a;
+					this.angle = 0;
+					this._characterDirection = RabbitDirection.Right;
+				}
+			}
+		}
+		// Victory plays only from Idle or Walking, and not on level 26. It stops pushing and z
+		// motion and spins 0.75 degrees per physics step in the facing's direction.
+		if (((IslaBombaScript)this.mainScript).GetVictoria() && (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) && mainScript.level != 26) {
+			this.DejarDeEmpujar();
+			this.isOnTurtle = false;
+			((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
+			((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
+			((Component)((Component)this.transform).transform).collider.isTrigger = false;
+			animation[victoryAnimation.name].speed = 1f;
+			animation.CrossFade(victoryAnimation.name);
+			shapekeys.SetBlendShapeWeight(0, 0);
+			shapekeys.SetBlendShapeWeight(1, 0);
+			shapekeys.SetBlendShapeWeight(3, 0);
+			shapekeys.SetBlendShapeWeight(4, 0);
+			shapekeys.SetBlendShapeWeight(5, 0);
+			int num14 = 0;
+			Vector3 velocity11 = ((Component)((Component)this.transform).transform).rigidbody.velocity;
+			velocity11.z = num14;
+			((Component)((Component)this.transform).transform).rigidbody.velocity = velocity11;
+			((Component)this).transform.RotateAround(((Component)this).transform.position, ((Component)this).transform.up, (float) (this._characterDirection != RabbitDirection.Right ? -0.75 : 0.75));
+			return;
+		}
+		// Angry face envelope. The value rises over 0.5 s, holds at 1 until 1 s, then falls over
+		// 0.5 s, reaching 0 at 1.5 s. The weight written here is the value from the previous step.
+		if (angryControl) {
+			if (angryValue >= 1.0f){
+				this.angryOffset = -1.0f;
+				this.angryValue = 1.0f;
+				this.shapekeys.SetBlendShapeWeight (0, 100.0f);
+			} else if (this.angryValue <= 0.0f){
+				this.angryControl = false;
+				this.angryValue = 0.0f;
+				this.shapekeys.SetBlendShapeWeight (0, 0);
+			} else {
+				this.shapekeys.SetBlendShapeWeight (0, this.angryValue * 100.0f);
+			}
+
+			float fTime = Time.time - this.timeStamp;
+			if (this.angryOffset > 0){
+				// Example: at fTime 0.25, angryValue is 0.5. Once it reaches 1, angryOffset goes
+				// negative and the falling branch takes over.
+				this.angryValue = fTime / 0.5f;
+			} else if (fTime > 1.0f){
+				this.angryValue = 1.0f - (fTime - 1.0f) / 0.5f;
+			} else {
+				this.angryValue = 1.0f;
+			}
+			// During a scripted torito, nothing after the face update runs, which leaves the
+			// animation and position to the script.
+			if (this.playTorito) {
+				return;
+			}
+		}
+		// While carried, Enfadar repeats every 2.5 s after 0.5 s. Unless the controlled rabbit
+		// presses action, the step ends here.
+		if (this._characterState == RabbitState.Taken) {
+			this.DejarDeEmpujar();
+			this.animation.CrossFade(this.stampingAnimation.name);
+			if (!IsInvoking("Enfadar")) InvokeRepeating("Enfadar", 0.5f,2.5f);
+			if (this.soyYo() && !this.checkAction()) {
+				return;
+			}
+			if (((IslaBombaScript)this.mainScript).GetDerrota()) {
+				UnTakeBySpider();
+			}
+		} else {
+			if (this._characterState == RabbitState.TakenBySpider) {
+				this.DejarDeEmpujar();
+				animation.CrossFade(stampingAnimation.name);
+				if (!IsInvoking("Enfadar")) InvokeRepeating("Enfadar", 0.5f,2.5f);
+				if (this.soyYo() && this.spider) {
+					if (this.checkAction ()) {
+						( (Spider)spider.GetComponent (typeof(Spider))).Espacio ();
+					} else {
+						Rabbit.RabbitDirection rabbitDirection = this.checkLibera ();
+						if (rabbitDirection == RabbitDirection.Left) {
+							( (Spider)spider.GetComponent (typeof(Spider))).EspacioLeft ();
+						} else {
+							if (rabbitDirection == RabbitDirection.Right) {
+								( (Spider)spider.GetComponent (typeof(Spider))).EspacioRight ();
+							}
+						}
+					}
+				}
+				// While not yet parented, the rabbit is kinematic and moves toward a point 1.25
+				// below the spider. The factor reaches 1 after journeyTime (0.7 s). Within 0.25 it
+				// snaps and parents, so this block stops running.
+				if (((Component)((Component)this.transform).transform).transform.parent != this.spider.transform) {
+					((Component)((Component)this.transform).transform).gameObject.layer = 14;
+					((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
+					this.target = new Vector3(((Component)this.transform).transform.position.x, this.spider.transform.position.y - 1.25f, this.spider.transform.position.z);
+					Vector3 a2 = this.target - ((Component)this.transform).transform.position;
+					float num9 = (Time.time - this.startTime) / this.journeyTime;
+					((Component)this.transform).transform.position = Vector3.Lerp(((Component)this.transform).transform.position, this.target, num9);
+					((Component)this.transform).transform.rotation = Quaternion.Slerp(((Component)this.transform).transform.rotation,this.targetRot, num9);
+					if (a2.magnitude < 0.25f) {
+						((Component)this.transform).transform.position = this.target;
+						((Component)this.transform).transform.rotation = this.targetRot;
+						((Component)this.transform).transform.parent = this.spider.transform;
+					}
+				}
+				// Defeat by explosion frees the rabbit from the spider.
+				if (((IslaBombaScript)this.mainScript).GetDerrota() && this.mainScript.explosition != Vector3.zero) {
+					this.UnTakeBySpider();
+					this.DejarDeEmpujar();
+					return;
+				}
+			}
+			else {
+				if (this._characterState == RabbitState.Thrown) {
+					if (IsInvoking("Enfadar")) CancelInvoke("Enfadar");
+					// Thrown: the rabbit turns to the target facing, 10 times faster than the
+					// drown turn. Falling is entered when nearly stopped or dropping faster than
+					// 1. Until then, the rest of the step is skipped. The z speed at that point
+					// becomes the drift.
+					if (!(Quaternion.Angle (((Component)this.transform).transform.rotation, this.rotationTarget) <= 3f)) {
+						float num3 = (Time.time - this.rotationStartTime) * 10f;
+						float num4 = num3 / this.rotationLength;
+						((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, this.rotationTarget, num4);
+					}
+					if (Mathf.Abs (Vector3.Distance (((Component)this.transform).rigidbody.velocity, Vector3.zero)) < 1.0f || !(((Component)this.transform).rigidbody.velocity.y >= -1.0f)) {
+						this._characterState = RabbitState.Falling;
+						this.horizontalForce = ((Component)this.transform).rigidbody.velocity.z;
+						shapekeys.SetBlendShapeWeight (2, 0);
+					} else {
+						return;
+					}
+				}
+				if (this._characterState == RabbitState.Ahogado) {
+					DejarDeEmpujar ();
+					animation.CrossFade(stampingAnimation.name);
+					// While drowning, the body turns sideways at 3 times the elapsed time over the
+					// total angle, until within 3 degrees.
+					float xTime = Time.time - timeAhogado;
+					if (!(Quaternion.Angle (((Component)this.transform).transform.rotation, rotationTarget) <= 3f)) {
+						float num3 = xTime * 3f;
+						float num4 = num3 / this.rotationLength;
+						((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, rotationTarget, num4);
+					}
+				}
+				else {
+					RaycastHit raycastHit = default(RaycastHit);
+					RaycastHit raycastHit2;
+					Vector3 vector = Vector3.zero;
+					Vector3 vector2 = Vector3.zero;
+					Vector3 vector3 = Vector3.zero;
+					bool flag = false;
+					bool flag2 = false;
+					bool flag3 = false;
+					bool flag5 = false;
+					bool flag6 = false;
+					bool flag7 = false;
+					bool flag9 = false;
+					if (((IslaBombaScript)this.mainScript).GetControl() || (this.mainScript.level == 26 && ((IslaBombaScript)this.mainScript).GetVictoria()) || this.mainScript.level == 28) {
+						if (((Component)this).animation.IsPlaying (empujarAnimation.name)) {
+							// Push expressions cross-fade at 200 per second. The opposite shape
+							// must reach 0 before the current one rises. A neutral face fades both
+							// out.
+							if (shapekeys.GetBlendShapeWeight (4) > 0) {
+								float blendShapeWeight = shapekeys.GetBlendShapeWeight (4);
+								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight - num5));
+							} else if (shapekeys.GetBlendShapeWeight (3) < 100.0f) {
+								float blendShapeWeight = shapekeys.GetBlendShapeWeight (3);
+								float num5 = Mathf.Min (100.0f - blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight + num5));
+							}
+							shapekeys.SetBlendShapeWeight (1, 0);
+						} else if (((Component)this).animation.IsPlaying (empujarLeftAnimation.name)) {
+							if (shapekeys.GetBlendShapeWeight (3) > 0) {
+								float blendShapeWeight = shapekeys.GetBlendShapeWeight (3);
+								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight - num5));
+							} else if (shapekeys.GetBlendShapeWeight (4) < 100.0f) {
+								float blendShapeWeight = shapekeys.GetBlendShapeWeight (4);
+								float num5 = Mathf.Min (100.0f - blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight + num5));
+							}
+							shapekeys.SetBlendShapeWeight (1, 0);
+						} else {
+							if (shapekeys.GetBlendShapeWeight (3) > 0) {
+								float blendShapeWeight = shapekeys.GetBlendShapeWeight (3);
+								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight - num5));
+								// When a push face finishes fading out, the next blink is
+								// rescheduled so it does not start at once.
+								if (num5 == blendShapeWeight) {
+									setNextEye ();
+								}
+							}
+							if (shapekeys.GetBlendShapeWeight (4) > 0) {
+								float blendShapeWeight = shapekeys.GetBlendShapeWeight (4);
+								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight - num5));
+								if (num5 == blendShapeWeight) {
+									setNextEye ();
+								}
+							}
+							// Single blink: closes over 0.15 s and reopens over 0.15 s. The double
+							// blink repeats this, ending at 0.6 s.
+							if (Time.time > this.timeStartEyes){
+								if (!this.doubleEye) {
+									if (Time.time - this.timeStartEyes <= 0.15f){
+										this.eyesValue = (Time.time - this.timeStartEyes) / 0.15f * 100.0f;
+
+									}else if(Time.time - this.timeStartEyes <= 0.3f){
+										this.eyesValue = 100.0f - (Time.time - this.timeStartEyes - 0.15f) / 0.15f * 100.0f;
+									}else{
+										this.setNextEye ();
+										this.eyesValue = 0;
+									}
+									shapekeys.SetBlendShapeWeight (1, this.eyesValue);
+								} else {
+									if (Time.time - this.timeStartEyes <= 0.15f){
+										this.eyesValue = (Time.time - this.timeStartEyes) / 0.15f * 100.0f;
+										
+									}else if (Time.time - this.timeStartEyes <= 0.3f){
+										this.eyesValue = 100.0f - (Time.time - this.timeStartEyes - 0.15f) / 0.15f * 100.0f;
+										
+									}else if (Time.time - this.timeStartEyes <= 0.45f){
+										this.eyesValue = (Time.time - this.timeStartEyes - 0.3f) / 0.15f * 100.0f;
+										
+									}else if (Time.time - this.timeStartEyes <= 0.6f){
+										this.eyesValue = 100.0f - (Time.time - this.timeStartEyes - 0.45f)/ 0.15f * 100.0f;
+										
+									}else{
+										this.setNextEye ();
+										this.eyesValue = 0;
+									}
+									shapekeys.SetBlendShapeWeight (1, this.eyesValue);
+								}
+							}
+							
+						}
+						
+						this.checkAxis ();
+						raycastHit = default(RaycastHit);
+						raycastHit2 = default(RaycastHit);
+						vector = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y - 0.7f, ((Component)this.transform).transform.position.z);
+						vector2 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z);
+						vector3 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y + 0.7f, ((Component)this.transform).transform.position.z);
+						// Front wall probes are cast at feet (-0.7) and head (+0.7) height, 1.4
+						// ahead. The back probes are 1.2 long. flag2 keeps the front result for
+						// the movement gate.
+						flag = Physics.Raycast (vector, ((Component)this.transform).transform.forward, 1.4f, 536871168);
+						if (!flag) {
+							flag = Physics.Raycast (vector3, ((Component)this.transform).transform.forward, 1.4f, 536871168);
+						}
+						flag2 = flag;
+						flag3 = Physics.Raycast (vector, -((Component)this.transform).transform.forward, 1.2f, 536871168);
+						if (!flag3) {
+							flag3 = Physics.Raycast (vector3, -((Component)this.transform).transform.forward, 1.2f, 536871168);
+						}
+						// Short sphere cast ahead at foot height. A hit starts the push check
+						// below.
+						flag5 = Physics.SphereCast (vector, 0.75f, ((Component)this.transform).transform.forward, out raycastHit2, 0.75f, 1024);
+						flag6 = Physics.Raycast (vector2, ((Component)this.transform).transform.forward, 1.5f, 536871168);
+						flag7 = Physics.Raycast (vector2, ((Component)this.transform).transform.forward, out raycastHit, 1.5f, this.empujarMask);
+					}
+					Vector3 vector4 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y + 0.5f, ((Component)this.transform).transform.position.z - 0.75f);
+					Vector3 vector5 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y + 0.5f, ((Component)this.transform).transform.position.z + 0.75f);
+					// The ear probes start 0.75 in front of and behind the rabbit, 0.5 up, and
+					// cast 2.5 upward. A hit sets topaOrejas, which cuts jumps short and flattens
+					// the ears in LateUpdate.
+					bool flag8 = Physics.Raycast (vector4, Vector3.up, 2.5f, 256);
+					if (!flag8) {
+						flag8 = Physics.Raycast (vector5, Vector3.up, 2.5f, 256);
+					}
+					this.topaOrejas = flag8;
+					if (((IslaBombaScript)this.mainScript).GetControl() || this.mainScript.level == 28) {
+						if (Mathf.Abs (x) > 0f) {
+							if (x < 0f) {
+								_characterDirection = RabbitDirection.Left;
+							} else {
+								_characterDirection = RabbitDirection.Right;
+							}
+						}
+						// While the facing and angle disagree, the first step only flags girando
+						// and records the start time, then returns. This gives the turn below a
+						// fresh time base instead of one large catch-up angle.
+						if (this._characterDirection.Equals (RabbitDirection.Left)) {
+							if (!(this.angle <= -180f)) {
+								if (!girando) {
+									girando = true;
+									timeLastFrame2 = Time.time;
+									return;
+								}
+							} else {
+								this.girando = false;
+							}
+						} else if (!(this.angle >= 0f)) {
+							if (!girando) {
+								girando = true;
+								timeLastFrame2 = Time.time;
+								return;
+							}
+						} else {
+							this.girando = false;
+						}
+					}
+					// Ground movement and pushing run only when the rabbit is squarely facing one
+					// side, not mid turn.
+					if (this.angle == 0f || this.angle == -180f) {
+						if (((IslaBombaScript)this.mainScript).GetControl() || this.mainScript.level == 28) {
+							if (this.soyYo2() && this._characterState != RabbitState.Idle) {
+								if (this.isOnTurtle) {
+									((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
+									((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
+									((Component)((Component)this.transform).transform).collider.isTrigger = false;
+								}
+								// Horizontal motion is applied only when nothing blocks the front
+								// probes, or when the input points the way the rabbit faces.
+								// Pressing toward a wall while facing away can still move it.
+								if (!flag2 && !flag5 || (this._characterDirection == RabbitDirection.Right && this.x > 0f || this._characterDirection == RabbitDirection.Left && !(this.x >= 0f))) {
+									if (this._characterState == RabbitState.Jumping) {
+										// In the air, input steers horizontalForce at 5 per second
+										// while jumping and 2.5 per second while falling. The sign
+										// is inverted because right is -z. The magnitude is
+										// clamped to 6 and takes the facing's sign when the clamp
+										// hits.
+										this.horizontalForce += -this.x * Time.deltaTime * 5f;
+										if (!(Mathf.Abs (this.horizontalForce) <= 6f)) {
+											this.horizontalForce = 6f * (!this._characterDirection.Equals (RabbitDirection.Right) ? 1f : -1f);
+										}
+										float velocity = this.horizontalForce;
+										Vector3 velocity2 = ((Component)this).rigidbody.velocity;
+										velocity2.z = velocity;
+										((Component)this).rigidbody.velocity = velocity2;
+									} else if (this._characterState == RabbitState.Falling) {
+										this.horizontalForce += -this.x * Time.deltaTime * 2.5f;
+										if (!(Mathf.Abs (this.horizontalForce) <= 6f)) {
+											this.horizontalForce = 6f * (!this._characterDirection.Equals (RabbitDirection.Right) ? 1f : -1f);
+										}
+										float velocity3 = this.horizontalForce;
+										Vector3 velocity4 = ((Component)this).rigidbody.velocity;
+										velocity4.z = velocity3;
+										((Component)this).rigidbody.velocity = velocity4;
+									} else if (this._characterState != RabbitState.Landing && !girando) {
+										((Component)this).rigidbody.velocity = Mathf.Abs (this.x) * ((Component)this).transform.forward;
+										if (((IslaBombaScript)this.mainScript).GetVictoria() || this.mainScript.level == 28) {
+											// Under victory, or on level 28, ground speed along z
+											// is capped at ±5.
+											float velocity5 = Mathf.Clamp (((Component)((Component)this.transform).transform).rigidbody.velocity.z, -5f, 5f);
+											Vector3 velocity6 = ((Component)((Component)this.transform).transform).rigidbody.velocity;
+											velocity6.z = velocity5;
+											((Component)((Component)this.transform).transform).rigidbody.velocity = velocity6;
+										}
+									}
+								}
+								flag9 = false;
+								// When walking into that hit off a bomb, a longer ray of 3.35
+								// confirms a pushable object. Velocity is then scaled to 1 percent
+								// so the rabbit leans into the push instead of sliding.
+								if (flag5 && !IsOnBomb() && this._characterState == RabbitState.Walking) {
+									flag9 = Physics.Raycast (((Component)this).transform.position, ((Component)this).transform.forward, 3.35f, 256);
+									if (flag9){
+										this.animation.CrossFade(this._characterDirection != RabbitDirection.Right ? this.empujarLeftAnimation.name : this.empujarAnimation.name);
+										((Component)this).rigidbody.velocity = Vector3.Scale(((Component)this).rigidbody.velocity, new Vector3(0.01f,0.01f,0.01f));
+									}
+								}
+								// A hit on the empujarMask plays the push pose toward the facing.
+								// Objects named pineapple are excluded by name.
+								if (flag7 && ((Object)((Component)raycastHit.collider).gameObject).name != "pineapple") {
+									if (this._characterDirection == RabbitDirection.Right) {
+										((Component)this).animation.CrossFade(((Object)empujarAnimation).name);
+									} else {
+										((Component)this).animation.CrossFade(((Object)empujarLeftAnimation).name);
+									}
+									// Objects that are not crates only slow the rabbit to at most
+									// 3 along z. A crate is sent Empujar with the push sign, and
+									// the rabbit is held at 1.8 so it keeps pace with the crate.
+									if (((Component)raycastHit.collider).tag != "Caja") {
+										if (!(Mathf.Abs (((Component)this).rigidbody.velocity.z) <= 3f)) {
+											float velocity7 = Mathf.Sign (((Component)this).rigidbody.velocity.z) * 3f;
+											Vector3 velocity8 = ((Component)this).rigidbody.velocity;
+											velocity8.z = velocity7;
+											((Component)this).rigidbody.velocity = velocity8;
+										}
+									} else if (((Component)raycastHit.collider).tag == "Caja") {
+										this.EmpujarCaja (((Component)raycastHit.collider).gameObject, Mathf.Sign (((Component)this).rigidbody.velocity.z));
+										float velocity9 = Mathf.Sign (((Component)this).rigidbody.velocity.z) * 1.8f;
+										Vector3 velocity10 = ((Component)this).rigidbody.velocity;
+										velocity10.z = velocity9;
+										((Component)this).rigidbody.velocity = velocity10;
+									}
+								} else {
+									this.DejarDeEmpujar ();
+								}
+							} else {
+								this.DejarDeEmpujar ();
+							}
+						} else {
+							this.DejarDeEmpujar ();
+						}
+						// Airborne wall handling. A back hit shoves 0.1 away in the facing
+						// direction, and a front hit shoves 0.1 along it. Both zero z speed and,
+						// while falling, the stored drift. With no front hit at mid height, the
+						// stored horizontalForce drives z.
+						if (!((Component)this).rigidbody.isKinematic && (this._characterState == RabbitState.Jumping || this._characterState == RabbitState.Falling)) {
+							if (this.debug) {
+								Debug.DrawRay (vector, ((Component)this).transform.forward * 1.2f, Color.red, 0.1f);
+								Debug.DrawRay (vector2, ((Component)this).transform.forward * 1.5f, Color.red, 0.1f);
+								Debug.DrawRay (vector3, ((Component)this).transform.forward * 1.2f, Color.red, 0.1f);
+								Debug.DrawRay (vector, -((Component)this).transform.forward * 1.2f, Color.cyan, 0.1f);
+								Debug.DrawRay (vector3, -((Component)this).transform.forward * 1.2f, Color.cyan, 0.1f);
+							}
+							if (flag3) {
+								// For a facing of Right the shift is -0.1, and +0.1 otherwise.
+								// This moves the rabbit out of the back contact. The front case
+								// below uses the opposite sign.
+								float z = ((Component)this).transform.position.z - (!this._characterDirection.Equals (RabbitDirection.Right) ? -0.1f : 0.1f);
+								Vector3 position = ((Component)this).transform.position;
+								position.z = z;
+								((Component)this).transform.position = position;
+								if (this._characterState == RabbitState.Falling) {
+									this.horizontalForce = 0;
+								}
+								int num6 = 0;
+								Vector3 velocity11 = ((Component)this).rigidbody.velocity;
+								velocity11.z = num6;
+								((Component)this).rigidbody.velocity = velocity11;
+							} else if (flag) {
+								float z2 = ((Component)this).transform.position.z + (!this._characterDirection.Equals (RabbitDirection.Right) ? -0.1f : 0.1f);
+								Vector3 position2 = ((Component)this).transform.position;
+								position2.z = z2;
+								((Component)this).transform.position = position2;
+								if (this._characterState == RabbitState.Falling) {
+									this.horizontalForce = 0;
+								}
+								int num7 = 0;
+								Vector3 velocity12 = ((Component)this).rigidbody.velocity;
+								velocity12.z = num7;
+								((Component)this).rigidbody.velocity = velocity12;
+							} else if (!flag6) {
+								float velocity13 = this.horizontalForce;
+								Vector3 velocity14 = ((Component)this).rigidbody.velocity;
+								velocity14.z = velocity13;
+								((Component)this).rigidbody.velocity = velocity14;
+							}
+						}
+					}
+					if (((IslaBombaScript)this.mainScript).GetControl() || this.mainScript.level == 28) {
+						RabbitState rabbitState = this._characterState;
+						if (rabbitState != RabbitState.Landing) {
+							if (rabbitState == RabbitState.Jumping || rabbitState == RabbitState.Falling) {
+								// With alternativo, a second press more than 0.35 s after the last
+								// jump and before any landing performs an air jump through
+								// checkAction, then returns.
+								if (Time.time - this.timeLastJump > 0.35f && saltos < 1 && alternativo && this.checkAction ()) {
+									return;
+								}
+								gestionDelSalto ();
+							} else if (rabbitState == RabbitState.Idle || rabbitState == RabbitState.Walking) {
+								// Back on the ground, the surprised face (shape 2) is cleared.
+								if (this.shapekeys.GetBlendShapeWeight (2) > 0.1f) {
+									this.shapekeys.SetBlendShapeWeight (2, 0);
+								}
+								if (this.soyYo() && this.checkAction()) {
+									return;
+								}
+								if ((bool)this.animation) {
+									if (Mathf.Abs (this.x) > 0.01f) {
+										this._characterState = RabbitState.Walking;
+										if(onBomb)
+										{
+											// Over a bomb, z speed is capped at ±2.5, and the
+											// walk-over-bomb clip plays at half the speed. At 2.5
+											// it plays at 1.25. Shape 5 fades in at 200 per
+											// second, so it is full after 0.5 s.
+											float velocity18 = Mathf.Clamp(this.rigidbody.velocity.z, -2.5f, 2.5f);
+											Vector3 velocity19 = this.rigidbody.velocity;
+											velocity19.z = velocity18;
+											this.rigidbody.velocity = velocity19;
+											this.animation[walkOverBombAnim.name].speed = (float)(Mathf.Abs(this.rigidbody.velocity.z) * 0.5);
+											this.animation.CrossFade(walkOverBombAnim.name);
+											if (this.shapekeys.GetBlendShapeWeight(5) < 100.0f)
+												this.shapekeys.SetBlendShapeWeight(5,Mathf.Clamp(this.shapekeys.GetBlendShapeWeight(5) + Time.fixedDeltaTime*200.0f,0f,100f));
+										} else
+										{
+											if (this.shapekeys.GetBlendShapeWeight(5) > 0)
+												this.shapekeys.SetBlendShapeWeight(5,Mathf.Clamp(this.shapekeys.GetBlendShapeWeight(5) - Time.fixedDeltaTime*200.0f,0f,100f));
+											// Three walk gaits by z speed. Above 5 uses
+											// walkAnimation at 0.2 times the speed. At 2.5 or
+											// below, slowWalkAnim2 plays at 0.4 times. Between
+											// them, slowWalkAnim plays at 0.25 times. Each switch
+											// carries the normalized time of the clip playing so
+											// far, so the feet do not jump.
+											if (Mathf.Abs (this.rigidbody.velocity.z) > 5f) {
+												if (!flag7 && !flag9) {
+													if (this.animation.IsPlaying (this.idleAnimation.name)) {
+														this.animation [walkAnimation.name].time = animation [idleAnimation.name].time % 0.5f + 0.1f;
+													} else if (this.animation.IsPlaying (this.slowWalkAnim.name)) {
+														this.animation [walkAnimation.name].time = ((Component)this).animation[slowWalkAnim.name].time / ((Component)this).animation[slowWalkAnim.name].length * this.animation[this.walkAnimation.name].length;
+													}else if (this.animation.IsPlaying (this.slowWalkAnim2.name)) {
+														this.animation [walkAnimation.name].time = ((Component)this).animation[slowWalkAnim2.name].time / ((Component)this).animation[slowWalkAnim2.name].length * this.animation[this.walkAnimation.name].length;
+													}
+													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.2f);
+													this.animation [this.walkAnimation.name].speed = speed;
+													this.animation.CrossFade(this.walkAnimation.name,0.1f);
+													// num16 is the fractional part of the clip time. A
+													// footstep fires once in the first half of each
+													// cycle. lastStep is odd after a step in that half
+													// and is raised to even in the second half, which
+													// arms the next step.
+													float num16 = ((Component)this).animation[this.walkAnimation.name].time - (float)Mathf.Floor(((Component)this).animation[this.walkAnimation.name].time);
+													// This gait uses the paso clips. If the current clip
+													// is from the other set, the counter is reset so the
+													// new set starts armed.
+													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("step")) lastStep = 0;
+													if (!((double)num16 >= 0.5)) {
+														if (lastStep % 2 == 0) {
+															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
+															lastStep++;
+															// Random.Range on ints excludes the upper bound, so
+															// this picks 1 to 6, one per clip.
+															int RandNum = Mathf.RoundToInt(Random.Range(1, 7));
+															switch (RandNum) {
+															case 1:
+																((Component)this).audio.clip = paso1;
+																break;
+															case 2:
+																((Component)this).audio.clip = paso2;
+																break;
+															case 3:
+																((Component)this).audio.clip = paso3;
+																break;
+															case 4:
+																((Component)this).audio.clip = paso4;
+																break;
+															case 5:
+																((Component)this).audio.clip = paso5;
+																break;
+															case 6:
+																((Component)this).audio.clip = paso6;
+																break;
+															}
+															((Component)this).audio.Play();
+															// The dust hit spawns midway between the two feet,
+															// flipped to match the facing.
+															Vector3 spawnPos = new Vector3((pieLeft.position.x + pieRight.position.x) / 2f, 
+															                               (pieLeft.position.y + pieRight.position.y) / 2f,
+															                               (pieLeft.position.z + pieRight.position.z) / 2f);
+															if (this._characterDirection == RabbitDirection.Left)
+																Instantiate(ghit, spawnPos, Quaternion.Euler(0, 180, 180));
+															else
+																Instantiate(ghit, spawnPos, Quaternion.Euler(0, 0, 180) );
+														}
+													} else {
+														if (lastStep%2==1) lastStep++;
+														if (lastStep == 6) lastStep = 1;
+													}
+												}
+											} else if (Mathf.Abs (this.rigidbody.velocity.z) <= 2.5f) {
+												if (!flag7 && !flag9) {
+													if (this.animation.IsPlaying (this.idleAnimation.name)) {
+														this.animation [slowWalkAnim2.name].time = ((Component)this).animation[idleAnimation.name].time / ((Component)this).animation[idleAnimation.name].length * this.animation[this.slowWalkAnim2.name].length;
+													} else if (this.animation.IsPlaying (this.slowWalkAnim.name)) {
+														this.animation [slowWalkAnim2.name].time = ((Component)this).animation[slowWalkAnim.name].time / ((Component)this).animation[slowWalkAnim.name].length * this.animation[this.slowWalkAnim2.name].length;
+													} else if (this.animation.IsPlaying (this.walkAnimation.name)) {
+														this.animation [slowWalkAnim2.name].time = ((Component)this).animation[walkAnimation.name].time / ((Component)this).animation[walkAnimation.name].length * this.animation[this.slowWalkAnim2.name].length;
+													}
+													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.4f);
+													this.animation [this.slowWalkAnim2.name].speed = speed;
+													this.animation.CrossFade(this.slowWalkAnim2.name);
+													float num16 = ((Component)this).animation[this.slowWalkAnim2.name].time - (float)Mathf.Floor(((Component)this).animation[this.slowWalkAnim2.name].time);
+													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("paso")) lastStep = 0;
+													if (!((double)num16 >= 0.5)) {
+														if (lastStep % 2 == 0) {
+															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
+															lastStep++;
+															int RandNum = Mathf.RoundToInt(Random.Range(1, 7));
+															switch (RandNum) {
+															case 1:
+																((Component)this).audio.clip = step1;
+																break;
+															case 2:
+																((Component)this).audio.clip = step2;
+																break;
+															case 3:
+																((Component)this).audio.clip = step3;
+																break;
+															case 4:
+																((Component)this).audio.clip = step4;
+																break;
+															case 5:
+																((Component)this).audio.clip = step5;
+																break;
+															case 6:
+																((Component)this).audio.clip = step6;
+																break;
+															}
+															((Component)this).audio.Play();
+														}
+													} else {
+														if (lastStep % 2 == 1) lastStep++;
+														if (lastStep == 6) lastStep = 1;
+													}
+												}
+											} else {
+												if (!flag7 && !flag9) {
+													if (this.animation.IsPlaying (this.idleAnimation.name)) {
+														this.animation [slowWalkAnim.name].time = ((Component)this).animation[idleAnimation.name].time / ((Component)this).animation[idleAnimation.name].length * this.animation[this.slowWalkAnim.name].length;
+													} else if (this.animation.IsPlaying (this.slowWalkAnim2.name)) {
+														this.animation [slowWalkAnim.name].time = ((Component)this).animation[slowWalkAnim2.name].time / ((Component)this).animation[slowWalkAnim2.name].length * this.animation[this.slowWalkAnim.name].length;
+													} else if (this.animation.IsPlaying (this.walkAnimation.name)) {
+														this.animation [slowWalkAnim.name].time = ((Component)this).animation[walkAnimation.name].time / ((Component)this).animation[walkAnimation.name].length * this.animation[this.slowWalkAnim.name].length;
+													}
+													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.25f);
+													this.animation [this.slowWalkAnim.name].speed = speed;
+													this.animation.CrossFade(this.slowWalkAnim.name);
+													float num16 = ((Component)this).animation[this.slowWalkAnim.name].time - (float)Mathf.Floor(((Component)this).animation[this.slowWalkAnim.name].time);
+													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("step")) lastStep = 0;
+													if (!((double)num16 >= 0.5)) {
+														if (lastStep % 2 == 0) {
+															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
+															lastStep++;
+															int RandNum = Mathf.RoundToInt(Random.Range(1, 7));
+															switch (RandNum) {
+															case 1:
+																((Component)this).audio.clip = paso1;
+																break;
+															case 2:
+																((Component)this).audio.clip = paso2;
+																break;
+															case 3:
+																((Component)this).audio.clip = paso3;
+																break;
+															case 4:
+																((Component)this).audio.clip = paso4;
+																break;
+															case 5:
+																((Component)this).audio.clip = paso5;
+																break;
+															case 6:
+																((Component)this).audio.clip = paso6;
+																break;
+															}
+															((Component)this).audio.Play();
+															Vector3 spawnPos = new Vector3((pieLeft.position.x + pieRight.position.x) / 2f, 
+															                               (pieLeft.position.y + pieRight.position.y) / 2f,
+															                               (pieLeft.position.z + pieRight.position.z) / 2f);
+															if (this._characterDirection == RabbitDirection.Left)
+																Instantiate(ghit, spawnPos, Quaternion.Euler(0, 180, 180));
+															else
+																Instantiate(ghit, spawnPos, Quaternion.Euler(0, 0, 180) );
+														}
+													} else {
+														if (lastStep % 2 == 1) lastStep++;
+														if (lastStep == 6) lastStep = 0;
+													}
+												}
+											}
+										}
+									} else {
+										// Standing still: the step counter resets, and idle starts
+										// from the walk clip's phase to avoid a pose jump. On a
+										// turtle or bomb, the standing-on pose is used instead.
+										lastStep = 0;
+										if (this.isOnTurtle || this.onBomb) {
+											this.animation.CrossFade (this.onTurtleAnimation.name);
+											if (this.shapekeys.GetBlendShapeWeight(5) > 0)
+												this.shapekeys.SetBlendShapeWeight(5,Mathf.Clamp(this.shapekeys.GetBlendShapeWeight(5) - Time.fixedDeltaTime*200.0f,0f,100f));
+										} else if (this.animation.IsPlaying (this.walkAnimation.name)) {
+											this.animation [this.idleAnimation.name].time = ((Component)this).animation[this.walkAnimation.name].time + 0.1f;
+											this.animation.CrossFade (this.idleAnimation.name,0.1f);
+										} else if (this.animation.IsPlaying (this.slowWalkAnim.name)) {
+											this.animation [this.idleAnimation.name].time = (((Component)this).animation[this.slowWalkAnim.name].time + 0.1f) / ((Component)this).animation[this.slowWalkAnim.name].length * this.animation[this.idleAnimation.name].length;
+											this.animation.CrossFade (this.idleAnimation.name,0.1f);
+										} else if (this.animation.IsPlaying (this.slowWalkAnim2.name)) {
+											this.animation [this.idleAnimation.name].time = (((Component)this).animation[this.slowWalkAnim2.name].time + 0.1f) / ((Component)this).animation[this.slowWalkAnim2.name].length * this.animation[this.idleAnimation.name].length;
+											this.animation.CrossFade (this.idleAnimation.name,0.1f);
+										} else {
+											this.animation.CrossFade (this.idleAnimation.name);
+										}
+										this._characterState = RabbitState.Idle;
+										// Idle zeroes z speed so the rabbit does not coast. This
+										// is skipped on a turtle or when kinematic, where the
+										// parent or a script moves it.
+										if (!this.isOnTurtle && !this.rigidbody.isKinematic) {
+											int num17 = 0;
+											Vector3 velocity15 = ((Component)((Component)this.transform).transform).rigidbody.velocity;
+											velocity15.z = num17;
+											((Component)((Component)this.transform).transform).rigidbody.velocity = velocity15;
+										}
+									}
+								}
+							}
+						} else {
+							// Landing lasts as long as its clip plays. Input is still polled so a
+							// jump can be queued from it.
+							if (!this.animation.IsPlaying (this.landingAnimation.name)) {
+								this._characterState = RabbitState.Idle;
+							}
+							if (this.soyYo() && this.checkAction()) {
+								return;
+							}
+						}
+					} else {
+						// Outside control, idle is restored unless a scripted angry intro is
+						// playing or queued.
+						if (this.introDone && !((IslaBombaScript)this.mainScript).GetDerrota() && !this.animation.IsPlaying (this.angryAnimation.name) && !IsInvoking("torito"))
+							this.animation.CrossFade (this.idleAnimation.name);
+						if (!((IslaBombaScript)this.mainScript).GetVictoria()) {
+							if (!this.introDone) {
+								if (this.alternativo){
+									this.animation [this.idleAnimation.name].speed = 1f;
+									this.animation.CrossFade (this.idleAnimation.name);
+									this.introDone = true;
+								}else{
+									// The intro plays once per Init, chosen by level number. The
+									// torito variants differ only in delay, and on level 5 only
+									// the object named conejo1 plays it.
+									switch (this.mainScript.level) {
+									case 5:
+										if (((Object)this.transform.gameObject).name.Equals ("conejo1")) {
+											this.torito ();
+											Invoke ("salto", 2f);
+										}
+										this.introDone = true;
+										break;
+									case 2:
+									case 7:
+									case 11:
+										this.torito ();
+										this.introDone = true;
+										break;
+									case 4:
+										Invoke ("torito", 0.4f);
+										this.introDone = true;
+										break;
+									case 25:
+										Invoke ("torito", 1.4f);
+										this.introDone = true;
+										break;
+									default:
+										this.animation [this.idleAnimation.name].speed = 1f;
+										this.animation.CrossFade (this.idleAnimation.name);
+										this.introDone = true;
+										break;
+									}
+								}
+							} else if (!((IslaBombaScript)this.mainScript).GetDerrota()) {
+								if (this._characterState == RabbitState.Jumping || this._characterState == RabbitState.Falling) {
+									this.gestionDelSalto ();
+								}
+							}
+						}
+						// Defeat from an explosion runs once, guarded by derrotaDone. It frees all
+						// constraints and flings the rabbit up and back, with the z sign chosen to
+						// move away from the explosion's z.
+						if (((IslaBombaScript)this.mainScript).GetDerrota() && !this.derrotaDone && ((IslaBombaScript)this.mainScript).GetExplosition() != Vector3.zero) {
+							Debug.Log ("Conejo derrota");
+							((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
+							((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
+							((Component)((Component)this.transform).transform).collider.isTrigger = false;
+							((Component) ((Component)this.transform).transform).gameObject.layer = 19;
+							this.derrotaDone = true;
+							((Component)this).rigidbody.constraints = RigidbodyConstraints.None;
+							Vector3 explosition = ((IslaBombaScript)this.mainScript).GetExplosition ();
+							if (!(explosition.z <= ((Component)this).transform.position.z)) {
+								((Component)((Component)this.transform).transform).rigidbody.velocity = new Vector3 (-10f, 15f, -5f);
+							} else {
+								((Component)((Component)this.transform).transform).rigidbody.velocity = new Vector3 (-10f, 15f, 5f);
+							}
+							((Component)this).rigidbody.angularVelocity = new Vector3 (10f, 20f, 10f);
+							((Component)this).animation.Play (this.stampingAnimation.name);
+							this.shapekeys.SetBlendShapeWeight (2, 100f);
+							((Component)this.transform).transform.parent = null;
+							((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
+							((Component)((Component)this.transform).transform).collider.isTrigger = false;
+						}
+					}
+					if (this._characterDirection.Equals (RabbitDirection.Left)) {
+						if (!(this.angle <= -180f)) {
+							// Turning runs at 1700 degrees per second, so a half turn takes about
+							// 0.106 s. The last step is clamped so angle lands exactly on -180 or
+							// 0. It uses the same RotateAround as elsewhere, so angle tracks the
+							// applied rotation.
+							float num18 = (Time.time - this.timeLastFrame2) * 1700f;
+							if (!(this.angle - num18 >= -180f)) {
+								num18 = this.angle + 180;
+							}
+							((Component)this.transform).transform.RotateAround (((Component)this).transform.position, ((Component)this).transform.up, num18);
+							this.angle -= num18;
+							this.timeLastFrame2 = Time.time;
+						} else {
+							this.girando = false;
+						}
+					} else if (!(this.angle >= 0f)) {
+						float num18 = (Time.time - this.timeLastFrame2) * 1700f;
+						if (!(this.angle + num18 <= 0f)) {
+							num18 = -this.angle;
+						}
+						((Component)this.transform).transform.RotateAround (((Component)this).transform.position, ((Component)this).transform.up, -num18);
+						this.angle += num18;
+						this.timeLastFrame2 = Time.time;
+					} else {
+						this.girando = false;
+					}
+					if (!((IslaBombaScript)this.mainScript).GetDerrota()) {
+						RaycastHit raycastHit3 = default(RaycastHit);
+						RaycastHit raycastHit4 = default(RaycastHit);
+						Vector3 vector6;
+						Vector3 vector7;
+						Vector3 vector8;
+						if (this._characterDirection == RabbitDirection.Left) {
+							vector6 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z - 0.5f);
+							vector7 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z);
+							vector8 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z + 0.5f);
+						} else {
+							vector6 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z + 0.5f);
+							vector7 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z);
+							vector8 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z - 0.5f);
+						}
+						if (this.debug) {
+							Debug.DrawRay (vector6, -Vector3.up * 1.75f, Color.red, 5f);
+							Debug.DrawRay (vector7, -Vector3.up * 1.75f, Color.yellow, 5f);
+							Debug.DrawRay (vector8, -Vector3.up * 1.75f, Color.blue, 5f);
+						}
+						bool flag10 = Physics.Raycast (vector6, -Vector3.up, 1.75f, this.layerMask);
+						bool flag11 = Physics.Raycast (vector8, -Vector3.up, 1.75f, this.layerMask);
+						bool flag12 = Physics.Raycast (vector7, -((Component)this.transform).transform.up, out raycastHit3, 1.75f, this.layerMask);
+						// Ground test: a sphere of radius 1 cast 1.15 down from the center. A hit
+						// resets saltos and turns Falling into Landing. A puff and sound play only
+						// when descending faster than 0.25.
+						if (Physics.SphereCast (vector7, 1f, -Vector3.up, out raycastHit4, 1.15f, this.layerMask)) {
+							this.saltos = 0;
+							if (((Rabbit.RabbitState)this._characterState).Equals (RabbitState.Falling)) {
+								this._characterState = RabbitState.Landing;
+								((Component)this).animation.Play (this.landingAnimation.name);
+								if (!(((Component)this).rigidbody.velocity.y >= -0.25f)) {
+									Vector3 position2 = new Vector3 (((Component)this).transform.position.x, ((Component)this).transform.position.y - 1f, ((Component)this).transform.position.z + (this._characterDirection != RabbitDirection.Right ? 0.25f : -0.25f));
+									GameObject gameObject = Instantiate (Resources.Load ("Prefabs/Puff"), position2, Quaternion.LookRotation (Vector3.right, Vector3.up)) as GameObject;
+									gameObject.SetActive (true);
+									this.audioSrc.PlayOneShot (this.hitSound, 0.6f * (Preferences.GetFXVolume() / 100f));
+								}
+								this.horizontalForce = 0;
+							}
+							if (!this.isOnTurtle && ( flag12 && ((Component)raycastHit3.collider).gameObject.tag == "Bomba" )) {
+								float distance8 = raycastHit3.distance;
+								if (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) {
+									// On bombs, and on ground slopes below 75 degrees, a rabbit
+									// floating more than 1.14 above the hit is pulled down toward
+									// it by at most 2 * deltaTime per step. Only y and z change.
+									if (!(distance8 <= 1.14f)) {
+										Vector3 vector9 = Vector3.MoveTowards (((Component)this).transform.position, raycastHit3.point, (Time.deltaTime * 2f >= distance8) ? distance8 : (Time.deltaTime * 2f));
+										float y2 = vector9.y;
+										Vector3 position3 = ((Component)this).transform.position;
+										position3.y = y2;
+										((Component)this).transform.position = position3;
+										float z4 = vector9.z;
+										Vector3 position4 = ((Component)this).transform.position;
+										position4.z = z4;
+										((Component)this).transform.position = position4;
+									}
+								}
+							}
+							if (!this.isOnTurtle && ( flag12 && (((Component)raycastHit3.collider).gameObject.tag == "Ground" && !(Vector3.Angle (Vector3.up, raycastHit3.normal) >= 75f) ))) {
+								float distance8 = raycastHit3.distance;
+								if (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) {
+									if (!(distance8 <= 1.14f)) {
+										Vector3 vector9 = Vector3.MoveTowards (((Component)this).transform.position, raycastHit3.point, (Time.deltaTime * 2f >= distance8) ? distance8 : (Time.deltaTime * 2f));
+										float y2 = vector9.y;
+										Vector3 position3 = ((Component)this).transform.position;
+										position3.y = y2;
+										((Component)this).transform.position = position3;
+										float z4 = vector9.z;
+										Vector3 position4 = ((Component)this).transform.position;
+										position4.z = z4;
+										((Component)this).transform.position = position4;
+									}
+								}
+								// On ground, the body tilts to the surface normal. The target is
+								// reset only when the new normal differs by more than 3 degrees,
+								// so small changes do not restart rotationStartTime.
+								if (!(Quaternion.Angle (this.rotationTarget, Quaternion.LookRotation (Vector3.Cross (((Component)this).transform.right, raycastHit3.normal), raycastHit3.normal)) <= 3f)) {
+									this.rotationTarget = Quaternion.LookRotation (Vector3.Cross (((Component)this).transform.right, raycastHit3.normal), raycastHit3.normal);
+									this.rotationStartTime = Time.time;
+									this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
+								}
+								if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
+									float num19 = (Time.time - this.rotationStartTime) * 50f;
+									float num20 = num19 / this.rotationLength;
+									((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, this.rotationTarget, num20);
+								}
+							} else if (this.isOnTurtle && ((Component)raycastHit4.collider).gameObject.tag == "Player3") {
+								if (soyYo2()) {
+									((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
+									((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
+									((Component)((Component)this.transform).transform).collider.isTrigger = false;
+									this.rotationTarget = ((Component)raycastHit4.collider).transform.rotation;
+									this.rotationStartTime = Time.time;
+									this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
+									if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
+										float num19 = (Time.time - this.rotationStartTime) * 10f;
+										float num20 = num19 / this.rotationLength;
+										((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, this.rotationTarget, num20);
+									}
+								} else if (((Object)((Component)raycastHit4.collider).gameObject).name.StartsWith ("tortuga")) {
+									((Component)((Component)this.transform).transform).gameObject.transform.parent = ((Component)raycastHit4.collider).transform;
+									((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
+									((Component)((Component)this.transform).transform).collider.isTrigger = true;
+								} else {
+									((Component)((Component)this.transform).transform).gameObject.transform.parent = ((Component)raycastHit4.collider).transform.parent;
+									((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
+									((Component)((Component)this.transform).transform).collider.isTrigger = true;
+								}
+							} else if (!this.isOnTurtle) {
+								((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
+								((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
+								((Component)((Component)this.transform).transform).collider.isTrigger = false;
+							}
+						} else {
+							// No ground below: anything except an active jump becomes Falling.
+							if (this._characterState != RabbitState.Jumping) {
+								this._characterState = RabbitState.Falling;
+							}
+							// Falling slowly with no input and no wall ahead is read as a ledge
+							// hang. horizontalForce is set to 5 away from the edge: from current z
+							// speed first, then from which side probe still finds ground, with the
+							// facing as the default.
+							if (this._characterState == RabbitState.Falling && !flag && this.x == 0) {
+								if (!(Mathf.Abs (((Component)this).rigidbody.velocity.y) >= 0.75f)) {
+									if (!(((Component)this).rigidbody.velocity.z <= 0f)) {
+										this.horizontalForce = 5f;
+									}else if(!(((Component)this).rigidbody.velocity.z >= 0f)) {
+										this.horizontalForce = -5f;
+									}else if(!flag11 && flag10) {
+										// Ground only behind, via vector6 versus vector8, pushes
+										// along the facing. The probe order flips with the facing,
+										// so "behind" is relative to it.
+										this.horizontalForce = (!this._characterDirection.Equals (RabbitDirection.Right) ? 5f : -5f);
+									}else if(flag11 && !flag10) {
+										this.horizontalForce = (!this._characterDirection.Equals (RabbitDirection.Right) ? -5f : 5f);
+									}else {
+										this.horizontalForce = (!this._characterDirection.Equals (RabbitDirection.Right) ? 5f : -5f);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Squashing flattens y scale to 0.05, freezes physics and shrinks the capsule radius. It
+	/// counts as a defeat only while under control and not yet won.
+	/// </summary>
+	public override void Aplastar(){
+		Debug.Log("Aplastar a un conejo...");
+
+		float scale = 0.05f;
+		Vector3 sca = transform.localScale;
+		sca.y = scale;
+		transform.localScale = sca;
+
+		((Component)this.transform).rigidbody.isKinematic = true;
+		if (!((IslaBombaScript)this.mainScript).GetVictoria() && ((IslaBombaScript)this.mainScript).GetControl()) this.mainScript.Derrota(Vector3.zero);
+		((CapsuleCollider)((Component)this).collider).radius = 0.1f;
+	}
+
+	public override void OnCollisionEnter (Collision collision){
+		if (collision.gameObject.tag == "Bomba") {
+			if (!IsOnBomb())
+				if (this._characterState == RabbitState.Jumping || this._characterState == RabbitState.Falling) {
+					if (collision.gameObject.transform.position.z < this.transform.position.z) {
+						// Landing on a bomb from the air replaces the drift with a tiny push away
+						// from the bomb's z, which practically stops sliding off it.
+						horizontalForce = 0.01f;
+					} else {
+						horizontalForce = -0.01f;
+					}
+				}
+		} else if (collision.gameObject.tag == "Player3" && !((IslaBombaScript)this.mainScript).GetVictoria()) {
+			// Touching a turtle before victory marks the rabbit as riding it and stops its z
+			// motion.
+			this.isOnTurtle = true;
+			float velocity = 0;
+			Vector3 velocity2 = ((Component)this.transform.transform).rigidbody.velocity;
+			velocity2.z = velocity;
+			((Component)this.transform.transform).rigidbody.velocity = velocity2;
+		}
+	}
+
+	public override void OnCollisionExit (Collision collision){
+		// Leaving the turtle counts only while dynamic. While kinematic and parented, contacts
+		// stop, and that must not clear isOnTurtle.
+		if (collision.gameObject.tag == "Player3" && !((Component) this).rigidbody.isKinematic) {
+			Debug.Log("Deja de tocar la tortuga *********");
+			this.isOnTurtle = false;
+		}
+	}
+
+	public override void gestionDelSalto (){
+		if (this._characterState == RabbitState.Jumping) {
+			// A jump always leaves any turtle or parent and becomes a dynamic non-trigger body.
+			this.isOnTurtle = false;
+			((Component)this.transform).transform.parent = null;
+			((Component)this.transform).transform.rigidbody.isKinematic = false;
+			((Component)this.transform).transform.collider.isTrigger = false;
+			((Component)this).animation.CrossFade (this.jumpAnimation.name);
+			float num = Time.time - this.timeLastJump;
+			// The rise ends after 0.5 s, or at once when the ears touch something above
+			// (topaOrejas). Without the ear check the rabbit would keep pushing upward into a
+			// ceiling.
+			if (!(num >= 0.5f) && !this.topaOrejas) {
+				// Jump curve y = -(2t - 1.15)^3 * 20, where t is the time since salto. At t = 0 it
+				// gives about 30.4 upward, at t = 0.25 about 5.8, and at t = 0.5 about 0.07. It
+				// stays positive over the whole 0.5 s window, so the rise slows smoothly before
+				// the switch to Falling.
+				float y = -Mathf.Pow (num * 2f - 1.15f, 3f) * 20f;
+				Vector3 velocity = ((Component)this).rigidbody.velocity;
+				velocity.y = y;
+				((Component)this).rigidbody.velocity = velocity;
+			} else {
+				this._characterState = RabbitState.Falling;
+				// When the rise ends, vertical speed is forced to at most -0.1. Falling therefore
+				// always starts with a downward velocity, even if the curve or a collision left it
+				// near zero or positive.
+				if (!(((Component)this).rigidbody.velocity.y <= -0.1f)) {
+					float y2 = -0.1f;
+					Vector3 velocity2 = ((Component)this).rigidbody.velocity;
+					velocity2.y = y2;
+					((Component)this).rigidbody.velocity = velocity2;
+				}
+			}
+		} else {
+			((Component)this).animation.CrossFade (this.fallAnimation.name);
+			// While falling under a ceiling, upward velocity is cancelled in the same way, so the
+			// rabbit cannot keep rising into it.
+			if (this.topaOrejas && !(((Component)this).rigidbody.velocity.y <= -0.1f)) {
+				float y3 = -0.1f;
+				Vector3 velocity3 = ((Component)this).rigidbody.velocity;
+				velocity3.y = y3;
+				((Component)this).rigidbody.velocity = velocity3;
+			}
+		}
+		// On level 5, outside player control, the rabbit is held at z <= 12 with no horizontal
+		// motion.
+		if (!((IslaBombaScript)this.mainScript).GetControl() && this.mainScript.level == 5 && !(((Component)this).transform.position.z <= 12f)) {
+			float z = 12f;
+			Vector3 position = ((Component)this).transform.position;
+			position.z = z;
+			((Component)this).transform.position = position;
+			float velocity4 = 0;
+			Vector3 velocity5 = ((Component)this).rigidbody.velocity;
+			velocity5.z = velocity4;
+			((Component)this).rigidbody.velocity = velocity5;
+			this.horizontalForce = 0;
+		}
+		Rabbit.RabbitDirection rabbitDirection = this._characterDirection;
+		if (rabbitDirection == RabbitDirection.Right) {
+			if (!(Quaternion.Angle (this.rotationTarget, Quaternion.LookRotation (-Vector3.forward, Vector3.up)) <= 3f)) {
+				this.rotationTarget = Quaternion.LookRotation (-Vector3.forward, Vector3.up);
+				this.rotationStartTime = Time.time;
+				this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
+			}
+		} else if (rabbitDirection == RabbitDirection.Left && !(Quaternion.Angle (this.rotationTarget, Quaternion.LookRotation (Vector3.forward, Vector3.up)) <= 3f)) {
+			this.rotationTarget = Quaternion.LookRotation (Vector3.forward, Vector3.up);
+			this.rotationStartTime = Time.time;
+			this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
+		}
+		if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
+			// The blend factor grows with time since rotationStartTime and is scaled by the total
+			// angle. Each step lerps from the current rotation, so the turn closes faster than
+			// linearly. It stops once within 3 degrees.
+			float num2 = (Time.time - this.rotationStartTime) * 30f;
+			float num3 = num2 / this.rotationLength;
+			((Component)this).transform.rotation = Quaternion.Lerp (((Component)this).transform.rotation, this.rotationTarget, num3);
+		}
+	}
+
+	public override void salto (){
+		// saltos counts jumps since the last ground contact. Ground detection resets it to 0, and
+		// the alternativo air-jump check needs saltos < 1.
+		this.saltos++;
+		this.timeLastJump = Time.time;
+		Vector3 vector = new Vector3 (((Component)this).transform.position.x, ((Component)this).transform.position.y + 0.5f, ((Component)this).transform.position.z);
+		if (this.debug2) {
+			Debug.DrawRay (vector, ((Component)this).transform.up * 2f, Color.red, 5f);
+		}
+		// Standing on a turtle, the rabbit's rotation can drift from its facing. If it is more
+		// than 5 degrees off the pose that angle implies, the rabbit snaps to the opposite facing
+		// and flips angle and direction to match. The X tilt is kept.
+		if (this.isOnTurtle) {
+			Quaternion a = Quaternion.LookRotation(-Vector3.forward, Vector3.up);
+			float num12 = ((Component)this).transform.rotation.eulerAngles.x;
+			Vector3 eulerAngles10 = a.eulerAngles;
+			eulerAngles10.x = num12;
+			a.eulerAngles = eulerAngles10;
+			Quaternion b = Quaternion.LookRotation(Vector3.forward, Vector3.up);
+			float num13 = ((Component)this).transform.rotation.eulerAngles.x;
+			Vector3 eulerAngles11 = b.eulerAngles;
+			eulerAngles11.x = num13;
+			b.eulerAngles = eulerAngles11;
+			if (this.angle == 0f && !(Quaternion.Angle (((Component)this).transform.rotation, a) <= 5f)) {
+				((Component)this).transform.rotation = Quaternion.identity;
+				((Component)this).transform.rotation = b;
+				this.angle = -180f;
+				this._characterDirection = RabbitDirection.Left;
+			} else if (this.angle == -180f && !(Quaternion.Angle (((Component)this).transform.rotation, b) <= 5f)) {
+				((Component)this).transform.rotation = Quaternion.identity;
+				((Component)this).transform.rotation = a;
+				this.angle = 0f;
+				this._characterDirection = RabbitDirection.Right;
+			}
+		}
+		// Facing right means moving toward -z (forward is -Vector3.forward), so the jump push is
+		// -6 for right and +6 for left.
+		this.horizontalForce = 6f * (!this._characterDirection.Equals (RabbitDirection.Right) ? 1f : -1f);
+		this._characterState = RabbitState.Jumping;
+		this.audioSrc.PlayOneShot (this.jumpSound, 0.6f * (Preferences.GetFXVolume() / 100f));
+		this.topando = false;
+	}
+
+}

@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class RecordFinal : MonoBehaviour
+{
+	private MainScript mainScript;
+	public AudioClip soundAlarm;
+	public AudioClip soundNext;
+
+	public virtual void Start ()
+	{
+		GameObject camera = GameObject.Find("/Camera");
+		if (!camera)
+		Debug.Log("No Camera found");
+		else
+		{
+			mainScript = (MainScript) camera.GetComponent(typeof(MainScript));
+			if (!mainScript)
+			Debug.Log("No MainScript found");
+		}
+	}
+
+	/// <summary>
+	/// While SwitchJ1 is held this runs every frame, so the sound restarts and another SalirDelTodo
+	/// is queued each frame.
+	/// </summary>
+	public virtual void Update ()
+	{
+		if (Input.GetButton("SwitchJ1"))
+		{
+			audio.Stop();
+			audio.loop = false;
+			audio.clip = soundNext;
+			// Preferences volume is 0 to 100 and the AudioSource expects 0 to 1.
+			audio.volume = Preferences.GetFXVolume() / 100f;
+			audio.Play();
+			((IslaBombaScript) mainScript).fadeOut();
+			mainScript.Invoke("SalirDelTodo", 2f);
+		}
+	}
+
+	/// <summary>
+	/// Loops the alarm and stretches the object to 200 on x and y.
+	/// </summary>
+	public virtual void StartSound ()
+	{
+		audio.Stop();
+		audio.clip = soundAlarm;
+		audio.loop = true;
+		audio.volume = Preferences.GetFXVolume() / 100f;
+		audio.Play();
+		Vector3 scale = transform.localScale;
+		scale.x = 200;
+		transform.localScale = scale;
+		scale = transform.localScale;
+		scale.y = 200;
+		transform.localScale = scale;
+	}
+
+	public virtual void SetMessage (string s)
+	{
+		gameObject.SendMessage("SetText", s);
+	}
+}

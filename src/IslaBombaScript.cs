@@ -137,6 +137,8 @@ protected System.Collections.ArrayList _a_;
     protected bool invokingRonda;
     public bool fullVersion;
     public bool esElMacDeObnorix;
+    public bool esElMacDeEdu;
+    public bool rentaLia;
     public bool versionFeria;
     public bool versionNoFeriaIniciada;
     public int level;
@@ -894,6 +896,123 @@ public virtual void fadeIn ( float t )
 {
 }
 public virtual void fadeOut ( float t )
+{
+}
+public virtual void OnPostRender ()
+{
+}
+public virtual void DerechaFija ( bool v )
+{
+}
+public virtual void OtroZoomOut ()
+{
+}
+public virtual void OtroZoomOut2 ()
+{
+}
+public virtual void VolverDelOtroZoomOut ()
+{
+}
+public virtual void FueraOtroZoom ()
+{
+}
+public virtual void Awake ()
+{
+}
+public virtual void Start ()
+{
+}
+public virtual void InitControllers ()
+{
+}
+public virtual void UpdateGameLogic ()
+{
+}
+public virtual void showMainMenuDelayed ()
+{
+}
+public virtual void CheckHoles ()
+{
+}
+public virtual void DestruirTodo ()
+{
+}
+public virtual void loadLevel ()
+{
+}
+public virtual void AddResetableGameObject ( GameObject go )
+{
+}
+public virtual void reloadLevel ()
+{
+}
+public virtual void go ()
+{
+}
+public virtual void RefreshEmptyPlayer ()
+{
+}
+public virtual void Zoom ()
+{
+}
+public virtual void ZoomWithPlayer ( Transform t )
+{
+}
+public virtual void RestarBomba ()
+{
+}
+public virtual void sumarPuntos ( int p )
+{
+}
+public virtual void zoomOut ( Vector3 pos )
+{
+}
+public virtual void volverZoomNormal ()
+{
+}
+public virtual void BackToZoomDelayed ()
+{
+}
+public virtual void BackToZoom ()
+{
+}
+public virtual void Derrota ( Vector3 o )
+{
+}
+public virtual void LiberarMemoriaMenu ()
+{
+}
+public virtual void BackToTargetDelayed ()
+{
+}
+public virtual void BackToTarget ()
+{
+}
+public virtual void Restart ()
+{
+}
+public virtual bool CheckPartida ()
+{
+    return false;
+}
+public virtual SavingSystem.Partida GetPartida ()
+{
+    return new SavingSystem.Partida();
+}
+public virtual void Update ()
+{
+}
+public virtual void ConfirmarSobreescribir ()
+{
+}
+public virtual IEnumerator BorraCopiaYa ()
+{
+ return UnityRuntimeServices.EmptyEnumerator;
+}
+public virtual void BorrarPerfil ()
+{
+}
+public virtual void CopiarPerfil ()
 {
 }
 public virtual void Main ()

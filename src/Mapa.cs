@@ -203,6 +203,25 @@ public partial class Mapa : MonoBehaviour
 
 	
 
+	public virtual void Listo ()
+	{
+		listo = true;
+	}
+
+	public virtual void NoListo ()
+	{
+		listo = false;
+	}
+
+	public virtual void Reset ()
+	{
+		pulsado = false;
+		foreach (Casilla c in Casillas) {
+			c.Reset ();
+		}
+		Listo ();
+	}
+
 	public virtual Casilla GetCasillaActual ()
 	{
 		return casillaActual;

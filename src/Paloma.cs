@@ -48,6 +48,7 @@ public partial class Paloma : MonoBehaviour
 	public bool doubleWA			= false;
     
     private PalomaState _characterState = PalomaState.Idle;
+    private PalomaDirection _characterDirection;
     private PalomaDirection initialDirection;
     private PalomaState initialState;
     GameObject conejo = null;

@@ -8,7 +8,7 @@ public class PlayerMap : MonoBehaviour
 
 	//Comportamiento
 	[System.Serializable]
-	private enum PlayerMapAnimal
+	public enum PlayerMapAnimal
 	{
 		Rabbit,
 		Penguin,

@@ -43,6 +43,9 @@ public class Preferences : MonoBehaviour
 	[NonSerialized]
 	protected static string LANGUAGE = "Language";
 
+	[NonSerialized]
+	public static string playerPackPreference;
+
 	protected bool loaded;
 
 	protected bool applied;

@@ -9,6 +9,134 @@ using Boo.Lang.Runtime; using UnityScript.Lang;
 [System.Serializable]
 public class Rabbit : IBPlayer {
 
+	public AnimationClip idleAnimation;
+	public AnimationClip walkAnimation;
+	public AnimationClip slowWalkAnim;
+	public AnimationClip slowWalkAnim2;
+	public AnimationClip walkOverBombAnim;
+	public AnimationClip jumpAnimation;
+	public AnimationClip fallAnimation;
+	public AnimationClip landingAnimation;
+	public AnimationClip victoryAnimation;
+	public AnimationClip angryAnimation;
+	public AnimationClip stampingAnimation;
+	public AnimationClip empujarAnimation;
+	public AnimationClip empujarLeftAnimation;
+	public AnimationClip onTurtleAnimation;
+	public AnimationClip repelidoAnim;
+
+	public GameObject ghit;
+	public Transform orejaIzq;
+	public Transform orejaDer;
+	public Transform pieRight;
+	public Transform pieLeft;
+
+	public AudioClip jumpSound;
+	public AudioClip hitSound;
+	public AudioClip chapoteoSound;
+	public AudioClip mordiscoSound;
+	public AudioClip punchedSound;
+	public AudioClip paso1;
+	public AudioClip paso2;
+	public AudioClip paso3;
+	public AudioClip paso4;
+	public AudioClip paso5;
+	public AudioClip paso6;
+
+	public AudioClip step1;
+	public AudioClip step2;
+	public AudioClip step3;
+	public AudioClip step4;
+	public AudioClip step5;
+	public AudioClip step6;
+
+	int lastStep = 0;
+
+	public LayerMask layerMask;
+	public LayerMask empujarMask;
+	public AudioSource audioSrc;
+	public SkinnedMeshRenderer shapekeys;
+	public bool skinCurvesDeleted = false;
+	public bool alternativo;
+
+	public GameObject mainCamera;
+	public MainScript mainScript;
+	public Collider leftDPad;
+	public Collider rightDPad;
+	public float speed;
+	public float angle;
+	public float axisSimulation;
+	public bool sinPulsar;
+	public bool sinMover;
+	public float x;
+
+	private float timeLastTouch;
+	public bool derrotaDone;
+
+	public enum RabbitState
+	{
+		Idle,
+		Walking,
+		Jumping,
+		Falling,
+		Landing,
+		Taken,
+		TakenBySpider,
+		Thrown,
+		Ahogado,
+		Repelido
+	}
+
+	public RabbitState _characterState;
+
+	public enum RabbitDirection
+	{
+		Left,
+		Right,
+		Stop
+	}
+
+	public RabbitDirection _characterDirection;
+
+	public bool introDone;
+
+	public bool debug;
+	public bool debug2;
+
+	public float rotationStartTime;
+	public float rotationLength;
+	public Quaternion rotationTarget;
+
+	private float timeStamp;
+	private float timeLastFrame2;
+	public bool girando=false;
+	public float horizontalForce;
+	public int saltos;
+	public float timeLastJump;
+	public bool topaOrejas;
+	public bool topando;
+	public bool isOnTurtle;
+	public bool onBomb;
+	public GameObject caja;
+	public float timeAhogado;
+
+	public bool angryControl;
+	public float angryValue;
+	public float angryOffset;
+	private float timeStartEyes = 0;
+	private float eyesValue = 0;
+	public bool doubleEye;
+
+	public GameObject spider;
+	public float startTime;
+	public float journeyTime;
+	public Vector3 target;
+	public Quaternion targetRot;
+
+	private bool playSusto;
+	public bool playDerecha;
+	public bool playTorito;
+
 	public Rabbit() {
 		speed = 5.0f;
 		angryValue = 0.05f;

@@ -60,6 +60,7 @@ public partial class Turtle : IBPlayer
 	
 	// --Introducción
 	private TurtleState _characterState = TurtleState.Idle;
+	private TurtleDirection _characterDirection;
 	
 	private bool introDone = false;
 	

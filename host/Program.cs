@@ -1,0 +1,103 @@
+// The start: plays the engine's part for the game's scripts. It loads the boot scene Loader2, builds the scenes
+// and prefabs the code asks for (Scenes.cs, Prefabs.cs), runs frames and reads typed commands, one a line:
+//   wait N          run N frames
+//   hold KEY N      keep KEY down for N frames (keys and pad buttons as src/ProjectSettings/InputManager.txt names them)
+//   press KEY       KEY down for one frame, then up for one
+//   pads N          N game pads plugged in
+//   show PATH       the stand-in for the screen: whether that object is active, where it is, its children and components
+//   quit            end the run
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Run(Console.In);
+        return 0;
+    }
+
+    public static void Run(TextReader input)
+    {
+        Scenes.Register();
+        Prefabs.Register();
+        Application.LoadLevel("Loader2");
+        Engine.Frame();
+        string line;
+        while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            string rest = string.Join(" ", words.Skip(1));
+            int n;
+            switch (words[0])
+            {
+                case "wait":
+                    Frames(int.Parse(rest));
+                    break;
+                case "hold":
+                    string key = string.Join(" ", words.Skip(1).Take(words.Length - 2));
+                    Input.SetKey(key, true);
+                    Frames(int.Parse(words[words.Length - 1]));
+                    Input.SetKey(key, false);
+                    break;
+                case "press":
+                    Input.SetKey(rest, true);
+                    Frames(1);
+                    Input.SetKey(rest, false);
+                    Frames(1);
+                    break;
+                case "pads":
+                    Input.SetJoysticks(int.Parse(rest));
+                    break;
+                case "show":
+                    Show(rest);
+                    break;
+                case "quit":
+                    return;
+                default:
+                    Console.WriteLine("? " + line.Trim() + " (wait N, hold KEY N, press KEY, pads N, show PATH, quit)");
+                    break;
+            }
+        }
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count && !Engine.QuitRequested; i++) Engine.Frame();
+    }
+
+    static void Show(string path)
+    {
+        GameObject go = Engine.SceneObjects().FirstOrDefault(g => Path(g) == path || Path(g) == "/" + path);
+        if (go == null)
+        {
+            Console.WriteLine("show " + path + ": none");
+            return;
+        }
+        Transform t = go.transform;
+        Console.WriteLine("show " + path + ": " + (go.activeInHierarchy ? "active" : "inactive") + " at " + t.position + " rotation " + t.eulerAngles);
+        foreach (Component c in go.GetComponents(typeof(Component)))
+            if (!(c is Transform)) Console.WriteLine("  component " + c.GetType().Name + Describe(c));
+        foreach (Transform child in t)
+            Console.WriteLine("  child " + child.name + (child.gameObject.activeSelf ? "" : " (inactive)"));
+    }
+
+    static string Describe(Component c)
+    {
+        AudioSource audio = c as AudioSource;
+        if (audio != null) return " clip " + (audio.clip == null ? "none" : audio.clip.name) + " volume " + audio.volume + (audio.isPlaying ? " playing" : " stopped") + (audio.loop ? " loop" : "");
+        Texto label = c as Texto;
+        if (label != null) return " text \"" + label.text + "\"";
+        Behaviour b = c as Behaviour;
+        return b != null && !b.enabled ? " (disabled)" : "";
+    }
+
+    static string Path(GameObject go)
+    {
+        return go.transform.parent == null ? "/" + go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+    }
+}

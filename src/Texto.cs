@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// A label of the menus and the HUD: the scripts send it the text to show, or the key of a
+/// translated text, and its colour.
+/// </summary>
+[System.Serializable]
+public class Texto : MonoBehaviour {
+
+	public string text;
+	public string key;
+	public Color color = Color.white;
+
+	public virtual void SetText(string t)
+	{
+		text = t;
+	}
+
+	public virtual void SetKey(string k)
+	{
+		key = k;
+		text = k;
+	}
+
+	public virtual void SetColor(Vector4 c)
+	{
+		color = new Color(c.x, c.y, c.z, c.w);
+	}
+
+	public virtual void SetAlpha(float a)
+	{
+		color.a = a;
+	}
+}

@@ -1,0 +1,91 @@
+// Stand-in for Unity's UnityEngine.Component, Behaviour and MonoBehaviour (the engine is not available here):
+// the component's links to its GameObject, enabled state, Invoke and coroutines.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        [NonSerialized] internal GameObject owner;
+
+        public GameObject gameObject { get { return owner; } }
+        public Transform transform { get { return owner.transform; } }
+        public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
+        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        public bool CompareTag(string t) { return owner.tag == t; }
+
+        public Component GetComponent(Type type) { return owner.GetComponent(type); }
+        public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
+        public Component GetComponent(string type) { return owner.GetComponent(type); }
+        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
+        public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
+        public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
+        public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
+        public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
+        public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
+
+        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
+        public void BroadcastMessage(string methodName, object value) { owner.BroadcastMessage(methodName, value); }
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
+
+        public Rigidbody rigidbody { get { return owner.rigidbody; } }
+        public Collider collider { get { return owner.collider; } }
+        public Renderer renderer { get { return owner.renderer; } }
+        public AudioSource audio { get { return owner.audio; } }
+        public Animation animation { get { return owner.animation; } }
+        public Camera camera { get { return owner.camera; } }
+        public Light light { get { return owner.light; } }
+        public ParticleSystem particleSystem { get { return owner.particleSystem; } }
+    }
+
+    public class Behaviour : Component
+    {
+        bool enabledState = true;
+
+        public bool enabled
+        {
+            get { return enabledState; }
+            set
+            {
+                if (enabledState == value) return;
+                enabledState = value;
+                if (this is MonoBehaviour && owner != null && owner.activeInHierarchy && ((MonoBehaviour)this).awakened)
+                    Engine.Call(this, value ? "OnEnable" : "OnDisable", null, false);
+            }
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        [NonSerialized] internal bool awakened;
+        [NonSerialized] internal bool started;
+
+        public bool useGUILayout = true;
+
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            IEnumerator routine = Engine.CallForResult(this, methodName, value) as IEnumerator;
+            return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
+        }
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+}

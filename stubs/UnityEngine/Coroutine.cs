@@ -1,0 +1,44 @@
+// Stand-in for Unity's coroutine types (the engine is not available here): Coroutine, YieldInstruction,
+// WaitForSeconds, WaitForFixedUpdate, WaitForEndOfFrame and AsyncOperation.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly string name;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object wait;
+        internal float resumeAt;
+        internal int lastFrame = -1;
+        internal bool done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        {
+            this.owner = owner;
+            this.name = name;
+            stack.Push(routine);
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+        public float progress { get; internal set; }
+        public bool allowSceneActivation = true;
+        public int priority;
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as `dotnet run --project host` does, in its own process, feeds it typed commands and gives
+// back what it printed; each run keeps its saves in a folder of its own.
+public static class HostRun
+{
+    public static string NewDataPath()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(path);
+        return path;
+    }
+
+    public static string Run(string commands, string dataPath = null)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+            WorkingDirectory = AppContext.BaseDirectory,
+        };
+        start.Environment["PERSISTENT_DATA_PATH"] = dataPath ?? NewDataPath();
+        using (Process host = Process.Start(start))
+        {
+            host.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
+            host.StandardInput.Close();
+            string output = host.StandardOutput.ReadToEnd();
+            host.WaitForExit();
+            return output;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class SavingSystemTests : IDisposable
+{
+    public SavingSystemTests()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", HostRun.NewDataPath());
+        Engine.Reset();
+        new GameObject("SavingSystem", typeof(SavingSystem));
+        Engine.Frame();
+    }
+
+    public void Dispose() { Engine.Reset(); }
+
+    [Fact]
+    public void TheRecordIsTenThousandUntilOneIsSaved()
+    {
+        Assert.Equal(10000, SavingSystem.Instance().LoadRecord());
+        SavingSystem.Instance().SaveRecord(1234);
+        Assert.Equal(1234, SavingSystem.Instance().LoadRecord());
+    }
+}

@@ -1,0 +1,41 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    const string Panel = "/HUD/MainHUD/Camera/Anchor/Panel";
+
+    [Fact]
+    public void BootLoadsTheScenesAndShowsTheTitle()
+    {
+        string output = HostRun.Run("wait 100;show " + Panel + "/mainScreen;show /Camera;press space;wait 30;show " + Panel + "/demoRapida/Label");
+        Assert.Contains("Pronto empezamos a cargar", output);
+        Assert.Contains("LOADED: MenuMain", output);
+        Assert.Contains("LOADED: Level1", output);
+        Assert.Contains("Loader loaded", output);
+        Assert.Contains("show " + Panel + "/mainScreen: active", output);
+        Assert.Contains("component AudioSource clip mainThemeMusic volume 1 playing loop", output);
+        Assert.Contains("text \"jugar\"", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void TheTitleExitAsksAndQuits()
+    {
+        string output = HostRun.Run("wait 100;press space;wait 30;hold down 3;wait 40;hold down 3;wait 40;press space;wait 60;press space;wait 60");
+        Assert.Contains("Saliendo...", output);
+        Assert.Contains("Application.Quit", output);
+    }
+
+    [Fact]
+    public void HoldingRAtBootDeletesTheRecordAndTheProfiles()
+    {
+        string data = HostRun.NewDataPath();
+        File.WriteAllText(Path.Combine(data, "record.ibg"), "");
+        File.WriteAllText(Path.Combine(data, "profile2.ibg"), "");
+        HostRun.Run("hold r 2", data);
+        Assert.False(File.Exists(Path.Combine(data, "record.ibg")));
+        Assert.False(File.Exists(Path.Combine(data, "profile2.ibg")));
+    }
+}

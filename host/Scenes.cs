@@ -142,7 +142,7 @@ public static class Scenes
             logic.GetType().GetField("bombaM" + i).SetValue(logic, indicator.gameObject);
         }
         Hud(logic);
-        OptionsMenu();
+        OptionsMenu.Build();
         camera.AddComponent<LevelLoader>();
         camera.AddComponent<SmoothFollow2D>();
         camera.AddComponent<Informe>();
@@ -180,33 +180,6 @@ public static class Scenes
             indicator.labelVidas = izq.labelVidas;
             indicator.sol = der.sol;
         }
-    }
-
-    // The options screen: its two panels and the option widgets, each a menu element with a collider.
-    static void OptionsMenu()
-    {
-        string root = "/Options";
-        Options options = Get<Options>(Make(root));
-        options.panel1 = Make(root + "/Panel1");
-        Make(root + "/Panel1/CameraFront/Anchor");
-        options.panelFondo = Make(root + "/PanelFondo");
-        string[] names = { "vSyncGO", "fullScreenGO", "resolutionGO", "qualityGO", "languageGO", "musicGO", "fxGO", "reiniciarGO",
-            "botonCancelar", "botonControles", "botonReset", "botonAplicar" };
-        GameObject previous = null;
-        foreach (string name in names)
-        {
-            GameObject go = Make(root + "/Panel1/CameraFront/Anchor/" + name, typeof(BoxCollider));
-            MenuElement element = go.AddComponent<MenuElement>();
-            element.rootMenu = options;
-            if (previous != null)
-            {
-                element.elementoArriba = previous;
-                previous.GetComponent<MenuElement>().elementoAbajo = go;
-            }
-            options.GetType().GetField(name).SetValue(options, go);
-            previous = go;
-        }
-        options.defaultElement = options.languageGO;
     }
 
     static void Level1()

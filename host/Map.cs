@@ -17,7 +17,7 @@ public static class Map
         mapa.Aro = Scenes.Make("/Mapa/Aro", typeof(ParticleSystem));
         mapa.EfectoAro = mapa.Aro.particleSystem;
         mapa.luz = Scenes.Make("/Mapa/Luz", typeof(Light)).light;
-        mapa.cartel = Scenes.Make("/Mapa/Cartel");
+        mapa.cartel = Scenes.Make("/Mapa/Cartel", typeof(MeshRenderer), typeof(CartelDemo));
         Casilla[] tiles = new Casilla[9];
         for (int i = 0; i < tiles.Length; i++)
         {

@@ -253,6 +253,6 @@ public static class Scenes
         Make("/ISLA");
         Make("/SUIMONO_Module");
         Make("/SUIMONO_Surface");
-        Make("/cameraMapa", typeof(Camera));
+        Make("/cameraMapa", typeof(Camera), typeof(Animation), typeof(CameraMapa)).transform.position = new Vector3(0f, 40f, -60f);
     }
 }

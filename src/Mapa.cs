@@ -59,6 +59,10 @@ public partial class Mapa : MonoBehaviour
 	public GameObject cartel; //El cartel que aviso que es DEMO
 
 	public Light luz;
+
+	bool sinPulsar;
+
+	float tiempoListo;
 			
 	public Mapa ()
 	{
@@ -206,6 +210,10 @@ public partial class Mapa : MonoBehaviour
 	public virtual void Listo ()
 	{
 		listo = true;
+		pulsado = false;
+		// A square just completed keeps the map waiting while it shows its completion.
+		if (casillaActual != null && casillaActual.completada)
+			tiempoListo = Time.time + casillaActual.esperaAlCompletar;
 	}
 
 	public virtual void NoListo ()
@@ -219,7 +227,84 @@ public partial class Mapa : MonoBehaviour
 		foreach (Casilla c in Casillas) {
 			c.Reset ();
 		}
+		// The animals are shown again on their first squares and the ring goes to the first one.
+		for (int i=0; i<personajes.Count; i++) {
+			personajes [i].gameObject.SetActive (true);
+			personajes [i].SetCasilla (Casillas [i]);
+			personajes [i].Reset ();
+			personajes [i].SetMapa (this);
+		}
+		Teletransport (0);
 		Listo ();
+	}
+
+	public virtual void Update ()
+	{
+		// The light follows the time of day of the next level, dimmer on the boss square.
+		timeOfDay = mainScript.GetDayArray () [mainScript.dayIndex % mainScript.GetDayArray ().Count];
+		luz.intensity = (casillaActual.casillaBoss || timeOfDay == GroundScript.TimeOfDay.night) ? 0.3f : (timeOfDay == GroundScript.TimeOfDay.day) ? 1f : 0.6f;
+
+		if (!GetListo () || mainScript.paused || Options.Instance ().isVisible || Time.time < tiempoListo)
+			return;
+
+		float h = IBInput.Instance ().GetHorizontal (1);
+		float v = IBInput.Instance ().GetVertical (1);
+		bool accion = IBInput.Instance ().GetAction (1);
+		// One move or one press each time the controls are let go.
+		if (!sinPulsar) {
+			sinPulsar = Mathf.Abs (h) < 0.1f && Mathf.Abs (v) < 0.1f && !accion;
+			return;
+		}
+
+		Casilla destino = null;
+		if (h > 0.1f)
+			destino = Elegir (casillaActual.right, casillaActual.rightAlternativo);
+		else if (h < -0.1f)
+			destino = Elegir (casillaActual.left, casillaActual.leftAlternativo);
+		else if (v > 0.1f)
+			destino = Elegir (casillaActual.up, casillaActual.upAlternativo);
+		else if (v < -0.1f)
+			destino = Elegir (casillaActual.down, casillaActual.downAlternativo);
+
+		if (destino != null) {
+			sinPulsar = false;
+			if (destino.activa && mainScript.soles >= SolesNecesarios (destino)) {
+				Sonido (moveMenuSound);
+				CambiarCasilla (destino.id);
+			} else
+				Sonido (errorSound);
+		} else if (accion) {
+			sinPulsar = false;
+			List<int> niveles = mainScript.fullVersion ? casillaActual.levels : (mainScript.versionFeria && mainScript.numeroJugadores == 1) ? casillaActual.levelsRapida : casillaActual.levelsDemo;
+			if (niveles.Count == 0) {
+				Sonido (errorSound);
+				return;
+			}
+			pulsado = true;
+			Sonido (selectMenuSound);
+			mainScript.SetLevels (niveles);
+			StartCoroutine (PlayFromMap ());
+		}
+	}
+
+	// The square in that direction, or its alternative when that one is not open yet.
+	public virtual Casilla Elegir (Casilla casilla, Casilla alternativo)
+	{
+		if ((casilla == null || !casilla.activa) && alternativo != null)
+			return alternativo;
+		return casilla;
+	}
+
+	public virtual int SolesNecesarios (Casilla casilla)
+	{
+		return (mainScript.versionFeria && mainScript.numeroJugadores == 1) ? casilla.solesNecesariosRapida : casilla.solesNecesarios;
+	}
+
+	public virtual void Sonido (AudioClip clip)
+	{
+		audio.clip = clip;
+		audio.volume = Preferences.GetFXVolume () / 100f;
+		audio.Play ();
 	}
 
 	public virtual Casilla GetCasillaActual ()

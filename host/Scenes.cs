@@ -141,8 +141,7 @@ public static class Scenes
             indicator.flecha = Make(ui + "/Bomba" + i + "/Flecha", typeof(MeshRenderer));
             logic.GetType().GetField("bombaM" + i).SetValue(logic, indicator.gameObject);
         }
-        Profiles(logic, camera, ui);
-        PlayerSlots(logic, camera, ui);
+        ProfileMenu.Build(logic, camera, ui);
         Hud(logic);
         OptionsMenu.Build();
         camera.AddComponent<LevelLoader>();
@@ -150,59 +149,6 @@ public static class Scenes
         camera.AddComponent<Informe>();
         camera.AddComponent<InformeGA>();
         cameraM.SetActive(false);
-    }
-
-    // The three save-slot cards, each a button to its Perfil handler, and the buttons under them.
-    static void Profiles(GameLogic logic, GameObject camera, string ui)
-    {
-        Profile[] cards = new Profile[3];
-        for (int i = 0; i < 3; i++)
-        {
-            string path = ui + "/profile" + (i + 1);
-            GameObject go = Button(path, camera, "Perfil" + (i + 1));
-            cards[i] = Get<Profile>(go);
-            cards[i].profileNumber = i + 1;
-            cards[i].startPositionx = -376.7585f + 409.3545f * i;
-            foreach (string label in new[] { "Background", "Numero", "newLabel", "percentLabel", "corazonLabel", "solLabel", "border" })
-                Make(path + "/" + label, typeof(Texto));
-            foreach (string field in new[] { "newLabel", "percentLabel", "corazonLabel", "solLabel", "border" })
-                typeof(Profile).GetField(field).SetValue(cards[i], Make(path + "/" + field));
-            cards[i].corazon = Make(path + "/corazon");
-            cards[i].sol = Make(path + "/sol");
-            cards[i].textura = Make(path + "/textura");
-            cards[i].cornerBox = Make(path + "/cornerBox", typeof(BoxCollider), typeof(CornerBox));
-            cards[i].cornerBox.GetComponent<CornerBox>().profileNumber = i + 1;
-            typeof(GameLogic).GetField("profile" + (i + 1)).SetValue(logic, go);
-        }
-        for (int i = 0; i < 3; i++)
-        {
-            cards[i].elementoIzquierda = cards[(i + 2) % 3];
-            cards[i].elementoDerecha = cards[(i + 1) % 3];
-            cards[i].cornerBox.GetComponent<CornerBox>().cornerBoxIzq = cards[(i + 2) % 3].cornerBox.GetComponent<CornerBox>();
-            cards[i].cornerBox.GetComponent<CornerBox>().cornerBoxDer = cards[(i + 1) % 3].cornerBox.GetComponent<CornerBox>();
-            cards[i].gameObject.SetActive(false);
-        }
-        logic.backButton1 = Button(ui + "/backButton1", camera, "Volver");
-        logic.deleteButton = Button(ui + "/deleteButton", camera, "BorrarPerfil");
-        logic.copyButton = Button(ui + "/copyButton", camera, "CopiarPerfil");
-    }
-
-    // The three buttons for the number of players, each with its pad and keyboard icons.
-    static void PlayerSlots(GameLogic logic, GameObject camera, string ui)
-    {
-        for (int i = 1; i <= 3; i++)
-        {
-            string path = ui + "/playerNum" + i;
-            GameObject go = Button(path, camera, "JugarYa");
-            PlayerNum slot = Get<PlayerNum>(go);
-            slot.number = i;
-            foreach (string icon in new[] { "mando1", "mando2", "mando3", "teclado" })
-                typeof(PlayerNum).GetField(icon).SetValue(slot, Make(path + "/" + icon, typeof(MeshRenderer)));
-            slot.numeroLabel = Make(path + "/numeroLabel", typeof(Texto));
-            slot.background = Make(path + "/background", typeof(Texto));
-            typeof(GameLogic).GetField("playerNum" + i).SetValue(logic, go);
-        }
-        logic.backButton2 = Button(ui + "/backButton2", camera, "Volver");
     }
 
     // The two panels of the in-game HUD: lives and character markers on the left, suns and record on the right.

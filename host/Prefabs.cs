@@ -13,6 +13,7 @@ public static class Prefabs
         Engine.Prefabs["Characters/Eva"] = () => Rabbit("Eva");
         Engine.Prefabs["Characters/Turtle"] = Turtle;
         Engine.Prefabs["Characters/Bomb"] = Bomb;
+        Engine.Prefabs["Prefabs/PredictionLine"] = () => new GameObject("PredictionLine", typeof(LineRenderer), typeof(PredictionLine));
     }
 
     static GameObject Part(GameObject parent, string name, params Type[] components)
@@ -31,7 +32,9 @@ public static class Prefabs
         go.rigidbody.isKinematic = true;
         go.rigidbody.useGravity = false;
         go.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezeRotation;
-        Part(go, mesh, typeof(SkinnedMeshRenderer)).renderer.enabled = false;
+        Renderer body = Part(go, mesh, typeof(SkinnedMeshRenderer)).renderer;
+        body.enabled = false;
+        body.sharedMaterials = new[] { new Material { name = "Piel" }, new Material { name = "Pelo" }, new Material { name = "Pelo2" } };
         GameObject select = Part(go, "SelectSphere", typeof(SphereCollider));
         select.collider.enabled = false;
         ((SphereCollider)select.collider).isTrigger = true;
@@ -45,7 +48,12 @@ public static class Prefabs
         go.GetComponent<Penguin>().mesh = go.transform.Find("PenguinMesh").gameObject;
         return go;
     }
-    static GameObject Rabbit(string name) { return Character(name, typeof(Rabbit), "RabbitMesh"); }
+    static GameObject Rabbit(string name)
+    {
+        GameObject go = Character(name, typeof(Rabbit), "RabbitMesh");
+        Scenes.Art(go.AddComponent<Takeable>());
+        return go;
+    }
     static GameObject Turtle()
     {
         GameObject go = Character("Turtle", typeof(Turtle), "Tortuga");
@@ -58,9 +66,12 @@ public static class Prefabs
         GameObject go = new GameObject("Bomb", typeof(Rigidbody), typeof(SphereCollider), typeof(SkinnedMeshRenderer), typeof(Animation), typeof(AudioSource));
         go.collider.enabled = false;
         go.renderer.enabled = false;
+        go.renderer.sharedMaterials = new[] { new Material { name = "Detalles" }, new Material { name = "Bomba" } };
         go.rigidbody.isKinematic = true;
         go.rigidbody.useGravity = false;
-        Scenes.Art(go.AddComponent<Bomba>());
+        Bomba bomba = go.AddComponent<Bomba>();
+        Scenes.Art(bomba);
+        bomba.groundLayerMask = bomba.collisionLayerMask = 1 << Levels.GroundLayer;
         return go;
     }
 }

@@ -24,6 +24,7 @@ public static class Program
     {
         Scenes.Register();
         Prefabs.Register();
+        Levels.Register();
         Application.LoadLevel("Loader2");
         Engine.Frame();
         string line;

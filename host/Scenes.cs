@@ -87,6 +87,14 @@ public static class Scenes
         return go;
     }
 
+    // Scenery that shows a day or a night look.
+    static GameObject Scenery(string path)
+    {
+        GameObject go = Make(path, typeof(MeshRenderer));
+        Art(go.AddComponent<FondoDiaNoche>());
+        return go;
+    }
+
     static void Loader2()
     {
         Make("/Preferences", typeof(Preferences));
@@ -101,9 +109,12 @@ public static class Scenes
         Make("/HUD").transform.position = new Vector3(0f, -1000f, 0f);
         Make("/Options").transform.position = new Vector3(0f, -2000f, 0f);
         Get<MeshRenderer>(Make("/HUD/MainHUD/Camera/Anchor/Panel/FadeMesh"));
-        Make("/Background1");
+        Make("/HUD/MainHUD/Camera/Anchor/Panel/LeftArrow", typeof(BoxCollider));
+        Make("/HUD/MainHUD/Camera/Anchor/Panel/RightArrow", typeof(BoxCollider));
+        Scenery("/Background1");
         GameObject cameraM = Make("/CameraM", typeof(Camera), typeof(SmoothFollowMap));
         Make("/Pause Controller", typeof(EleckTek.PauseController));
+        Make("/CreadorDeMechas");
         Make("/SavingSystem", typeof(SavingSystem));
         Make("/IBInput", typeof(IBInput));
         Pool pool = Make("/Pool", typeof(Pool)).GetComponent<Pool>();
@@ -116,6 +127,8 @@ public static class Scenes
         Art(logic);
         logic.cameraM = cameraM;
         string ui = "/HUD/MainHUD/Camera/Anchor/Panel";
+        logic.emptySonido = Make("/emptySonido", typeof(AudioSource));
+        Art(logic.emptySonido.AddComponent<sonidos>());
         logic._continuar = Button(ui + "/Continuar", camera, "Continuar");
         logic._reiniciar = Button(ui + "/Reiniciar", camera, "Reiniciar");
         logic._salir = Button(ui + "/Salir", camera, "Salir");
@@ -144,7 +157,12 @@ public static class Scenes
         ProfileMenu.Build(logic, camera, ui);
         Hud(logic);
         OptionsMenu.Build();
-        camera.AddComponent<LevelLoader>();
+        LevelLoader loader = camera.AddComponent<LevelLoader>();
+        Art(loader);
+        loader.cieloCilindro = Make("/CieloCilindro", typeof(MeshRenderer));
+        loader.colinas = Scenery("/Colinas");
+        loader.colinasAbajo = Scenery("/ColinasAbajo");
+        loader.colinasC = Scenery("/ColinasC");
         camera.AddComponent<SmoothFollow2D>();
         camera.AddComponent<Informe>();
         camera.AddComponent<InformeGA>();
@@ -165,10 +183,10 @@ public static class Scenes
         der.sol = Make(right + "/Soles/sol");
         der.labelSoles = Make(right + "/Soles/labelSoles", typeof(Texto), typeof(Animation));
         der.labelRecord = Make(right + "/Record/labelRecord", typeof(Texto));
-        der.labelPuntos = Make(right + "/Record/labelPuntos", typeof(Texto));
-        der.sol1 = Make(right + "/Soles/sol1", typeof(MeshRenderer));
-        der.sol2 = Make(right + "/Soles/sol2", typeof(MeshRenderer));
-        der.sol3 = Make(right + "/Soles/sol3", typeof(MeshRenderer));
+        der.labelPuntos = Make(right + "/Record/labelPuntos", typeof(Texto), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
+        der.sol1 = Make(right + "/Soles/sol1", typeof(MeshRenderer), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
+        der.sol2 = Make(right + "/Soles/sol2", typeof(MeshRenderer), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
+        der.sol3 = Make(right + "/Soles/sol3", typeof(MeshRenderer), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
         foreach (CheckPlaying panel in new[] { izq, der })
         {
             panel.cameraM = GameObject.Find("/CameraM");
@@ -185,7 +203,6 @@ public static class Scenes
 
     static void Level1()
     {
-        Make("/CreadorDeMechas");
         Make("/Misterios", typeof(Misterio));
         Mapa mapa = Map.Build();
         GameLogic logic = GameObject.Find("/Camera").GetComponent<GameLogic>();

@@ -48,7 +48,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material[] shared = new Material[0];
+        Material[] shared = { new Material() };
         Material[] instanced;
         public bool enabled = true;
         public bool castShadows = true;

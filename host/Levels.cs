@@ -1,0 +1,56 @@
+// The level prefabs (Resources "Levels/LevelN") and the suns, in their plainest working form. A level is authored
+// lying down, as LevelLoader stands it up with a -90 degree turn about x: its local (x, y, z) becomes the world's
+// (x, z, -y). Each has its GroundScript, a floor on the ground layer and, on odd levels, the marker of its sun.
+using UnityEngine;
+
+public static class Levels
+{
+    public const int GroundLayer = 8;
+
+    public static void Register()
+    {
+        for (int n = 1; n <= 28; n++)
+        {
+            int level = n;
+            Engine.Prefabs["Levels/Level" + n] = () => Level(level);
+        }
+        Engine.Prefabs["Prefabs/Sol"] = () => Sun("Sol");
+        Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido");
+        Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa");
+    }
+
+    // A child placed and sized in world terms of the stood-up level.
+    public static GameObject Piece(GameObject level, string name, Vector3 worldCenter, Vector3 worldSize)
+    {
+        GameObject go = new GameObject(name, typeof(BoxCollider));
+        go.transform.parent = level.transform;
+        go.transform.localPosition = new Vector3(worldCenter.x, -worldCenter.z, worldCenter.y);
+        ((BoxCollider)go.collider).size = new Vector3(worldSize.x, worldSize.z, worldSize.y);
+        go.layer = GroundLayer;
+        return go;
+    }
+
+    static GameObject Level(int n)
+    {
+        GameObject level = new GameObject("Level" + n, typeof(AudioSource), typeof(MeshRenderer));
+        level.layer = GroundLayer;
+        level.renderer.sharedMaterials = new[] { new Material { name = "Isla" }, new Material { name = "HOLE" }, new Material { name = "HOLE2" } };
+        Scenes.Art(level.AddComponent<GroundScript>());
+        Piece(level, "Suelo", new Vector3(0f, -0.5f, 12.5f), new Vector3(10f, 1f, 50f));
+        if (n % 2 == 1)
+        {
+            GameObject sol = new GameObject("Sol");
+            sol.transform.parent = level.transform;
+            sol.transform.localPosition = new Vector3(0f, -20f, 4f);
+        }
+        return level;
+    }
+
+    static GameObject Sun(string name)
+    {
+        GameObject sol = new GameObject(name, typeof(SphereCollider), typeof(Sol));
+        ((SphereCollider)sol.collider).isTrigger = true;
+        sol.transform.position = new Vector3(15f, 0.5f, 2.5f);
+        return sol;
+    }
+}

@@ -43,6 +43,8 @@ public static class Levels
             sol.transform.parent = level.transform;
             sol.transform.localPosition = new Vector3(0f, -20f, 4f);
         }
+        Prefabs.AddToLevel(level, n);
+        Bombs.AddToLevel(level, n);
         return level;
     }
 

@@ -12,11 +12,9 @@ public static class Prefabs
         Engine.Prefabs["Characters/Rabbit"] = () => Rabbit("Torito");
         Engine.Prefabs["Characters/Eva"] = () => Rabbit("Eva");
         Engine.Prefabs["Characters/Turtle"] = Turtle;
-        Engine.Prefabs["Characters/Bomb"] = Bomb;
-        Engine.Prefabs["Prefabs/PredictionLine"] = () => new GameObject("PredictionLine", typeof(LineRenderer), typeof(PredictionLine));
     }
 
-    static GameObject Part(GameObject parent, string name, params Type[] components)
+    public static GameObject Part(GameObject parent, string name, params Type[] components)
     {
         GameObject go = new GameObject(name, components);
         go.transform.parent = parent.transform;
@@ -48,12 +46,14 @@ public static class Prefabs
         go.GetComponent<Penguin>().mesh = go.transform.Find("PenguinMesh").gameObject;
         return go;
     }
+
     static GameObject Rabbit(string name)
     {
         GameObject go = Character(name, typeof(Rabbit), "RabbitMesh");
         Scenes.Art(go.AddComponent<Takeable>());
         return go;
     }
+
     static GameObject Turtle()
     {
         GameObject go = Character("Turtle", typeof(Turtle), "Tortuga");
@@ -61,17 +61,8 @@ public static class Prefabs
         return go;
     }
 
-    static GameObject Bomb()
+    // What a level holds for the characters (water, crates, buttons), by level number.
+    public static void AddToLevel(GameObject level, int n)
     {
-        GameObject go = new GameObject("Bomb", typeof(Rigidbody), typeof(SphereCollider), typeof(SkinnedMeshRenderer), typeof(Animation), typeof(AudioSource));
-        go.collider.enabled = false;
-        go.renderer.enabled = false;
-        go.renderer.sharedMaterials = new[] { new Material { name = "Detalles" }, new Material { name = "Bomba" } };
-        go.rigidbody.isKinematic = true;
-        go.rigidbody.useGravity = false;
-        Bomba bomba = go.AddComponent<Bomba>();
-        Scenes.Art(bomba);
-        bomba.groundLayerMask = bomba.collisionLayerMask = 1 << Levels.GroundLayer;
-        return go;
     }
 }

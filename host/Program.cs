@@ -25,6 +25,7 @@ public static class Program
         Scenes.Register();
         Prefabs.Register();
         Levels.Register();
+        Bombs.Register();
         Application.LoadLevel("Loader2");
         Engine.Frame();
         string line;

@@ -14,6 +14,8 @@ public static class Levels
             int level = n;
             Engine.Prefabs["Levels/Level" + n] = () => Level(level);
         }
+        // The level camera's intro clips ("Level4") last five seconds; other clips one.
+        Engine.AnimationLength = (animation, clip) => clip.StartsWith("Level") ? 5f : 1f;
         Engine.Prefabs["Prefabs/Sol"] = () => Sun("Sol");
         Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido");
         Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa");

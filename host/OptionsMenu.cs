@@ -1,5 +1,5 @@
 // The options screen of the MenuMain scene: its two panels and the option widgets, each a menu element with a
-// collider, wired as the scene wired them.
+// collider, wired as the scene wired them; and the camera image effects that the quality level switches.
 using UnityEngine;
 
 public static class OptionsMenu
@@ -44,6 +44,8 @@ public static class OptionsMenu
         foreach (GameObject go in new[] { options.botonCancelar, options.botonControles, options.botonReset })
             go.GetComponent<MenuElement>().elementoArriba = options.languageGO;
         options.defaultElement = options.languageGO;
+        Scenes.Get<FastBloom>(Scenes.Make("/Camera/CameraBackground"));
+        Scenes.Get<DepthOfFieldScatter>(Scenes.Make("/Camera"));
     }
 
     static void Checkbox(GameObject go, GameObject receiver, string function)

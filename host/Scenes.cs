@@ -89,7 +89,7 @@ public static class Scenes
 
     static void Loader2()
     {
-        Make("/Preferences", typeof(Preferences));
+        Make("/Preferences", typeof(Preferences), typeof(Efectos));
         Make("/Loader2", typeof(Loader2));
     }
 

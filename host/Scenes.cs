@@ -97,7 +97,7 @@ public static class Scenes
 
     static void Loader2()
     {
-        Make("/Preferences", typeof(Preferences));
+        Make("/Preferences", typeof(Preferences), typeof(Efectos));
         Make("/Loader2", typeof(Loader2));
     }
 

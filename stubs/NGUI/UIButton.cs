@@ -11,6 +11,7 @@ public class UIButton : MonoBehaviour
     public void OnHover(bool isOver) { hovered = isOver && isEnabled; }
     public void OnHoverSpecial(bool isOver) { OnHover(isOver); }
     public void OnPress(bool isPressed) { pressed = isPressed && isEnabled; }
+    public void PlaySound(bool play) { }
 
     public void DisableButton()
     {

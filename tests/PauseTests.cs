@@ -1,0 +1,31 @@
+using Xunit;
+
+public class PauseTests
+{
+    const string Panel = "/HUD/MainHUD/Camera/Anchor/Panel";
+
+    [Fact]
+    public void PauseThenContinueResumesTheLevel()
+    {
+        string output = HostRun.Run(HostRun.ToLevel4 + ";press escape;wait 20;show " + Panel + "/Continuar;press space;wait 30;show " + Panel + "/Continuar");
+        Assert.Contains("Ha pausado el player 1", output);
+        Assert.Contains("show " + Panel + "/Continuar: active", output);
+        Assert.Contains("Previous Time scale = 1.35", output);
+        Assert.Contains("show " + Panel + "/Continuar: inactive", output);
+    }
+
+    [Fact]
+    public void RestartFromThePauseMenuReloadsTheLevel()
+    {
+        string output = HostRun.Run(HostRun.ToLevel4 + ";press escape;wait 20;hold down 3;wait 20;press space;wait 150");
+        Assert.Equal(2, output.Split("Starting Level 4").Length - 1);
+    }
+
+    [Fact]
+    public void QuitFromALevelAsksAndReturnsToTheMap()
+    {
+        string output = HostRun.Run(HostRun.ToLevel4 + ";press escape;wait 20;hold down 3;wait 30;hold down 3;wait 20;press space;wait 30;show " + Panel + "/SEGURO;press space;wait 150;show /CameraM");
+        Assert.Contains("text \"volerAlMapa\"", output);
+        Assert.Contains("show /CameraM: active", output);
+    }
+}

@@ -10,7 +10,8 @@ public static class ProfileMenu
         PlayerSlots(logic, camera, ui);
     }
 
-    // The three save-slot cards, each a button to its Perfil handler, and the buttons under them.
+    // The three save-slot cards, each a button to its Perfil handler with its preview and its corner box (the button
+    // that picks the card to delete or copy), and the buttons under them.
     static void Profiles(GameLogic logic, GameObject camera, string ui)
     {
         Profile[] cards = new Profile[3];
@@ -27,9 +28,11 @@ public static class ProfileMenu
                 typeof(Profile).GetField(field).SetValue(cards[i], Scenes.Make(path + "/" + field));
             cards[i].corazon = Scenes.Make(path + "/corazon");
             cards[i].sol = Scenes.Make(path + "/sol");
-            cards[i].textura = Scenes.Make(path + "/textura");
-            cards[i].cornerBox = Scenes.Make(path + "/cornerBox", typeof(BoxCollider), typeof(CornerBox));
-            cards[i].cornerBox.GetComponent<CornerBox>().profileNumber = i + 1;
+            cards[i].textura = Scenes.Make(path + "/textura", typeof(MeshRenderer));
+            cards[i].textura.AddComponent<RenderTextura>().renderTexture = new RenderTexture { name = "textura" + (i + 1) };
+            cards[i].cornerBox = Scenes.Button(path + "/cornerBox", camera, "BorraCopiaYa");
+            cards[i].cornerBox.AddComponent<MeshRenderer>().enabled = false;
+            cards[i].cornerBox.AddComponent<CornerBox>().profileNumber = i + 1;
             typeof(GameLogic).GetField("profile" + (i + 1)).SetValue(logic, go);
         }
         for (int i = 0; i < 3; i++)
@@ -43,6 +46,7 @@ public static class ProfileMenu
         logic.backButton1 = Scenes.Button(ui + "/backButton1", camera, "Volver");
         logic.deleteButton = Scenes.Button(ui + "/deleteButton", camera, "BorrarPerfil");
         logic.copyButton = Scenes.Button(ui + "/copyButton", camera, "CopiarPerfil");
+        logic.backButton3 = Scenes.Button(ui + "/backButton3", camera, "Volver");
     }
 
     // The three buttons for the number of players, each with its pad and keyboard icons.

@@ -22,10 +22,20 @@ public static class Program
 
     public static void Run(TextReader input)
     {
+        Boot();
+        Commands(input);
+    }
+
+    public static void Boot()
+    {
         Scenes.Register();
         Prefabs.Register();
         Application.LoadLevel("Loader2");
         Engine.Frame();
+    }
+
+    public static void Commands(TextReader input)
+    {
         string line;
         while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
         {
@@ -92,6 +102,10 @@ public static class Program
         if (audio != null) return " clip " + (audio.clip == null ? "none" : audio.clip.name) + " volume " + audio.volume + (audio.isPlaying ? " playing" : " stopped") + (audio.loop ? " loop" : "");
         Texto label = c as Texto;
         if (label != null) return " text \"" + label.text + "\"";
+        UIButton button = c as UIButton;
+        if (button != null && !button.isEnabled) return " (disabled)";
+        Renderer shown = c as Renderer;
+        if (shown != null && !shown.enabled) return " (hidden)";
         Behaviour b = c as Behaviour;
         return b != null && !b.enabled ? " (disabled)" : "";
     }

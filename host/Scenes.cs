@@ -15,7 +15,8 @@ public static class Scenes
         Engine.Scenes["Title"] = Title;
     }
 
-    // An object at a path of names from the root, made where missing.
+    // An object at a path of names from the root, made where missing, on layer 8: the scenes' layer, which the
+    // profile previews keep (LevelLoader.LoadLevelOnly removes the untagged objects of every other layer).
     public static GameObject Make(string path, params Type[] components)
     {
         Transform parent = null;
@@ -29,6 +30,7 @@ public static class Scenes
             if (found == null)
             {
                 go = new GameObject(name);
+                go.layer = 8;
                 if (parent != null)
                 {
                     go.transform.parent = parent;
@@ -192,6 +194,7 @@ public static class Scenes
         logic.conejoMapa = mapa.conejoMapa.gameObject;
         logic.penguinMapa = mapa.penguinMapa.gameObject;
         logic.tortugaMapa = mapa.tortugaMapa.gameObject;
+        SavingSystem.Instance().mapa = mapa;
     }
 
     static void Title()

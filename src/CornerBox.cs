@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Data only: a profile number, two neighbour boxes and a selection flag.
+/// The frame around a save-slot card while deleting or copying: a profile number, two neighbour
+/// boxes and a selection flag; shown on the chosen card, hidden on the others.
 /// </summary>
 [System.Serializable]
 public class CornerBox : MonoBehaviour {
@@ -13,6 +14,14 @@ public class CornerBox : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Start () {
+	}
+
+	public virtual void Show () {
+		renderer.enabled = true;
+	}
+
+	public virtual void Hide () {
+		renderer.enabled = false;
 	}
 
 }

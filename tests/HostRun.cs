@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,6 +15,19 @@ public static class HostRun
         string path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(path);
         return path;
+    }
+
+    // Starts the game in this process instead, for tests that go on to call its objects; Type feeds it commands.
+    public static void Start(string dataPath)
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        Engine.Reset();
+        Program.Boot();
+    }
+
+    public static void Type(string commands)
+    {
+        Program.Commands(new StringReader(commands.Replace(";", "\n")));
     }
 
     public static string Run(string commands, string dataPath = null)

@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayersTests : IDisposable
+{
+    const string Panel = "/HUD/MainHUD/Camera/Anchor/Panel";
+    const string ToPlayers = "wait 100;press space;wait 30;press space;wait 60;press space;wait 10";
+
+    public void Dispose() { Engine.Reset(); }
+
+    [Fact]
+    public void TwoPlayersWithOnePadPutPlayerTwoOnThePad()
+    {
+        string output = HostRun.Run("pads 1;" + ToPlayers + ";press right;wait 5;press space;wait 150;hold joystick 1 button 7 3");
+        Assert.Contains("Completa con versionFeria=False", output);
+        Assert.Contains("Ha pausado el player 2", output);
+    }
+
+    // Each pad opens one more slot, and moving right never lands on a closed one; the last slot open plays with the keyboard for player 1 while pads are fewer
+    // than players. The devices are told apart by their pause buttons.
+    [Theory]
+    [InlineData(0, 1, "escape")]
+    [InlineData(1, 2, "escape", "joystick 1 button 7")]
+    [InlineData(2, 3, "escape", "joystick 1 button 7", "joystick 2 button 7")]
+    public void PadsOpenTheSlotsAndGiveTheDevices(int pads, int players, params string[] pauses)
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        HostRun.Type("pads " + pads + ";" + ToPlayers);
+        for (int slot = 1; slot <= 3; slot++)
+            Assert.Equal(slot <= players, GameObject.Find(Panel + "/playerNum" + slot).GetComponent<UIButton>().isEnabled);
+        HostRun.Type(string.Concat(Enumerable.Repeat("press right;wait 5;", Math.Max(players - 1, 1))) + "press space;wait 80");
+        Assert.Equal(players, MainScript.Instance().numeroJugadores);
+        for (int player = 1; player <= players; player++)
+        {
+            Input.SetKey(pauses[player - 1], true);
+            Assert.True(IBInput.Instance().GetPause(player));
+            Input.SetKey(pauses[player - 1], false);
+        }
+    }
+}

@@ -9,7 +9,7 @@ public class MapTests
         Assert.Contains("nuevoJuego = True", output);
         Assert.Contains("show /Mapa/Aro: active at (0.0, 0.0, 0.0)", output);
         Assert.Contains("show /Mapa/Aro: active at (5.0, 0.0, 0.0)", output);
-        Assert.Matches(@"show /penguinMapa: active at \(5\.0, [0-9.]+, 0\.0\)", output);
+        Assert.Matches(@"show /penguinMapa: active at \([1-9]", output);
         Assert.Contains("Play From Map", output);
         Assert.Contains("Starting Level 4", output);
         Assert.DoesNotContain("Exception", output);

@@ -1,6 +1,7 @@
 // The level prefabs (Resources "Levels/LevelN") and the suns, in their plainest working form. A level is authored
 // lying down, as LevelLoader stands it up with a -90 degree turn about x: its local (x, y, z) becomes the world's
 // (x, z, -y). Each has its GroundScript, a floor on the ground layer and, on odd levels, the marker of its sun.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Levels
@@ -45,9 +46,23 @@ public static class Levels
             sol.transform.parent = level.transform;
             sol.transform.localPosition = new Vector3(0f, -20f, 4f);
         }
+        if (n == 1) Cutscene(level);
         Prefabs.AddToLevel(level, n);
         Bombs.AddToLevel(level, n);
         return level;
+    }
+
+    // Level 1 opens with a short timed scene: a sound, the rabbit and the penguin startled, then a walk to the right.
+    static void Cutscene(GameObject level)
+    {
+        GameObject go = new GameObject("ControlPersonajes", typeof(AudioSource));
+        go.transform.parent = level.transform;
+        ControlPersonajes control = go.AddComponent<ControlPersonajes>();
+        Scenes.Art(control);
+        control.listaAcciones = new List<ControlPersonajes.Accion> { ControlPersonajes.Accion.Sonido,
+            ControlPersonajes.Accion.PlayConejoSusto, ControlPersonajes.Accion.PlayPinguSusto, ControlPersonajes.Accion.AndarRight };
+        control.listaInicios = new List<float> { 0.5f, 1f, 1.5f, 2f };
+        control.listaFinales = new List<float> { 0.5f, 1f, 1.5f, 3f };
     }
 
     static GameObject Sun(string name)

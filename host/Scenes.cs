@@ -107,6 +107,9 @@ public static class Scenes
     {
         GameObject camera = Make("/Camera", typeof(Camera), typeof(AudioSource), typeof(Animation));
         camera.tag = "MainCamera";
+        // The level camera looks across the levels from the side: along x, with the screen's right towards -z.
+        camera.transform.position = new Vector3(-20f, 5f, 10f);
+        camera.transform.rotation = Quaternion.LookRotation(Vector3.right);
         Make("/Camera/CameraBackground");
         Make("/HUD").transform.position = new Vector3(0f, -1000f, 0f);
         Make("/Options").transform.position = new Vector3(0f, -2000f, 0f);

@@ -1,0 +1,13 @@
+using Xunit;
+
+public class SoundTests
+{
+    [Fact]
+    public void TheMapPlaysItsMusicAndQuittingTheRunReportsIt()
+    {
+        string output = HostRun.Run(HostRun.ToMap + ";show /Camera;press escape;wait 20;hold down 3;wait 30;hold down 3;wait 20;press space;wait 30;press space;wait 150");
+        Assert.Contains("component AudioSource clip mapMusic volume 1 playing loop", output);
+        Assert.Contains("InformeGA: event=Informe fullVersion=False", output);
+        Assert.Contains("vidas=5 soles=0 puntos=0", output);
+    }
+}

@@ -44,7 +44,6 @@ public static class Program
             string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) continue;
             string rest = string.Join(" ", words.Skip(1));
-            int n;
             switch (words[0])
             {
                 case "wait":

@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics (the engine is not available here), kept plain: rigidbodies move by their velocity
-// each fixed step and are pushed out of solid colliders; colliders are axis-aligned boxes and spheres from their
-// size, centre and scale; overlaps give the trigger and collision messages; ray, sphere casts and overlap tests
-// run against those shapes with layer masks.
+// each fixed step, are pushed out of solid colliders and slowed by friction on what they stand on; colliders are
+// axis-aligned boxes and spheres from their size, centre and scale; overlaps give the trigger and collision
+// messages, except between layers set to ignore each other; ray, sphere casts and overlap tests run against those
+// shapes with layer masks.
 using System;
 using System.Collections.Generic;
 
@@ -174,6 +175,7 @@ namespace UnityEngine
         public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static readonly HashSet<long> ignored = new HashSet<long>();
+        static readonly HashSet<int> ignoredLayers = new HashSet<int>();
         static Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();
         const float Skin = 0.01f;
 
@@ -187,6 +189,20 @@ namespace UnityEngine
         public static void IgnoreCollision(Collider a, Collider b, bool ignore)
         {
             if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b));
+        }
+
+        // The project's layer collision matrix: pairs of layers whose colliders pass through each other.
+        public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            int pair = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+            if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
+        }
+
+        static bool Ignored(Collider a, Collider b)
+        {
+            int la = a.gameObject.layer, lb = b.gameObject.layer;
+            return ignored.Contains(Key(a, b)) || ignoredLayers.Contains(Math.Min(la, lb) * 32 + Math.Max(la, lb));
         }
 
         static List<Collider> Colliders(int layerMask)
@@ -292,6 +308,15 @@ namespace UnityEngine
             return push;
         }
 
+        // Boxes that overlap or lie within the skin of each other: a body resting on another touches it.
+        static bool Touching(Collider a, Collider b)
+        {
+            Vector3 d = a.WorldCenter - b.WorldCenter, ea = a.Extents, eb = b.Extents;
+            for (int i = 0; i < 3; i++)
+                if (ea[i] + eb[i] - Mathf.Abs(d[i]) < -Skin) return false;
+            return true;
+        }
+
         internal static void Simulate(float dt)
         {
             List<Collider> all = Colliders(AllLayers);
@@ -308,13 +333,14 @@ namespace UnityEngine
                     if (mine.isTrigger || mine.attachedRigidbody != body) continue;
                     foreach (Collider other in all)
                     {
-                        if (other.isTrigger || other.attachedRigidbody == body || ignored.Contains(Key(mine, other))) continue;
+                        if (other.isTrigger || other.attachedRigidbody == body || Ignored(mine, other)) continue;
                         Vector3 push = Penetration(mine, other);
                         if (push.sqrMagnitude <= 1e-12f || push.magnitude < 1e-5f) continue;
                         go.transform.position += body.Constrain(push);
                         Vector3 n = push.normalized;
                         float into = Vector3.Dot(body.velocity, n);
                         if (into < 0f) body.velocity -= n * into;
+                        if (into < 0f && n.y > 0.5f) body.velocity = Rub(body.velocity, n, mine, other, -into);
                     }
                 }
             }
@@ -324,9 +350,9 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra == rb || ignored.Contains(Key(a, b))) continue;
+                    if (ra == null && rb == null || ra == rb || Ignored(a, b)) continue;
                     if (!a.isTrigger && !b.isTrigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-                    if (Penetration(a, b) == Vector3.zero && !Overlaps(a, b.WorldCenter, 0f)) continue;
+                    if (!Touching(a, b)) continue;
                     now[Key(a, b)] = new[] { a, b };
                 }
             foreach (KeyValuePair<long, Collider[]> pair in now)
@@ -334,6 +360,18 @@ namespace UnityEngine
             foreach (KeyValuePair<long, Collider[]> pair in touching)
                 if (!now.ContainsKey(pair.Key) && !pair.Value[0].destroyed && !pair.Value[1].destroyed) Notify(pair.Value[0], pair.Value[1], "Exit");
             touching = now;
+        }
+
+        // Friction on what a body stands on: its slide over the other loses the friction (the two materials'
+        // average, Unity's 0.6 where none is set) times the speed the contact took away, down to none.
+        static Vector3 Rub(Vector3 v, Vector3 n, Collider mine, Collider other, float stopped)
+        {
+            float friction = ((mine.material == null ? 0.6f : mine.material.dynamicFriction) + (other.material == null ? 0.6f : other.material.dynamicFriction)) / 2f;
+            Rigidbody under = other.attachedRigidbody;
+            Vector3 slide = v - (under == null ? Vector3.zero : under.velocity);
+            slide -= n * Vector3.Dot(slide, n);
+            float speed = slide.magnitude;
+            return speed < 1e-6f ? v : v - slide * (Mathf.Min(friction * stopped, speed) / speed);
         }
 
         static void Notify(Collider a, Collider b, string phase)

@@ -92,6 +92,10 @@ public static class Program
     {
         AudioSource audio = c as AudioSource;
         if (audio != null) return " clip " + (audio.clip == null ? "none" : audio.clip.name) + " volume " + audio.volume + (audio.isPlaying ? " playing" : " stopped") + (audio.loop ? " loop" : "");
+        Animation animation = c as Animation;
+        if (animation != null)
+            foreach (AnimationState state in animation)
+                if (animation.IsPlaying(state.name)) return " playing " + state.name;
         Texto label = c as Texto;
         if (label != null) return " text \"" + label.text + "\"";
         Behaviour b = c as Behaviour;

@@ -180,6 +180,7 @@ public static class Scenes
         izq.labelVidas = Make(left + "/Vidas/labelVidas", typeof(Texto), typeof(Animation), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
         foreach (string boton in new[] { "botonPenguin", "botonRabbit", "botonTurtle", "botonEva" })
             izq.GetType().GetField(boton).SetValue(izq, Make(left + "/Marcadores/" + boton, typeof(MarcadorPersonaje), typeof(MarcadorExtra)));
+        Prefabs.Markers(izq);
         der.sol = Make(right + "/Soles/sol");
         der.labelSoles = Make(right + "/Soles/labelSoles", typeof(Texto), typeof(Animation));
         der.labelRecord = Make(right + "/Record/labelRecord", typeof(Texto));

@@ -1,0 +1,48 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class CharacterTests
+{
+    // From the title to a level: a new game, the map, then level 4 (one tile to the right), played until control
+    // passes to the player.
+    const string NewGame = "wait 100;press space;wait 30;press space;wait 60;press space;wait 30;press space;wait 150;";
+    const string Level4 = NewGame + "hold right 3;wait 100;press space;wait 300;";
+    const string Markers = "/HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Marcadores/";
+
+    static Vector3 At(string output, string path, int nth = 0)
+    {
+        Match m = Regex.Matches(output, "show " + Regex.Escape(path) + @": active at \(([-\d.]+), ([-\d.]+), ([-\d.]+)\)")[nth];
+        return new Vector3(Number(m.Groups[1].Value), Number(m.Groups[2].Value), Number(m.Groups[3].Value));
+    }
+
+    static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    [Fact]
+    public void ThePenguinWalksRightLiftsTheBombAndThrowsIt()
+    {
+        string output = HostRun.Run(Level4 + "show /penguin1;hold right 20;show /penguin1;hold left 100;wait 20;press space;wait 40;"
+            + "show /penguin1/bomba1;press space;wait 100;show /bomba1");
+        Assert.True(At(output, "/penguin1", 1).z < At(output, "/penguin1").z - 1f);
+        Assert.Contains("Taking", output);
+        Assert.Contains("show /penguin1/bomba1: active", output);
+        Vector3 bomb = At(output, "/bomba1");
+        Assert.True(bomb.z > 20f && bomb.y < 1.5f);
+        Assert.DoesNotMatch(@"Exception: .* at (Player|Penguin|Bomba)\.", output);
+    }
+
+    [Fact]
+    public void SwitchingSelectsTheRabbitWhichJumpsAndLands()
+    {
+        string output = HostRun.Run(Level4 + "press tab;wait 5;show " + Markers + "botonRabbit;show " + Markers + "botonPenguin;"
+            + "press space;wait 10;show /conejo1;wait 60;show /conejo1");
+        Assert.Contains("target normal = conejo1", output);
+        Assert.Matches(@"botonRabbit: active[^\n]*\n(  [^\n]*\n)*  child Fondo\n", output);
+        Assert.Contains("child Fondo (inactive)", output);
+        Assert.True(At(output, "/conejo1").y > 3f);
+        Assert.Contains("playing jumpAnimation", output);
+        Assert.True(At(output, "/conejo1", 1).y < 1.2f);
+        Assert.Contains("playing landingAnimation", output);
+    }
+}

@@ -6,8 +6,9 @@ using UnityEngine;
 
 public static class Prefabs
 {
-    // The layers the characters' code names: ground 8, the turtle's shell 9, bombs 10, characters 11, carried 14.
-    const int Shell = 9, BombLayer = 10, CharacterLayer = 11, Carried = 14;
+    // The layers the characters' code names: water 4, ground 8, the turtle's shell 9, bombs 10, characters 11,
+    // carried 14.
+    const int Water = 4, Shell = 9, BombLayer = 10, CharacterLayer = 11, Carried = 14;
     const int Ground = 1 << Levels.GroundLayer, Bombs = 1 << BombLayer, Characters = 1 << CharacterLayer;
 
     public static void Register()
@@ -140,8 +141,27 @@ public static class Prefabs
         marcador.fondo.SetActive(false);
     }
 
-    // What a level holds for the characters (water, crates, buttons), by level number.
+    // What a level holds for the characters, by level number: level 1 a button (a plate level with the floor)
+    // before the turtle and, past the right end of the floor, water (a surface to swim on and the trigger above
+    // it); level 4 a crate before the rabbit.
     public static void AddToLevel(GameObject level, int n)
     {
+        if (n == 1)
+        {
+            GameObject boton = Levels.Piece(level, "Boton", new Vector3(0f, 0.02f, 0f), new Vector3(2f, 0.04f, 2.5f));
+            boton.tag = "Button";
+            boton.AddComponent<Button>();
+            Levels.Piece(level, "Agua", new Vector3(0f, -0.5f, -17.5f), new Vector3(10f, 1f, 10f)).layer = Water;
+            GameObject agua = Levels.Piece(level, "AguaTrigger", new Vector3(0f, 1f, -17.5f), new Vector3(10f, 2f, 10f));
+            agua.layer = Water;
+            agua.collider.isTrigger = true;
+        }
+        if (n == 4)
+        {
+            GameObject caja = Levels.Piece(level, "Caja", new Vector3(0f, 0.75f, -9.5f), new Vector3(1.5f, 1.5f, 1.5f));
+            caja.tag = "Caja";
+            caja.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezeRotation;
+            caja.AddComponent<Caja>();
+        }
     }
 }

@@ -30,7 +30,7 @@ using UnityEngine;
   public virtual void OnCollisionStay(Collision collision) {}
   public virtual void OnCollisionExit(Collision collision) {}
   public virtual void OnTriggerEnter(Collider other) {}
-  public virtual void OnTriggerEnxit(Collider other) {}
+  public virtual void OnTriggerExit(Collider other) {}
   
   public virtual void SuperAwake() {}
   public virtual void SuperInit(float shapeAnimOffset, float localScaleY) {}

@@ -2074,7 +2074,7 @@ public class Penguin : Player {
 
 	}
 
-	public override void OnTriggerEnxit(Collider other) {
+	public override void OnTriggerExit(Collider other) {
 
 		if(other.gameObject.layer == 4) {
 			Debug.Log ("Saliendo del agua...");

@@ -5,9 +5,10 @@ using Xunit;
 
 public class CharacterTests
 {
-    // From the title to a level: a new game, the map, then level 4 (one tile to the right), played until control
-    // passes to the player.
+    // From the title to a level: a new game, the map, then the map tile's first level (level 1, or level 4 one
+    // tile to the right), played until control passes to the player.
     const string NewGame = "wait 100;press space;wait 30;press space;wait 60;press space;wait 30;press space;wait 150;";
+    const string Level1 = NewGame + "wait 100;press space;wait 300;";
     const string Level4 = NewGame + "hold right 3;wait 100;press space;wait 300;";
     const string Markers = "/HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Marcadores/";
 
@@ -33,10 +34,10 @@ public class CharacterTests
     }
 
     [Fact]
-    public void SwitchingSelectsTheRabbitWhichJumpsAndLands()
+    public void SwitchingSelectsTheRabbitWhichJumpsLandsAndPushesTheCrate()
     {
         string output = HostRun.Run(Level4 + "press tab;wait 5;show " + Markers + "botonRabbit;show " + Markers + "botonPenguin;"
-            + "press space;wait 10;show /conejo1;wait 60;show /conejo1");
+            + "press space;wait 10;show /conejo1;wait 60;show /conejo1;hold right 80;show /Level4/Caja");
         Assert.Contains("target normal = conejo1", output);
         Assert.Matches(@"botonRabbit: active[^\n]*\n(  [^\n]*\n)*  child Fondo\n", output);
         Assert.Contains("child Fondo (inactive)", output);
@@ -44,5 +45,36 @@ public class CharacterTests
         Assert.Contains("playing jumpAnimation", output);
         Assert.True(At(output, "/conejo1", 1).y < 1.2f);
         Assert.Contains("playing landingAnimation", output);
+        Assert.True(At(output, "/Level4/Caja").z < -10.5f);
+    }
+
+    [Fact]
+    public void TheTurtleWalksOntoTheButtonAndHiddenPressesIt()
+    {
+        string output = HostRun.Run(Level1 + "hold left shift 1;wait 5;hold right 35;wait 10;press space;wait 80;press space;wait 60");
+        Assert.Contains("target normal = tortuga1", output);
+        Assert.Contains("Botón pulsado", output);
+        Assert.Contains("Botón liberado", output);
+    }
+
+    [Fact]
+    public void ThePenguinSwimsInTheWaterAndLeavesIt()
+    {
+        string output = HostRun.Run(Level1 + "hold right 120;hold left 120");
+        Assert.Contains("En el agua...", output);
+        Assert.Contains("Saliendo del agua...", output);
+    }
+
+    [Fact]
+    public void AButtonSentPulsarEveryFrameSinksOnceAndRisesOnRelease()
+    {
+        Engine.Reset();
+        Button button = new GameObject("Boton").AddComponent<Button>();
+        button.Pulsar();
+        button.Pulsar();
+        Assert.Equal(-button.hundimiento, button.transform.position.y, 5);
+        button.Reset();
+        Assert.False(button.pulsado);
+        Assert.Equal(0f, button.transform.position.y, 5);
     }
 }

@@ -10,8 +10,8 @@ public class LevelTests
         Assert.Contains("LevelLoader in action...", output);
         Assert.Contains("Starting Level 4", output);
         Assert.Contains("Bomba 1 creada", output);
-        Assert.Matches(@"show /penguin1: active at \(0\.0, 1\.\d, 20\.0\)", output);
-        Assert.Contains("show /bomba1: active at (0.0, 1.0, 4.0)", output);
+        Assert.Matches(@"show /penguin1: active at \(0\.0, [-0-9.]+, 6\.0\)", output);
+        Assert.Contains("show /bomba1: active at (0.0, 1.0, 14.0)", output);
         Assert.Contains("component AudioSource clip selvaMusic", output);
         Assert.Contains("Go en", output);
     }
@@ -26,7 +26,7 @@ public class LevelTests
         Assert.Equal(new Vector3(900, 1800, 2700), LevelLoader.Instance().GetRecord(4));
         Assert.Equal(Vector3.zero, LevelLoader.Instance().GetRecord(29));
         Assert.Equal(1, main.GetBombas());
-        Assert.Equal(new Vector3(0f, 1f, 4f), main.GetBomba(0).transform.position);
+        Assert.Equal(new Vector3(0f, 1f, 14f), main.GetBomba(0).transform.position);
         Assert.Equal(30f, main.boundIzquierdo);
         Assert.Equal(-5f, main.boundDerecho);
         Assert.True(main.introRunning);

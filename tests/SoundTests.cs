@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class SoundTests
@@ -9,5 +10,17 @@ public class SoundTests
         Assert.Contains("component AudioSource clip mapMusic volume 1 playing loop", output);
         Assert.Contains("InformeGA: event=Informe fullVersion=False", output);
         Assert.Contains("vidas=5 soles=0 puntos=0", output);
+    }
+
+    [Fact]
+    public void ALevelPlaysTheMusicItsFileNames()
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        HostRun.Type(HostRun.ToMap + ";hold right 3;wait 100;press space;wait 100");
+        AudioSource music = MainScript.Instance().audio;
+        Assert.Equal("selvaMusic", music.clip.name);
+        LevelLoader.Instance().InitLevel(8);
+        Assert.Equal("selvaMusicNight", music.clip.name);
+        Assert.True(music.isPlaying);
     }
 }

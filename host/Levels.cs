@@ -62,7 +62,7 @@ public static class Levels
         control.listaAcciones = new List<ControlPersonajes.Accion> { ControlPersonajes.Accion.Sonido,
             ControlPersonajes.Accion.PlayConejoSusto, ControlPersonajes.Accion.PlayPinguSusto, ControlPersonajes.Accion.AndarRight };
         control.listaInicios = new List<float> { 0.5f, 1f, 1.5f, 2f };
-        control.listaFinales = new List<float> { 0.5f, 1f, 1.5f, 3f };
+        control.listaFinales = new List<float> { 0.6f, 1.1f, 1.6f, 3f };
     }
 
     static GameObject Sun(string name)

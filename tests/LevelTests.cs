@@ -42,4 +42,12 @@ public class LevelTests
         float z = GameObject.Find("/Camera").transform.position.z;
         Assert.InRange(z, -5f, 30f);
     }
+
+    [Fact]
+    public void TheFirstLevelPlaysItsTimedOpeningScene()
+    {
+        string output = HostRun.Run(HostRun.ToMap + ";press space;wait 250");
+        Assert.Contains("Starting Level 1", output);
+        Assert.Contains("Effect", output);
+    }
 }

@@ -52,17 +52,16 @@ public static class Levels
         return level;
     }
 
-    // Level 1 opens with a short timed scene: a sound, the rabbit and the penguin startled, then a walk to the right.
+    // Level 1 opens with a short timed scene: a sound, then the characters walk to the right for a second.
     static void Cutscene(GameObject level)
     {
         GameObject go = new GameObject("ControlPersonajes", typeof(AudioSource));
         go.transform.parent = level.transform;
         ControlPersonajes control = go.AddComponent<ControlPersonajes>();
         Scenes.Art(control);
-        control.listaAcciones = new List<ControlPersonajes.Accion> { ControlPersonajes.Accion.Sonido,
-            ControlPersonajes.Accion.PlayConejoSusto, ControlPersonajes.Accion.PlayPinguSusto, ControlPersonajes.Accion.AndarRight };
-        control.listaInicios = new List<float> { 0.5f, 1f, 1.5f, 2f };
-        control.listaFinales = new List<float> { 0.6f, 1.1f, 1.6f, 3f };
+        control.listaAcciones = new List<ControlPersonajes.Accion> { ControlPersonajes.Accion.Sonido, ControlPersonajes.Accion.AndarRight };
+        control.listaInicios = new List<float> { 0.5f, 2f };
+        control.listaFinales = new List<float> { 0.6f, 3f };
     }
 
     static GameObject Sun(string name)

@@ -7,6 +7,7 @@ public static class Bombs
     {
         Engine.Prefabs["Characters/Bomb"] = Bomb;
         Engine.Prefabs["Prefabs/PredictionLine"] = () => new GameObject("PredictionLine", typeof(LineRenderer), typeof(PredictionLine));
+        Engine.Prefabs["Prefabs/Llama"] = Flame;
     }
 
     // What a level holds of bombs' business beyond its bombs, by level number.
@@ -25,6 +26,13 @@ public static class Bombs
         Bomba bomba = go.AddComponent<Bomba>();
         Scenes.Art(bomba);
         bomba.groundLayerMask = bomba.collisionLayerMask = 1 << Levels.GroundLayer;
+        return go;
+    }
+
+    static GameObject Flame()
+    {
+        GameObject go = new GameObject("Llama", typeof(SkinnedMeshRenderer), typeof(Llama));
+        go.tag = "Llama";
         return go;
     }
 }

@@ -119,7 +119,7 @@ public static class Scenes
         Scenery("/Background1");
         GameObject cameraM = Make("/CameraM", typeof(Camera), typeof(SmoothFollowMap));
         Make("/Pause Controller", typeof(EleckTek.PauseController));
-        Make("/CreadorDeMechas");
+        Make("/CreadorDeMechas", typeof(CreadorDeMechas));
         Make("/SavingSystem", typeof(SavingSystem));
         Make("/IBInput", typeof(IBInput));
         Pool pool = Make("/Pool", typeof(Pool)).GetComponent<Pool>();

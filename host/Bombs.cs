@@ -1,4 +1,8 @@
-// The bombs and what burns them: the bomb template the Pool copies, its prediction line, and the level's hazards.
+// The bombs and what burns them: the bomb template the Pool copies, its prediction line, the flame of its fuse, and
+// the level's hazards and props (crusher, door and pads, spiders, pigeons, barrel and watermelon, pineapple), each in
+// the level whose code names it, or in one of its own where the code names none.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Bombs
@@ -8,16 +12,29 @@ public static class Bombs
         Engine.Prefabs["Characters/Bomb"] = Bomb;
         Engine.Prefabs["Prefabs/PredictionLine"] = () => new GameObject("PredictionLine", typeof(LineRenderer), typeof(PredictionLine));
         Engine.Prefabs["Prefabs/Llama"] = Flame;
+        Engine.Prefabs["Prefabs/Explosive"] = () => new GameObject("Explosive", typeof(ParticleSystem), typeof(Explosive));
     }
 
     // What a level holds of bombs' business beyond its bombs, by level number.
     public static void AddToLevel(GameObject level, int n)
     {
+        if (n == 5) Spider(level, 1, new Vector3(-2f, 9f, 10f));
+        if (n == 10) Crusher(level, new Vector3(0f, 1f, 10f));
+        if (n == 12) BarrelAndWatermelon(level);
+        if (n == 13) Pineapple(level, new Vector3(0f, 1f, 10f));
+        if (n == 22) Pigeons(level);
+        if (n == 23)
+        {
+            Spider(level, 2, new Vector3(-2f, 9f, 10f));
+            Place(level, "LuzLLama", new Vector3(-125f, 4f, 4f), typeof(Light));
+        }
+        if (n == 26) Door(level, new Vector3(0f, 1f, 1f), new Vector3(0f, 1f, -1f), new Vector3(0f, 2f, -3.5f));
     }
 
     static GameObject Bomb()
     {
         GameObject go = new GameObject("Bomb", typeof(Rigidbody), typeof(SphereCollider), typeof(SkinnedMeshRenderer), typeof(Animation), typeof(AudioSource));
+        go.tag = "Bomba";
         go.collider.enabled = false;
         go.renderer.enabled = false;
         go.renderer.sharedMaterials = new[] { new Material { name = "Detalles" }, new Material { name = "Bomba" } };
@@ -34,5 +51,136 @@ public static class Bombs
         GameObject go = new GameObject("Llama", typeof(SkinnedMeshRenderer), typeof(Llama));
         go.tag = "Llama";
         return go;
+    }
+
+    // A child of the stood-up level at a world position.
+    static GameObject Place(GameObject level, string name, Vector3 world, params Type[] components)
+    {
+        GameObject go = new GameObject(name, components);
+        go.transform.parent = level.transform;
+        go.transform.localPosition = new Vector3(world.x, -world.z, world.y);
+        return go;
+    }
+
+    // A trigger box in world terms.
+    static GameObject Trigger(GameObject level, string name, Vector3 world, Vector3 size)
+    {
+        GameObject go = Levels.Piece(level, name, world, size);
+        go.collider.isTrigger = true;
+        go.layer = 0;
+        return go;
+    }
+
+    // A block that crushes: bombs in it explode and characters in it are crushed.
+    public static GameObject Crusher(GameObject level, Vector3 world)
+    {
+        GameObject go = Trigger(level, "Aplastador", world, new Vector3(4f, 2f, 2f));
+        go.AddComponent<Aplastador>().aplastante = true;
+        return go;
+    }
+
+    // Two pads that open the door when characters stand on both at once.
+    public static Puerta Door(GameObject level, Vector3 pad1, Vector3 pad2, Vector3 door)
+    {
+        Puerta puerta = Levels.Piece(level, "Puerta", door, new Vector3(4f, 4f, 1f)).AddComponent<Puerta>();
+        CircularKey[] pads = new CircularKey[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject go = Trigger(level, "CFX_Circular" + (i + 1), i == 0 ? pad1 : pad2, new Vector3(3f, 2f, 1.5f));
+            go.AddComponent<ParticleSystemRenderer>();
+            go.AddComponent<ParticleSystem>();
+            go.AddComponent<AudioSource>();
+            pads[i] = go.AddComponent<CircularKey>();
+            Scenes.Art(pads[i]);
+            pads[i].puerta = puerta;
+            go.AddComponent<Resetable>();
+        }
+        pads[0].portal1 = pads[1].portal1 = pads[0];
+        pads[0].portal2 = pads[1].portal2 = pads[1];
+        return puerta;
+    }
+
+    static void Spider(GameObject level, int number, Vector3 world)
+    {
+        GameObject go = Place(level, "Spider" + number, world, typeof(LineRenderer), typeof(Rigidbody), typeof(Animation));
+        go.rigidbody.useGravity = false;
+        ((LineRenderer)go.renderer).SetVertexCount(2);
+        Prefabs.Part(go, "Spider", typeof(SkinnedMeshRenderer)).renderer.sharedMaterials = new[] { new Material { name = "cuerpoSpider" } };
+        Spider spider = go.AddComponent<Spider>();
+        Scenes.Art(spider);
+        spider.spiderNumber = number;
+        spider.layerMask = 1 << 10 | 1 << 11;
+        spider.alturaMinima = 2f;
+    }
+
+    static void Pineapple(GameObject level, Vector3 world)
+    {
+        GameObject go = Place(level, "pineapple", world, typeof(Rigidbody), typeof(SphereCollider), typeof(Takeable), typeof(Resetable), typeof(Pineapple));
+        go.layer = 10;
+    }
+
+    // The barrel, plugged by a spike, whose water runs down a gutter into the pond, and the watermelon wheel a rabbit rolls
+    // to move the gutter.
+    static void BarrelAndWatermelon(GameObject level)
+    {
+        Barril barril = Trigger(level, "Barril", new Vector3(0f, 2f, 24f), new Vector3(2f, 4f, 2f)).AddComponent<Barril>();
+        ParticleSystem[] streams = new ParticleSystem[4];
+        for (int i = 0; i < 4; i++)
+        {
+            streams[i] = Prefabs.Part(barril.gameObject, "Agua" + (i + 1), typeof(ParticleSystem)).particleSystem;
+            streams[i].loop = false;
+        }
+        barril.agua = streams[0];
+        barril.agua2 = streams[1];
+        barril.agua3 = streams[2];
+        barril.agua4 = streams[3];
+        barril.aguagua1 = Prefabs.Part(barril.gameObject, "aguagua1");
+        barril.aguagua2 = Prefabs.Part(barril.gameObject, "aguagua2");
+        GameObject canal = Place(level, "Canal", new Vector3(0f, 3f, 14f));
+        barril.canaleta = Prefabs.Part(canal, "Canaleta").transform;
+        barril.canaleta.localPosition = new Vector3(0f, 0f, 2.2f);
+        GameObject pond = Trigger(level, "AguaBaja", new Vector3(0f, -3.36f, 8f), new Vector3(6f, 4f, 6f));
+        pond.layer = 4;
+        barril.aguaBaja = pond.transform;
+        GameObject pincho = Levels.Piece(level, "Pincho", new Vector3(0f, 2f, 24f), new Vector3(0.5f, 0.5f, 0.5f));
+        pincho.AddComponent<Rigidbody>().isKinematic = true;
+        pincho.layer = 10;
+        pincho.AddComponent<Takeable>();
+        pincho.AddComponent<Resetable>();
+        GameObject go = Levels.Piece(level, "Sandia", new Vector3(0f, 1f, 20f), new Vector3(2f, 2f, 2f));
+        go.AddComponent<AudioSource>();
+        Sandia sandia = go.AddComponent<Sandia>();
+        Scenes.Art(sandia);
+        sandia.canaleta = barril.canaleta;
+        sandia.rueda = Prefabs.Part(go, "Rueda");
+        for (int i = 1; i <= 2; i++)
+            Prefabs.Part(sandia.rueda, "Rueda" + i, typeof(Animation)).animation.clip = new AnimationClip { name = "Girar" };
+        sandia.polvo1 = Prefabs.Part(go, "Polvo1", typeof(ParticleSystem)).particleSystem;
+        sandia.polvo2 = Prefabs.Part(go, "Polvo2", typeof(ParticleSystem)).particleSystem;
+    }
+
+    // Level 22: the pigeon that guards its perch, a flock flying by (half a turn ahead), two bombs and the hole that
+    // follows them.
+    static void Pigeons(GameObject level)
+    {
+        GameObject ninja = Levels.Piece(level, "Paloma", new Vector3(0f, 12f, 20f), new Vector3(1f, 1f, 1f));
+        ninja.AddComponent<Rigidbody>();
+        ninja.AddComponent<Animation>();
+        ninja.AddComponent<AudioSource>();
+        Paloma paloma = ninja.AddComponent<Paloma>();
+        Scenes.Art(paloma);
+        paloma.palomaNinja = true;
+        GameObject flock = Place(level, "Palomas", new Vector3(10f, 15f, 10f), typeof(Animation));
+        flock.AddComponent<HalfAnim>().isHalf = true;
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject bird = Prefabs.Part(flock, "Paloma" + (i + 1), typeof(SphereCollider), typeof(Animation));
+            bird.transform.localPosition = new Vector3(0f, 2f * i, 0f);
+            Paloma p = bird.AddComponent<Paloma>();
+            Scenes.Art(p);
+            p.palomaDerecha = i == 1;
+        }
+        HoleFollowTarget hole = level.AddComponent<HoleFollowTarget>();
+        hole.hole = Place(level, "Hole", new Vector3(0f, 1f, 4f)).transform;
     }
 }

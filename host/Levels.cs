@@ -70,6 +70,8 @@ public static class Levels
         GameObject sol = new GameObject(name, typeof(SphereCollider), typeof(Sol));
         ((SphereCollider)sol.collider).isTrigger = true;
         sol.transform.position = new Vector3(15f, 0.5f, 2.5f);
+        Prefabs.Part(sol, "Luz", typeof(Light));
+        Prefabs.Part(sol, "Circle");
         return sol;
     }
 }

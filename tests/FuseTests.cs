@@ -15,6 +15,15 @@ public class FuseTests : IDisposable
         Engine.Reset();
     }
 
+    // Level 4 started in this process, its log kept, and then the commands.
+    MainScript Level4(string then)
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        Engine.Output = log.Add;
+        HostRun.Type(HostRun.ToLevel4 + then);
+        return MainScript.Instance();
+    }
+
     [Fact]
     public void AFuseBurntDownExplodesItsBombAndCostsALife()
     {
@@ -30,10 +39,7 @@ public class FuseTests : IDisposable
     [Fact]
     public void WaterPutsTheFlameOutForItsShareOfFuseAndTheLastWins()
     {
-        HostRun.Start(HostRun.NewDataPath());
-        Engine.Output = log.Add;
-        HostRun.Type(HostRun.ToLevel4 + ";wait 400");
-        MainScript game = MainScript.Instance();
+        MainScript game = Level4(";wait 400");
         float left = ((List<float>)typeof(IslaBombaScript).GetField("mechaList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game))[0];
         GameObject water = new GameObject("Agua", typeof(BoxCollider));
         water.layer = 4;
@@ -46,5 +52,43 @@ public class FuseTests : IDisposable
         Assert.True(game.GetBomba(0).GetComponent<Bomba>().IsApagada());
         HostRun.Type("wait 5");
         Assert.Contains(log, l => l.StartsWith("Victoria en"));
+    }
+
+    // Level 4 in this process with a crusher put where its bomb is: the bomb explodes and a life goes.
+    [Fact]
+    public void TheCrusherExplodesABombInIt()
+    {
+        MainScript game = Level4("");
+        Bombs.Crusher(game.GetGameLevel(), game.GetBomba(0).transform.position);
+        HostRun.Type("wait 2");
+        Assert.Contains("Collision con bomba", log);
+        Assert.Contains("Derrota", log);
+        Assert.False(game.GetBomba(0).activeSelf);
+        Assert.Equal(4, game.vidas);
+    }
+
+    // Level 26's door and pads, set in the running level: one pad held does nothing, both held open the door and win.
+    [Fact]
+    public void TheDoorOpensWithBothPadsHeldAndWins()
+    {
+        MainScript game = Level4("");
+        game.level = 26;
+        Puerta door = Bombs.Door(game.GetGameLevel(), new Vector3(0f, 1f, -1f), new Vector3(0f, 1f, -3f), new Vector3(0f, 2f, -5f));
+        Body(new Vector3(0f, 1f, -1f));
+        HostRun.Type("wait 150");
+        Assert.DoesNotContain(log, l => l.StartsWith("Victoria en"));
+        Body(new Vector3(0f, 1f, -3f));
+        HostRun.Type("wait 100");
+        Assert.Equal(door.transform.position, GameObject.Find("/Explosive").transform.position);
+        Assert.Contains(log, l => l.StartsWith("Victoria en"));
+    }
+
+    // Something of a character's (layer 11) standing still at that point.
+    static void Body(Vector3 at)
+    {
+        GameObject go = new GameObject("Cuerpo", typeof(BoxCollider), typeof(Rigidbody));
+        go.layer = 11;
+        go.rigidbody.isKinematic = true;
+        go.transform.position = at;
     }
 }

@@ -17,6 +17,7 @@ public static class Levels
         }
         // The level camera's intro clips ("Level4") last five seconds; other clips one.
         Engine.AnimationLength = (animation, clip) => clip.StartsWith("Level") ? 5f : 1f;
+        Engine.Prefabs["Prefabs/Victoria"] = Victory;
         Engine.Prefabs["Prefabs/Sol"] = () => Sun("Sol");
         Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido");
         Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa");
@@ -44,7 +45,7 @@ public static class Levels
         {
             GameObject sol = new GameObject("Sol");
             sol.transform.parent = level.transform;
-            sol.transform.localPosition = new Vector3(0f, -20f, 4f);
+            sol.transform.localPosition = new Vector3(0f, -10f, 3f);
         }
         if (n == 1) Cutscene(level);
         Prefabs.AddToLevel(level, n);
@@ -62,6 +63,19 @@ public static class Levels
         control.listaAcciones = new List<ControlPersonajes.Accion> { ControlPersonajes.Accion.Sonido, ControlPersonajes.Accion.AndarRight };
         control.listaInicios = new List<float> { 0.5f, 2f };
         control.listaFinales = new List<float> { 0.6f, 3f };
+    }
+
+    // The sign after a level is won, with its three stars.
+    static GameObject Victory()
+    {
+        GameObject go = new GameObject("Victoria");
+        PanelPuntos panel = go.AddComponent<PanelPuntos>();
+        Scenes.Art(panel);
+        panel.estrella1 = Prefabs.Part(go, "Estrella1", typeof(Animation));
+        panel.estrella2 = Prefabs.Part(go, "Estrella2", typeof(Animation));
+        panel.estrella3 = Prefabs.Part(go, "Estrella3", typeof(Animation));
+        go.AddComponent<Estrellas>();
+        return go;
     }
 
     static GameObject Sun(string name)

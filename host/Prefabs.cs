@@ -141,6 +141,15 @@ public static class Prefabs
         marcador.fondo.SetActive(false);
     }
 
+    // Water past one end of the floor: a surface to swim on, and the trigger above it, deep enough to put out a flame carried in.
+    static void Pond(GameObject level, float z)
+    {
+        Levels.Piece(level, "Agua", new Vector3(0f, -0.5f, z), new Vector3(10f, 1f, 10f)).layer = Water;
+        GameObject agua = Levels.Piece(level, "AguaTrigger", new Vector3(0f, 4f, z), new Vector3(10f, 8f, 10f));
+        agua.layer = Water;
+        agua.collider.isTrigger = true;
+    }
+
     // What a level holds for the characters, by level number: level 1 a button (a plate level with the floor)
     // before the turtle and, past the right end of the floor, water (a surface to swim on and the trigger above
     // it); level 4 a crate before the rabbit.
@@ -151,13 +160,11 @@ public static class Prefabs
             GameObject boton = Levels.Piece(level, "Boton", new Vector3(0f, 0.02f, 0f), new Vector3(2f, 0.04f, 2.5f));
             boton.tag = "Button";
             boton.AddComponent<Button>();
-            Levels.Piece(level, "Agua", new Vector3(0f, -0.5f, -17.5f), new Vector3(10f, 1f, 10f)).layer = Water;
-            GameObject agua = Levels.Piece(level, "AguaTrigger", new Vector3(0f, 1f, -17.5f), new Vector3(10f, 2f, 10f));
-            agua.layer = Water;
-            agua.collider.isTrigger = true;
+            Pond(level, -17.5f);
         }
         if (n == 4)
         {
+            Pond(level, 42.5f);
             GameObject caja = Levels.Piece(level, "Caja", new Vector3(0f, 0.75f, -9.5f), new Vector3(1.5f, 1.5f, 1.5f));
             caja.tag = "Caja";
             caja.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezeRotation;

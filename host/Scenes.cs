@@ -112,6 +112,7 @@ public static class Scenes
         camera.transform.rotation = Quaternion.LookRotation(Vector3.right);
         Make("/Camera/CameraBackground");
         Make("/HUD").transform.position = new Vector3(0f, -1000f, 0f);
+        Make("/HUD/MainHUD/Camera", typeof(Camera));
         Make("/Options").transform.position = new Vector3(0f, -2000f, 0f);
         Get<MeshRenderer>(Make("/HUD/MainHUD/Camera/Anchor/Panel/FadeMesh"));
         Make("/HUD/MainHUD/Camera/Anchor/Panel/LeftArrow", typeof(BoxCollider));
@@ -153,14 +154,19 @@ public static class Scenes
             "opciones", "player1", "player2", "player3", "emptyPlayer");
         for (int i = 1; i <= 4; i++)
         {
-            BombIndicator indicator = Get<BombIndicator>(Make(ui + "/Bomba" + i));
+            BombIndicator indicator = Get<BombIndicator>(Make(ui + "/Bomba" + i, typeof(BombIndicatorExtra)));
             indicator.fondo = Make(ui + "/Bomba" + i + "/Fondo", typeof(BombIndicatorExtra));
-            indicator.bar = Make(ui + "/Bomba" + i + "/Bar", typeof(BombIndicatorExtra));
+            indicator.bar = Make(ui + "/Bomba" + i + "/Bar", typeof(BombIndicatorExtra), typeof(UISprite));
             indicator.flecha = Make(ui + "/Bomba" + i + "/Flecha", typeof(MeshRenderer));
             logic.GetType().GetField("bombaM" + i).SetValue(logic, indicator.gameObject);
         }
         ProfileMenu.Build(logic, camera, ui);
         Hud(logic);
+        MedallaControl medalla = Make("/HUD/Medalla", typeof(Camera), typeof(AudioSource)).AddComponent<MedallaControl>();
+        foreach (string name in new[] { "oro", "plata", "bronce", "luz" })
+            typeof(MedallaControl).GetField(name).SetValue(medalla, Make("/HUD/Medalla/" + name, typeof(Animation)));
+        logic.recordFinal.AddComponent<RecordFinal>();
+        Art(logic.recordFinal.GetComponent<RecordFinal>());
         OptionsMenu.Build();
         LevelLoader loader = camera.AddComponent<LevelLoader>();
         Art(loader);
@@ -190,6 +196,7 @@ public static class Scenes
         der.labelSoles = Make(right + "/Soles/labelSoles", typeof(Texto), typeof(Animation));
         der.labelRecord = Make(right + "/Record/labelRecord", typeof(Texto));
         der.labelPuntos = Make(right + "/Record/labelPuntos", typeof(Texto), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
+        der.labelPuntos.GetComponent<Texto>().tipo = TipoTexto.HUDPuntos;
         der.sol1 = Make(right + "/Soles/sol1", typeof(MeshRenderer), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
         der.sol2 = Make(right + "/Soles/sol2", typeof(MeshRenderer), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
         der.sol3 = Make(right + "/Soles/sol3", typeof(MeshRenderer), typeof(MarcadorPersonaje), typeof(MarcadorExtra));

@@ -7,9 +7,17 @@ using UnityEngine;
 [System.Serializable]
 public class Texto : MonoBehaviour {
 
+	public TipoTexto tipo = TipoTexto.defaultText;
 	public string text;
 	public string key;
 	public Color color = Color.white;
+
+	public virtual void Update()
+	{
+		// The HUD's points label follows the points of the run.
+		if (tipo == TipoTexto.HUDPuntos && MainScript.Instance() != null)
+			text = MainScript.Instance().GetPuntosTotales().ToString("0000000");
+	}
 
 	public virtual void SetText(string t)
 	{

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ProgressTests : IDisposable
+{
+    const string Right = "/HUD/MainHUD/Camera/AnchorDer/PanelDer";
+    readonly List<string> log = new List<string>();
+
+    public void Dispose()
+    {
+        Engine.Output = Console.WriteLine;
+        Engine.Reset();
+    }
+
+    [Fact]
+    public void WinningALevelCountsItsPointsAndGoesOnToTheNext()
+    {
+        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500;show " + Right + "/Record/labelPuntos");
+        Assert.Contains("Apagada!!!", output);
+        Assert.Contains("Victoria en", output);
+        Assert.Contains("Starting Level 5", output);
+        Assert.Matches("text \"000[1-9][0-9]{3}\"", output);
+    }
+
+    [Fact]
+    public void PointsKeepTheBestOfTheLevelAndGiveALifeEachFiveThousand()
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        HostRun.Type(HostRun.ToLevel4);
+        MainScript game = MainScript.Instance();
+        game.sumarPuntos(3000);
+        Assert.Equal(3000, game.misRecords[4]);
+        Assert.Equal(5, game.vidas);
+        game.sumarPuntos(3000);
+        Assert.Equal(6000, game.GetPuntosTotales());
+        Assert.Equal(6, game.vidas);
+        game.sumarPuntos(10000);
+        Assert.Equal(16000, game.GetPuntosTotales());
+        Assert.Equal(7, game.vidas);
+    }
+
+    [Fact]
+    public void LosingTheLastLifeSavesTheRecordReportsAndGoesBackToTheStart()
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        Engine.Output = log.Add;
+        HostRun.Type(HostRun.ToLevel4);
+        MainScript game = MainScript.Instance();
+        game.vidas = 0;
+        game.record = 20000;
+        game.Derrota(Vector3.zero);
+        HostRun.Type("wait 400");
+        Assert.Contains(log, l => l.StartsWith("InformeGA: event=Informe") && l.Contains("derrotado=True"));
+        Assert.Equal(2, log.FindAll(l => l.StartsWith("Pronto empezamos a cargar")).Count);
+        Assert.Equal(20000, SavingSystem.Instance().LoadRecord());
+    }
+}

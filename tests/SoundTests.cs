@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -22,5 +23,24 @@ public class SoundTests
         LevelLoader.Instance().InitLevel(8);
         Assert.Equal("selvaMusicNight", music.clip.name);
         Assert.True(music.isPlaying);
+    }
+
+    [Fact]
+    public void PuttingOutTheBossLevelsFlamePlaysTheExtinguishEffectAtTheEffectsVolume()
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        HostRun.Type(HostRun.ToMap);
+        Preferences.SetFXVolume(40);
+        MainScript.Instance().SetLevels(new List<int> { 25 });
+        MainScript.Instance().PlayFromMap(false);
+        HostRun.Type("wait 500");
+        GameObject water = new GameObject("Agua", typeof(BoxCollider));
+        water.layer = 4;
+        water.collider.isTrigger = true;
+        water.transform.position = GameObject.Find("/Llama(Clone)").transform.position;
+        HostRun.Type("wait 1");
+        AudioSource effects = GameObject.Find("/emptySonido").audio;
+        Assert.Equal("extinguir", effects.clip.name);
+        Assert.Equal(0.4f, effects.volume, 3);
     }
 }

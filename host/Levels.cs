@@ -39,7 +39,10 @@ public static class Levels
         GameObject level = new GameObject("Level" + n, typeof(AudioSource), typeof(MeshRenderer));
         level.layer = GroundLayer;
         level.renderer.sharedMaterials = new[] { new Material { name = "Isla" }, new Material { name = "HOLE" }, new Material { name = "HOLE2" } };
-        Scenes.Art(level.AddComponent<GroundScript>());
+        GroundScript ground = level.AddComponent<GroundScript>();
+        Scenes.Art(ground);
+        // Zoomed out, the camera stands back far enough to see the whole level.
+        ground.zoomCameraPos = new Vector3(-45f, 7f, 12.5f);
         Piece(level, "Suelo", new Vector3(0f, -0.5f, 12.5f), new Vector3(10f, 1f, 50f));
         if (n % 2 == 1)
         {

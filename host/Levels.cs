@@ -18,9 +18,10 @@ public static class Levels
         // The level camera's intro clips ("Level4") last five seconds; other clips one.
         Engine.AnimationLength = (animation, clip) => clip.StartsWith("Level") ? 5f : 1f;
         Engine.Prefabs["Prefabs/Victoria"] = Victory;
-        Engine.Prefabs["Prefabs/Sol"] = () => Sun("Sol");
-        Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido");
-        Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa");
+        Engine.Prefabs["Prefabs/Sol"] = () => Sun("Sol", Vector3.zero);
+        Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido", Vector3.zero);
+        // The map's sun floats over the stone, where only the rabbit's hop reaches it.
+        Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa", new Vector3(7.5f, 2.2f, 0f));
     }
 
     // A child placed and sized in world terms of the stood-up level.
@@ -81,11 +82,11 @@ public static class Levels
         return go;
     }
 
-    static GameObject Sun(string name)
+    static GameObject Sun(string name, Vector3 position)
     {
         GameObject sol = new GameObject(name, typeof(SphereCollider), typeof(Sol));
         ((SphereCollider)sol.collider).isTrigger = true;
-        sol.transform.position = new Vector3(15f, 0.5f, 2.5f);
+        sol.transform.position = position;
         Prefabs.Part(sol, "Luz", typeof(Light));
         Prefabs.Part(sol, "Circle");
         return sol;

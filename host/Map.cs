@@ -1,5 +1,6 @@
 // The world map of the Level1 scene, in its plainest working form: nine tiles in a row along x (tile 8, the sun
-// tile, above tile 3), the paths that join them with their points, the three animals, the ring and the light.
+// tile, above tile 3), the paths that join them with their points, a stone on one path, the three animals, the ring
+// and the light.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -63,6 +64,12 @@ public static class Map
             to.conexiones.Add(camino);
             if (i == 7) to.caminos.Add(camino);
         }
+        // A stone on the path from the second square to the third: the animals jump or splash at it.
+        GameObject piedra = Scenes.Make("/Mapa/Piedra", typeof(BoxCollider), typeof(Piedra));
+        piedra.transform.localPosition = new Vector3(7.5f, 0f, 0f);
+        piedra.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+        ((BoxCollider)piedra.collider).size = new Vector3(1f, 3f, 1f);
+        piedra.collider.isTrigger = true;
         mapa.Casillas = new List<Casilla>(tiles);
         mapa.conejoMapa = Animal("conejoMapa", tiles[0]);
         mapa.penguinMapa = Animal("penguinMapa", tiles[1]);

@@ -1,6 +1,6 @@
 // The level prefabs (Resources "Levels/LevelN") and the suns, in their plainest working form. A level is authored
 // lying down, as LevelLoader stands it up with a -90 degree turn about x: its local (x, y, z) becomes the world's
-// (x, z, -y). Each has its GroundScript, a floor on the ground layer and, on odd levels, the marker of its sun.
+// (x, z, -y). Each has its GroundScript, a floor on the ground layer and the marker of its sun.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,12 +45,9 @@ public static class Levels
         // Zoomed out, the camera stands back far enough to see the whole level.
         ground.zoomCameraPos = new Vector3(-45f, 7f, 12.5f);
         Piece(level, "Suelo", new Vector3(0f, -0.5f, 12.5f), new Vector3(10f, 1f, 50f));
-        if (n % 2 == 1)
-        {
-            GameObject sol = new GameObject("Sol");
-            sol.transform.parent = level.transform;
-            sol.transform.localPosition = new Vector3(0f, -10f, 3f);
-        }
+        GameObject sol = new GameObject("Sol");
+        sol.transform.parent = level.transform;
+        sol.transform.localPosition = new Vector3(0f, -10f, 1f);
         if (n == 1) Cutscene(level);
         Prefabs.AddToLevel(level, n);
         Bombs.AddToLevel(level, n);

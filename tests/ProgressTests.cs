@@ -15,13 +15,15 @@ public class ProgressTests : IDisposable
     }
 
     [Fact]
-    public void WinningALevelCountsItsPointsAndGoesOnToTheNext()
+    public void WinningALevelCountsItsPointsAndSunAndGoesOnToTheNext()
     {
-        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500;show " + Right + "/Record/labelPuntos");
+        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500;show " + Right + "/Record/labelPuntos;show " + Right + "/Soles/labelSoles");
+        Assert.Contains("Sol cogido", output);
         Assert.Contains("Apagada!!!", output);
         Assert.Contains("Victoria en", output);
         Assert.Contains("Starting Level 5", output);
         Assert.Matches("text \"000[1-9][0-9]{3}\"", output);
+        Assert.Contains("text \"x1\"", output);
     }
 
     [Fact]

@@ -162,9 +162,10 @@ public static class Prefabs
             boton.AddComponent<Button>();
             Pond(level, -17.5f);
         }
+        if (n != 1)
+            Pond(level, 42.5f);
         if (n == 4)
         {
-            Pond(level, 42.5f);
             GameObject caja = Levels.Piece(level, "Caja", new Vector3(0f, 0.75f, -9.5f), new Vector3(1.5f, 1.5f, 1.5f));
             caja.tag = "Caja";
             caja.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezeRotation;

@@ -152,6 +152,8 @@ public static class Scenes
             "_continuar", "_reiniciar", "_salir", "_pausa", "_logoMENU", "_transparentBackground", "mensaje", "sol1", "sol2",
             "sol3", "recordFinal", "emptySonido", "rio", "SI", "NO", "SEGURO", "mainScreen", "demoRapida", "demoCompleta",
             "opciones", "player1", "player2", "player3", "emptyPlayer");
+        foreach (GameObject sol in new[] { logic.sol1, logic.sol2, logic.sol3 })
+            sol.AddComponent<MeshRenderer>();
         for (int i = 1; i <= 4; i++)
         {
             BombIndicator indicator = Get<BombIndicator>(Make(ui + "/Bomba" + i, typeof(BombIndicatorExtra)));
@@ -206,6 +208,8 @@ public static class Scenes
             panel.labelVidas = izq.labelVidas;
             panel.sol = der.sol;
         }
+        foreach (GameObject sol in new[] { logic.sol1, logic.sol2, logic.sol3 })
+            sol.AddComponent<MeshRenderer>();
         for (int i = 1; i <= 4; i++)
         {
             BombIndicator indicator = ((GameObject)logic.GetType().GetField("bombaM" + i).GetValue(logic)).GetComponent<BombIndicator>();

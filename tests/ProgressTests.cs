@@ -27,6 +27,18 @@ public class ProgressTests : IDisposable
     }
 
     [Fact]
+    public void WinningTheSquaresLastLevelCompletesItBackOnTheMapWithoutSavingTheDemo()
+    {
+        const string Win = ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 700";
+        string data = HostRun.NewDataPath();
+        string output = HostRun.Run(HostRun.ToLevel4 + Win + Win + Win + ";show /CameraM", data);
+        Assert.Contains("Starting Level 6", output);
+        Assert.Contains("Casilla2 (Casilla) va a ser marcada como completada", output);
+        Assert.Contains("show /CameraM: active", output);
+        Assert.Empty(System.IO.Directory.GetFiles(data, "profile*"));
+    }
+
+    [Fact]
     public void PointsKeepTheBestOfTheLevelAndGiveALifeEachFiveThousand()
     {
         HostRun.Start(HostRun.NewDataPath());

@@ -143,6 +143,9 @@ public static class Scenes
         logic.demoRapida = Button(ui + "/demoRapida", camera, "RapidaDelayed");
         logic.demoCompleta = Button(ui + "/demoCompleta", camera, "CompletaDelayed");
         logic.opciones = Button(ui + "/opciones", camera, "Opciones");
+        Button(ui + "/_panelMainScreen/Greenlight", camera, "GreenlightClicked");
+        Button(ui + "/_panelMainScreen/Twitter", camera, "TwitterClicked");
+        Button(ui + "/_panelMainScreen/Facebook", camera, "FacebookClicked");
         foreach (string label in new[] { "/Reiniciar/Label", "/demoRapida/Label", "/demoCompleta/Label", "/opciones/Label",
             "/deleteButton/deleteLabel", "/copyButton/copyLabel", "/mensaje", "/pressCartel", "/SEGURO", "/selectGame", "/seguroPartida" })
             Make(ui + label, typeof(Texto));

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class SoundTests
+public class SoundAndReportTests
 {
     [Fact]
     public void TheMapPlaysItsMusicAndQuittingTheRunReportsIt()
@@ -42,5 +42,28 @@ public class SoundTests
         AudioSource effects = GameObject.Find("/emptySonido").audio;
         Assert.Equal("extinguir", effects.clip.name);
         Assert.Equal(0.4f, effects.volume, 3);
+    }
+
+    [Fact]
+    public void TheReportAfterAWonLevelCarriesItsPointsAndSun()
+    {
+        const string Quit = ";press escape;wait 20;hold down 3;wait 30;hold down 3;wait 20;press space;wait 30;press space;wait 150";
+        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500" + Quit + Quit);
+        Assert.Matches(@"InformeGA: event=Informe .*puntos=1\d{3} .*puntosByLevel=0,0,0,0,1\d{3},.*solesByLevel=False,False,False,False,True,", output);
+    }
+
+    [Fact]
+    public void TheTitlesSocialButtonsReportTheirClicks()
+    {
+        List<string> log = new List<string>();
+        HostRun.Start(HostRun.NewDataPath());
+        Engine.Output = log.Add;
+        HostRun.Type("wait 100");
+        foreach (string button in new[] { "Greenlight", "Twitter", "Facebook" })
+            GameObject.Find("/HUD/MainHUD/Camera/Anchor/Panel/_panelMainScreen/" + button).SendMessage("OnPress", false);
+        Engine.Output = System.Console.WriteLine;
+        Assert.Contains("InformeGA: event=Greenlight", log);
+        Assert.Contains("InformeGA: event=Twitter", log);
+        Assert.Contains("InformeGA: event=Facebook", log);
     }
 }

@@ -37,6 +37,8 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Restart();
             Input.Clear();
+            Physics.Forget();
+            PlayerPrefs.Forget();
         }
 
         internal static bool BuildingAsset { get { return builds.Count > 0 && builds.Peek(); } }

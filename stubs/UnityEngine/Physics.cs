@@ -179,6 +179,8 @@ namespace UnityEngine
         static Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();
         const float Skin = 0.01f;
 
+        internal static void Forget() { ignored.Clear(); ignoredLayers.Clear(); touching.Clear(); }
+
         static long Key(Collider a, Collider b)
         {
             int x = a.GetInstanceID(), y = b.GetInstanceID();

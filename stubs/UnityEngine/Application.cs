@@ -11,7 +11,6 @@ namespace UnityEngine
         public static string loadedLevelName = "";
         public static int targetFrameRate = -1;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage = SystemLanguage.English;
 
@@ -53,7 +52,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Engine.Output(message == null ? "Null" : message.ToString()); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Engine.Output("Warning: " + message); }
         public static void LogError(object message) { Engine.Output("Error: " + message); }
         public static void LogException(Exception exception)
         {

@@ -11,7 +11,7 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    public class Texture : Object { public int width, height; public FilterMode filterMode; public TextureWrapMode wrapMode; }
+    public class Texture : Object { }
     public class Texture2D : Texture { }
     public class RenderTexture : Texture { }
     public class Mesh : Object { }
@@ -99,11 +99,9 @@ namespace UnityEngine
     {
         public Vector3[] positions = new Vector3[0];
         public float startWidth, endWidth;
-        public bool useWorldSpace = true;
         public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { }
     }
 
     public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
@@ -123,10 +121,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public bool orthographic;
         public float depth;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public int cullingMask = -1;
-        public Color backgroundColor;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture;
 
@@ -147,11 +141,6 @@ namespace UnityEngine
             float halfHeight = orthographic ? orthographicSize : Mathf.Max(local.z, 0.0001f) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             return new Vector3(0.5f + local.x / (2f * halfHeight * aspect), 0.5f + local.y / (2f * halfHeight), local.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
     }
 
     public class AudioClip : Object { public float length = 1f; }
@@ -165,7 +154,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public AudioClip lastOneShot;
         public float lastOneShotVolume;
@@ -194,18 +182,12 @@ namespace UnityEngine
             set { startedAt = Time.time - value; }
         }
         public bool playOnAwake = true;
-        public bool enableEmission = true;
-        public float emissionRate = 10f;
-        public float startSize = 1f;
-        public Color startColor = Color.white;
         public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
-        public bool isStopped { get { return !isPlaying; } }
         public void Play() { if (!isPlaying) startedAt = Time.time; playing = true; }
         public void Play(bool withChildren) { Play(); }
         public void Stop() { playing = false; }
         public void Stop(bool withChildren) { playing = false; }
         public void Clear() { }
-        public void Emit(int count) { }
     }
 
     public class AnimationCurve { }
@@ -215,7 +197,6 @@ namespace UnityEngine
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
         public float length = 1f;
         public WrapMode wrapMode;
-        public float frameRate = 30f;
     }
 
     public class AnimationState
@@ -230,7 +211,6 @@ namespace UnityEngine
         public int layer;
         public bool enabled;
         public WrapMode wrapMode;
-        public AnimationBlendMode blendMode;
         internal float timeAtStart;
 
         internal AnimationState(Animation owner, AnimationClip clip, string name)
@@ -269,9 +249,7 @@ namespace UnityEngine
     {
         readonly List<AnimationState> states = new List<AnimationState>();
         public AnimationClip clip;
-        public bool playAutomatically = true;
         public WrapMode wrapMode;
-        public bool animatePhysics;
 
         public AnimationState this[string name]
         {
@@ -287,7 +265,6 @@ namespace UnityEngine
             }
         }
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-        public int GetClipCount() { return states.Count; }
 
         public void AddClip(AnimationClip clip, string newName)
         {

@@ -10,17 +10,15 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly string name;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal float resumeAt;
         internal int lastFrame = -1;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.name = name;
             stack.Push(routine);
         }
     }
@@ -38,7 +36,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
         public int priority;
     }
 }

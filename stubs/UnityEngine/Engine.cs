@@ -152,15 +152,8 @@ namespace UnityEngine
             MethodInfo m = Pick(target.GetType(), name, value, out args);
             if (m == null) return false;
             object result = Run(target, m, args);
-            if (startRoutine && result is IEnumerator) StartCoroutine((MonoBehaviour)target, (IEnumerator)result, name);
+            if (startRoutine && result is IEnumerator) StartCoroutine((MonoBehaviour)target, (IEnumerator)result);
             return true;
-        }
-
-        internal static object CallForResult(Component target, string name, object value)
-        {
-            object[] args;
-            MethodInfo m = Pick(target.GetType(), name, value, out args);
-            return m == null ? null : Run(target, m, args);
         }
 
         static object Run(object target, MethodInfo m, object[] args)
@@ -184,23 +177,17 @@ namespace UnityEngine
             return invokes.Exists(i => i.target == (object)mb && (name == null || i.name == name));
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine(owner, routine, name);
+            Coroutine co = new Coroutine(owner, routine);
             Step(co);
             if (!co.done) coroutines.Add(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine co in coroutines.FindAll(c => c.owner == (object)owner && (name == null || c.name == name))) co.done = true;
-            coroutines.RemoveAll(c => c.done);
         }
 
         static void Step(Coroutine co)

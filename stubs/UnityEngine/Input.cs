@@ -36,10 +36,7 @@ namespace UnityEngine
 
         public static string[] GetJoystickNames() { return (string[])pads.Clone(); }
         public static bool GetKey(string key) { return held.Contains(key.ToLowerInvariant()); }
-        public static bool GetKeyDown(string key) { return GetKey(key) && !before.Contains(key.ToLowerInvariant()); }
-        public static bool GetKeyUp(string key) { return !GetKey(key) && before.Contains(key.ToLowerInvariant()); }
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
 
         static List<string[][]> Axis(string name)
         {
@@ -85,7 +82,6 @@ namespace UnityEngine
             }
             return value;
         }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
         public static bool GetButton(string buttonName)
         {
@@ -95,11 +91,6 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName)
         {
             foreach (string[][] entry in Axis(buttonName)) if (Any(entry[0], held) && !Any(entry[0], before)) return true;
-            return false;
-        }
-        public static bool GetButtonUp(string buttonName)
-        {
-            foreach (string[][] entry in Axis(buttonName)) if (!Any(entry[0], held) && Any(entry[0], before)) return true;
             return false;
         }
     }

@@ -142,11 +142,5 @@ namespace UnityEngine
             return value;
         }
 
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (GameObject go in Engine.SceneObjects())
-                if (go.activeInHierarchy) foreach (Component c in go.components) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
     }
 }

@@ -81,7 +81,7 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex; }
+    public class MeshCollider : Collider { public Mesh sharedMesh; }
 
     public class PhysicMaterial : Object { public float bounciness, dynamicFriction, staticFriction; }
 
@@ -91,19 +91,13 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
-        public bool freezeRotation;
-        public bool detectCollisions = true;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public RigidbodyConstraints constraints;
         public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
@@ -116,9 +110,6 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-        public void AddTorque(Vector3 torque) { }
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
 
         internal Vector3 Constrain(Vector3 v)
         {
@@ -162,11 +153,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-        public static int NameToLayer(string name)
-        {
-            string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water" };
-            return Array.IndexOf(layers, name);
-        }
     }
 
     public static class Physics

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static bool showCursor = true;
         public static int width { get { return current.width; } }
         public static int height { get { return current.height; } }
-        public static Resolution currentResolution { get { return current; } }
         public static Resolution[] resolutions
         {
             get
@@ -84,8 +83,6 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static Material skybox;
-        public static Color ambientLight;
-        public static bool fog;
     }
 
     public static class PlayerPrefs
@@ -118,7 +115,6 @@ namespace UnityEngine
         static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {

@@ -9,11 +9,8 @@ namespace UnityEngine
 
         public static float time { get { return Engine.inFixedUpdate ? fixedTime : frameTime; } }
         public static float deltaTime { get { return Engine.inFixedUpdate ? fixedDeltaTime : frameDelta; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
         public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
         public static float realtimeSinceStartup { get { return realTime; } }
-        public static float timeSinceLevelLoad { get { return frameTime; } }
         public static int frameCount { get { return frames; } }
         public static float timeScale
         {

@@ -26,7 +26,7 @@ public static class Bombs
         if (n == 23)
         {
             Spider(level, 2, new Vector3(-2f, 9f, 10f));
-            Place(level, "LuzLLama", new Vector3(-125f, 4f, 4f), typeof(Light));
+            Levels.Place(level, "LuzLLama", new Vector3(-125f, 4f, 4f), typeof(Light));
         }
         if (n == 26) Door(level, new Vector3(0f, 1f, 1f), new Vector3(0f, 1f, -1f), new Vector3(0f, 2f, -3.5f));
     }
@@ -50,15 +50,6 @@ public static class Bombs
     {
         GameObject go = new GameObject("Llama", typeof(SkinnedMeshRenderer), typeof(Llama));
         go.tag = "Llama";
-        return go;
-    }
-
-    // A child of the stood-up level at a world position.
-    static GameObject Place(GameObject level, string name, Vector3 world, params Type[] components)
-    {
-        GameObject go = new GameObject(name, components);
-        go.transform.parent = level.transform;
-        go.transform.localPosition = new Vector3(world.x, -world.z, world.y);
         return go;
     }
 
@@ -102,7 +93,7 @@ public static class Bombs
 
     static void Spider(GameObject level, int number, Vector3 world)
     {
-        GameObject go = Place(level, "Spider" + number, world, typeof(LineRenderer), typeof(Rigidbody), typeof(Animation));
+        GameObject go = Levels.Place(level, "Spider" + number, world, typeof(LineRenderer), typeof(Rigidbody), typeof(Animation));
         go.rigidbody.useGravity = false;
         ((LineRenderer)go.renderer).SetVertexCount(2);
         Prefabs.Part(go, "Spider", typeof(SkinnedMeshRenderer)).renderer.sharedMaterials = new[] { new Material { name = "cuerpoSpider" } };
@@ -115,7 +106,7 @@ public static class Bombs
 
     static void Pineapple(GameObject level, Vector3 world)
     {
-        GameObject go = Place(level, "pineapple", world, typeof(Rigidbody), typeof(SphereCollider), typeof(Takeable), typeof(Resetable), typeof(Pineapple));
+        GameObject go = Levels.Place(level, "pineapple", world, typeof(Rigidbody), typeof(SphereCollider), typeof(Takeable), typeof(Resetable), typeof(Pineapple));
         go.layer = 10;
     }
 
@@ -136,7 +127,7 @@ public static class Bombs
         barril.agua4 = streams[3];
         barril.aguagua1 = Prefabs.Part(barril.gameObject, "aguagua1");
         barril.aguagua2 = Prefabs.Part(barril.gameObject, "aguagua2");
-        GameObject canal = Place(level, "Canal", new Vector3(0f, 3f, 14f));
+        GameObject canal = Levels.Place(level, "Canal", new Vector3(0f, 3f, 14f));
         barril.canaleta = Prefabs.Part(canal, "Canaleta").transform;
         barril.canaleta.localPosition = new Vector3(0f, 0f, 2.2f);
         GameObject pond = Trigger(level, "AguaBaja", new Vector3(0f, -3.36f, 8f), new Vector3(6f, 4f, 6f));
@@ -170,7 +161,7 @@ public static class Bombs
         Paloma paloma = ninja.AddComponent<Paloma>();
         Scenes.Art(paloma);
         paloma.palomaNinja = true;
-        GameObject flock = Place(level, "Palomas", new Vector3(10f, 15f, 10f), typeof(Animation));
+        GameObject flock = Levels.Place(level, "Palomas", new Vector3(10f, 15f, 10f), typeof(Animation));
         flock.AddComponent<HalfAnim>().isHalf = true;
         for (int i = 0; i < 2; i++)
         {
@@ -181,6 +172,6 @@ public static class Bombs
             p.palomaDerecha = i == 1;
         }
         HoleFollowTarget hole = level.AddComponent<HoleFollowTarget>();
-        hole.hole = Place(level, "Hole", new Vector3(0f, 1f, 4f)).transform;
+        hole.hole = Levels.Place(level, "Hole", new Vector3(0f, 1f, 4f)).transform;
     }
 }

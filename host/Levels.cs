@@ -1,6 +1,7 @@
 // The level prefabs (Resources "Levels/LevelN") and the suns, in their plainest working form. A level is authored
 // lying down, as LevelLoader stands it up with a -90 degree turn about x: its local (x, y, z) becomes the world's
 // (x, z, -y). Each has its GroundScript, a floor on the ground layer and the marker of its sun.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,12 +25,19 @@ public static class Levels
         Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa", new Vector3(7.5f, 2.2f, 0f));
     }
 
+    // A child of the stood-up level at a world position.
+    public static GameObject Place(GameObject level, string name, Vector3 world, params Type[] components)
+    {
+        GameObject go = new GameObject(name, components);
+        go.transform.parent = level.transform;
+        go.transform.localPosition = new Vector3(world.x, -world.z, world.y);
+        return go;
+    }
+
     // A child placed and sized in world terms of the stood-up level.
     public static GameObject Piece(GameObject level, string name, Vector3 worldCenter, Vector3 worldSize)
     {
-        GameObject go = new GameObject(name, typeof(BoxCollider));
-        go.transform.parent = level.transform;
-        go.transform.localPosition = new Vector3(worldCenter.x, -worldCenter.z, worldCenter.y);
+        GameObject go = Place(level, name, worldCenter, typeof(BoxCollider));
         ((BoxCollider)go.collider).size = new Vector3(worldSize.x, worldSize.z, worldSize.y);
         go.layer = GroundLayer;
         return go;
@@ -45,9 +53,7 @@ public static class Levels
         // Zoomed out, the camera stands back far enough to see the whole level.
         ground.zoomCameraPos = new Vector3(-45f, 7f, 12.5f);
         Piece(level, "Suelo", new Vector3(0f, -0.5f, 12.5f), new Vector3(10f, 1f, 50f));
-        GameObject sol = new GameObject("Sol");
-        sol.transform.parent = level.transform;
-        sol.transform.localPosition = new Vector3(0f, -10f, 1f);
+        Place(level, "Sol", new Vector3(0f, 1f, 10f));
         if (n == 1) Cutscene(level);
         Prefabs.AddToLevel(level, n);
         Bombs.AddToLevel(level, n);
@@ -57,9 +63,7 @@ public static class Levels
     // Level 1 opens with a short timed scene: a sound, then the characters walk to the right for a second.
     static void Cutscene(GameObject level)
     {
-        GameObject go = new GameObject("ControlPersonajes", typeof(AudioSource));
-        go.transform.parent = level.transform;
-        ControlPersonajes control = go.AddComponent<ControlPersonajes>();
+        ControlPersonajes control = Place(level, "ControlPersonajes", Vector3.zero, typeof(AudioSource)).AddComponent<ControlPersonajes>();
         Scenes.Art(control);
         control.listaAcciones = new List<ControlPersonajes.Accion> { ControlPersonajes.Accion.Sonido, ControlPersonajes.Accion.AndarRight };
         control.listaInicios = new List<float> { 0.5f, 2f };

@@ -211,8 +211,6 @@ public static class Scenes
             panel.labelVidas = izq.labelVidas;
             panel.sol = der.sol;
         }
-        foreach (GameObject sol in new[] { logic.sol1, logic.sol2, logic.sol3 })
-            sol.AddComponent<MeshRenderer>();
         for (int i = 1; i <= 4; i++)
         {
             BombIndicator indicator = ((GameObject)logic.GetType().GetField("bombaM" + i).GetValue(logic)).GetComponent<BombIndicator>();

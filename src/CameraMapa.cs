@@ -19,7 +19,6 @@ public class CameraMapa : MonoBehaviour {
 	{
 		transform.position = posicionInicial;
 		transform.rotation = rotacionInicial;
-		if (animation)
-			animation.Play();
+		animation.Play();
 	}
 }

@@ -11,22 +11,9 @@ public class Efectos : MonoBehaviour
 	public virtual void AplicarEfectos()
 	{
 		MainScript mainScript = MainScript.Instance();
-		if (mainScript == null)
-		{
-			return;
-		}
 		bool activos = mainScript.isFantasticOrUltra();
 		Debug.Log("Efectos = " + activos);
-		GameObject fondo = GameObject.Find("/Camera/CameraBackground");
-		FastBloom bloom = (fondo == null) ? null : (fondo.GetComponent(typeof(FastBloom)) as FastBloom);
-		if (bloom != null)
-		{
-			bloom.enabled = activos;
-		}
-		DepthOfFieldScatter dof = mainScript.GetComponent(typeof(DepthOfFieldScatter)) as DepthOfFieldScatter;
-		if (dof != null)
-		{
-			dof.enabled = activos;
-		}
+		(GameObject.Find("/Camera/CameraBackground").GetComponent(typeof(FastBloom)) as FastBloom).enabled = activos;
+		(mainScript.GetComponent(typeof(DepthOfFieldScatter)) as DepthOfFieldScatter).enabled = activos;
 	}
 }

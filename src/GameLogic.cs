@@ -1464,6 +1464,21 @@ public class GameLogic : MainScript
 		Application.LoadLevel("Loader2");
 	}
 
+	// On the map this pause button reads "opciones"; in a level it resumes and restarts.
+	public override void Reiniciar()
+	{
+		if (cameraM.activeSelf)
+		{
+			Opciones();
+		}
+		else
+		{
+			reinicios[level] = reinicios[level] + 1;
+			Continuar();
+			Restart();
+		}
+	}
+
 	public override void Continuar()
 	{
 		if (animPos > -0.5f)

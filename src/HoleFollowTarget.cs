@@ -28,7 +28,7 @@ public class HoleFollowTarget : MonoBehaviour {
 
 	public virtual void LateUpdate()
 	{
-		if (target && hole)
+		if (target)
 			hole.position = new Vector3(hole.position.x, target.position.y, target.position.z);
 	}
 }

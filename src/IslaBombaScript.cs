@@ -849,16 +849,6 @@ public virtual void SalirDelTodo ()
     }
     public virtual void Reiniciar ()
     {
-        // On the map this pause button reads "opciones"; in a level it resumes and restarts.
-        if (this.cameraM.activeSelf)
-        {
-            this.Opciones();
-        }
-        else
-        {
-            this.Continuar();
-            this.Restart();
-        }
     }
     public virtual void RestoreButtonColliders ()
     {

@@ -212,7 +212,7 @@ public partial class Mapa : MonoBehaviour
 		listo = true;
 		pulsado = false;
 		// A square just completed keeps the map waiting while it shows its completion.
-		if (casillaActual != null && casillaActual.completada)
+		if (casillaActual.completada)
 			tiempoListo = Time.time + casillaActual.esperaAlCompletar;
 	}
 

@@ -15,7 +15,7 @@ public class Texto : MonoBehaviour {
 	public virtual void Update()
 	{
 		// The HUD's points label follows the points of the run.
-		if (tipo == TipoTexto.HUDPuntos && MainScript.Instance() != null)
+		if (tipo == TipoTexto.HUDPuntos)
 			text = MainScript.Instance().GetPuntosTotales().ToString("0000000");
 	}
 

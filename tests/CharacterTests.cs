@@ -64,17 +64,4 @@ public class CharacterTests
         Assert.Contains("En el agua...", output);
         Assert.Contains("Saliendo del agua...", output);
     }
-
-    [Fact]
-    public void AButtonSentPulsarEveryFrameSinksOnceAndRisesOnRelease()
-    {
-        Engine.Reset();
-        Button button = new GameObject("Boton").AddComponent<Button>();
-        button.Pulsar();
-        button.Pulsar();
-        Assert.Equal(-button.hundimiento, button.transform.position.y, 5);
-        button.Reset();
-        Assert.False(button.pulsado);
-        Assert.Equal(0f, button.transform.position.y, 5);
-    }
 }

@@ -1,25 +1,17 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class FuseTests : IDisposable
+public class FuseTests
 {
     const string Vidas = "/HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Vidas/labelVidas";
-    readonly List<string> log = new List<string>();
+    readonly List<string> log = HostRun.Log;
 
-    public void Dispose()
-    {
-        Engine.Output = Console.WriteLine;
-        Engine.Reset();
-    }
-
-    // Level 4 started in this process, its log kept, and then the commands.
-    MainScript Level4(string then)
+    // Level 4 started in this process, and then the commands.
+    static MainScript Level4(string then)
     {
         HostRun.Start(HostRun.NewDataPath());
-        Engine.Output = log.Add;
         HostRun.Type(HostRun.ToLevel4 + then);
         return MainScript.Instance();
     }
@@ -41,10 +33,7 @@ public class FuseTests : IDisposable
     {
         MainScript game = Level4(";wait 400");
         float left = ((List<float>)typeof(IslaBombaScript).GetField("mechaList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game))[0];
-        GameObject water = new GameObject("Agua", typeof(BoxCollider));
-        water.layer = 4;
-        water.collider.isTrigger = true;
-        water.transform.position = GameObject.Find("/Llama(Clone)").transform.position;
+        WaterAtTheFlame();
         HostRun.Type("wait 1");
         Assert.True(left > 50f && left < 100f);
         Assert.InRange(game.GetPuntos(), (int)(left * 15f) - 2, (int)(left * 15f));
@@ -81,6 +70,15 @@ public class FuseTests : IDisposable
         HostRun.Type("wait 100");
         Assert.Equal(door.transform.position, GameObject.Find("/Explosive").transform.position);
         Assert.Contains(log, l => l.StartsWith("Victoria en"));
+    }
+
+    // Water (layer 4) where the fuse's flame is.
+    public static void WaterAtTheFlame()
+    {
+        GameObject water = new GameObject("Agua", typeof(BoxCollider));
+        water.layer = 4;
+        water.collider.isTrigger = true;
+        water.transform.position = GameObject.Find("/Llama(Clone)").transform.position;
     }
 
     // Something of a character's (layer 11) standing still at that point.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
@@ -21,11 +22,16 @@ public static class HostRun
         return path;
     }
 
+    // What the game started in this process has printed.
+    public static readonly List<string> Log = new List<string>();
+
     // Starts the game in this process instead, for tests that go on to call its objects; Type feeds it commands.
     public static void Start(string dataPath)
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
         Engine.Reset();
+        Log.Clear();
+        Engine.Output = Log.Add;
         Program.Boot();
     }
 

@@ -3,44 +3,46 @@ using Xunit;
 
 public class LevelTests
 {
+    // A new game moves over the map to the second square and enters its first level, laid out as its file says; a night
+    // level plays its music's night version.
     [Fact]
-    public void ALevelEnteredFromTheMapLoadsItsFileAndHandsControlOver()
-    {
-        string output = HostRun.Run(HostRun.ToMap + ";hold right 3;wait 100;press space;wait 100;show /penguin1;show /bomba1;show /Camera;wait 300");
-        Assert.Contains("LevelLoader in action...", output);
-        Assert.Contains("Starting Level 4", output);
-        Assert.Contains("Bomba 1 creada", output);
-        Assert.Matches(@"show /penguin1: active at \(0\.0, [-0-9.]+, 6\.0\)", output);
-        Assert.Contains("show /bomba1: active at (0.0, 1.0, 14.0)", output);
-        Assert.Contains("component AudioSource clip selvaMusic", output);
-        Assert.Contains("Go en", output);
-    }
-
-    [Fact]
-    public void TheLevelFileSetsThresholdsBombsAndBounds()
+    public void ANewGameMovesOverTheMapAndEntersALevelAsItsFileSays()
     {
         HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type(HostRun.ToMap + ";hold right 3;wait 100;press space;wait 100");
+        HostRun.Type(HostRun.ToMap + ";hold right 3;wait 100");
+        Assert.Equal(new Vector3(5f, 0f, 0f), GameObject.Find("/Mapa/Aro").transform.position);
+        Assert.True(GameObject.Find("/penguinMapa").transform.position.x > 1f);
+        HostRun.Type("press space;wait 100");
         MainScript main = MainScript.Instance();
         Assert.Equal(new[] { 900, 1800, 2700 }, new[] { main.oneStar, main.twoStars, main.threeStars });
         Assert.Equal(new Vector3(900, 1800, 2700), LevelLoader.Instance().GetRecord(4));
         Assert.Equal(Vector3.zero, LevelLoader.Instance().GetRecord(29));
         Assert.Equal(1, main.GetBombas());
         Assert.Equal(new Vector3(0f, 1f, 14f), main.GetBomba(0).transform.position);
-        Assert.Equal(30f, main.boundIzquierdo);
-        Assert.Equal(-5f, main.boundDerecho);
+        Assert.Equal(6f, GameObject.Find("/penguin1").transform.position.z, 2);
+        Assert.Equal((30f, -5f), (main.boundIzquierdo, main.boundDerecho));
+        Assert.Equal("selvaMusic", main.audio.clip.name);
         Assert.True(main.introRunning);
+        HostRun.Type("wait 300");
+        string output = string.Join("\n", HostRun.Log);
+        foreach (string line in new[] { "nuevoJuego = True", "Play From Map", "LevelLoader in action...", "Starting Level 4", "Bomba 1 creada", "Go en" })
+            Assert.Contains(line, output);
+        Assert.DoesNotContain("Exception", output);
+        LevelLoader.Instance().InitLevel(8);
+        Assert.Equal("selvaMusicNight", main.audio.clip.name);
+        Assert.True(main.audio.isPlaying);
     }
 
+    // With the intro skipped, the penguin carries the bomb past the left bound, and the camera follows it up to the bound.
     [Fact]
-    public void ActionSkipsTheIntroAndTheCameraStaysWithinTheBounds()
+    public void ActionSkipsTheIntroAndTheCameraFollowsWithinTheBounds()
     {
         HostRun.Start(HostRun.NewDataPath());
         HostRun.Type(HostRun.ToMap + ";hold right 3;wait 100;press space;wait 100;hold space 10;wait 110");
         Assert.False(MainScript.Instance().introRunning);
-        HostRun.Type("wait 600");
-        float z = GameObject.Find("/Camera").transform.position.z;
-        Assert.InRange(z, -5f, 30f);
+        HostRun.Type("hold left 100;wait 20;press space;wait 40;hold left 200;wait 50");
+        Assert.True(GameObject.Find("/penguin1").transform.position.z > 31f);
+        Assert.InRange(GameObject.Find("/Camera").transform.position.z, 29.5f, 30f);
     }
 
     [Fact]

@@ -14,11 +14,15 @@ public class PauseTests
         Assert.Contains("show " + Panel + "/Continuar: inactive", output);
     }
 
+    // Two restarts, then the run quit (from the level to the map, and from the map): the report counts them at the level.
     [Fact]
-    public void RestartFromThePauseMenuReloadsTheLevel()
+    public void RestartFromThePauseMenuReloadsTheLevelAndIsCounted()
     {
-        string output = HostRun.Run(HostRun.ToLevel4 + ";press escape;wait 20;hold down 3;wait 20;press space;wait 150");
-        Assert.Equal(2, output.Split("Starting Level 4").Length - 1);
+        const string Restart = ";press escape;wait 20;hold down 3;wait 20;press space;wait 300";
+        const string Quit = ";press escape;wait 20;hold down 3;wait 30;hold down 3;wait 20;press space;wait 30;press space;wait 150";
+        string output = HostRun.Run(HostRun.ToLevel4 + Restart + Restart + Quit + Quit);
+        Assert.Equal(3, output.Split("Starting Level 4").Length - 1);
+        Assert.Contains(" reiniciosByLevel=0,0,0,0,2,0,", output);
     }
 
     [Fact]

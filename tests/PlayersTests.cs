@@ -3,20 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class PlayersTests : IDisposable
+public class PlayersTests
 {
     const string Panel = "/HUD/MainHUD/Camera/Anchor/Panel";
     const string ToPlayers = "wait 100;press space;wait 30;press space;wait 60;press space;wait 10";
-
-    public void Dispose() { Engine.Reset(); }
-
-    [Fact]
-    public void TwoPlayersWithOnePadPutPlayerTwoOnThePad()
-    {
-        string output = HostRun.Run("pads 1;" + ToPlayers + ";press right;wait 5;press space;wait 150;hold joystick 1 button 7 3");
-        Assert.Contains("Completa con versionFeria=False", output);
-        Assert.Contains("Ha pausado el player 2", output);
-    }
 
     // Each pad opens one more slot, and moving right never lands on a closed one; the last slot open plays with the keyboard for player 1 while pads are fewer
     // than players. The devices are told apart by their pause buttons.

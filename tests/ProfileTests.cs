@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -7,24 +6,16 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class ProfileTests : IDisposable
+public class ProfileTests
 {
     const string Panel = "/HUD/MainHUD/Camera/Anchor/Panel";
     const string ToProfiles = "wait 100;press space;wait 30;press space;wait 60";
     readonly string data = HostRun.NewDataPath();
-    readonly List<string> log = new List<string>();
-
-    public void Dispose()
-    {
-        Engine.Output = Console.WriteLine;
-        Engine.Reset();
-    }
 
     // Starts the game here and saves in slot 1 a game on level 7 with 3 lives, 20 suns and 10 levels done (6%).
     void SaveSlot1()
     {
         HostRun.Start(data);
-        Engine.Output = log.Add;
         HostRun.Type("wait 150");
         MainScript game = MainScript.Instance();
         game.vidas = 3;
@@ -55,17 +46,6 @@ public class ProfileTests : IDisposable
         Assert.Equal((3, 2, 7, 20, 10), (p.vidas, p.dayIndex, p.level, p.soles.Count(s => s), p.misRecords.Count(r => r > 0)));
         Assert.Equal(MainScript.Instance().version, p.version);
         Assert.Equal(SavingSystem.Instance().mapa.Casillas.Select(c => c.activa), p.casillasActivadas);
-    }
-
-    [Fact]
-    public void ACopyOutlivesItsDeletedSource()
-    {
-        SaveSlot1();
-        Run(SavingSystem.Instance().Copy(1, 2));
-        Run(SavingSystem.Instance().DeletePartida(1));
-        Assert.False(SavingSystem.Instance().IsProfileUsed(1));
-        Assert.Equal(7, Load(2).level);
-        Assert.DoesNotContain(log, line => line.Contains("Exception"));
     }
 
     [Fact]

@@ -1,29 +1,26 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class ProgressTests : IDisposable
+public class ProgressTests
 {
     const string Right = "/HUD/MainHUD/Camera/AnchorDer/PanelDer";
-    readonly List<string> log = new List<string>();
+    readonly List<string> log = HostRun.Log;
 
-    public void Dispose()
-    {
-        Engine.Output = Console.WriteLine;
-        Engine.Reset();
-    }
-
+    // The win, then the run quit (from the level to the map, and from the map): the report carries the level's points and sun.
     [Fact]
-    public void WinningALevelCountsItsPointsAndSunAndGoesOnToTheNext()
+    public void WinningALevelCountsItsPointsAndSunGoesOnToTheNextAndIsReported()
     {
-        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500;show " + Right + "/Record/labelPuntos;show " + Right + "/Soles/labelSoles");
+        const string Quit = ";press escape;wait 20;hold down 3;wait 30;hold down 3;wait 20;press space;wait 30;press space;wait 150";
+        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500;show " + Right + "/Record/labelPuntos;show "
+            + Right + "/Soles/labelSoles" + Quit + Quit);
         Assert.Contains("Sol cogido", output);
         Assert.Contains("Apagada!!!", output);
         Assert.Contains("Victoria en", output);
         Assert.Contains("Starting Level 5", output);
         Assert.Matches("text \"000[1-9][0-9]{3}\"", output);
         Assert.Contains("text \"x1\"", output);
+        Assert.Matches(@"InformeGA: event=Informe .*puntos=1\d{3} .*puntosByLevel=0,0,0,0,1\d{3},.*solesByLevel=False,False,False,False,True,", output);
     }
 
     [Fact]
@@ -59,7 +56,6 @@ public class ProgressTests : IDisposable
     public void LosingTheLastLifeSavesTheRecordReportsAndGoesBackToTheStart()
     {
         HostRun.Start(HostRun.NewDataPath());
-        Engine.Output = log.Add;
         HostRun.Type(HostRun.ToLevel4);
         MainScript game = MainScript.Instance();
         game.vidas = 0;

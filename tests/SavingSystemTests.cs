@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class SavingSystemTests : IDisposable
+public class SavingSystemTests
 {
     public SavingSystemTests()
     {
@@ -11,8 +11,6 @@ public class SavingSystemTests : IDisposable
         new GameObject("SavingSystem", typeof(SavingSystem));
         Engine.Frame();
     }
-
-    public void Dispose() { Engine.Reset(); }
 
     [Fact]
     public void TheRecordIsTenThousandUntilOneIsSaved()

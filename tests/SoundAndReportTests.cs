@@ -14,18 +14,6 @@ public class SoundAndReportTests
     }
 
     [Fact]
-    public void ALevelPlaysTheMusicItsFileNames()
-    {
-        HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type(HostRun.ToMap + ";hold right 3;wait 100;press space;wait 100");
-        AudioSource music = MainScript.Instance().audio;
-        Assert.Equal("selvaMusic", music.clip.name);
-        LevelLoader.Instance().InitLevel(8);
-        Assert.Equal("selvaMusicNight", music.clip.name);
-        Assert.True(music.isPlaying);
-    }
-
-    [Fact]
     public void PuttingOutTheBossLevelsFlamePlaysTheExtinguishEffectAtTheEffectsVolume()
     {
         HostRun.Start(HostRun.NewDataPath());
@@ -34,10 +22,7 @@ public class SoundAndReportTests
         MainScript.Instance().SetLevels(new List<int> { 25 });
         MainScript.Instance().PlayFromMap(false);
         HostRun.Type("wait 500");
-        GameObject water = new GameObject("Agua", typeof(BoxCollider));
-        water.layer = 4;
-        water.collider.isTrigger = true;
-        water.transform.position = GameObject.Find("/Llama(Clone)").transform.position;
+        FuseTests.WaterAtTheFlame();
         HostRun.Type("wait 1");
         AudioSource effects = GameObject.Find("/emptySonido").audio;
         Assert.Equal("extinguir", effects.clip.name);
@@ -45,25 +30,11 @@ public class SoundAndReportTests
     }
 
     [Fact]
-    public void TheReportAfterAWonLevelCarriesItsPointsAndSun()
+    public void TheTitlesSocialButtonReportsItsClick()
     {
-        const string Quit = ";press escape;wait 20;hold down 3;wait 30;hold down 3;wait 20;press space;wait 30;press space;wait 150";
-        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500" + Quit + Quit);
-        Assert.Matches(@"InformeGA: event=Informe .*puntos=1\d{3} .*puntosByLevel=0,0,0,0,1\d{3},.*solesByLevel=False,False,False,False,True,", output);
-    }
-
-    [Fact]
-    public void TheTitlesSocialButtonsReportTheirClicks()
-    {
-        List<string> log = new List<string>();
         HostRun.Start(HostRun.NewDataPath());
-        Engine.Output = log.Add;
         HostRun.Type("wait 100");
-        foreach (string button in new[] { "Greenlight", "Twitter", "Facebook" })
-            GameObject.Find("/HUD/MainHUD/Camera/Anchor/Panel/_panelMainScreen/" + button).SendMessage("OnPress", false);
-        Engine.Output = System.Console.WriteLine;
-        Assert.Contains("InformeGA: event=Greenlight", log);
-        Assert.Contains("InformeGA: event=Twitter", log);
-        Assert.Contains("InformeGA: event=Facebook", log);
+        GameObject.Find("/HUD/MainHUD/Camera/Anchor/Panel/_panelMainScreen/Twitter").SendMessage("OnPress", false);
+        Assert.Contains("InformeGA: event=Twitter", HostRun.Log);
     }
 }

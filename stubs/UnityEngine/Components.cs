@@ -98,10 +98,9 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[0];
-        public float startWidth, endWidth;
         public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetWidth(float start, float end) { }
     }
 
     public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
@@ -155,8 +154,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public AudioClip lastOneShot;
-        public float lastOneShotVolume;
 
         public bool isPlaying { get { return startedAt >= 0f && clip != null && (loop || Time.time - startedAt < clip.length); } }
         public float time { get { return isPlaying ? (Time.time - startedAt) % clip.length : 0f; } }
@@ -165,7 +162,7 @@ namespace UnityEngine
         public void Stop() { startedAt = -1f; }
         public void Pause() { startedAt = -1f; }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; lastOneShotVolume = volume * volumeScale; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class ParticleSystemRenderer : Renderer { public float lengthScale = 2f; }
@@ -310,8 +307,6 @@ namespace UnityEngine
         }
         public void Stop() { foreach (AnimationState s in states) { s.playing = false; s.timeAtStart = 0f; } }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.playing = false; s.timeAtStart = 0f; } }
-        public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-        public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
         public void Sample() { }
     }
 }

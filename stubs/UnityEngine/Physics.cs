@@ -83,7 +83,7 @@ namespace UnityEngine
 
     public class MeshCollider : Collider { public Mesh sharedMesh; }
 
-    public class PhysicMaterial : Object { public float bounciness, dynamicFriction, staticFriction; }
+    public class PhysicMaterial : Object { public float dynamicFriction; }
 
     public class Rigidbody : Component
     {

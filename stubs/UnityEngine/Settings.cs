@@ -75,9 +75,9 @@ namespace UnityEngine
         public static int graphicsShaderLevel { get { return 0; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static string processorType { get { return "CPU"; } }
+        public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString(); } }
         public static bool supportsGyroscope { get { return false; } }
-        public static int systemMemorySize { get { return 0; } }
+        public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
     }
 
     public static class RenderSettings

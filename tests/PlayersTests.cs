@@ -18,6 +18,14 @@ public class PlayersTests : IDisposable
         Assert.Contains("Ha pausado el player 2", output);
     }
 
+    // With one pad plugged in, pad 2's action leaves the title as it is and pad 1's goes on to the menu.
+    [Fact]
+    public void AnUnpluggedPadGivesNothing()
+    {
+        string output = HostRun.Run("pads 1;wait 100;press joystick 2 button 0;wait 30;show " + Panel + "/mainScreen;press joystick 1 button 0;wait 30;show " + Panel + "/mainScreen");
+        Assert.Matches("(?s)mainScreen: active.*mainScreen: inactive", output);
+    }
+
     // Each pad opens one more slot, and moving right never lands on a closed one; the last slot open plays with the keyboard for player 1 while pads are fewer
     // than players. The devices are told apart by their pause buttons.
     [Theory]

@@ -23,7 +23,7 @@ namespace UnityEngine
         public static bool multiTouchEnabled;
         public static int touchCount { get { return 0; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool anyKey { get { return held.Count > 0; } }
+        public static bool anyKey { get { return Any(held, held); } }
 
         public static void SetKey(string key, bool down) { if (down) held.Add(key.ToLowerInvariant()); else held.Remove(key.ToLowerInvariant()); }
         public static void SetJoysticks(int count)
@@ -35,7 +35,7 @@ namespace UnityEngine
         internal static void Clear() { held.Clear(); before.Clear(); pads = new string[0]; }
 
         public static string[] GetJoystickNames() { return (string[])pads.Clone(); }
-        public static bool GetKey(string key) { return held.Contains(key.ToLowerInvariant()); }
+        public static bool GetKey(string key) { return Any(new[] { key.ToLowerInvariant() }, held); }
         public static bool GetMouseButton(int button) { return false; }
 
         static List<string[][]> Axis(string name)
@@ -66,10 +66,18 @@ namespace UnityEngine
             return all;
         }
 
-        static bool Any(string[] keys, HashSet<string> state)
+        static bool Any(IEnumerable<string> keys, HashSet<string> state)
         {
-            foreach (string k in keys) if (k.Length > 0 && state.Contains(k)) return true;
+            foreach (string k in keys) if (k.Length > 0 && state.Contains(k) && Plugged(k)) return true;
             return false;
+        }
+
+        // A pad's key ("joystick N ...", or "joystick ..." for any pad) gives nothing while that pad is not plugged in.
+        static bool Plugged(string key)
+        {
+            int n;
+            if (!key.StartsWith("joystick ")) return true;
+            return int.TryParse(key.Split(' ')[1], out n) ? n <= pads.Length : pads.Length > 0;
         }
 
         public static float GetAxis(string axisName)

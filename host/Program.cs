@@ -5,6 +5,7 @@
 //   press KEY       KEY down for one frame, then up for one
 //   pads N          N game pads plugged in
 //   show PATH       the stand-in for the screen: whether that object is active, where it is, its children and components
+//   click PATH      a mouse click on that button (press, release, click), as NGUI gives it to an active collider
 //   quit            end the run
 using System;
 using System.Collections.Generic;
@@ -67,10 +68,13 @@ public static class Program
                 case "show":
                     Show(rest);
                     break;
+                case "click":
+                    Click(rest);
+                    break;
                 case "quit":
                     return;
                 default:
-                    Console.WriteLine("? " + line.Trim() + " (wait N, hold KEY N, press KEY, pads N, show PATH, quit)");
+                    Console.WriteLine("? " + line.Trim() + " (wait N, hold KEY N, press KEY, pads N, show PATH, click PATH, quit)");
                     break;
             }
         }
@@ -81,9 +85,30 @@ public static class Program
         for (int i = 0; i < count && !Engine.QuitRequested; i++) Engine.Frame();
     }
 
+    static GameObject Find(string path)
+    {
+        return Engine.SceneObjects().FirstOrDefault(g => Path(g) == path || Path(g) == "/" + path);
+    }
+
+    // The pointer finds only an active object with an enabled collider; that gets the press, then the release and the click.
+    static void Click(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null || !go.activeInHierarchy || go.collider == null || !go.collider.enabled)
+        {
+            Console.WriteLine("click " + path + ": nothing to click");
+            return;
+        }
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Frames(1);
+        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Frames(1);
+    }
+
     static void Show(string path)
     {
-        GameObject go = Engine.SceneObjects().FirstOrDefault(g => Path(g) == path || Path(g) == "/" + path);
+        GameObject go = Find(path);
         if (go == null)
         {
             Console.WriteLine("show " + path + ": none");
@@ -108,7 +133,15 @@ public static class Program
         Texto label = c as Texto;
         if (label != null) return " text \"" + label.text + "\"";
         UIButton button = c as UIButton;
-        if (button != null && !button.isEnabled) return " (disabled)";
+        if (button != null && (button.hovered || !button.isEnabled)) return button.hovered ? " (highlighted)" : " (disabled)";
+        UISlider slider = c as UISlider;
+        if (slider != null) return " value " + slider.sliderValue;
+        UICheckbox checkbox = c as UICheckbox;
+        if (checkbox != null) return checkbox.isChecked ? " checked" : " unchecked";
+        UISprite sprite = c as UISprite;
+        if (sprite != null) return " fill " + sprite.fillAmount;
+        Light light = c as Light;
+        if (light != null) return " intensity " + light.intensity;
         Renderer shown = c as Renderer;
         if (shown != null && !shown.enabled) return " (hidden)";
         Behaviour b = c as Behaviour;

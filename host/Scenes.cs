@@ -155,6 +155,10 @@ public static class Scenes
             "_continuar", "_reiniciar", "_salir", "_pausa", "_logoMENU", "_transparentBackground", "mensaje", "sol1", "sol2",
             "sol3", "recordFinal", "emptySonido", "rio", "SI", "NO", "SEGURO", "mainScreen", "demoRapida", "demoCompleta",
             "opciones", "player1", "player2", "player3", "emptyPlayer");
+        // The dialogs wait hidden until the code shows them.
+        foreach (GameObject dialog in new[] { logic.SI, logic.NO, logic.SEGURO, logic.seguroPartida, logic.whatPartida,
+            logic.whatPartidaCopiar, logic.dondePartida, logic.windowBack, logic._pausa })
+            dialog.SetActive(false);
         foreach (GameObject sol in new[] { logic.sol1, logic.sol2, logic.sol3 })
             sol.AddComponent<MeshRenderer>();
         for (int i = 1; i <= 4; i++)

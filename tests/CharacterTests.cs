@@ -11,6 +11,7 @@ public class CharacterTests
     const string Level1 = NewGame + "wait 100;press space;wait 300;";
     const string Level4 = NewGame + "hold right 3;wait 100;press space;wait 300;";
     const string Markers = "/HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Marcadores/";
+    const string Bar = "/HUD/MainHUD/Camera/Anchor/Panel/Bomba1/Bar";
 
     static Vector3 At(string output, string path, int nth = 0)
     {
@@ -24,12 +25,14 @@ public class CharacterTests
     public void ThePenguinWalksRightLiftsTheBombAndThrowsIt()
     {
         string output = HostRun.Run(Level4 + "show /penguin1;hold right 20;show /penguin1;hold left 100;wait 20;press space;wait 40;"
-            + "show /penguin1/bomba1;press space;wait 100;show /bomba1");
+            + "show /penguin1/bomba1;press space;wait 100;show /bomba1;show " + Bar + ";wait 50;show " + Bar);
         Assert.True(At(output, "/penguin1", 1).z < At(output, "/penguin1").z - 1f);
         Assert.Contains("Taking", output);
         Assert.Contains("show /penguin1/bomba1: active", output);
         Vector3 bomb = At(output, "/bomba1");
         Assert.True(bomb.z > 20f && bomb.y < 1.5f);
+        MatchCollection fills = Regex.Matches(output, @"UISprite fill ([\d.]+)");
+        Assert.True(Number(fills[1].Groups[1].Value) < Number(fills[0].Groups[1].Value));
         Assert.DoesNotMatch(@"Exception: .* at (Player|Penguin|Bomba)\.", output);
     }
 

@@ -55,15 +55,10 @@ public class SoundAndReportTests
     [Fact]
     public void TheTitlesSocialButtonsReportTheirClicks()
     {
-        List<string> log = new List<string>();
-        HostRun.Start(HostRun.NewDataPath());
-        Engine.Output = log.Add;
-        HostRun.Type("wait 100");
-        foreach (string button in new[] { "Greenlight", "Twitter", "Facebook" })
-            GameObject.Find("/HUD/MainHUD/Camera/Anchor/Panel/_panelMainScreen/" + button).SendMessage("OnPress", false);
-        Engine.Output = System.Console.WriteLine;
-        Assert.Contains("InformeGA: event=Greenlight", log);
-        Assert.Contains("InformeGA: event=Twitter", log);
-        Assert.Contains("InformeGA: event=Facebook", log);
+        const string Click = ";click /HUD/MainHUD/Camera/Anchor/Panel/_panelMainScreen/";
+        string output = HostRun.Run("wait 100" + Click + "Greenlight" + Click + "Twitter" + Click + "Facebook");
+        Assert.Contains("InformeGA: event=Greenlight", output);
+        Assert.Contains("InformeGA: event=Twitter", output);
+        Assert.Contains("InformeGA: event=Facebook", output);
     }
 }

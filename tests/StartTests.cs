@@ -20,6 +20,17 @@ public class StartTests
         Assert.DoesNotContain("Exception", output);
     }
 
+    // show marks the button the title menu highlights, and the dialogs wait hidden.
+    [Fact]
+    public void ShowFollowsTheHighlightDownTheTitleMenu()
+    {
+        string output = HostRun.Run("wait 100;press space;wait 30;show " + Panel + "/opciones;hold down 3;wait 40;show " + Panel + "/opciones;show " + Panel);
+        string[] shows = output.Split("show " + Panel + "/opciones:");
+        Assert.DoesNotContain("(highlighted)", shows[1]);
+        Assert.Contains("component UIButton (highlighted)", shows[2]);
+        Assert.Contains("child SEGURO (inactive)", output);
+    }
+
     [Fact]
     public void TheTitleExitAsksAndQuits()
     {

@@ -12,6 +12,7 @@ public class OptionsTests
     const string Quality = "press up;wait 5;press space;wait 5;press down;wait 5;press space;wait 5;";
     const string Down = "press down;wait 5;";
     const string Left = "press left;wait 5;";
+    const string Play = "show /HUD/MainHUD/Camera/Anchor/Panel/demoRapida/Label;";
 
     static string Prefs(string data) { return File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")); }
 
@@ -19,16 +20,17 @@ public class OptionsTests
     public void AplicarKeepsTheChoicesForTheNextRunAndCancelLeavesThem()
     {
         string data = HostRun.NewDataPath();
-        HostRun.Run(Open + Language + MusicDown + Quality + Down + Down + Down + Down + "press space;wait 30", data);
+        Assert.Contains("text \"Jouer\"", HostRun.Run(Open + Language + MusicDown + Quality + Down + Down + Down + Down + "press space;wait 30;" + Play, data));
         string stored = Prefs(data);
         Assert.Contains("Language=s:fr", stored);
         Assert.Contains("QualityLevel=f:5", stored);
         Assert.Contains("MusicVolume=f:90", stored);
-        string output = HostRun.Run(Open + "show /Options/Panel1/CameraFront/Anchor/languageGO/Label;" + MusicDown + "show /Camera;"
+        string output = HostRun.Run(Open + Play + "show /Options/Panel1/CameraFront/Anchor/languageGO/Label;" + MusicDown + "show /Camera;"
             + Down + Down + Down + Left + Left + Left + "press space;wait 30;show /Camera", data);
         Assert.Contains("Calidad = Fantastic", output);
         Assert.Contains("component DepthOfFieldScatter" + Environment.NewLine, output);
         Assert.Contains("text \"français\"", output);
+        Assert.Contains("text \"Jouer\"", output);
         Assert.Contains("volume 0.8 playing", output);
         Assert.StartsWith("volume 0.9 playing", output.Substring(output.LastIndexOf("volume ")));
         Assert.Equal(stored, Prefs(data));

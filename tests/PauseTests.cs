@@ -25,7 +25,7 @@ public class PauseTests
     public void QuitFromALevelAsksAndReturnsToTheMap()
     {
         string output = HostRun.Run(HostRun.ToLevel4 + ";press escape;wait 20;hold down 3;wait 30;hold down 3;wait 20;press space;wait 30;show " + Panel + "/SEGURO;press space;wait 150;show /CameraM");
-        Assert.Contains("text \"volerAlMapa\"", output);
+        Assert.Contains("text \"Back to the map?\"", output);
         Assert.Contains("show /CameraM: active", output);
     }
 }

@@ -103,7 +103,7 @@ public class ProfileTests : IDisposable
         Assert.Matches("profile1/percentLabel: active.*\n  component Texto text \"6%\"", output);
         Assert.Contains("Partida 1 copiada en casilla 2", output);
         Assert.Matches("profile2/percentLabel: active.*\n  component Texto text \"6%\"", output);
-        Assert.Matches("seguroPartida: active.*\n  component Texto text \"seguroPartida\"", output);
+        Assert.Matches("seguroPartida: active.*\n  component Texto text \"Delete this game\\?\"", output);
         Assert.Matches("profile2/newLabel: active", output);
         Assert.True(File.Exists(Path.Combine(data, "profile1.ibg")));
         Assert.False(File.Exists(Path.Combine(data, "profile2.ibg")));

@@ -16,7 +16,7 @@ public class StartTests
         Assert.Contains("Loader loaded", output);
         Assert.Contains("show " + Panel + "/mainScreen: active", output);
         Assert.Contains("component AudioSource clip mainThemeMusic volume 1 playing loop", output);
-        Assert.Contains("text \"jugar\"", output);
+        Assert.Contains("text \"Play\"", output);
         Assert.DoesNotContain("Exception", output);
     }
 

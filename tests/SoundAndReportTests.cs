@@ -32,9 +32,7 @@ public class SoundAndReportTests
     [Fact]
     public void TheTitlesSocialButtonReportsItsClick()
     {
-        HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type("wait 100");
-        GameObject.Find("/HUD/MainHUD/Camera/Anchor/Panel/_panelMainScreen/Twitter").SendMessage("OnPress", false);
-        Assert.Contains("InformeGA: event=Twitter", HostRun.Log);
+        string output = HostRun.Run("wait 100;click /HUD/MainHUD/Camera/Anchor/Panel/_panelMainScreen/Twitter");
+        Assert.Contains("InformeGA: event=Twitter", output);
     }
 }

@@ -1,6 +1,7 @@
 // The world map of the Level1 scene, in its plainest working form: nine tiles in a row along x (tile 8, the sun
 // tile, above tile 3), the paths that join them with their points, a stone on one path, the three animals, the ring
-// and the light.
+// and the light. The demo lacks level 9; tile 3 needs tile 1's suns as well as tile 2's; up from tile 2 is the
+// sun tile, or tile 3 while that one is closed.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,6 +36,10 @@ public static class Map
             tiles[i] = c;
         }
         tiles[8].casillaSol = true;
+        tiles[2].levelsDemo.Remove(9);
+        tiles[2].up = tiles[8];
+        tiles[2].upAlternativo = tiles[3];
+        tiles[3].solesNecesarios = tiles[3].solesNecesariosRapida = 5;
         tiles[7].casillaBoss = true;
         tiles[5].solesNecesarios = tiles[5].solesNecesariosRapida = 5;
         tiles[7].solesNecesarios = tiles[7].solesNecesariosRapida = 10;

@@ -61,6 +61,7 @@ public static class Scenes
             {
                 UnityEngine.Object blank = (UnityEngine.Object)Activator.CreateInstance(t);
                 blank.name = f.Name;
+                if (blank is Material) ((Material)blank).mainTexture = new Texture { name = f.Name };
                 f.SetValue(c, blank);
             }
         }

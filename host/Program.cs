@@ -143,7 +143,8 @@ public static class Program
         Light light = c as Light;
         if (light != null) return " intensity " + light.intensity;
         Renderer shown = c as Renderer;
-        if (shown != null && !shown.enabled) return " (hidden)";
+        Texture texture = shown == null || shown.sharedMaterial == null ? null : shown.sharedMaterial.mainTexture;
+        if (shown != null) return (shown.enabled ? "" : " (hidden)") + (texture == null ? "" : " texture " + texture.name);
         Behaviour b = c as Behaviour;
         return b != null && !b.enabled ? " (disabled)" : "";
     }

@@ -78,6 +78,7 @@ namespace UnityEngine
                 {
                     if (shared.Length == 0) shared = new[] { new Material() };
                     instanced = Array.ConvertAll(shared, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
+                    shared = (Material[])instanced.Clone();
                 }
                 return (Material[])instanced.Clone();
             }

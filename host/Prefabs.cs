@@ -148,6 +148,7 @@ public static class Prefabs
         GameObject agua = Levels.Piece(level, "AguaTrigger", new Vector3(0f, 4f, z), new Vector3(10f, 8f, 10f));
         agua.layer = Water;
         agua.collider.isTrigger = true;
+        agua.AddComponent<Agua>();
     }
 
     // What a level holds for the characters, by level number: level 1 a button (a plate level with the floor)

@@ -58,6 +58,23 @@ public class CharacterTests
     }
 
     [Fact]
+    public void TheRabbitWalkedIntoThePondDrownsAndALifeGoes()
+    {
+        string output = HostRun.Run(Level1 + "press tab;hold right 20;press space;hold right 60;press space;hold right 100;"
+            + "show /HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Vidas/labelVidas");
+        Assert.Contains("Derrota", output);
+        Assert.Contains("text \"x4\"", output);
+    }
+
+    [Fact]
+    public void TheTurtleWalkedIntoThePondSwimsAcross()
+    {
+        string output = HostRun.Run(Level1 + "hold right 300;hold left shift 1;wait 5;hold right 190;show /tortuga1");
+        Vector3 turtle = At(output, "/tortuga1");
+        Assert.True(turtle.z < -20f && turtle.y > -1f);
+    }
+
+    [Fact]
     public void ThePenguinSwimsInTheWaterAndLeavesIt()
     {
         string output = HostRun.Run(Level1 + "hold right 120;hold left 120");

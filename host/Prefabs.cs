@@ -152,15 +152,16 @@ public static class Prefabs
     }
 
     // What a level holds for the characters, by level number: level 1 a button (a plate level with the floor)
-    // before the turtle and, past the right end of the floor, water (a surface to swim on and the trigger above
-    // it); level 4 a crate before the rabbit.
+    // before the turtle, which opens a gate between the rabbit and the sun, and, past the right end of the floor,
+    // water (a surface to swim on and the trigger above it); level 4 a crate before the rabbit.
     public static void AddToLevel(GameObject level, int n)
     {
         if (n == 1)
         {
             GameObject boton = Levels.Piece(level, "Boton", new Vector3(0f, 0.02f, 0f), new Vector3(2f, 0.04f, 2.5f));
             boton.tag = "Button";
-            boton.AddComponent<Button>();
+            GameObject reja = Levels.Piece(level, "Reja", new Vector3(0f, 4f, 9.1f), new Vector3(10f, 8f, 0.4f));
+            boton.AddComponent<Button>().listener = reja.AddComponent<Listener>();
             Pond(level, -17.5f);
         }
         if (n != 1)

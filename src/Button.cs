@@ -2,13 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// A level button. A turtle hidden on top of it presses it (Pulsar, sent on every hidden frame)
-/// and frees it when it comes out (NoPulsar); a level that starts again resets it.
+/// and frees it when it comes out (NoPulsar), and tells its listener each; a level that starts
+/// again resets it.
 /// </summary>
 [System.Serializable]
 public class Button : MonoBehaviour {
 
 	public bool pulsado;
 	public float hundimiento = 0.02f;
+	public Listener listener;
 
 	public virtual void Pulsar()
 	{
@@ -17,6 +19,8 @@ public class Button : MonoBehaviour {
 		pulsado = true;
 		transform.position = transform.position - Vector3.up * hundimiento;
 		Debug.Log("Botón pulsado");
+		if (listener)
+			listener.Pulsar();
 	}
 
 	public virtual void NoPulsar()
@@ -26,6 +30,8 @@ public class Button : MonoBehaviour {
 		pulsado = false;
 		transform.position = transform.position + Vector3.up * hundimiento;
 		Debug.Log("Botón liberado");
+		if (listener)
+			listener.NoPulsar();
 	}
 
 	public virtual void Reset()

@@ -55,6 +55,16 @@ public class CharacterTests
         Assert.Contains("target normal = tortuga1", output);
         Assert.Contains("Botón pulsado", output);
         Assert.Contains("Botón liberado", output);
+        Assert.Matches("(?s)Listener abierto.*Listener cerrado", output);
+    }
+
+    [Fact]
+    public void ARestartShutsTheGateTheHiddenTurtleOpened()
+    {
+        string[] runs = HostRun.Run(Level1 + "hold left shift 1;wait 5;hold right 35;wait 10;press space;wait 80;"
+            + "press escape;wait 20;hold down 3;wait 20;press space;wait 150").Split("Starting Level 1");
+        Assert.Contains("Listener abierto", runs[1]);
+        Assert.Contains("Listener cerrado", runs[2]);
     }
 
     [Fact]

@@ -58,6 +58,33 @@ public class CharacterTests
         Assert.Contains("target normal = tortuga1", output);
         Assert.Contains("Botón pulsado", output);
         Assert.Contains("Botón liberado", output);
+        Assert.Matches("(?s)Listener abierto.*Listener cerrado", output);
+    }
+
+    [Fact]
+    public void ARestartShutsTheGateTheHiddenTurtleOpened()
+    {
+        string[] runs = HostRun.Run(Level1 + "hold left shift 1;wait 5;hold right 35;wait 10;press space;wait 80;"
+            + "press escape;wait 20;hold down 3;wait 20;press space;wait 150").Split("Starting Level 1");
+        Assert.Contains("Listener abierto", runs[1]);
+        Assert.Contains("Listener cerrado", runs[2]);
+    }
+
+    [Fact]
+    public void TheRabbitWalkedIntoThePondDrownsAndALifeGoes()
+    {
+        string output = HostRun.Run(Level1 + "press tab;hold right 20;press space;hold right 60;press space;hold right 100;"
+            + "show /HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Vidas/labelVidas");
+        Assert.Contains("Derrota", output);
+        Assert.Contains("text \"x4\"", output);
+    }
+
+    [Fact]
+    public void TheTurtleWalkedIntoThePondSwimsAcross()
+    {
+        string output = HostRun.Run(Level1 + "hold right 300;hold left shift 1;wait 5;hold right 190;show /tortuga1");
+        Vector3 turtle = At(output, "/tortuga1");
+        Assert.True(turtle.z < -20f && turtle.y > -1f);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // The start: plays the engine's part for the game's scripts. It loads the boot scene Loader2, builds the scenes
 // and prefabs the code asks for (Scenes.cs, Prefabs.cs), runs frames and reads typed commands, one a line:
 //   wait N          run N frames
-//   hold KEY N      keep KEY down for N frames (keys and pad buttons as src/ProjectSettings/InputManager.txt names them)
+//   hold KEY N      keep KEY down for N frames (keys and pad buttons as src/ProjectSettings/InputManager.txt names them;
+//                   several at once separated by commas)
 //   press KEY       KEY down for one frame, then up for one
 //   pads N          N game pads plugged in
 //   show PATH       the stand-in for the screen: whether that object is active, where it is, its children and components
@@ -51,14 +52,14 @@ public static class Program
                     break;
                 case "hold":
                     string key = string.Join(" ", words.Skip(1).Take(words.Length - 2));
-                    Input.SetKey(key, true);
+                    Keys(key, true);
                     Frames(int.Parse(words[words.Length - 1]));
-                    Input.SetKey(key, false);
+                    Keys(key, false);
                     break;
                 case "press":
-                    Input.SetKey(rest, true);
+                    Keys(rest, true);
                     Frames(1);
-                    Input.SetKey(rest, false);
+                    Keys(rest, false);
                     Frames(1);
                     break;
                 case "pads":
@@ -74,6 +75,11 @@ public static class Program
                     break;
             }
         }
+    }
+
+    static void Keys(string keys, bool down)
+    {
+        foreach (string key in keys.Split(',')) Input.SetKey(key.Trim(), down);
     }
 
     static void Frames(int count)

@@ -170,8 +170,9 @@ public static class Scenes
         MedallaControl medalla = Make("/HUD/Medalla", typeof(Camera), typeof(AudioSource)).AddComponent<MedallaControl>();
         foreach (string name in new[] { "oro", "plata", "bronce", "luz" })
             typeof(MedallaControl).GetField(name).SetValue(medalla, Make("/HUD/Medalla/" + name, typeof(Animation)));
-        logic.recordFinal.AddComponent<RecordFinal>();
-        Art(logic.recordFinal.GetComponent<RecordFinal>());
+        // The record alarm waits hidden until showAlarm turns it on.
+        Art(Make(ui + "/recordFinal", typeof(AudioSource), typeof(Texto)).AddComponent<RecordFinal>());
+        logic.recordFinal.SetActive(false);
         OptionsMenu.Build();
         LevelLoader loader = camera.AddComponent<LevelLoader>();
         Art(loader);

@@ -532,7 +532,7 @@ public class GameLogic : MainScript
 				else
 				{
 					// Characters beyond the player count get player 0.
-					j.SendMessage("SetPlayer", 0);
+					j.SendMessage("SetPlayer", (object)0);
 					UnityRuntimeServices.Update(iterator2, j);
 				}
 			}

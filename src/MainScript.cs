@@ -640,7 +640,7 @@ public class MainScript : IslaBombaScript
                                 newPlayer = characters[charIndex];
                             }
 
-                            player1.SendMessage("SetPlayer", 0);
+                            player1.SendMessage("SetPlayer", (object)0);
                             player1 = newPlayer;
                             player1.SendMessage("SetPlayer", 1);
                         }
@@ -668,7 +668,7 @@ public class MainScript : IslaBombaScript
                                 newPlayer = characters[charIndex];
                             }
 
-                            player1.SendMessage("SetPlayer", 0);
+                            player1.SendMessage("SetPlayer", (object)0);
                             player1 = newPlayer;
                             player1.SendMessage("SetPlayer", 1);
                         }
@@ -694,7 +694,7 @@ public class MainScript : IslaBombaScript
                                 newPlayer = characters[charIndex];
                             }
 
-                            player2.SendMessage("SetPlayer", 0);
+                            player2.SendMessage("SetPlayer", (object)0);
                             player2 = newPlayer;
                             player2.SendMessage("SetPlayer", 2);
                         }
@@ -721,7 +721,7 @@ public class MainScript : IslaBombaScript
                                 newPlayer = characters[charIndex];
                             }
 
-                            player2.SendMessage("SetPlayer", 0);
+                            player2.SendMessage("SetPlayer", (object)0);
                             player2 = newPlayer;
                             player2.SendMessage("SetPlayer", 2);
                         }

@@ -12,7 +12,7 @@ public class CharacterTests
     const string Level4 = NewGame + "hold right 3;wait 100;press space;wait 300;";
     const string Markers = "/HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Marcadores/";
 
-    static Vector3 At(string output, string path, int nth = 0)
+    internal static Vector3 At(string output, string path, int nth = 0)
     {
         Match m = Regex.Matches(output, "show " + Regex.Escape(path) + @": active at \(([-\d.]+), ([-\d.]+), ([-\d.]+)\)")[nth];
         return new Vector3(Number(m.Groups[1].Value), Number(m.Groups[2].Value), Number(m.Groups[3].Value));

@@ -18,6 +18,22 @@ public class PlayersTests : IDisposable
         Assert.Contains("Ha pausado el player 2", output);
     }
 
+    // On level 1 player 2's pad switch hands the rabbit back for the spare turtle; both switches in one frame change
+    // both players' characters; each player moves only its own.
+    [Fact]
+    public void TwoPlayersSwitchAloneOrTogetherAndMoveOnlyTheirOwn()
+    {
+        const string Show = "show /penguin1;show /conejo1;show /tortuga1;";
+        string output = HostRun.Run("pads 1;" + ToPlayers + ";press right;wait 5;press space;wait 250;press space;wait 350;press joystick 1 button 5;wait 5;"
+            + Show + "hold joystick 1 right 30;" + Show + "press tab, joystick 1 button 5;wait 5;hold right 30;hold joystick 1 right 30;" + Show);
+        float[] rabbit = Array.ConvertAll(new[] { 0, 1, 2 }, i => CharacterTests.At(output, "/conejo1", i).z);
+        Assert.InRange(rabbit[1] - rabbit[0], -1f, 1f);
+        Assert.True(CharacterTests.At(output, "/tortuga1", 1).z < CharacterTests.At(output, "/tortuga1").z - 2f);
+        Assert.True(rabbit[2] < rabbit[1] - 2f);
+        Assert.True(CharacterTests.At(output, "/penguin1", 2).z < CharacterTests.At(output, "/penguin1", 1).z - 1f);
+        Assert.DoesNotContain("Exception", output);
+    }
+
     // Each pad opens one more slot, and moving right never lands on a closed one; the last slot open plays with the keyboard for player 1 while pads are fewer
     // than players. The devices are told apart by their pause buttons.
     [Theory]

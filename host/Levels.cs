@@ -16,13 +16,32 @@ public static class Levels
             int level = n;
             Engine.Prefabs["Levels/Level" + n] = () => Level(level);
         }
-        // The level camera's intro clips ("Level4") last five seconds; other clips one.
-        Engine.AnimationLength = (animation, clip) => clip.StartsWith("Level") ? 5f : 1f;
+        Engine.Clips = Clip;
         Engine.Prefabs["Prefabs/Victoria"] = Victory;
         Engine.Prefabs["Prefabs/Sol"] = () => Sun("Sol", Vector3.zero);
         Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido", Vector3.zero);
         // The map's sun floats over the stone, where only the rabbit's hop reaches it.
         Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa", new Vector3(7.5f, 2.2f, 0f));
+    }
+
+    // The clips of the scenes' animations, a second long but for the level camera's intros ("Level4"), which fly in
+    // for five seconds from the zoomed-out view to the camera's start: beside the level, looking across it along x.
+    // The penguin's scare (fearAnimation) ends in StopSusto, as the scene's animation event.
+    static AnimationClip Clip(string name)
+    {
+        AnimationClip clip = new AnimationClip { name = name };
+        if (name == "fearAnimation") clip.AddEvent(new AnimationEvent { functionName = "StopSusto", time = clip.length });
+        if (!name.StartsWith("Level")) return clip;
+        clip.length = 5f;
+        Vector3 from = new Vector3(-45f, 7f, 12.5f), to = new Vector3(-20f, 5f, 10f);
+        Quaternion look = Quaternion.LookRotation(Vector3.right);
+        float[] rotation = { look.x, look.y, look.z, look.w };
+        for (int i = 0; i < 4; i++)
+        {
+            if (i < 3) clip.SetCurve("", typeof(Transform), "localPosition." + "xyz"[i], AnimationCurve.Linear(0f, from[i], 5f, to[i]));
+            clip.SetCurve("", typeof(Transform), "localRotation." + "xyzw"[i], AnimationCurve.Linear(0f, rotation[i], 5f, rotation[i]));
+        }
+        return clip;
     }
 
     // A child of the stood-up level at a world position.

@@ -50,4 +50,14 @@ public class LevelTests
         Assert.Contains("Starting Level 1", output);
         Assert.Contains("Effect", output);
     }
+
+    [Fact]
+    public void AfterAWinTheNextLevelsCameraFollowsThePenguinWithinTheBounds()
+    {
+        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 700;hold left 100;wait 50;show /Camera;show /penguin1");
+        Assert.Contains("Starting Level 5", output);
+        float z = CharacterTests.At(output, "/Camera").z;
+        Assert.InRange(z, -5f, 30f);
+        Assert.InRange(z - CharacterTests.At(output, "/penguin1").z, -0.5f, 0.5f);
+    }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's built-in components and assets (the engine is not available here): renderers, lights,
-// cameras, animation, audio and particles keep the state the code sets and reads; nothing is drawn or heard.
+// cameras, animation, audio and particles keep the state the code sets and reads; an animation moves its object
+// along the playing clips' curves and sends their events. Nothing is drawn or heard.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -190,13 +191,48 @@ namespace UnityEngine
         public void Clear() { }
     }
 
-    public class AnimationCurve { }
+    public class AnimationCurve
+    {
+        float timeStart, valueStart, timeEnd, valueEnd;
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve { timeStart = timeStart, valueStart = valueStart, timeEnd = timeEnd, valueEnd = valueEnd };
+        }
+        public float Evaluate(float time) { return Mathf.Lerp(valueStart, valueEnd, (time - timeStart) / (timeEnd - timeStart)); }
+    }
+
+    public class AnimationEvent { public string functionName; public float time; }
 
     public class AnimationClip : Object
     {
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
+        readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
+        readonly List<AnimationEvent> events = new List<AnimationEvent>();
         public float length = 1f;
         public WrapMode wrapMode;
+
+        // Transform curves ("localPosition.x", "localRotation.w" ...) of the object or of its child at relativePath.
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            if (type != typeof(Transform)) return;
+            if (curve == null) curves.Remove(relativePath + "/" + propertyName); else curves[relativePath + "/" + propertyName] = curve;
+        }
+        public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+
+        // The clip's pose at a time, and its events from the time sampled before.
+        internal void Sample(GameObject go, float before, float time)
+        {
+            foreach (KeyValuePair<string, AnimationCurve> c in curves)
+            {
+                int slash = c.Key.LastIndexOf('/'), dot = c.Key.LastIndexOf('.');
+                Transform t = slash == 0 ? go.transform : go.transform.Find(c.Key.Substring(0, slash));
+                System.Reflection.FieldInfo field = typeof(Transform).GetField(c.Key.Substring(slash + 1, dot - slash - 1));
+                object value = field.GetValue(t);
+                value.GetType().GetField(c.Key.Substring(dot + 1)).SetValue(value, c.Value.Evaluate(time));
+                field.SetValue(t, value);
+            }
+            foreach (AnimationEvent e in events)
+                if (e.time > before && e.time <= time) go.SendMessage(e.functionName);
+        }
     }
 
     public class AnimationState
@@ -212,6 +248,7 @@ namespace UnityEngine
         public bool enabled;
         public WrapMode wrapMode;
         internal float timeAtStart;
+        internal float sampled = -1f;
 
         internal AnimationState(Animation owner, AnimationClip clip, string name)
         {
@@ -226,7 +263,7 @@ namespace UnityEngine
         public float time
         {
             get { return playing ? timeAtStart + (Time.time - startedAt) * speed : timeAtStart; }
-            set { timeAtStart = value; startedAt = Time.time; }
+            set { timeAtStart = value; startedAt = Time.time; sampled = -1f; }
         }
         public float normalizedTime
         {
@@ -258,7 +295,7 @@ namespace UnityEngine
                 AnimationState s = states.Find(x => x.name == name);
                 if (s == null)
                 {
-                    AddClip(clip != null && clip.name == name ? clip : new AnimationClip { name = name, length = Engine.AnimationLength(this, name) }, name);
+                    AddClip(clip != null && clip.name == name ? clip : Engine.Clips(name), name);
                     s = states.Find(x => x.name == name);
                 }
                 return s;
@@ -313,5 +350,17 @@ namespace UnityEngine
         public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
         public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
         public void Sample() { }
+
+        // Each frame after Update, as the engine animates: the playing clips at their time, and once more at the end.
+        internal void Animate()
+        {
+            foreach (AnimationState s in states.ToArray())
+            {
+                float t = s.Running ? s.time : s.length;
+                if (!s.playing || t == s.sampled) continue;
+                s.clip.Sample(gameObject, s.sampled, t);
+                s.sampled = t;
+            }
+        }
     }
 }

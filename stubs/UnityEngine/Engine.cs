@@ -15,7 +15,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, Func<Object>> Prefabs = new Dictionary<string, Func<Object>>();
         public static Action<string> Output = Console.WriteLine;
         public static bool QuitRequested;
-        public static Func<Animation, string, float> AnimationLength = (animation, clip) => 1f;
+        // The clip an Animation asked for a name it does not hold yet; the host gives the scenes' clips.
+        public static Func<string, AnimationClip> Clips = name => new AnimationClip { name = name };
 
         static readonly List<GameObject> scene = new List<GameObject>();
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
@@ -274,6 +275,8 @@ namespace UnityEngine
             Broadcast("Update", true);
             RunInvokes();
             RunCoroutines(co => !(co.wait is WaitForFixedUpdate) && !(co.wait is WaitForEndOfFrame));
+            foreach (GameObject go in scene.ToArray())
+                if (!go.destroyed && go.activeInHierarchy && go.animation != null && go.animation.enabled) go.animation.Animate();
             Broadcast("LateUpdate", true);
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb.camera != null && mb.camera.enabled && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnPostRender", null, false);

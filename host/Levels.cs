@@ -79,14 +79,25 @@ public static class Levels
         return level;
     }
 
-    // Level 1 opens with a short timed scene: a sound, then the characters walk to the right for a second.
+    // Level 1 opens with a timed scene that uses each action once, in their order at these seconds: during the intro
+    // a sound, a camera's clip, the camera on, the rabbit's aura of suns, the clip again, the three scares, the
+    // rabbit's anger and the carrot gone; after go the rabbit, if selected, walks right and stops, which ends the
+    // aura, and later the selected character takes a few steps right.
     static void Cutscene(GameObject level)
     {
         ControlPersonajes control = Place(level, "ControlPersonajes", Vector3.zero, typeof(AudioSource)).AddComponent<ControlPersonajes>();
         Scenes.Art(control);
-        control.listaAcciones = new List<ControlPersonajes.Accion> { ControlPersonajes.Accion.Sonido, ControlPersonajes.Accion.AndarRight };
-        control.listaInicios = new List<float> { 0.5f, 2f };
-        control.listaFinales = new List<float> { 0.6f, 3f };
+        GameObject camara = Place(level, "Camara1", new Vector3(-30f, 10f, 20f), typeof(Camera), typeof(Animation));
+        camara.animation.clip = new AnimationClip { name = "Camara1" };
+        camara.SetActive(false);
+        control.listaCamaras = new List<GameObject> { camara };
+        control.aura = Place(level, "Aura", Vector3.zero, typeof(ParticleSystem), typeof(AudioSource));
+        Prefabs.Part(control.aura, "SolesMagia", typeof(Animation), typeof(AudioSource)).animation.clip = new AnimationClip { name = "SolesMagia" };
+        control.aura.SetActive(false);
+        control.zana = Place(level, "Zana", new Vector3(0f, 0.5f, 12f));
+        control.listaAcciones = new List<ControlPersonajes.Accion>((ControlPersonajes.Accion[])Enum.GetValues(typeof(ControlPersonajes.Accion)));
+        control.listaInicios = new List<float> { 6.6f, 15f, 1.5f, 1f, 2f, 3f, 4.5f, 8f, 3.8f, 3.5f, 0.5f, 2.5f, 4.8f, 8.04f };
+        control.listaFinales = control.listaInicios.ConvertAll(t => t + 0.1f);
     }
 
     // The sign after a level is won, with its three stars.

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -43,12 +44,20 @@ public class LevelTests
         Assert.InRange(z, -5f, 30f);
     }
 
+    // The opening scene's actions: the sound, both camera clips, the carrot gone; the rabbit, once selected, walks right
+    // and stops, ending its aura; the penguin, scared in the intro, walks again when the scene walks it right.
     [Fact]
     public void TheFirstLevelPlaysItsTimedOpeningScene()
     {
-        string output = HostRun.Run(HostRun.ToMap + ";press space;wait 250");
+        string output = HostRun.Run(HostRun.ToMap + ";press space;wait 280;show /Level1/Zana;press tab;wait 100;show /conejo1;show /Level1/Aura;"
+            + "press left shift;show /penguin1;wait 300;show /penguin1");
         Assert.Contains("Starting Level 1", output);
         Assert.Contains("Effect", output);
+        Assert.Equal(2, Regex.Matches(output, @"\*\*\* C\b").Count);
+        Assert.Contains("show /Level1/Zana: none", output);
+        Assert.True(CharacterTests.At(output, "/conejo1").z < 6f);
+        Assert.Contains("show /Level1/Aura: none", output);
+        Assert.True(CharacterTests.At(output, "/penguin1", 1).z < CharacterTests.At(output, "/penguin1").z - 1f);
     }
 
     [Fact]

@@ -69,6 +69,9 @@ public static class Levels
         level.renderer.sharedMaterials = new[] { new Material { name = "Isla" }, new Material { name = "HOLE" }, new Material { name = "HOLE2" } };
         GroundScript ground = level.AddComponent<GroundScript>();
         Scenes.Art(ground);
+        // CheckHoles swaps the level's first material named with HOLE for the hole material of the time of day.
+        foreach (var f in typeof(GroundScript).GetFields())
+            if (f.FieldType == typeof(Material)) ((Material)f.GetValue(ground)).name = f.Name.Replace("hole", "HOLE");
         // Zoomed out, the camera stands back far enough to see the whole level.
         ground.zoomCameraPos = new Vector3(-45f, 7f, 12.5f);
         Piece(level, "Suelo", new Vector3(0f, -0.5f, 12.5f), new Vector3(10f, 1f, 50f));

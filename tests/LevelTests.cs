@@ -69,4 +69,16 @@ public class LevelTests
         Assert.InRange(z, -5f, 30f);
         Assert.InRange(z - CharacterTests.At(output, "/penguin1").z, -0.5f, 0.5f);
     }
+
+    [Fact]
+    public void AReloadedLevelsHolesTakeTheNewTimeOfDay()
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        HostRun.Type(HostRun.ToLevel4);
+        MainScript game = MainScript.Instance();
+        game.dayIndex = 9;
+        game.Derrota(Vector3.zero);
+        HostRun.Type("wait 400");
+        Assert.Equal("HOLEMaterialEvening", game.GetGameLevel().renderer.sharedMaterials[1].name);
+    }
 }

@@ -16,13 +16,32 @@ public static class Levels
             int level = n;
             Engine.Prefabs["Levels/Level" + n] = () => Level(level);
         }
-        // The level camera's intro clips ("Level4") last five seconds; other clips one.
-        Engine.AnimationLength = (animation, clip) => clip.StartsWith("Level") ? 5f : 1f;
+        Engine.Clips = Clip;
         Engine.Prefabs["Prefabs/Victoria"] = Victory;
         Engine.Prefabs["Prefabs/Sol"] = () => Sun("Sol", Vector3.zero);
         Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido", Vector3.zero);
         // The map's sun floats over the stone, where only the rabbit's hop reaches it.
         Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa", new Vector3(7.5f, 2.2f, 0f));
+    }
+
+    // The clips of the scenes' animations, a second long but for the level camera's intros ("Level4"), which fly in
+    // for five seconds from the zoomed-out view to the camera's start: beside the level, looking across it along x.
+    // The penguin's scare (fearAnimation) ends in StopSusto, as the scene's animation event.
+    static AnimationClip Clip(string name)
+    {
+        AnimationClip clip = new AnimationClip { name = name };
+        if (name == "fearAnimation") clip.AddEvent(new AnimationEvent { functionName = "StopSusto", time = clip.length });
+        if (!name.StartsWith("Level")) return clip;
+        clip.length = 5f;
+        Vector3 from = new Vector3(-45f, 7f, 12.5f), to = new Vector3(-20f, 5f, 10f);
+        Quaternion look = Quaternion.LookRotation(Vector3.right);
+        float[] rotation = { look.x, look.y, look.z, look.w };
+        for (int i = 0; i < 4; i++)
+        {
+            if (i < 3) clip.SetCurve("", typeof(Transform), "localPosition." + "xyz"[i], AnimationCurve.Linear(0f, from[i], 5f, to[i]));
+            clip.SetCurve("", typeof(Transform), "localRotation." + "xyzw"[i], AnimationCurve.Linear(0f, rotation[i], 5f, rotation[i]));
+        }
+        return clip;
     }
 
     // A child of the stood-up level at a world position.
@@ -50,6 +69,9 @@ public static class Levels
         level.renderer.sharedMaterials = new[] { new Material { name = "Isla" }, new Material { name = "HOLE" }, new Material { name = "HOLE2" } };
         GroundScript ground = level.AddComponent<GroundScript>();
         Scenes.Art(ground);
+        // CheckHoles swaps the level's first material named with HOLE for the hole material of the time of day.
+        foreach (var f in typeof(GroundScript).GetFields())
+            if (f.FieldType == typeof(Material)) ((Material)f.GetValue(ground)).name = f.Name.Replace("hole", "HOLE");
         // Zoomed out, the camera stands back far enough to see the whole level.
         ground.zoomCameraPos = new Vector3(-45f, 7f, 12.5f);
         Piece(level, "Suelo", new Vector3(0f, -0.5f, 12.5f), new Vector3(10f, 1f, 50f));
@@ -60,14 +82,25 @@ public static class Levels
         return level;
     }
 
-    // Level 1 opens with a short timed scene: a sound, then the characters walk to the right for a second.
+    // Level 1 opens with a timed scene that uses each action once, in their order at these seconds: during the intro
+    // a sound, a camera's clip, the camera on, the rabbit's aura of suns, the clip again, the three scares, the
+    // rabbit's anger and the carrot gone; after go the rabbit, if selected, walks right and stops, which ends the
+    // aura, and later the selected character takes a few steps right.
     static void Cutscene(GameObject level)
     {
         ControlPersonajes control = Place(level, "ControlPersonajes", Vector3.zero, typeof(AudioSource)).AddComponent<ControlPersonajes>();
         Scenes.Art(control);
-        control.listaAcciones = new List<ControlPersonajes.Accion> { ControlPersonajes.Accion.Sonido, ControlPersonajes.Accion.AndarRight };
-        control.listaInicios = new List<float> { 0.5f, 2f };
-        control.listaFinales = new List<float> { 0.6f, 3f };
+        GameObject camara = Place(level, "Camara1", new Vector3(-30f, 10f, 20f), typeof(Camera), typeof(Animation));
+        camara.animation.clip = new AnimationClip { name = "Camara1" };
+        camara.SetActive(false);
+        control.listaCamaras = new List<GameObject> { camara };
+        control.aura = Place(level, "Aura", Vector3.zero, typeof(ParticleSystem), typeof(AudioSource));
+        Prefabs.Part(control.aura, "SolesMagia", typeof(Animation), typeof(AudioSource)).animation.clip = new AnimationClip { name = "SolesMagia" };
+        control.aura.SetActive(false);
+        control.zana = Place(level, "Zana", new Vector3(0f, 0.5f, 12f));
+        control.listaAcciones = new List<ControlPersonajes.Accion>((ControlPersonajes.Accion[])Enum.GetValues(typeof(ControlPersonajes.Accion)));
+        control.listaInicios = new List<float> { 6.6f, 15f, 1.5f, 1f, 2f, 3f, 4.5f, 8f, 3.8f, 3.5f, 0.5f, 2.5f, 4.8f, 8.04f };
+        control.listaFinales = control.listaInicios.ConvertAll(t => t + 0.1f);
     }
 
     // The sign after a level is won, with its three stars.

@@ -19,7 +19,7 @@ public static class Bombs
     public static void AddToLevel(GameObject level, int n)
     {
         if (n == 5) Spider(level, 1, new Vector3(-2f, 9f, 10f));
-        if (n == 10) Crusher(level, new Vector3(0f, 1f, 10f));
+        if (n == 10) Crusher(level, new Vector3(0f, 1f, 8.5f));
         if (n == 12) BarrelAndWatermelon(level);
         if (n == 13) Pineapple(level, new Vector3(0f, 1f, 10f));
         if (n == 22) Pigeons(level);
@@ -62,12 +62,29 @@ public static class Bombs
         return go;
     }
 
-    // A block that crushes: bombs in it explode and characters in it are crushed.
+    // A block that crushes: bombs in it explode and characters in it are crushed. As the scene animates it, it is down
+    // crushing for two seconds, then up out of reach and harmless for two, in turn.
     public static GameObject Crusher(GameObject level, Vector3 world)
     {
         GameObject go = Trigger(level, "Aplastador", world, new Vector3(4f, 2f, 2f));
         go.AddComponent<Aplastador>().aplastante = true;
+        go.AddComponent<CrusherAnimation>();
         return go;
+    }
+
+    public class CrusherAnimation : MonoBehaviour
+    {
+        public virtual void Start()
+        {
+            InvokeRepeating("Move", 2f, 2f);
+        }
+
+        public virtual void Move()
+        {
+            Aplastador aplastador = GetComponent<Aplastador>();
+            aplastador.aplastante = !aplastador.aplastante;
+            transform.position += Vector3.up * (aplastador.aplastante ? -4f : 4f);
+        }
     }
 
     // Two pads that open the door when characters stand on both at once.

@@ -806,7 +806,10 @@ public class Penguin : Player {
 	public override void Aplastar () {
 		
 		if(bomba)
-			((Bomba)bomba.GetComponent(typeof(Bomba))).UnTake();
+			if(bomba.GetComponent(typeof(Bomba)) as Bomba != null)
+				((Bomba)bomba.GetComponent(typeof(Bomba))).UnTake();
+			else
+				((Takeable)bomba.GetComponent(typeof(Takeable))).UnTake(true);
 		
 		UnTake();
 		

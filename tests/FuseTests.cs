@@ -67,6 +67,29 @@ public class FuseTests : IDisposable
         Assert.Equal(4, game.vidas);
     }
 
+    // A penguin crushed while facing a character it could pick up loses a life like the others.
+    [Fact]
+    public void APenguinCrushedFacingACharacterLosesALife()
+    {
+        MainScript game = Level4(";hold right 15");
+        Bombs.Crusher(game.GetGameLevel(), GameObject.Find("/penguin1").transform.position);
+        HostRun.Type("wait 2");
+        Assert.Equal(4, game.vidas);
+    }
+
+    // Level 10's crusher comes down and goes up in turn: walking under it as it comes down costs a life, setting off as
+    // it goes up gets the penguin through to the bomb and the pond.
+    [Fact]
+    public void Level10IsWonByTimingThePassUnderTheCrusher()
+    {
+        HostRun.StartLevel(10);
+        Engine.Output = log.Add;
+        HostRun.Type("wait 340;hold left 100;wait 300");
+        Assert.Contains("Aplastar2", log);
+        HostRun.Type("wait 118;hold left 100;wait 20;press space;wait 40;hold left 300");
+        Assert.Contains(log, l => l.StartsWith("Victoria en"));
+    }
+
     // Level 26's door and pads, set in the running level: one pad held does nothing, both held open the door and win.
     [Fact]
     public void TheDoorOpensWithBothPadsHeldAndWins()

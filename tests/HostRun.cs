@@ -29,6 +29,16 @@ public static class HostRun
         Program.Boot();
     }
 
+    // Starts the game here and plays level n from the map, as the only level of the run.
+    public static MainScript StartLevel(int n)
+    {
+        Start(NewDataPath());
+        Type(ToMap);
+        MainScript.Instance().SetLevels(new System.Collections.Generic.List<int> { n });
+        MainScript.Instance().PlayFromMap(false);
+        return MainScript.Instance();
+    }
+
     public static void Type(string commands)
     {
         Program.Commands(new StringReader(commands.Replace(";", "\n")));

@@ -22,8 +22,8 @@ public class LevelTests
         HostRun.Start(HostRun.NewDataPath());
         HostRun.Type(HostRun.ToMap + ";hold right 3;wait 100;press space;wait 100");
         MainScript main = MainScript.Instance();
-        Assert.Equal(new[] { 900, 1800, 2700 }, new[] { main.oneStar, main.twoStars, main.threeStars });
-        Assert.Equal(new Vector3(900, 1800, 2700), LevelLoader.Instance().GetRecord(4));
+        Assert.Equal(new[] { 350, 650, 950 }, new[] { main.oneStar, main.twoStars, main.threeStars });
+        Assert.Equal(new Vector3(350, 650, 950), LevelLoader.Instance().GetRecord(4));
         Assert.Equal(Vector3.zero, LevelLoader.Instance().GetRecord(29));
         Assert.Equal(1, main.GetBombas());
         Assert.Equal(new Vector3(0f, 1f, 14f), main.GetBomba(0).transform.position);

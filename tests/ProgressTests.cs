@@ -15,9 +15,10 @@ public class ProgressTests : IDisposable
     }
 
     [Fact]
-    public void WinningALevelCountsItsPointsAndSunAndGoesOnToTheNext()
+    public void WinningALevelQuicklyEarnsGoldCountsItsPointsAndSunAndGoesOnToTheNext()
     {
-        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500;show " + Right + "/Record/labelPuntos;show " + Right + "/Soles/labelSoles");
+        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 100;show /HUD/Medalla;wait 400;show " + Right + "/Record/labelPuntos;show " + Right + "/Soles/labelSoles");
+        Assert.Contains("child oro\n", output);
         Assert.Contains("Sol cogido", output);
         Assert.Contains("Apagada!!!", output);
         Assert.Contains("Victoria en", output);

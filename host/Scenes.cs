@@ -193,7 +193,7 @@ public static class Scenes
         CheckPlaying der = Get<CheckPlaying>(Make(right));
         Art(izq);
         Art(der);
-        izq.labelVidas = Make(left + "/Vidas/labelVidas", typeof(Texto), typeof(Animation), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
+        izq.labelVidas = Make(left + "/Vidas/labelVidas", typeof(Texto), typeof(Animation), typeof(AudioSource), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
         foreach (string boton in new[] { "botonPenguin", "botonRabbit", "botonTurtle", "botonEva" })
             izq.GetType().GetField(boton).SetValue(izq, Make(left + "/Marcadores/" + boton, typeof(MarcadorPersonaje), typeof(MarcadorExtra)));
         Prefabs.Markers(izq);

@@ -51,6 +51,8 @@ public class ProgressTests : IDisposable
         game.sumarPuntos(3000);
         Assert.Equal(6000, game.GetPuntosTotales());
         Assert.Equal(6, game.vidas);
+        HostRun.Type("wait 2");
+        Assert.Equal("x6", GameObject.Find("/HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Vidas/labelVidas").GetComponent<Texto>().text);
         game.sumarPuntos(10000);
         Assert.Equal(16000, game.GetPuntosTotales());
         Assert.Equal(7, game.vidas);

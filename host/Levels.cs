@@ -19,6 +19,7 @@ public static class Levels
         // The level camera's intro clips ("Level4") last five seconds; other clips one.
         Engine.AnimationLength = (animation, clip) => clip.StartsWith("Level") ? 5f : 1f;
         Engine.Prefabs["Prefabs/Victoria"] = Victory;
+        Engine.Prefabs["Prefabs/Gracias"] = Thanks;
         Engine.Prefabs["Prefabs/Sol"] = () => Sun("Sol", Vector3.zero);
         Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido", Vector3.zero);
         // The map's sun floats over the stone, where only the rabbit's hop reaches it.
@@ -80,6 +81,14 @@ public static class Levels
         panel.estrella2 = Prefabs.Part(go, "Estrella2", typeof(Animation));
         panel.estrella3 = Prefabs.Part(go, "Estrella3", typeof(Animation));
         go.AddComponent<Estrellas>();
+        return go;
+    }
+
+    // The thank-you sign after level 25, the demo's last: the victory sign under its own name.
+    static GameObject Thanks()
+    {
+        GameObject go = Victory();
+        go.name = "Gracias";
         return go;
     }
 

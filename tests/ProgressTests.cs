@@ -58,6 +58,20 @@ public class ProgressTests : IDisposable
         Assert.Equal(7, game.vidas);
     }
 
+    // Winning level 25, the demo's last, shows the thank-you sign and then ends the game: the beaten record saved, the
+    // report sent and back to the start.
+    [Fact]
+    public void WinningLevel25SavesTheRecordReportsAndGoesBackToTheStart()
+    {
+        MainScript game = HostRun.StartLevel(25);
+        Engine.Output = log.Add;
+        game.record = 20000;
+        HostRun.Type("wait 300;hold left 100;wait 20;press space;wait 40;hold left 250;wait 1000");
+        Assert.Contains(log, l => l.StartsWith("InformeGA: event=Informe") && l.Contains("victorioso=True"));
+        Assert.Contains(log, l => l.StartsWith("Pronto empezamos a cargar"));
+        Assert.Equal(20000, SavingSystem.Instance().LoadRecord());
+    }
+
     [Fact]
     public void LosingTheLastLifeSavesTheRecordReportsAndGoesBackToTheStart()
     {

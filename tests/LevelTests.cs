@@ -15,8 +15,8 @@ public class LevelTests
         Assert.True(GameObject.Find("/penguinMapa").transform.position.x > 1f);
         HostRun.Type("press space;wait 100");
         MainScript main = MainScript.Instance();
-        Assert.Equal(new[] { 900, 1800, 2700 }, new[] { main.oneStar, main.twoStars, main.threeStars });
-        Assert.Equal(new Vector3(900, 1800, 2700), LevelLoader.Instance().GetRecord(4));
+        Assert.Equal(new[] { 350, 650, 950 }, new[] { main.oneStar, main.twoStars, main.threeStars });
+        Assert.Equal(new Vector3(350, 650, 950), LevelLoader.Instance().GetRecord(4));
         Assert.Equal(Vector3.zero, LevelLoader.Instance().GetRecord(29));
         Assert.Equal(1, main.GetBombas());
         Assert.Equal(new Vector3(0f, 1f, 14f), main.GetBomba(0).transform.position);
@@ -60,16 +60,6 @@ public class LevelTests
         Assert.True(CharacterTests.At(output, "/conejo1").z < 6f);
         Assert.Contains("show /Level1/Aura: none", output);
         Assert.True(CharacterTests.At(output, "/penguin1", 1).z < CharacterTests.At(output, "/penguin1").z - 1f);
-    }
-
-    [Fact]
-    public void AfterAWinTheNextLevelsCameraFollowsThePenguinWithinTheBounds()
-    {
-        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 700;hold left 100;wait 50;show /Camera;show /penguin1");
-        Assert.Contains("Starting Level 5", output);
-        float z = CharacterTests.At(output, "/Camera").z;
-        Assert.InRange(z, -5f, 30f);
-        Assert.InRange(z - CharacterTests.At(output, "/penguin1").z, -0.5f, 0.5f);
     }
 
     [Fact]

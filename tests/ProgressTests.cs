@@ -7,19 +7,24 @@ public class ProgressTests
     const string Right = "/HUD/MainHUD/Camera/AnchorDer/PanelDer";
     readonly List<string> log = HostRun.Log;
 
-    // The win, then the run quit (from the level to the map, and from the map): the report carries the level's points and sun.
+    // A quick win earns gold and goes on to the next level, where the camera follows the penguin within the bounds; the
+    // run quit (from the level to the map, and from the map) reports the level's points and sun.
     [Fact]
-    public void WinningALevelCountsItsPointsAndSunGoesOnToTheNextAndIsReported()
+    public void WinningALevelQuicklyEarnsGoldCountsItsPointsAndSunGoesOnToTheNextAndIsReported()
     {
         const string Quit = ";press escape;wait 20;hold down 3;wait 30;hold down 3;wait 20;press space;wait 30;press space;wait 150";
-        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 500;show " + Right + "/Record/labelPuntos;show "
-            + Right + "/Soles/labelSoles" + Quit + Quit);
+        string output = HostRun.Run(HostRun.ToLevel4 + ";hold left 100;wait 20;press space;wait 40;hold left 250;wait 100;show /HUD/Medalla;wait 400;show "
+            + Right + "/Record/labelPuntos;show " + Right + "/Soles/labelSoles;wait 200;hold left 100;wait 50;show /Camera;show /penguin1" + Quit + Quit);
+        Assert.Contains("child oro\n", output);
         Assert.Contains("Sol cogido", output);
         Assert.Contains("Apagada!!!", output);
         Assert.Contains("Victoria en", output);
         Assert.Contains("Starting Level 5", output);
         Assert.Matches("text \"000[1-9][0-9]{3}\"", output);
         Assert.Contains("text \"x1\"", output);
+        float z = CharacterTests.At(output, "/Camera").z;
+        Assert.InRange(z, -5f, 30f);
+        Assert.InRange(z - CharacterTests.At(output, "/penguin1").z, -0.5f, 0.5f);
         Assert.Matches(@"InformeGA: event=Informe .*puntos=1\d{3} .*puntosByLevel=0,0,0,0,1\d{3},.*solesByLevel=False,False,False,False,True,", output);
     }
 
@@ -47,9 +52,24 @@ public class ProgressTests
         game.sumarPuntos(3000);
         Assert.Equal(6000, game.GetPuntosTotales());
         Assert.Equal(6, game.vidas);
+        HostRun.Type("wait 2");
+        Assert.Equal("x6", GameObject.Find("/HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Vidas/labelVidas").GetComponent<Texto>().text);
         game.sumarPuntos(10000);
         Assert.Equal(16000, game.GetPuntosTotales());
         Assert.Equal(7, game.vidas);
+    }
+
+    // Winning level 25, the demo's last, shows the thank-you sign and then ends the game: the beaten record saved, the
+    // report sent and back to the start.
+    [Fact]
+    public void WinningLevel25SavesTheRecordReportsAndGoesBackToTheStart()
+    {
+        MainScript game = HostRun.StartLevel(25);
+        game.record = 20000;
+        HostRun.Type("wait 300;hold left 100;wait 20;press space;wait 40;hold left 250;wait 1000");
+        Assert.Contains(log, l => l.StartsWith("InformeGA: event=Informe") && l.Contains("victorioso=True"));
+        Assert.Equal(2, log.FindAll(l => l.StartsWith("Pronto empezamos a cargar")).Count);
+        Assert.Equal(20000, SavingSystem.Instance().LoadRecord());
     }
 
     [Fact]

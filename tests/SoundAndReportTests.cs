@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +15,8 @@ public class SoundAndReportTests
     [Fact]
     public void PuttingOutTheBossLevelsFlamePlaysTheExtinguishEffectAtTheEffectsVolume()
     {
-        HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type(HostRun.ToMap);
+        HostRun.StartLevel(25);
         Preferences.SetFXVolume(40);
-        MainScript.Instance().SetLevels(new List<int> { 25 });
-        MainScript.Instance().PlayFromMap(false);
         HostRun.Type("wait 500");
         FuseTests.WaterAtTheFlame();
         HostRun.Type("wait 1");

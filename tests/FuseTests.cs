@@ -95,7 +95,7 @@ public class FuseTests
     }
 
     // Water (layer 4) where the fuse's flame is.
-    public static void WaterAtTheFlame()
+    internal static void WaterAtTheFlame()
     {
         GameObject water = new GameObject("Agua", typeof(BoxCollider));
         water.layer = 4;

@@ -40,7 +40,7 @@ public static class HostRun
     {
         Start(NewDataPath());
         Type(ToMap);
-        MainScript.Instance().SetLevels(new System.Collections.Generic.List<int> { n });
+        MainScript.Instance().SetLevels(new List<int> { n });
         MainScript.Instance().PlayFromMap(false);
         return MainScript.Instance();
     }

@@ -127,16 +127,18 @@ public static class Bombs
         go.layer = 10;
     }
 
-    // The barrel, plugged by a spike, whose water runs down a gutter into the pond, and the watermelon wheel a rabbit rolls
-    // to move the gutter.
+    // Level 12: on the right the barrel, plugged by a spike; on the left the low pond, round the bomb and below its flame
+    // until the barrel's water, run down the gutter, raises it; between them the watermelon wheel, round and half sunk, that
+    // a rabbit on it rolls to turn the gutter. Each stream runs six seconds, as long as the code waits for the gutter.
     static void BarrelAndWatermelon(GameObject level)
     {
-        Barril barril = Trigger(level, "Barril", new Vector3(0f, 2f, 24f), new Vector3(2f, 4f, 2f)).AddComponent<Barril>();
+        Barril barril = Trigger(level, "Barril", new Vector3(0f, 2f, -8f), new Vector3(2f, 4f, 2f)).AddComponent<Barril>();
         ParticleSystem[] streams = new ParticleSystem[4];
         for (int i = 0; i < 4; i++)
         {
             streams[i] = Prefabs.Part(barril.gameObject, "Agua" + (i + 1), typeof(ParticleSystem)).particleSystem;
             streams[i].loop = false;
+            streams[i].duration = 6f;
         }
         barril.agua = streams[0];
         barril.agua2 = streams[1];
@@ -147,15 +149,17 @@ public static class Bombs
         GameObject canal = Levels.Place(level, "Canal", new Vector3(0f, 3f, 14f));
         barril.canaleta = Prefabs.Part(canal, "Canaleta").transform;
         barril.canaleta.localPosition = new Vector3(0f, 0f, 2.2f);
-        GameObject pond = Trigger(level, "AguaBaja", new Vector3(0f, -3.36f, 8f), new Vector3(6f, 4f, 6f));
+        GameObject pond = Trigger(level, "AguaBaja", new Vector3(0f, -5.3f, 20.5f), new Vector3(6f, 14.8f, 7f));
         pond.layer = 4;
         barril.aguaBaja = pond.transform;
-        GameObject pincho = Levels.Piece(level, "Pincho", new Vector3(0f, 2f, 24f), new Vector3(0.5f, 0.5f, 0.5f));
+        GameObject pincho = Levels.Piece(level, "Pincho", new Vector3(0f, 2f, -8f), new Vector3(0.5f, 0.5f, 0.5f));
         pincho.AddComponent<Rigidbody>().isKinematic = true;
         pincho.layer = 10;
         pincho.AddComponent<Takeable>();
         pincho.AddComponent<Resetable>();
-        GameObject go = Levels.Piece(level, "Sandia", new Vector3(0f, 1f, 20f), new Vector3(2f, 2f, 2f));
+        GameObject go = Levels.Place(level, "Sandia", new Vector3(0f, -1f, 14f), typeof(SphereCollider));
+        ((SphereCollider)go.collider).radius = 3.5f;
+        go.layer = Levels.GroundLayer;
         go.AddComponent<AudioSource>();
         Sandia sandia = go.AddComponent<Sandia>();
         Scenes.Art(sandia);

@@ -78,6 +78,18 @@ public class FuseTests
         Assert.Contains(log, l => l.StartsWith("Victoria en"));
     }
 
+    // Level 12's low pond is out of the bomb's reach until the barrel's water fills it: the rabbit on the watermelon turns
+    // the gutter, partly before and partly after the penguin takes the spike out, and the risen pond puts the flame out.
+    [Fact]
+    public void Level12IsWonByTheBarrelsWaterRaisingTheLowPond()
+    {
+        HostRun.StartLevel(12);
+        HostRun.Type("wait 250;press tab;wait 5;press space;wait 80;hold right 100;press left shift;wait 5;hold right 150;press space;"
+            + "wait 20;press tab;wait 5;hold right 250;wait 250");
+        Assert.Contains(log, l => l.StartsWith("Agua rotando"));
+        Assert.Contains(log, l => l.StartsWith("Victoria en"));
+    }
+
     // Level 26's door and pads, set in the running level: one pad held does nothing, both held open the door and win.
     [Fact]
     public void TheDoorOpensWithBothPadsHeldAndWins()

@@ -16,33 +16,6 @@ namespace Boo.Lang.Runtime
 			return string.Concat(left, right);
 		}
 
-		public static string op_Addition(object left, string right)
-		{
-			return string.Concat(left, right);
-		}
-
-		public static object op_Addition(object left, object right)
-		{
-			if (left is string || right is string)
-				return string.Concat(left, right);
-			TypeCode a = NumericCode(left), b = NumericCode(right);
-			if (a == TypeCode.Empty || b == TypeCode.Empty)
-				throw new InvalidOperationException("Operator '+' cannot be used with operands of type '" + TypeName(left) + "' and '" + TypeName(right) + "'.");
-			IFormatProvider inv = CultureInfo.InvariantCulture;
-			IConvertible l = (IConvertible)left, r = (IConvertible)right;
-			if (a == TypeCode.Decimal || b == TypeCode.Decimal) return l.ToDecimal(inv) + r.ToDecimal(inv);
-			if (a == TypeCode.Double || b == TypeCode.Double) return l.ToDouble(inv) + r.ToDouble(inv);
-			if (a == TypeCode.Single || b == TypeCode.Single) return l.ToSingle(inv) + r.ToSingle(inv);
-			if (a == TypeCode.UInt64 || b == TypeCode.UInt64) return l.ToUInt64(inv) + r.ToUInt64(inv);
-			if (a == TypeCode.Int64 || b == TypeCode.Int64) return l.ToInt64(inv) + r.ToInt64(inv);
-			if (a == TypeCode.UInt32 || b == TypeCode.UInt32)
-			{
-				if (IsSigned(a) || IsSigned(b)) return l.ToInt64(inv) + r.ToInt64(inv);
-				return l.ToUInt32(inv) + r.ToUInt32(inv);
-			}
-			return l.ToInt32(inv) + r.ToInt32(inv);
-		}
-
 		public static bool UnboxBoolean(object value)
 		{
 			if (value is bool b) return b;
@@ -67,11 +40,6 @@ namespace Boo.Lang.Runtime
 		{
 			TypeCode code = value is IConvertible c && !(value is Enum) ? c.GetTypeCode() : TypeCode.Empty;
 			return code >= TypeCode.SByte && code <= TypeCode.Decimal ? code : TypeCode.Empty;
-		}
-
-		private static bool IsSigned(TypeCode code)
-		{
-			return code == TypeCode.SByte || code == TypeCode.Int16 || code == TypeCode.Int32;
 		}
 
 		private static string TypeName(object value)

@@ -18,8 +18,8 @@ public static class ES2
 	private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 	private static readonly Dictionary<Type, string> TypeNames = new Dictionary<Type, string>
 	{
-		{ typeof(int), "int" }, { typeof(float), "float" }, { typeof(bool), "bool" }, { typeof(string), "string" },
-		{ typeof(List<int>), "List<int>" }, { typeof(List<float>), "List<float>" }, { typeof(List<bool>), "List<bool>" },
+		{ typeof(int), "int" }, { typeof(bool), "bool" }, { typeof(string), "string" },
+		{ typeof(List<int>), "List<int>" }, { typeof(List<bool>), "List<bool>" },
 	};
 
 	public static void Save<T>(T value, string path)
@@ -153,7 +153,6 @@ public static class ES2
 
 	private static string EncodeScalar(object value)
 	{
-		if (value is float f) return f.ToString("R", Inv);
 		if (value is bool b) return b ? "True" : "False";
 		return Convert.ToString(value, Inv);
 	}
@@ -172,7 +171,6 @@ public static class ES2
 	private static object DecodeScalar(string text, Type type)
 	{
 		if (type == typeof(int)) return int.Parse(text, Inv);
-		if (type == typeof(float)) return float.Parse(text, Inv);
 		if (type == typeof(bool)) return bool.Parse(text);
 		return text;
 	}

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class FastBloom : MonoBehaviour
 {
-	public enum Resolution { Low, High }
-	public enum BlurType { Standard, Sgx }
+	public enum Resolution { Low }
+	public enum BlurType { Standard }
 
 	public float threshhold;
 	public float intensity;

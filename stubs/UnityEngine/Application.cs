@@ -41,8 +41,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) { return Engine.LoadAsset(path, typeof(Object)); }
-        public static Object Load(string path, Type systemTypeInstance) { return Engine.LoadAsset(path, systemTypeInstance); }
-        public static T Load<T>(string path) where T : Object { return (T)Engine.LoadAsset(path, typeof(T)); }
         public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
     }
@@ -50,15 +48,12 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Output(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogError(object message) { Engine.Output("Error: " + message); }
         public static void LogException(Exception exception)
         {
             string at = exception.StackTrace == null ? "" : exception.StackTrace.Split('\n')[0].Trim();
             Engine.Output("Exception: " + exception.GetType().Name + ": " + exception.Message + " " + at);
         }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 }

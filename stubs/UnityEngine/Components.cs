@@ -7,10 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public class Shader : Object { }
 
     public class Texture : Object { }
     public class Texture2D : Texture { }
@@ -33,7 +30,6 @@ namespace UnityEngine
         public Shader shader;
         public Texture mainTexture;
         public Material() { colors["_Color"] = Color.white; }
-        public Material(Shader shader) : this() { this.shader = shader; }
         public Material(Material source) : this()
         {
             name = source.name; shader = source.shader; mainTexture = source.mainTexture;
@@ -44,7 +40,6 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
         public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.black; }
         public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { float f; return floats.TryGetValue(propertyName, out f) ? f : 0f; }
     }
 
     public class Renderer : Component
@@ -54,7 +49,6 @@ namespace UnityEngine
         public bool enabled = true;
         public bool castShadows = true;
         public bool receiveShadows = true;
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
         public Material sharedMaterial
         {
@@ -92,7 +86,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         readonly Dictionary<int, float> weights = new Dictionary<int, float>();
-        public Mesh sharedMesh;
         public void SetBlendShapeWeight(int index, float value) { weights[index] = value; }
         public float GetBlendShapeWeight(int index) { float w; return weights.TryGetValue(index, out w) ? w : 0f; }
     }
@@ -105,13 +98,10 @@ namespace UnityEngine
         public void SetWidth(float start, float end) { }
     }
 
-    public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
-
     public class Light : Behaviour
     {
         public Color color = Color.white;
         public float intensity = 1f;
-        public float range = 10f;
         public LightType type = LightType.Point;
         public LightShadows shadows;
     }
@@ -121,19 +111,8 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float orthographicSize = 5f;
         public bool orthographic;
-        public float depth;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture;
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in Engine.SceneObjects())
-                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.camera != null) return go.camera;
-                return null;
-            }
-        }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
@@ -146,8 +125,6 @@ namespace UnityEngine
 
     public class AudioClip : Object { public float length = 1f; }
 
-    public class AudioListener : Behaviour { public static float volume = 1f; }
-
     public class AudioSource : Behaviour
     {
         float startedAt = -1f;
@@ -158,11 +135,8 @@ namespace UnityEngine
         public bool playOnAwake = true;
 
         public bool isPlaying { get { return startedAt >= 0f && clip != null && (loop || Time.time - startedAt < clip.length); } }
-        public float time { get { return isPlaying ? (Time.time - startedAt) % clip.length : 0f; } }
         public void Play() { startedAt = Time.time; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { startedAt = -1f; }
-        public void Pause() { startedAt = -1f; }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
@@ -180,12 +154,9 @@ namespace UnityEngine
             get { return playing ? (loop ? (Time.time - startedAt) % duration : Mathf.Min(Time.time - startedAt, duration)) : 0f; }
             set { startedAt = Time.time - value; }
         }
-        public bool playOnAwake = true;
         public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
         public void Play() { if (!isPlaying) startedAt = Time.time; playing = true; }
-        public void Play(bool withChildren) { Play(); }
         public void Stop() { playing = false; }
-        public void Stop(bool withChildren) { playing = false; }
         public void Clear() { }
     }
 
@@ -313,7 +284,6 @@ namespace UnityEngine
 
         public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-        public bool Play(PlayMode mode) { return clip != null && Play(clip.name, mode); }
         public bool Play(string animation, PlayMode mode)
         {
             AnimationState s = this[animation];
@@ -334,17 +304,7 @@ namespace UnityEngine
             if (s.Running) { foreach (AnimationState other in states) if (other != s && other.layer == s.layer) other.playing = false; return; }
             Play(animation, mode);
         }
-        public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-        public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-        public void Blend(string animation, float targetWeight, float fadeLength)
-        {
-            AnimationState s = this[animation];
-            if (s == null) return;
-            if (!s.Running) { s.playing = s.enabled = true; s.time = 0f; }
-            s.weight = targetWeight;
-        }
         public void Stop() { foreach (AnimationState s in states) { s.playing = false; s.timeAtStart = 0f; } }
-        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.playing = false; s.timeAtStart = 0f; } }
         public void Sample() { }
 
         // Each frame after Update, as the engine animates: the playing clips at their time, and once more at the end.

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine types (the engine is not available here): Coroutine, YieldInstruction,
-// WaitForSeconds, WaitForFixedUpdate, WaitForEndOfFrame and AsyncOperation.
+// WaitForEndOfFrame and AsyncOperation.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,7 +12,6 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
-        internal float resumeAt;
         internal int lastFrame = -1;
         internal bool done;
 
@@ -23,19 +22,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public int priority;
     }
 }

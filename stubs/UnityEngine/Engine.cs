@@ -54,16 +54,6 @@ namespace UnityEngine
 
         public static List<GameObject> SceneObjects() { return scene.FindAll(go => !go.destroyed); }
 
-        internal static Type FindType(string name)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(name);
-                if (t != null) return t;
-            }
-            return null;
-        }
-
         static IEnumerable<MonoBehaviour> Behaviours()
         {
             foreach (GameObject go in scene.ToArray())
@@ -175,7 +165,7 @@ namespace UnityEngine
         }
         internal static bool IsInvoking(MonoBehaviour mb, string name)
         {
-            return invokes.Exists(i => i.target == (object)mb && (name == null || i.name == name));
+            return invokes.Exists(i => i.target == (object)mb && i.name == name);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -204,7 +194,6 @@ namespace UnityEngine
                 if (!moved) { co.stack.Pop(); continue; }
                 object current = top.Current;
                 if (current is IEnumerator) { co.stack.Push((IEnumerator)current); continue; }
-                if (current is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)current).seconds;
                 co.wait = current;
                 return;
             }
@@ -213,7 +202,6 @@ namespace UnityEngine
 
         static bool Ready(Coroutine co)
         {
-            if (co.wait is WaitForSeconds) return Time.time >= co.resumeAt;
             if (co.wait is AsyncOperation) return ((AsyncOperation)co.wait).isDone;
             if (co.wait is Coroutine) return ((Coroutine)co.wait).done;
             return true;
@@ -268,13 +256,12 @@ namespace UnityEngine
                 inFixedUpdate = true;
                 Broadcast("FixedUpdate", true);
                 Physics.Simulate(Time.fixedDeltaTime);
-                RunCoroutines(co => co.wait is WaitForFixedUpdate);
                 inFixedUpdate = false;
             }
             StartPending();
             Broadcast("Update", true);
             RunInvokes();
-            RunCoroutines(co => !(co.wait is WaitForFixedUpdate) && !(co.wait is WaitForEndOfFrame));
+            RunCoroutines(co => !(co.wait is WaitForEndOfFrame));
             foreach (GameObject go in scene.ToArray())
                 if (!go.destroyed && go.activeInHierarchy && go.animation != null && go.animation.enabled) go.animation.Animate();
             Broadcast("LateUpdate", true);

@@ -27,13 +27,11 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return ownTransform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfState; } }
         public bool activeInHierarchy
         {
             get { return activeSelfState && (ownTransform.parent == null || ownTransform.parent.gameObject.activeInHierarchy); }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -42,8 +40,6 @@ namespace UnityEngine
             activeSelfState = value;
             if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         void Attach(Component c)
         {
@@ -59,8 +55,7 @@ namespace UnityEngine
             Attach(c);
             Object.SerializedDefaults(c);
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type needed in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (needed != null && GetComponent(needed) == null) AddComponentUnawake(needed);
+                if (GetComponent(r.m_Type0) == null) AddComponentUnawake(r.m_Type0);
             return c;
         }
 
@@ -71,7 +66,6 @@ namespace UnityEngine
             finally { Engine.EndBuild(); }
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
         internal void RemoveComponent(Component c) { components.Remove(c); }
 
@@ -95,19 +89,6 @@ namespace UnityEngine
         }
         public T[] GetComponents<T>() where T : Component { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)c); }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            if (!activeInHierarchy) return null;
-            Component c = GetComponent(type);
-            if (c != null) return c;
-            foreach (Transform child in transform.children)
-            {
-                c = child.gameObject.GetComponentInChildren(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
@@ -115,7 +96,6 @@ namespace UnityEngine
             Collect(type, includeInactive, found);
             return found.ToArray();
         }
-        public T[] GetComponentsInChildren<T>() where T : Component { return Array.ConvertAll(GetComponentsInChildren(typeof(T)), c => (T)c); }
         void Collect(Type type, bool includeInactive, List<Component> found)
         {
             if (!includeInactive && !activeInHierarchy) return;
@@ -134,21 +114,6 @@ namespace UnityEngine
                     if (c is MonoBehaviour && !c.destroyed) received |= Engine.Call(c, methodName, value, true);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
-        }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            List<GameObject> all = new List<GameObject>();
-            transform.Walk(all);
-            bool received = false;
-            foreach (GameObject go in all)
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is MonoBehaviour && !c.destroyed) received |= Engine.Call(c, methodName, value, true);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver! (" + name + ")");
         }
 
         public static GameObject Find(string name)

@@ -81,8 +81,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider { public Mesh sharedMesh; }
-
     public class PhysicMaterial : Object { public float dynamicFriction; }
 
     public class Rigidbody : Component
@@ -91,25 +89,8 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1f;
         public float drag;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
 
         internal Vector3 Constrain(Vector3 v)
         {
@@ -134,8 +115,6 @@ namespace UnityEngine
         public Vector3 relativeVelocity;
         public ContactPoint[] contacts;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
@@ -145,7 +124,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct LayerMask
@@ -252,13 +230,9 @@ namespace UnityEngine
             return found;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return CastAll(origin, 0f, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return CastAll(origin, 0f, direction, out h, distance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return CastAll(origin, 0f, direction, out h, distance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return CastAll(origin, 0f, direction, out hit, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return CastAll(origin, 0f, direction, out hit, distance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) { return CastAll(origin, 0f, direction, out hit, distance, layerMask); }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit) { return CastAll(origin, radius, direction, out hit, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float distance) { return CastAll(origin, radius, direction, out hit, distance, DefaultRaycastLayers); }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float distance, int layerMask) { return CastAll(origin, radius, direction, out hit, distance, layerMask); }
 
@@ -271,12 +245,10 @@ namespace UnityEngine
             return d.magnitude <= radius;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             return Colliders(layerMask).FindAll(c => Overlaps(c, position, radius)).ToArray();
         }
-        public static bool CheckSphere(Vector3 position, float radius) { return CheckSphere(position, radius, DefaultRaycastLayers); }
         public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return OverlapSphere(position, radius, layerMask).Length > 0; }
 
         static Vector3 Penetration(Collider a, Collider b)

@@ -3,14 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static int seedValue;
         static System.Random rng = new System.Random(0);
-
-        public static int seed
-        {
-            get { return seedValue; }
-            set { seedValue = value; rng = new System.Random(value); }
-        }
 
         // Integers: min inclusive, max exclusive (never max unless min == max).
         public static int Range(int min, int max)

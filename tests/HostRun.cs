@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,7 @@ public static class HostRun
     public static void Start(string dataPath)
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
         Engine.Reset();
         Log.Clear();
         Engine.Output = Log.Add;
@@ -50,7 +52,8 @@ public static class HostRun
         Program.Commands(new StringReader(commands.Replace(";", "\n")));
     }
 
-    public static string Run(string commands, string dataPath = null)
+    // The machine's language is English unless a run names another locale.
+    public static string Run(string commands, string dataPath = null, string locale = "C.UTF-8")
     {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -60,6 +63,7 @@ public static class HostRun
             WorkingDirectory = AppContext.BaseDirectory,
         };
         start.Environment["PERSISTENT_DATA_PATH"] = dataPath ?? NewDataPath();
+        start.Environment["LC_ALL"] = locale;
         using (Process host = Process.Start(start))
         {
             host.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");

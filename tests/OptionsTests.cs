@@ -46,6 +46,14 @@ public class OptionsTests
     }
 
     [Fact]
+    public void AFirstRunTakesTheMachinesLanguage()
+    {
+        string data = HostRun.NewDataPath();
+        Assert.Contains("text \"Jouer\"", HostRun.Run("wait 100;press space;wait 30;" + Play, data, "fr_FR.UTF-8"));
+        Assert.Contains("Language=s:fr", Prefs(data));
+    }
+
+    [Fact]
     public void AnUnreadableResolutionResetsEveryPreference()
     {
         string data = HostRun.NewDataPath();

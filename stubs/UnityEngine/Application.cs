@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.Application, Resources and Debug (the engine is not available here): scene
 // loads handed to the host's builders, Resources.Load asking the host's prefab builders (else a blank
-// placeholder), the folders beside the build, and the log printed as lines.
+// placeholder), the folders beside the build, the machine's language, and the log printed as lines.
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -12,7 +13,18 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        // The machine's language: the process's UI culture, which follows LANG.
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                return CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+                {
+                    "es" => SystemLanguage.Spanish, "fr" => SystemLanguage.French, "pt" => SystemLanguage.Portuguese,
+                    "de" => SystemLanguage.German, "it" => SystemLanguage.Italian, _ => SystemLanguage.English
+                };
+            }
+        }
 
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static string persistentDataPath

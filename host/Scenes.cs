@@ -200,6 +200,8 @@ public static class Scenes
         Art(izq);
         Art(der);
         izq.labelVidas = Make(left + "/Vidas/labelVidas", typeof(Texto), typeof(Animation), typeof(AudioSource), typeof(MarcadorPersonaje), typeof(MarcadorExtra));
+        // The label holds the lives a game starts with; CheckPlaying sets it when the count changes.
+        izq.labelVidas.GetComponent<Texto>().text = "x5";
         foreach (string boton in new[] { "botonPenguin", "botonRabbit", "botonTurtle", "botonEva" })
             izq.GetType().GetField(boton).SetValue(izq, Make(left + "/Marcadores/" + boton, typeof(MarcadorPersonaje), typeof(MarcadorExtra)));
         Prefabs.Markers(izq);

@@ -19,9 +19,10 @@ public class FuseTests
     [Fact]
     public void AFuseBurntDownExplodesItsBombAndCostsALife()
     {
-        string output = HostRun.Run(HostRun.ToLevel4 + ";show /Mecha1;wait 1800;show " + Vidas);
+        string output = HostRun.Run(HostRun.ToLevel4 + ";show " + Vidas + ";show /Mecha1;wait 1800;show " + Vidas);
         Assert.Contains("  child Junta26", output);
         Assert.Contains("Derrota", output);
+        Assert.Contains("text \"x5\"", output.Substring(0, output.IndexOf("Derrota")));
         Assert.Contains("text \"x4\"", output);
         Assert.Equal(2, output.Split("Starting Level 4").Length - 1);
     }

@@ -38,10 +38,7 @@ public class AssetBundleSmartLoader
     {
         foreach (AssetBundle bundle in bundles.Values)
         {
-            if (bundle != null)
-            {
-                bundle.Unload(unloadAllLoadedObjects);
-            }
+            bundle.Unload(unloadAllLoadedObjects);
         }
         bundles.Clear();
     }

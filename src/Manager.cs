@@ -21,8 +21,7 @@ public class Manager
     {
         get
         {
-            GameObject camera = GameObject.Find("/Camera");
-            return (camera == null) ? null : ((MainScript)(camera.GetComponent(typeof(MainScript))));
+            return (MainScript)(GameObject.Find("/Camera").GetComponent(typeof(MainScript)));
         }
     }
 }

@@ -93,7 +93,7 @@ public class Mecha : MonoBehaviour {
 	}
 
 	// Puts the flame at the tip of what is left of the rope.
-	private void Colocar()
+	public virtual void Colocar()
 	{
 		llama.transform.position = transform.position + inicio + direccion * restante;
 	}

@@ -33,7 +33,8 @@ public class Texto : MonoBehaviour {
 	// A label sent a key shows its text in the loaded language, and follows the language when it changes.
 	public virtual void LateUpdate()
 	{
-		if (!string.IsNullOrEmpty(key)) text = SmartLocalization.LanguageManager.Instance.GetTextValue(key);
+		if (!string.IsNullOrEmpty(key))
+			text = SmartLocalization.LanguageManager.Instance.GetTextValue(key);
 	}
 
 	public virtual void SetColor(Vector4 c)

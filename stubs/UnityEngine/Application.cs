@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.Application, Resources and Debug (the engine is not available here): scene
 // loads handed to the host's builders, Resources.Load asking the host's prefab builders (else a blank
-// placeholder), the folders beside the build, and the log printed as lines.
+// placeholder), the folders beside the build, the machine's language, and the log printed as lines.
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -12,7 +13,18 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        // The machine's language: the process's UI culture, which follows LANG.
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                return CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+                {
+                    "es" => SystemLanguage.Spanish, "fr" => SystemLanguage.French, "pt" => SystemLanguage.Portuguese,
+                    "de" => SystemLanguage.German, "it" => SystemLanguage.Italian, _ => SystemLanguage.English
+                };
+            }
+        }
 
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static string persistentDataPath
@@ -41,8 +53,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) { return Engine.LoadAsset(path, typeof(Object)); }
-        public static Object Load(string path, Type systemTypeInstance) { return Engine.LoadAsset(path, systemTypeInstance); }
-        public static T Load<T>(string path) where T : Object { return (T)Engine.LoadAsset(path, typeof(T)); }
         public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
     }
@@ -50,15 +60,12 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Output(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogError(object message) { Engine.Output("Error: " + message); }
         public static void LogException(Exception exception)
         {
             string at = exception.StackTrace == null ? "" : exception.StackTrace.Split('\n')[0].Trim();
             Engine.Output("Exception: " + exception.GetType().Name + ": " + exception.Message + " " + at);
         }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 }

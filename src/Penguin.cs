@@ -638,7 +638,10 @@ public class Penguin : Player {
 	public override void reizq () 
 	{
 		if(bomba) {
-			((Takeable)bomba.GetComponent(typeof(Takeable))).UnTake(true);
+			if(bomba.GetComponent(typeof(Bomba)) as Bomba != null)
+				((Bomba)bomba.GetComponent(typeof(Bomba))).UnTake();
+			else
+				((Takeable)bomba.GetComponent(typeof(Takeable))).UnTake(true);
 			bomba=null;
 		}
 		
@@ -684,7 +687,10 @@ public class Penguin : Player {
 	public override void reder () 
 	{
 		if(bomba) {
-			((Takeable)bomba.GetComponent(typeof(Takeable))).UnTake(true);
+			if(bomba.GetComponent(typeof(Bomba)) as Bomba != null)
+				((Bomba)bomba.GetComponent(typeof(Bomba))).UnTake();
+			else
+				((Takeable)bomba.GetComponent(typeof(Takeable))).UnTake(true);
 			bomba=null;
 		}
 		UnTake ();

@@ -167,11 +167,12 @@ public static class Bombs
         sandia.polvo2 = Prefabs.Part(go, "Polvo2", typeof(ParticleSystem)).particleSystem;
     }
 
-    // Level 22: the pigeon that guards its perch, a flock flying by (half a turn ahead), two bombs and the hole that
-    // follows them.
+    // Level 22: the pigeon that guards its perch (upright once the level stands up and facing left, as its code turns it
+    // about its up), a flock flying by (half a turn ahead), two bombs and the hole that follows them.
     static void Pigeons(GameObject level)
     {
         GameObject ninja = Levels.Piece(level, "Paloma", new Vector3(0f, 12f, 20f), new Vector3(1f, 1f, 1f));
+        ninja.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
         ninja.AddComponent<Rigidbody>();
         ninja.AddComponent<Animation>();
         ninja.AddComponent<AudioSource>();

@@ -1,13 +1,17 @@
 // The level prefabs (Resources "Levels/LevelN") and the suns, in their plainest working form. A level is authored
 // lying down, as LevelLoader stands it up with a -90 degree turn about x: its local (x, y, z) becomes the world's
-// (x, z, -y). Each has its GroundScript, a floor on the ground layer and the marker of its sun.
+// (x, z, -y). Each has its GroundScript, a floor on the ground layer and the marker of its sun, but level 22, whose sun
+// its pigeon holds.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using UnityEngine;
 
 public static class Levels
 {
     public const int GroundLayer = 8;
+    static readonly Vector3 ZoomedOut = new Vector3(-45f, 7f, 12.5f);
 
     public static void Register()
     {
@@ -26,15 +30,16 @@ public static class Levels
     }
 
     // The clips of the scenes' animations, a second long but for the level camera's intros ("Level4"), which fly in
-    // for five seconds from the zoomed-out view to the camera's start: beside the level, looking across it along x.
-    // The penguin's scare (fearAnimation) ends in StopSusto, as the scene's animation event.
+    // for five seconds from the zoomed-out view to the camera's start: beside the level where its file puts it, looking
+    // across it along x. The penguin's scare (fearAnimation) ends in StopSusto, as the scene's animation event.
     static AnimationClip Clip(string name)
     {
         AnimationClip clip = new AnimationClip { name = name };
         if (name == "fearAnimation") clip.AddEvent(new AnimationEvent { functionName = "StopSusto", time = clip.length });
         if (!name.StartsWith("Level")) return clip;
         clip.length = 5f;
-        Vector3 from = new Vector3(-45f, 7f, 12.5f), to = new Vector3(-20f, 5f, 10f);
+        Vector3 at = Position(int.Parse(name.Substring(5)));
+        Vector3 from = at + ZoomedOut, to = at + new Vector3(-20f, 5f, 10f);
         Quaternion look = Quaternion.LookRotation(Vector3.right);
         float[] rotation = { look.x, look.y, look.z, look.w };
         for (int i = 0; i < 4; i++)
@@ -43,6 +48,14 @@ public static class Levels
             clip.SetCurve("", typeof(Transform), "localRotation." + "xyzw"[i], AnimationCurve.Linear(0f, rotation[i], 5f, rotation[i]));
         }
         return clip;
+    }
+
+    // Where the level file puts the level.
+    static Vector3 Position(int n)
+    {
+        string[] args = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, "level" + n + ".txt"))[1].Split(',');
+        return new Vector3(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture),
+            float.Parse(args[3], CultureInfo.InvariantCulture));
     }
 
     // A child of the stood-up level at a world position.
@@ -74,9 +87,9 @@ public static class Levels
         foreach (var f in typeof(GroundScript).GetFields())
             if (f.FieldType == typeof(Material)) ((Material)f.GetValue(ground)).name = f.Name.Replace("hole", "HOLE");
         // Zoomed out, the camera stands back far enough to see the whole level.
-        ground.zoomCameraPos = new Vector3(-45f, 7f, 12.5f);
+        ground.zoomCameraPos = Position(n) + ZoomedOut;
         Piece(level, "Suelo", new Vector3(0f, -0.5f, 12.5f), new Vector3(10f, 1f, 50f));
-        Place(level, "Sol", new Vector3(0f, 1f, 10f));
+        if (n != 22) Place(level, "Sol", new Vector3(0f, 1f, 10f));
         if (n == 1) Cutscene(level);
         Prefabs.AddToLevel(level, n);
         Bombs.AddToLevel(level, n);

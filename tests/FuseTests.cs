@@ -78,6 +78,20 @@ public class FuseTests
         Assert.Contains(log, l => l.StartsWith("Victoria en"));
     }
 
+    // Level 22's pigeon guards its perch: it pushes back the penguin walking up, and the rabbit the penguin carries up and
+    // throws flat at it makes it fly off and takes the sun it drops.
+    [Fact]
+    public void Level22sPigeonPushesThePenguinBackAndFliesOffFromTheThrownRabbitLeavingItsSun()
+    {
+        MainScript game = HostRun.StartLevel(22);
+        HostRun.Type("wait 340;hold left 160;wait 60");
+        Assert.InRange(GameObject.Find("/penguin1").transform.position.z, 10f, 20f);
+        HostRun.Type("hold right 90;press space;wait 60;hold left 120;hold down 25;press space;wait 100");
+        Assert.True(GameObject.Find("/Level22/Paloma").transform.position.y > 30f);
+        Assert.Contains("Sol cogido", log);
+        Assert.Equal(1, game.soles);
+    }
+
     // Level 26's door and pads, set in the running level: one pad held does nothing, both held open the door and win.
     [Fact]
     public void TheDoorOpensWithBothPadsHeldAndWins()

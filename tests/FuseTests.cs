@@ -9,7 +9,7 @@ public class FuseTests
     readonly List<string> log = HostRun.Log;
 
     // Level 4 started in this process, and then the commands.
-    static MainScript Level4(string then)
+    internal static MainScript Level4(string then)
     {
         HostRun.Start(HostRun.NewDataPath());
         HostRun.Type(HostRun.ToLevel4 + then);

@@ -65,9 +65,7 @@ public class LevelTests
     [Fact]
     public void AReloadedLevelsHolesTakeTheNewTimeOfDay()
     {
-        HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type(HostRun.ToLevel4);
-        MainScript game = MainScript.Instance();
+        MainScript game = FuseTests.Level4("");
         game.dayIndex = 9;
         game.Derrota(Vector3.zero);
         HostRun.Type("wait 400");

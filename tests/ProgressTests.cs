@@ -43,9 +43,7 @@ public class ProgressTests
     [Fact]
     public void PointsKeepTheBestOfTheLevelAndGiveALifeEachFiveThousand()
     {
-        HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type(HostRun.ToLevel4);
-        MainScript game = MainScript.Instance();
+        MainScript game = FuseTests.Level4("");
         game.sumarPuntos(3000);
         Assert.Equal(3000, game.misRecords[4]);
         Assert.Equal(5, game.vidas);
@@ -75,9 +73,7 @@ public class ProgressTests
     [Fact]
     public void LosingTheLastLifeSavesTheRecordReportsAndGoesBackToTheStart()
     {
-        HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type(HostRun.ToLevel4);
-        MainScript game = MainScript.Instance();
+        MainScript game = FuseTests.Level4("");
         game.vidas = 0;
         game.record = 20000;
         game.Derrota(Vector3.zero);

@@ -27,6 +27,8 @@ public static class Levels
         Engine.Prefabs["Prefabs/SolCogido"] = () => Sun("SolCogido", Vector3.zero);
         // The map's sun floats over the stone, where only the rabbit's hop reaches it.
         Engine.Prefabs["Prefabs/SolMapa"] = () => Sun("SolMapa", new Vector3(7.5f, 2.2f, 0f));
+        // The watermelon damps the rabbit after the rabbit's own FixedUpdate has set its walking speed.
+        Engine.ExecutionOrder[typeof(Sandia)] = 1;
     }
 
     // The clips of the scenes' animations, a second long but for the level camera's intros ("Level4"), which fly in

@@ -244,7 +244,7 @@ public partial class Mapa : MonoBehaviour
 		timeOfDay = mainScript.GetDayArray () [mainScript.dayIndex % mainScript.GetDayArray ().Count];
 		luz.intensity = (casillaActual.casillaBoss || timeOfDay == GroundScript.TimeOfDay.night) ? 0.3f : (timeOfDay == GroundScript.TimeOfDay.day) ? 1f : 0.6f;
 
-		if (!GetListo () || mainScript.paused || Time.time < tiempoListo)
+		if (!GetListo () || mainScript.paused || Time.time < tiempoListo || !mainScript.cameraM.activeSelf)
 			return;
 
 		float h = IBInput.Instance ().GetHorizontal (1);

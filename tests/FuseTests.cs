@@ -85,9 +85,21 @@ public class FuseTests
     public void Level12IsWonByTheBarrelsWaterRaisingTheLowPond()
     {
         HostRun.StartLevel(12);
-        HostRun.Type("wait 250;press tab;wait 5;press space;wait 80;hold right 100;press left shift;wait 5;hold right 150;press space;"
-            + "wait 20;press tab;wait 5;hold right 250;wait 250");
+        HostRun.Type(Level12Route);
         Assert.Contains(log, l => l.StartsWith("Agua rotando"));
+        Assert.Contains(log, l => l.StartsWith("Victoria en"));
+    }
+
+    const string Level12Route = "wait 250;press tab;wait 5;press space;wait 80;hold right 100;press left shift;wait 5;hold right 150;"
+        + "press space;wait 20;press tab;wait 5;hold right 250;wait 250";
+
+    // A restart re-creates the characters after the reused level's watermelon, which still slows the rabbit on it.
+    [Fact]
+    public void Level12IsWonOnItsReload()
+    {
+        HostRun.StartLevel(12);
+        HostRun.Type("wait 250;press escape;wait 20;hold down 3;wait 20;press space;wait 50;" + Level12Route);
+        Assert.Equal(2, log.FindAll(l => l.StartsWith("Starting Level 12 ")).Count);
         Assert.Contains(log, l => l.StartsWith("Victoria en"));
     }
 

@@ -39,6 +39,17 @@ public class StartTests
         Assert.Contains("Application.Quit", output);
     }
 
+    // The map is built while the title shows: a press before the menu starts no level, and a new game still reaches one.
+    [Fact]
+    public void APressAsTheTitleAppearsStartsNoLevel()
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        HostRun.Type("wait 20;press space;wait 400");
+        Assert.DoesNotContain(HostRun.Log, l => l.StartsWith("Starting Level") || l.Contains("Exception"));
+        HostRun.Type(HostRun.ToLevel4);
+        Assert.Contains(HostRun.Log, l => l.StartsWith("Starting Level 4 "));
+    }
+
     [Fact]
     public void HoldingRAtBootDeletesTheRecordAndTheProfiles()
     {

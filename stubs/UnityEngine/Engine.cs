@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -17,6 +18,8 @@ namespace UnityEngine
         public static bool QuitRequested;
         // The clip an Animation asked for a name it does not hold yet; the host gives the scenes' clips.
         public static Func<string, AnimationClip> Clips = name => new AnimationClip { name = name };
+        // The project's script execution order: a script named here runs its messages after those of a lower number.
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
         static readonly List<GameObject> scene = new List<GameObject>();
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
@@ -34,7 +37,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in scene.ToArray()) if (!go.destroyed) Discard(go);
             scene.Clear(); assets.Clear(); builds.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); loads.Clear();
-            Scenes.Clear(); Prefabs.Clear();
+            Scenes.Clear(); Prefabs.Clear(); ExecutionOrder.Clear();
             QuitRequested = false;
             Time.Restart();
             Input.Clear();
@@ -232,7 +235,7 @@ namespace UnityEngine
 
         static void Broadcast(string message, bool started)
         {
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in Behaviours().OrderBy(b => ExecutionOrder.ContainsKey(b.GetType()) ? ExecutionOrder[b.GetType()] : 0))
                 if (mb.enabled && mb.awakened && (!started || mb.started) && mb.gameObject.activeInHierarchy && !mb.destroyed)
                     Call(mb, message, null, false);
         }

@@ -529,6 +529,10 @@ public class Bomba : UnityEngine.MonoBehaviour
                 {
                     lookValue = (UnityEngine.Time.time - timeStartEyes) / 0.15f * 100f;
                 }
+                else if (UnityEngine.Time.time - timeStartEyes <= 1.35f)
+                {
+                    lookValue = 100f;
+                }
                 else if (UnityEngine.Time.time - timeStartEyes <= 1.5f)
                 {
                     lookValue = 100f - (UnityEngine.Time.time - timeStartEyes - 1.35f) / 0.15f * 100f;
@@ -1125,9 +1129,8 @@ public class Bomba : UnityEngine.MonoBehaviour
             if (UnityEngine.Physics.Raycast(lastPoint, vector, out raycastHit, maxDistance, groundLayerMask))
             {
                 predictionLine.SetPosition(i, raycastHit.point);
-                // Truncating to i vertices drops the hit point just written at index i, so the
-                // line ends at the last free-flight point.
-                predictionLine.SetVertexCount(i);
+                // The line ends at the hit point just written at index i.
+                predictionLine.SetVertexCount(i + 1);
                 break;
             }
             lastPoint = trajectoryPoint;

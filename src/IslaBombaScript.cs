@@ -341,7 +341,7 @@ public virtual void SetLob ( float l )
 }
 public virtual void SetTarget ( Transform t )
 {
-    this.target = ((Component)this).transform;
+    this.target = t;
 }
 public virtual void machacaLob ( float l )
 {
@@ -583,6 +583,7 @@ public virtual Vector3 GetSoles ()
             IslaBombaScript.mapa.SetActive(false);
             return new Vector3(primerSol, segundoSol, tercerSol);
         }
+        IslaBombaScript.mapa.SetActive(false);
     }
     return Vector3.zero;
 }

@@ -87,6 +87,7 @@ public class LevelLoader : MonoBehaviour
                     break;
                 }
             }
+            reader.Close();
         }
         // Two trailing zero entries make indexes 29 and 30 valid for GetRecord. Any index above 30
         // throws.
@@ -133,6 +134,7 @@ public class LevelLoader : MonoBehaviour
             if (gameLevel)
             {
                 Destroy(gameLevel);
+                gameLevel = null;
             }
         }
         GroundScript.TimeOfDay timeOfDay = new GroundScript.TimeOfDay();
@@ -440,6 +442,7 @@ public class LevelLoader : MonoBehaviour
                 line = reader.ReadLine();
             }
         }
+        reader.Close();
         mainScript.fadeIn();
         mainScript.introRunning = true;
         audio.loop = true;
@@ -1552,15 +1555,13 @@ public class LevelLoader : MonoBehaviour
                         }
                         else if (script.fondo == Fondo.B)
                         {
-                            // When morning does not come next, scenery B and C still use the
-                            // second night sky. Only A uses the first.
-                            RenderSettings.skybox = skyBoxNight2B;
+                            RenderSettings.skybox = skyBoxNightB;
                             cieloCilindro.renderer.material.color = new Color(100 / 255f, 135 / 255f, 0.8f, 1f);
                             destruir.Add(colinasAbajo);
                         }
                         else
                         {
-                            RenderSettings.skybox = skyBoxNight2B;
+                            RenderSettings.skybox = skyBoxNightB;
                             cieloCilindro.renderer.material.color = new Color(100 / 255f, 135 / 255f, 0.8f, 1f);
                             destruir.Add(colinasC);
                         }
@@ -1792,6 +1793,7 @@ public class LevelLoader : MonoBehaviour
                 break;
             }
         }
+        reader.Close();
     }
 
     public virtual Vector3 GetRecord(int i)

@@ -563,7 +563,7 @@ public partial class Paloma : MonoBehaviour
 					 	newPalomaPos.z				= avance;
 					 	transform.position			= newPalomaPos;
 					
-						float newPalomaPalomaZ			= Mathf.Clamp(transform.position.z, initialPosition.z, initialPosition.z + currentPositionLocalX);
+						float newPalomaPalomaZ			= Mathf.Clamp(transform.position.z, Mathf.Min(initialPosition.z, initialPosition.z + currentPositionLocalX), Mathf.Max(initialPosition.z, initialPosition.z + currentPositionLocalX));
 				 		Vector3 newPaloma_Paloma		= transform.position;
 				 		newPaloma_Paloma.z				= newPalomaPalomaZ;
 				 		transform.position				= newPaloma_Paloma;
@@ -593,13 +593,13 @@ public partial class Paloma : MonoBehaviour
 			      	}
 
 					float currentPositionLocalX		= _characterDirection != PalomaDirection.Left ? -0.27275f : 0.27275f;
-					if(transform.position.z < initialPosition.z + currentPositionLocalX) {
+					if(transform.position.z * Mathf.Sign(currentPositionLocalX) < (initialPosition.z + currentPositionLocalX) * Mathf.Sign(currentPositionLocalX)) {
 						float avance					= transform.position.z + (mult * Mathf.Sign(currentPositionLocalX));
 					 	Vector3 newPalomaPos			= transform.position;
 					 	newPalomaPos.z					= avance;
 					 	transform.position				= newPalomaPos;
 					
-						float newPalomaPalomaZ				= Mathf.Clamp(transform.position.z, initialPosition.z, initialPosition.z + currentPositionLocalX);
+						float newPalomaPalomaZ				= Mathf.Clamp(transform.position.z, Mathf.Min(initialPosition.z, initialPosition.z + currentPositionLocalX), Mathf.Max(initialPosition.z, initialPosition.z + currentPositionLocalX));
 				 		Vector3 newPaloma_Paloma			= transform.position;
 				 		newPaloma_Paloma.z					= newPalomaPalomaZ;
 				 		transform.position					= newPaloma_Paloma;
@@ -649,10 +649,8 @@ public partial class Paloma : MonoBehaviour
 						transform.localPosition		= nPos;
 					}
 				} else if(transform.position.z >= 32.67f && transform.position.z <= 52.0f) {
-					// The second stretch runs from 32.67 to 52, but its phase uses 33.67. At its
-					// start the sine is slightly negative, and the offset begins just past the
-					// resting x.
-					float mult				= ((transform.position.z - 33.67f) / 19.33f) * Mathf.PI;
+					// The second stretch runs from 32.67 to 52, half a sine wave as the first.
+					float mult				= ((transform.position.z - 32.67f) / 19.33f) * Mathf.PI;
 					if(palomaDerecha) {
 						float auxX					= initialIntroPosition.x - (Mathf.Sin(mult) * 6.0f);
 						Vector3 nPos				= transform.localPosition;

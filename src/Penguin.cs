@@ -723,7 +723,7 @@ public class Penguin : Player {
 	/// <summary>
 	/// Runs after the animation pass each frame, so the spine tilt written here replaces the
 	/// animated pose rather than being overwritten by it. Nothing happens unless the main script
-	/// grants control and an object is held or targeted.
+	/// grants control and an object is held or targeted, or a throw has just let it go.
 	/// </summary>
 	public override void LateUpdate ()
 	{
@@ -802,6 +802,8 @@ public class Penguin : Player {
 					}
 					
 				}
+			} else if(_characterState == PlayerState.Throwing) {
+				vertebra2.rotation = Quaternion.Slerp(lastVertebra2Rotation, vertebra2.rotation, GetThrowStep());
 			}
 		}
 	}

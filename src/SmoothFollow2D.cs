@@ -65,7 +65,7 @@ public class SmoothFollow2D : MonoBehaviour
         // For 4 seconds after SetOnlyTarget, ordinary target changes are ignored. Awake starts
         // timeFromOnlyTarget at -4, so the first SetTarget at game time 0 is already past the
         // window.
-        if (!(Time.time - timeFromOnlyTarget <= 4f))
+        if (!(Time.time - timeFromOnlyTarget < 4f))
         {
             target = t;
             timeFromLastTarget = Time.time;

@@ -433,11 +433,9 @@ public class Spider : MonoBehaviour {
 					                                    transform.rotation.eulerAngles.y,
 					                                    Mathf.Lerp(transform.rotation.eulerAngles.z, transform.rotation.eulerAngles.z <= 350 ? 0 : 359.99f, Time.deltaTime * 5));
 					
-					// && binds tighter than ||, so this reads (near start z && angle > 359.85) ||
-					// angle < 0.15. An angle just under 0.15 marks the spider centred even while
-					// it is still far from startPosition.z.
+					// Centred once near start z with the tilt within 0.15 degrees of upright.
 					if(Mathf.Abs(transform.position.z - startPosition.z) < 0.15f && 
-					   transform.rotation.eulerAngles.z > 359.85f || transform.rotation.eulerAngles.z < 0.15f) {
+					   (transform.rotation.eulerAngles.z > 359.85f || transform.rotation.eulerAngles.z < 0.15f)) {
 						centrada = true;
 						timeStamp = Time.time;
 					}
@@ -522,9 +520,9 @@ public class Spider : MonoBehaviour {
 				
 				if (debug) Debug.DrawRay(p2, -Vector3.up * 0.1f, Color.blue, 5);				
 				
-				// Returns to Idle when the drop passes alturaMinima or nothing remains below. The
+				// Returns to Idle when the drop reaches alturaMinima or nothing remains below. The
 				// grab check below runs afterwards and can still override this.
-				if(transform.position.y < alturaMinima || !Physics.SphereCast(p1, radius, -Vector3.up, out hit, 20.0f, layerMask))
+				if(transform.position.y <= alturaMinima || !Physics.SphereCast(p1, radius, -Vector3.up, out hit, 20.0f, layerMask))
 					state = SpiderState.Idle;
 				
 				if(Physics.SphereCast(p2, radius, -Vector3.up, out hit, 0.25f, layerMask)) {

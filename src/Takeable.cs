@@ -93,6 +93,7 @@ public class Takeable : MonoBehaviour{
 	public virtual void InitLinea(){
 		if(predictionLine)
 			Destroy(predictionLine.gameObject);
+		predictionLine = null;
 		if(!predictionLine){
 			GameObject instance = (Instantiate(Resources.Load("Prefabs/PredictionLine"),Vector3.zero,Quaternion.LookRotation(Vector3.forward,Vector3.up)) as GameObject);
 			predictionLine = instance.GetComponent("LineRenderer")as LineRenderer;
@@ -318,6 +319,7 @@ public class Takeable : MonoBehaviour{
 	}
 
 	public virtual void Take(GameObject pin){//Cuando el pinguino va a por la bomba / rabbit
+		CancelInvoke("reactivateCollision");
 		transform.rigidbody.isKinematic=true;//Que la bomba no le haga efecto o no se vean alterados sus rebotes,etc.. al alcanzarla
 		isTaking=true; //Comienza a cogerla
 		penguin=pin.transform;//Coje el pingüino y la pone a cero su rotación
@@ -431,11 +433,10 @@ public class Takeable : MonoBehaviour{
 			float RaycastDist = Vector3.Distance(tpos,RaycastStart);//Distancia entre los puntos calculados
 			RaycastHit hit;//hace un punto en el que parar
 			// Casts along each segment of the arc against layer 8 only, given by mask 256. On a
-			// hit, the line ends at the hit point. Setting the vertex count to i cuts the hit
-			// point itself, so the line stops at the previous point.
+			// hit, the line ends at the hit point.
 			if(Physics.Raycast(RaycastStart,RaycastForward,out hit,RaycastDist,256)){//Si hay un punto de interseccion entre los puntos lo dibuja 
 				predictionLine.SetPosition(i,hit.point);//Ubica el punto final
-				predictionLine.SetVertexCount(i);
+				predictionLine.SetVertexCount(i+1);
 				break;//Y le ha dado al punto en el que tiene que chocar
 			}
 			RaycastStart = tpos;

@@ -251,6 +251,7 @@ public partial class Turtle : IBPlayer
 		GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionX;
 		
 		introDone = false;
+		playSusto = false;
 		derrotaDone = false;
 		girando = false;
 		mainCamera = GameObject.Find("/Camera");
@@ -1011,7 +1012,8 @@ public partial class Turtle : IBPlayer
 						}
 							
 					}else{
-						_characterState = TurtleState.Swimming;
+						if(_characterState != TurtleState.Hiding && _characterState != TurtleState.Hidden && _characterState != TurtleState.Leaving)
+							_characterState = TurtleState.Swimming;
 						var swimDirection = _characterDirection;
 						if (swimDirection == TurtleDirection.Right) {
 							if (Quaternion.Angle(rotationTarget, Quaternion.LookRotation(-Vector3.forward, Vector3.up)) > 3) {

@@ -107,8 +107,8 @@ public class Camino : MonoBehaviour
 
         length = 0;
         // Length is approximated by summing chord distances between curve samples at index/Count
-        // and (index+1)/Count; with 4 points this samples t = 0.25, 0.5, 0.75 and 1.
-        for (int index = 1; index < sortedList.Count; ++index)
+        // and (index+1)/Count; with 4 points this samples t = 0, 0.25, 0.5, 0.75 and 1.
+        for (int index = 0; index < sortedList.Count; ++index)
         {
             Vector3 dPrev = Bezier(coords, ((float)index + 0) / ((float)sortedList.Count + 0));
             Vector3 dCurrent = Bezier(coords, (index + 1f) / ((float)sortedList.Count + 0));
@@ -157,7 +157,8 @@ public class Camino : MonoBehaviour
         Vector3 tmp;
         // Decides travel direction by which square lies nearer the first sorted point; alReves
         // flips the sign so a path authored backwards still reports the right direction in z.
-        if (Vector2.Distance(c1c, sortedList[0].transform.localPosition) < Vector2.Distance(c2c, sortedList[0].transform.localPosition))
+        Vector2 primero = new Vector2(sortedList[0].transform.localPosition.x, sortedList[0].transform.localPosition.z);
+        if (Vector2.Distance(c1c, primero) < Vector2.Distance(c2c, primero))
         {
             tmp = new Vector3(raw.x, raw.y, alReves ? -1 : 1);
         }

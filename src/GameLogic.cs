@@ -2575,7 +2575,7 @@ public class GameLogic : MainScript
 					{
 						SetColliderCenterX(boton, 5000);
 					}
-					if (menuItemSelected >= 0 && menuItemSelected <= 3)
+					if (menuItemSelected >= 0 && menuItemSelected <= 5)
 					{
 						botones[menuItemSelected].SendMessage("OnPress", true);
 					}

@@ -170,6 +170,7 @@ public class Informe : MonoBehaviour
     public virtual void Start()
     {
         timeleft = updateInterval;
+        calculated = -1;
     }
 
     /// <summary>
@@ -202,7 +203,8 @@ public class Informe : MonoBehaviour
                 calculated = 0;
             }
 
-            // Only true right after the wrap, so that window's value replaces the whole history.
+            // True for the first window (Start sets -1) and right after the wrap, so that window's
+            // value replaces the whole history.
             if (calculated == 0)
             {
                 averageFPS = fps;
@@ -210,7 +212,7 @@ public class Informe : MonoBehaviour
             else
             {
                 // Incremental running mean that avoids keeping every sample. The divisor is the
-                // sample count plus one, so each new window weighs less as samples accumulate.
+                // sample count, so each new window weighs less as samples accumulate.
                 averageFPS += (fps - averageFPS) / (calculated + 1);
             }
         }

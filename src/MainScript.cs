@@ -846,7 +846,10 @@ public class MainScript : IslaBombaScript
                         Screen.showCursor = false;
                 }
                 else
+                {
+                    mouseStaticIterations = 0;
                     lastMousePosition = Input.mousePosition;
+                }
             }
             else
             {

@@ -153,17 +153,17 @@ public class Options : MonoBehaviour
 				// This sets the repeat rate for held input. Unpaused, a held stick counts as
 				// released again after 0.5 s; paused, after 0.05 s. Each time that happens it
 				// gives one more step.
-				if(Mathf.Abs(h+v)<0.0001f || (Time.time-timePulsar > 0.5f))
+				if(Mathf.Abs(h)+Mathf.Abs(v)<0.0001f || (Time.time-timePulsar > 0.5f))
 					sinPulsar = true;
 			}else{
-				if(Mathf.Abs(h+v)==0 || (Time.time-timePulsar > 0.05f))
+				if(Mathf.Abs(h)+Mathf.Abs(v)==0 || (Time.time-timePulsar > 0.05f))
 					sinPulsar = true;
 			}
 				
 			if(sinPulsar){
 		
 				//Pulsar para mover o en los dems elemstos
-				if(Mathf.Abs(h+v)>0){
+				if(Mathf.Abs(h)+Mathf.Abs(v)>0){
 					
 					sinPulsar = false;
 					timePulsar = Time.time;

@@ -21,9 +21,10 @@ public class PanelPuntos : MonoBehaviour
 	public virtual void star1()
 	{
 		estrella1.animation.Play();
-		// Scales volume by the effects setting as a percentage, e.g. 1 * (50 / 100) = 0.5; star2
-		// and star3 keep whatever volume this leaves.
-		audioSrc.volume = audioSrc.volume * (Preferences.GetFXVolume() / 100f);
+		// Sets the volume to the effects setting as a percentage, e.g. 50 / 100 = 0.5; star2 and
+		// star3 keep whatever volume this leaves.
+		audioSrc.volume = Preferences.GetFXVolume() / 100f;
+		audioSrc.clip = estrella1Sound;
 		audioSrc.Play();
 	}
 
@@ -44,7 +45,7 @@ public class PanelPuntos : MonoBehaviour
 	{
 		estrella3.animation.Play();
 		estrella1.animation.clip = estrella1.animation.GetClip("zoomStar");
-		estrella2.animation.clip = estrella1.animation.GetClip("zoomStar");
+		estrella2.animation.clip = estrella2.animation.GetClip("zoomStar");
 		// Replays the first two stars with the zoom clip assigned above.
 		estrella1.animation.Play();
 		estrella2.animation.Play();
@@ -61,7 +62,6 @@ public class PanelPuntos : MonoBehaviour
 		audioSrc = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
 		audioSrc.loop = false;
 		audioSrc.playOnAwake = false;
-		// star1 plays this clip as set here, since star1 never assigns one.
 		audioSrc.clip = estrella1Sound;
 		audioSrc.volume = 1f;
 	}

@@ -83,7 +83,7 @@ public class PlayerMap : MonoBehaviour
 	{
 		casillaSeleccionada = c;
 		mapa.GetCamino(casilla, c, this.animal, this.colaCamino);	
-		state = PlayerMapState.AndandoCamino;
+		state = PlayerMapState.Idle;
 		
 		// A route counts only when it has at least two distinct steps and the second is not the
 		// current tile; otherwise the character just turns in place.
@@ -106,6 +106,7 @@ public class PlayerMap : MonoBehaviour
 				this.delta = 1.0f;
 			else
 				this.delta = 0.0f;
+			nuevaPos = camino.GetCaminoCoords(colaCamino[colaCamino.Count - 2], colaCamino[colaCamino.Count - 1], this.delta, this.animal);
 			transform.position = new Vector3(nuevaPos.x, transform.position.y, transform.position.z);
 			transform.position = new Vector3(transform.position.x, transform.position.y, nuevaPos.y);
 			SetCasilla(casillaDestino);
@@ -649,6 +650,7 @@ public class PlayerMap : MonoBehaviour
             break;
 		case PlayerMapAnimal.Turtle:
 			transform.position += new Vector3(0, 0.3439f, 0);
+			startYPos = transform.position.y;
 			break;
 		}
 	}

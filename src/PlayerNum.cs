@@ -14,7 +14,7 @@ public class PlayerNum : MonoBehaviour
 	public GameObject teclado;
 	public GameObject numeroLabel;
 	public GameObject background;
-	bool isEnabled = false;
+	bool isEnabled = true;
 	int previousControllers = -1;
 	
 	// Use this for initialization
@@ -55,7 +55,6 @@ public class PlayerNum : MonoBehaviour
 			teclado.renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 0.5f);
 		if(numeroLabel)
 			numeroLabel.SendMessage("SetAlpha", 0.5f);
-		// Only Disable dims the background; Enable leaves its colour unchanged.
 		if(background)
 			background.SendMessage("SetColor", new Vector4(0.5f, 0.5f, 0.5f, 0.5f));
 	}
@@ -77,6 +76,8 @@ public class PlayerNum : MonoBehaviour
 			teclado.renderer.material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 		if(numeroLabel)
 			numeroLabel.SendMessage("SetAlpha", 1.0f);
+		if(background)
+			background.SendMessage("SetColor", new Vector4(1.0f, 1.0f, 1.0f, 1.0f));
 	}
 	
 	public virtual void checkJoysticks()

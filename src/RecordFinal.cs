@@ -22,12 +22,11 @@ public class RecordFinal : MonoBehaviour
 	}
 
 	/// <summary>
-	/// While SwitchJ1 is held this runs every frame, so the sound restarts and another SalirDelTodo
-	/// is queued each frame.
+	/// A press of SwitchJ1 plays the next sound, fades out and leaves after 2 s.
 	/// </summary>
 	public virtual void Update ()
 	{
-		if (Input.GetButton("SwitchJ1"))
+		if (Input.GetButtonDown("SwitchJ1"))
 		{
 			audio.Stop();
 			audio.loop = false;

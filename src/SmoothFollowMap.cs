@@ -46,8 +46,9 @@ public class SmoothFollowMap : MonoBehaviour
     public virtual void  SetTmpTarget ( Transform tmp  )
 	{
 		target = tmp;
-		// After 2 seconds the camera reverts to the target captured at Start. Calls made in quick
-		// succession each schedule their own revert.
+		// After 2 seconds the camera reverts to the target captured at Start; a later call
+		// replaces the pending revert.
+		CancelInvoke ( "BackToRealTarget" );
 		Invoke ( "BackToRealTarget" , 2 );
 	}
 

@@ -14,7 +14,7 @@ public static class HostRun
 {
     // From the start to the map with a new game for one player, and from there into level 4 (the second square).
     public const string ToMap = "wait 100;press space;wait 30;press space;wait 60;press space;wait 30;press space;wait 150";
-    public const string ToLevel4 = ToMap + ";hold right 3;wait 100;press space;wait 300";
+    public const string ToLevel4 = ToMap + ";hold right 3;wait 161;press space;wait 300";
 
     public static string NewDataPath()
     {

@@ -10,7 +10,7 @@ public class LevelTests
     public void ANewGameMovesOverTheMapAndEntersALevelAsItsFileSays()
     {
         HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type(HostRun.ToMap + ";hold right 3;wait 100");
+        HostRun.Type(HostRun.ToMap + ";hold right 3;wait 161");
         Assert.Equal(new Vector3(5f, 0f, 0f), GameObject.Find("/Mapa/Aro").transform.position);
         Assert.True(GameObject.Find("/penguinMapa").transform.position.x > 1f);
         HostRun.Type("press space;wait 100");
@@ -39,7 +39,7 @@ public class LevelTests
     public void ActionSkipsTheIntroAndTheCameraFollowsWithinTheBounds()
     {
         HostRun.Start(HostRun.NewDataPath());
-        HostRun.Type(HostRun.ToMap + ";hold right 3;wait 100;press space;wait 100;hold space 10;wait 110");
+        HostRun.Type(HostRun.ToMap + ";hold right 3;wait 161;press space;wait 100;hold space 10;wait 110");
         Assert.False(MainScript.Instance().introRunning);
         HostRun.Type("hold left 100;wait 20;press space;wait 40;hold left 200;wait 50");
         Assert.True(GameObject.Find("/penguin1").transform.position.z > 31f);

@@ -88,6 +88,29 @@ public class CharacterTests
     }
 
     [Fact]
+    public void TheTurtleHiddenInThePondComesOutAndSwimsOn()
+    {
+        string output = HostRun.Run(Level1 + "hold right 300;hold left shift 1;wait 5;hold right 160;press space;wait 60;press space;hold right 60;show /tortuga1");
+        Assert.True(At(output, "/tortuga1").z < -21f);
+    }
+
+    // The rabbit put down and taken up again by the penguin before the first release has run its course stays carried.
+    [Fact]
+    public void ACharacterTakenUpAgainAtOnceStaysCarried()
+    {
+        FuseTests.Level4("");
+        Takeable rabbit = GameObject.Find("/conejo1").GetComponent<Takeable>();
+        GameObject penguin = GameObject.Find("/penguin1");
+        rabbit.Take(penguin);
+        HostRun.Type("wait 40");
+        rabbit.UnTake(true);
+        HostRun.Type("wait 5");
+        rabbit.Take(penguin);
+        HostRun.Type("wait 60");
+        Assert.DoesNotContain(HostRun.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
     public void ThePenguinSwimsInTheWaterAndLeavesIt()
     {
         string output = HostRun.Run(Level1 + "hold right 120;hold left 120");

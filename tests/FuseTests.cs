@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -25,6 +26,40 @@ public class FuseTests
         Assert.Contains("text \"x5\"", output.Substring(0, output.IndexOf("Derrota")));
         Assert.Contains("text \"x4\"", output);
         Assert.Equal(2, output.Split("Starting Level 4").Length - 1);
+    }
+
+    // A bomb's glance ramps its eyes up to full, holds them there and ramps them down again.
+    [Fact]
+    public void ABombsGlanceHoldsItsEyesAtFull()
+    {
+        SkinnedMeshRenderer eyes = Level4("").GetBomba(0).GetComponent<SkinnedMeshRenderer>();
+        List<float> weights = new List<float>();
+        for (int i = 0; i < 400; i++)
+        {
+            HostRun.Type("wait 1");
+            weights.Add(Mathf.Max(eyes.GetBlendShapeWeight(3), eyes.GetBlendShapeWeight(4)));
+        }
+        Assert.Equal(100f, weights.Max());
+        Assert.True(weights.FindAll(w => w == 100f).Count > 20);
+    }
+
+    // Level 5's spider drops to its lowest over something below out of its reach, and gives the drop up there.
+    [Fact]
+    public void ASpiderAtItsLowestWithNothingInReachGivesUpTheDrop()
+    {
+        HostRun.StartLevel(5);
+        HostRun.Type("wait 300");
+        Body(new Vector3(0f, -3f, 10f));
+        Spider spider = GameObject.Find("/Spider1").GetComponent<Spider>();
+        FieldInfo state = typeof(Spider).GetField("state", BindingFlags.Instance | BindingFlags.NonPublic);
+        HostRun.Type("wait 100");
+        List<string> states = new List<string>();
+        for (int i = 0; i < 20; i++)
+        {
+            HostRun.Type("wait 1");
+            states.Add(state.GetValue(spider).ToString());
+        }
+        Assert.Contains("Idle", states);
     }
 
     // Level 4 in this process, its bomb's flame put out by water: it scores the share of fuse left as the HUD bar has it,

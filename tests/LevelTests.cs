@@ -32,6 +32,9 @@ public class LevelTests
         LevelLoader.Instance().InitLevel(8);
         Assert.Equal("selvaMusicNight", main.audio.clip.name);
         Assert.True(main.audio.isPlaying);
+        LevelLoader.Instance().InitLevel(21);
+        HostRun.Type("wait 1");
+        Assert.Equal("Level21", main.GetGameLevel().name);
     }
 
     // With the intro skipped, the penguin carries the bomb past the left bound, and the camera follows it up to the bound.

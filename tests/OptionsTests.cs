@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 public class OptionsTests
@@ -34,6 +36,18 @@ public class OptionsTests
         Assert.Contains("volume 0.8 playing", output);
         Assert.StartsWith("volume 0.9 playing", output.Substring(output.LastIndexOf("volume ")));
         Assert.Equal(stored, Prefs(data));
+    }
+
+    // Down and right held together move the selection one element down, as down alone does.
+    [Fact]
+    public void ADiagonalHeldMovesTheSelectionOneStep()
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        HostRun.Type(Open + "press up;wait 5;press up;wait 5;press up;wait 5;press up;wait 5");
+        FieldInfo selected = typeof(Options).GetField("selectedElement", BindingFlags.Instance | BindingFlags.NonPublic);
+        GameObject top = (GameObject)selected.GetValue(Options.Instance());
+        HostRun.Type("hold down, right 15");
+        Assert.Equal(top.GetComponent<MenuElement>().elementoAbajo, selected.GetValue(Options.Instance()));
     }
 
     [Fact]

@@ -72,6 +72,14 @@ public class ProfileTests
     }
 
     [Fact]
+    public void TheActionKeyPressesDeleteAsTheSlotsDo()
+    {
+        SaveSlot1();
+        HostRun.Type("wait 60;press space;wait 30;press space;wait 60;press down;wait 5;press right;wait 5;hold space 3");
+        Assert.True(((GameLogic)MainScript.Instance()).deleteButton.GetComponent<UIButton>().pressed);
+    }
+
+    [Fact]
     public void ASavedProfileShowsCopiesAndIsDeletedAfterYes()
     {
         SaveSlot1();

@@ -70,6 +70,20 @@ public class ProgressTests
         Assert.Equal(20000, SavingSystem.Instance().LoadRecord());
     }
 
+    // The record screen's switch button held plays its sound once, from the press, and goes back to the start once.
+    [Fact]
+    public void TheRecordScreensSwitchHeldActsOnce()
+    {
+        HostRun.Start(HostRun.NewDataPath());
+        HostRun.Type("pads 1;wait 150");
+        MainScript game = MainScript.Instance();
+        game.showAlarm();
+        HostRun.Type("hold joystick 1 button 5 30;wait 25");
+        Assert.False(game.recordFinal.audio.isPlaying);
+        HostRun.Type("wait 100");
+        Assert.Equal(2, log.FindAll(l => l.StartsWith("Pronto empezamos a cargar")).Count);
+    }
+
     [Fact]
     public void LosingTheLastLifeSavesTheRecordReportsAndGoesBackToTheStart()
     {

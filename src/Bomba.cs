@@ -1039,6 +1039,7 @@ public class Bomba : UnityEngine.MonoBehaviour
 
     public virtual void Take(UnityEngine.GameObject pin)
     {
+        CancelInvoke("aSuLayer");
         transform.rigidbody.isKinematic = true;
         isTaking = true;
         target = new UnityEngine.Vector3(pin.transform.position.x, pin.transform.position.y + 3.25f, pin.transform.position.z);

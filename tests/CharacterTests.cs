@@ -94,18 +94,22 @@ public class CharacterTests
         Assert.True(At(output, "/tortuga1").z < -21f);
     }
 
-    // The rabbit put down and taken up again by the penguin before the first release has run its course stays carried.
+    // The rabbit and the bomb put down and taken up again by the penguin before their release has run its course stay carried.
     [Fact]
-    public void ACharacterTakenUpAgainAtOnceStaysCarried()
+    public void WhatIsTakenUpAgainAtOnceStaysCarried()
     {
-        FuseTests.Level4("");
+        MainScript game = FuseTests.Level4("");
         Takeable rabbit = GameObject.Find("/conejo1").GetComponent<Takeable>();
+        Bomba bomb = game.GetBomba(0).GetComponent<Bomba>();
         GameObject penguin = GameObject.Find("/penguin1");
         rabbit.Take(penguin);
+        bomb.Take(penguin);
         HostRun.Type("wait 40");
         rabbit.UnTake(true);
-        HostRun.Type("wait 5");
+        bomb.UnTake();
+        HostRun.Type("wait 2");
         rabbit.Take(penguin);
+        bomb.Take(penguin);
         HostRun.Type("wait 60");
         Assert.DoesNotContain(HostRun.Log, l => l.Contains("Exception"));
     }

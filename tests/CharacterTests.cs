@@ -9,7 +9,7 @@ public class CharacterTests
     // tile to the right), played until control passes to the player.
     const string NewGame = "wait 100;press space;wait 30;press space;wait 60;press space;wait 30;press space;wait 150;";
     const string Level1 = NewGame + "wait 100;press space;wait 300;";
-    const string Level4 = NewGame + "hold right 3;wait 161;press space;wait 300;";
+    const string Level4 = HostRun.ToLevel4 + ";";
     const string Markers = "/HUD/MainHUD/Camera/AnchorIzq/PanelIzq/Marcadores/";
     const string Bar = "/HUD/MainHUD/Camera/Anchor/Panel/Bomba1/Bar";
 

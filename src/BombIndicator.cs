@@ -43,11 +43,11 @@ public class BombIndicator : MonoBehaviour {
 					alpha = alpha + offset;
 			}
 			else{
-				float offset2 = Time.deltaTime*4;
-				if(alpha - offset2 < alphaTarget )
+				float offset = Time.deltaTime*4;
+				if(alpha - offset < alphaTarget )
 					alpha = alphaTarget;
 				else
-					alpha = alpha - offset2;
+					alpha = alpha - offset;
 			}
 
 			
@@ -72,11 +72,9 @@ public class BombIndicator : MonoBehaviour {
 			if(!fondo.activeSelf){
 				fondo.SetActive(true);
 				bar.SetActive(true);
-				float frame = 0;
-				Vector3 framePos;
-				framePos = transform.position;
-		        framePos.z = frame;
-		        transform.position = framePos;
+				Vector3 position = transform.position;
+		        position.z = 0;
+		        transform.position = position;
 			}
 			fondo.transform.position=transform.position;
 			bar.transform.position=transform.position;
@@ -121,11 +119,9 @@ public class BombIndicator : MonoBehaviour {
 			if(fondo.activeSelf && alpha==0){
 				fondo.SetActive(false);
 				bar.SetActive(false);
-				float frame2 = 5000;
-				Vector3 framePos2;
-				framePos2 = transform.position;
-		        framePos2.z = frame2;
-		        transform.position = framePos2;
+				Vector3 position = transform.position;
+		        position.z = 5000;
+		        transform.position = position;
 			}
 			
 			// Al acabarse el tiempo, se le indica a todos que ninguno esta gafado
@@ -150,11 +146,9 @@ public class BombIndicator : MonoBehaviour {
 		isVisible=false;
 		fondo.SetActive(false);
 		bar.SetActive(false);
-		float frame2 = 5000;
-		Vector3 framePos2;
-		framePos2 = transform.position;
-        framePos2.z = frame2;
-        transform.position = framePos2;
+		Vector3 position = transform.position;
+        position.z = 5000;
+        transform.position = position;
 	}
 	
 	public void Mostrar () {

@@ -40,14 +40,13 @@ public class Llama : MonoBehaviour
 	void OnDestroy()
 	{
 		//Luz
-		GameObject luz = GameObject.Find("/Level23/LuzLLama") as GameObject;
+		GameObject luz = GameObject.Find("/Level23/LuzLLama");
 		if(luz != null)
 		{
 			// Moving the light far along x hides it once the flame is gone.
-			int height = -1000;
-			Vector3 ajustarTranform = luz.transform.position;
-			ajustarTranform.x = height;
-			luz.transform.position = ajustarTranform;
+			Vector3 posicion = luz.transform.position;
+			posicion.x = -1000;
+			luz.transform.position = posicion;
 		}
 	}
 	
@@ -70,24 +69,23 @@ public class Llama : MonoBehaviour
 
 		if(mainScript.level == 23)
 		{
-			GameObject luz = GameObject.Find("/Level23/LuzLLama") as GameObject;
+			GameObject luz = GameObject.Find("/Level23/LuzLLama");
 			if(luz == null)
 				return;
 			// On level 23 the light sits at a fixed x and copies the flame's y and z each frame.
-			int height = -125;
-			Vector3 ajustarTranform = luz.transform.position;
-			ajustarTranform.x = height;
-			luz.transform.position = ajustarTranform;
+			Vector3 posicion = luz.transform.position;
+			posicion.x = -125;
+			luz.transform.position = posicion;
 			
 			float hy = transform.position.y;
-			ajustarTranform = luz.transform.position;
-			ajustarTranform.y = hy;
-			luz.transform.position = ajustarTranform;
+			posicion = luz.transform.position;
+			posicion.y = hy;
+			luz.transform.position = posicion;
 			
 			float hz = transform.position.z;
-			ajustarTranform = luz.transform.position;
-			ajustarTranform.z = hz;
-			luz.transform.position = ajustarTranform;
+			posicion = luz.transform.position;
+			posicion.z = hz;
+			luz.transform.position = posicion;
 		}
 	}
 	

@@ -23,15 +23,15 @@ public class CircularKey : MonoBehaviour {
 	public Puerta puerta;
 	public AudioClip abrirSound;
 
-	new public bool IsActivated(){
+	public bool IsActivated(){
 		return activated;
 	}
 
 	// Use this for initialization
-	new public void Start () {
+	public void Start () {
 	}
 
-	new public void Reset(){
+	public void Reset(){
 		(particleSystem.renderer as ParticleSystemRenderer).lengthScale = 5;
 		personajes = 0;
 		activated = false;
@@ -42,7 +42,7 @@ public class CircularKey : MonoBehaviour {
 		CancelInvoke();
 	}
 
-	new public void Abrir(){
+	public void Abrir(){
 		particleSystem.Stop();
 		portal1.gameObject.particleSystem.Stop();
 		portal2.gameObject.particleSystem.Stop();
@@ -53,7 +53,7 @@ public class CircularKey : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	new public void Update () {
+	public void Update () {
 		if(puertaAbierta == false){
 			if(personajes > 0){
 				// Sounds play only on the transition, not every frame the state holds.
@@ -86,13 +86,13 @@ public class CircularKey : MonoBehaviour {
 		}
 	}
 	
-	new public void OnTriggerEnter(Collider other){
+	public void OnTriggerEnter(Collider other){
 		if(other.gameObject.layer == 11){
 			personajes++;
 		}
 	}
 
-	new public void OnTriggerExit(Collider other){
+	public void OnTriggerExit(Collider other){
 		if(other.gameObject.layer == 11){
 			personajes--;
 		}

@@ -29,7 +29,7 @@ public class Puerta : MonoBehaviour
 		explosive.transform.position = transform.position;
 		explosive.SetActive(true);
 		explosive.SendMessage("Explode");
-		((IslaBombaScript) MainScript.Instance()).Victoria();
+		MainScript.Instance().Victoria();
 	}
 
 	public virtual void Start ()

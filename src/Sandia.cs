@@ -20,10 +20,6 @@ public class Sandia : MonoBehaviour
 
     public ParticleSystem polvo2;
 
-    public Sandia()
-    {
-    }
-
     public virtual void Start()
     {
         foreach (Transform child in this.rueda.transform)
@@ -85,13 +81,13 @@ public class Sandia : MonoBehaviour
             // is silent.
             if (this.audio.isPlaying && this.audio.clip.name == this.slidingSound.name)
             {
-                Debug.Log((object) "Play");
+                Debug.Log("Play");
                 this.polvo1.Play();
                 this.polvo2.Play();
             }
             else if (!this.audio.isPlaying && this.polvo1.isPlaying && this.polvo2.isPlaying)
             {
-                Debug.Log((object) "Stop");
+                Debug.Log("Stop");
                 this.polvo1.Stop();
                 this.polvo2.Stop();
             }

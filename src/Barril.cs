@@ -59,12 +59,12 @@ public class Barril : MonoBehaviour{
 					// Maps gutter z from 2.2 to 6.2 onto 0 to 1, so the stream tilts from -54
 					// degrees to level; z 4.2 gives -27.
 					float t = (canaleta.localPosition.z - 2.2f) / (6.2f-2.2f);
-					float angulo2 = Mathf.Lerp(-54,0,t);
-					Quaternion nuevaRotacion2 = agua2.transform.localRotation;
-					Vector3 nuevaRotacionEuler2 = nuevaRotacion2.eulerAngles;
-					nuevaRotacionEuler2.x = angulo2;
-					nuevaRotacion2.eulerAngles = nuevaRotacionEuler2;
-					agua2.transform.localRotation = nuevaRotacion2;
+					float angulo = Mathf.Lerp(-54,0,t);
+					Quaternion nuevaRotacion = agua2.transform.localRotation;
+					Vector3 nuevaRotacionEuler = nuevaRotacion.eulerAngles;
+					nuevaRotacionEuler.x = angulo;
+					nuevaRotacion.eulerAngles = nuevaRotacionEuler;
+					agua2.transform.localRotation = nuevaRotacion;
 					
 					Debug.Log("Agua rotando "+agua2.transform.localRotation.eulerAngles.x);
 				}

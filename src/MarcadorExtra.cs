@@ -27,8 +27,8 @@ public class MarcadorExtra : MonoBehaviour
 		if (noNGUI) {
 			if (alpha != v) {
 				alpha = v;
-				Color tmp = gameObject.renderer.material.GetColor ("_Color");
-				gameObject.renderer.material.SetColor ("_Color", new Color (tmp.r, tmp.g, tmp.b, alpha));
+				Color color = gameObject.renderer.material.GetColor ("_Color");
+				gameObject.renderer.material.SetColor ("_Color", new Color (color.r, color.g, color.b, alpha));
 			}
 		} else
 			alpha = v;

@@ -10,14 +10,14 @@ public class Aplastador : MonoBehaviour {
 	/// Runs every physics step while overlapping, so a crushing surface keeps calling Explode and
 	/// Aplastar each step until the object leaves the trigger.
 	/// </summary>
-	public void OnTriggerStay(Collider collision){
-		Debug.Log(collision.gameObject.name);
-		if(collision.gameObject.tag=="Bomba"){
+	public void OnTriggerStay(Collider other){
+		Debug.Log(other.gameObject.name);
+		if(other.gameObject.tag=="Bomba"){
 			Debug.Log("Collision con bomba");
-			if(aplastante) (collision.gameObject.GetComponent(typeof(Bomba)) as Bomba).Explode();
+			if(aplastante) (other.gameObject.GetComponent(typeof(Bomba)) as Bomba).Explode();
 			
-		}else if(collision.gameObject.tag=="Player" || collision.gameObject.tag=="Player2" || collision.gameObject.tag=="Player3"){
-			if(aplastante) {Debug.Log("Aplastar1"); collision.gameObject.SendMessage("Aplastar");}
+		}else if(other.gameObject.tag=="Player" || other.gameObject.tag=="Player2" || other.gameObject.tag=="Player3"){
+			if(aplastante) {Debug.Log("Aplastar1"); other.gameObject.SendMessage("Aplastar");}
 		}
 	}
 }

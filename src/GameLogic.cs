@@ -26,8 +26,7 @@ public class GameLogic : MainScript
 		mainMenu = MainMenu.Nada;
 		fadeOut();
 		int numOfJoyssticks = Input.GetJoystickNames().Length;
-		var player = numeroJugadores;
-		if (player == 1)
+		if (numeroJugadores == 1)
 		{
 			if (numOfJoyssticks == 0)
 			{
@@ -40,7 +39,7 @@ public class GameLogic : MainScript
 			IBInput.Instance().SetDevicePlayer2(IBInput.Device.None);
 			IBInput.Instance().SetDevicePlayer3(IBInput.Device.None);
 		}
-		else if (player == 2)
+		else if (numeroJugadores == 2)
 		{
 			// The keyboard takes player 1 when there are fewer pads than players. For example,
 			// three players with two pads get keyboard, pad 1 and pad 2; with enough pads, player
@@ -57,7 +56,7 @@ public class GameLogic : MainScript
 			}
 			IBInput.Instance().SetDevicePlayer3(IBInput.Device.None);
 		}
-		else if (player == 3)
+		else if (numeroJugadores == 3)
 		{
 			if (numOfJoyssticks < 3)
 			{
@@ -213,16 +212,15 @@ public class GameLogic : MainScript
 	{
 		var used = false;
 		// Values other than 1 to 3, such as slot 4, report false.
-		var p = profileSelected;
-		if (p == 1)
+		if (profileSelected == 1)
 		{
 			used = ((Profile)profile1.GetComponent(typeof(Profile))).IsUsed();
 		}
-		else if (p == 2)
+		else if (profileSelected == 2)
 		{
 			used = ((Profile)profile2.GetComponent(typeof(Profile))).IsUsed();
 		}
-		else if (p == 3)
+		else if (profileSelected == 3)
 		{
 			used = ((Profile)profile3.GetComponent(typeof(Profile))).IsUsed();
 		}
@@ -233,16 +231,15 @@ public class GameLogic : MainScript
 	{
 		SavingSystem.Partida partida = default(SavingSystem.Partida);
 		// Values other than 1 to 3 return the default.
-		int p = profileSelected;
-		if (p == 1)
+		if (profileSelected == 1)
 		{
 			partida = ((Profile)profile1.GetComponent(typeof(Profile))).GetPartida();
 		}
-		else if (p == 2)
+		else if (profileSelected == 2)
 		{
 			partida = ((Profile)profile2.GetComponent(typeof(Profile))).GetPartida();
 		}
-		else if (p == 3)
+		else if (profileSelected == 3)
 		{
 			partida = ((Profile)profile3.GetComponent(typeof(Profile))).GetPartida();
 		}
@@ -295,20 +292,19 @@ public class GameLogic : MainScript
 		}
 		// The modulo keeps any dayIndex inside dayArray.
 		timeOfDay = dayArray[dayIndex % dayArray.Count()];
-		var time = timeOfDay;
-		if (time == GroundScript.TimeOfDay.morning)
+		if (timeOfDay == GroundScript.TimeOfDay.morning)
 		{
 			LevelLoader.Instance().morning(level);
 		}
-		else if (time == GroundScript.TimeOfDay.day)
+		else if (timeOfDay == GroundScript.TimeOfDay.day)
 		{
 			LevelLoader.Instance().day(level);
 		}
-		else if (time == GroundScript.TimeOfDay.evening)
+		else if (timeOfDay == GroundScript.TimeOfDay.evening)
 		{
 			LevelLoader.Instance().evening(level);
 		}
-		else if (time == GroundScript.TimeOfDay.night)
+		else if (timeOfDay == GroundScript.TimeOfDay.night)
 		{
 			LevelLoader.Instance().night(level);
 		}
@@ -508,18 +504,17 @@ public class GameLogic : MainScript
 					int g = rotatingPlayers[rotatingIndex];
 					j.SendMessage("SetPlayer", g);
 					UnityRuntimeServices.Update(iterator2, j);
-					int value = g;
-					if (value == 1)
+					if (g == 1)
 					{
 						this.player1 = j;
 						UnityRuntimeServices.Update(iterator2, j);
 					}
-					else if (value == 2)
+					else if (g == 2)
 					{
 						this.player2 = j;
 						UnityRuntimeServices.Update(iterator2, j);
 					}
-					else if (value == 3)
+					else if (g == 3)
 					{
 						this.player3 = j;
 						UnityRuntimeServices.Update(iterator2, j);
@@ -569,20 +564,19 @@ public class GameLogic : MainScript
 			// current level.
 			dayIndex = 0;
 			timeOfDay = dayArray[dayIndex % dayArray.Count()];
-			var time = timeOfDay;
-			if (time == GroundScript.TimeOfDay.morning)
+			if (timeOfDay == GroundScript.TimeOfDay.morning)
 			{
 				LevelLoader.Instance().morning(level);
 			}
-			else if (time == GroundScript.TimeOfDay.day)
+			else if (timeOfDay == GroundScript.TimeOfDay.day)
 			{
 				LevelLoader.Instance().day(level);
 			}
-			else if (time == GroundScript.TimeOfDay.evening)
+			else if (timeOfDay == GroundScript.TimeOfDay.evening)
 			{
 				LevelLoader.Instance().evening(level);
 			}
-			else if (time == GroundScript.TimeOfDay.night)
+			else if (timeOfDay == GroundScript.TimeOfDay.night)
 			{
 				LevelLoader.Instance().night(level);
 			}
@@ -1313,8 +1307,7 @@ public class GameLogic : MainScript
 			windowBack.SetActive(false);
 			_logoMENU.SetActive(true);
 			_transparentBackground.SetActive(true);
-			var target = menuItemSelected;
-			if (target == 0)
+			if (menuItemSelected == 0)
 			{
 				profile1.SetActive(false);
 				profile2.SetActive(false);
@@ -1322,7 +1315,7 @@ public class GameLogic : MainScript
 				spinWheel.SetActive(true);
 				dondePartida.SetActive(false);
 				// This uses the same source rule as BorraCopiaYa. The source is the slot still
-				// marked not ready since the copy step, so target 0 copies from slot 2 unless slot
+				// marked not ready since the copy step, so target slot 1 copies from slot 2 unless slot
 				// 2 is ready, and then from slot 3.
 				if (!profilez2.ready)
 				{
@@ -1337,7 +1330,7 @@ public class GameLogic : MainScript
 				profilez3.ready = false;
 				No();
 			}
-			else if (target == 1)
+			else if (menuItemSelected == 1)
 			{
 				profile1.SetActive(false);
 				profile2.SetActive(false);
@@ -1357,7 +1350,7 @@ public class GameLogic : MainScript
 				profilez3.ready = false;
 				No();
 			}
-			else if (target == 2)
+			else if (menuItemSelected == 2)
 			{
 				profile1.SetActive(false);
 				profile2.SetActive(false);
@@ -1550,16 +1543,15 @@ public class GameLogic : MainScript
 				deleteButton.SetActive(false);
 				copyButton.SetActive(false);
 				spinWheel.SetActive(true);
-				var target = menuItemSelected;
-				if (target == 0)
+				if (menuItemSelected == 0)
 				{
 					profile1.SendMessage("OnHover", true);
 				}
-				else if (target == 1)
+				else if (menuItemSelected == 1)
 				{
 					profile2.SendMessage("OnHover", true);
 				}
-				else if (target == 2)
+				else if (menuItemSelected == 2)
 				{
 					profile3.SendMessage("OnHover", true);
 				}
@@ -1958,16 +1950,15 @@ public class GameLogic : MainScript
 							deleteButton.SetActive(false);
 							copyButton.SetActive(false);
 							spinWheel.SetActive(true);
-							var perfil = profileSelected;
-							if (perfil == 1)
+							if (profileSelected == 1)
 							{
 								profile1.SendMessage("OnHover", true);
 							}
-							else if (perfil == 2)
+							else if (profileSelected == 2)
 							{
 								profile2.SendMessage("OnHover", true);
 							}
-							else if (perfil == 3)
+							else if (profileSelected == 3)
 							{
 								profile3.SendMessage("OnHover", true);
 							}
@@ -2144,8 +2135,7 @@ public class GameLogic : MainScript
 						{
 							menuItemSelected = menuItemSelected - 1 >= 0 ? menuItemSelected - 1 : 2;
 						}
-						var opcion = menuItemSelected;
-						if (opcion == 0)
+						if (menuItemSelected == 0)
 						{
 							_continuar.SendMessage("OnHover", true);
 							if (vidas > 0 || cameraM.activeSelf)
@@ -2154,7 +2144,7 @@ public class GameLogic : MainScript
 							}
 							_salir.SendMessage("OnHover", false);
 						}
-						else if (opcion == 1)
+						else if (menuItemSelected == 1)
 						{
 							// With no lives left in a level, restart is skipped. Moving onto index
 							// 1 jumps on to 2 when going down, or back to 0 when going up, so
@@ -2181,7 +2171,7 @@ public class GameLogic : MainScript
 								_salir.SendMessage("OnHover", false);
 							}
 						}
-						else if (opcion == 2)
+						else if (menuItemSelected == 2)
 						{
 							_continuar.SendMessage("OnHover", false);
 							if (vidas > 0 || cameraM.activeSelf)
@@ -2199,13 +2189,12 @@ public class GameLogic : MainScript
 					{
 						if (!sinPulsarAction)
 						{
-							var opcion = menuItemSelected;
-							if (opcion == 0)
+							if (menuItemSelected == 0)
 							{
 								_continuar.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 								_continuar.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
 							}
-							else if (opcion == 1)
+							else if (menuItemSelected == 1)
 							{
 								if ((vidas > 0 || cameraM.activeSelf) && _reiniciar.activeSelf)
 								{
@@ -2213,7 +2202,7 @@ public class GameLogic : MainScript
 									_reiniciar.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
 								}
 							}
-							else if (opcion == 2)
+							else if (menuItemSelected == 2)
 							{
 								_salir.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 								_salir.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
@@ -2234,16 +2223,15 @@ public class GameLogic : MainScript
 						SetColliderCenterX(_continuar, 5000);
 						SetColliderCenterX(_reiniciar, 5000);
 						SetColliderCenterX(_salir, 5000);
-						var opcion = menuItemSelected;
-						if (opcion == 0)
+						if (menuItemSelected == 0)
 						{
 							_continuar.SendMessage("OnPress", true);
 						}
-						else if (opcion == 1)
+						else if (menuItemSelected == 1)
 						{
 							_reiniciar.SendMessage("OnPress", true);
 						}
-						else if (opcion == 2)
+						else if (menuItemSelected == 2)
 						{
 							_salir.SendMessage("OnPress", true);
 						}
@@ -2638,8 +2626,7 @@ public class GameLogic : MainScript
 						{
 							menuItemSelected = 0;
 						}
-						var jugadores = menuItemSelected;
-						if (jugadores == 0)
+						if (menuItemSelected == 0)
 						{
 							playerNum1.SendMessage("OnHover", true);
 							if (num2.IsEnabled())
@@ -2653,7 +2640,7 @@ public class GameLogic : MainScript
 							backButton2.SendMessage("OnHover", false);
 							elegido = true;
 						}
-						else if (jugadores == 1)
+						else if (menuItemSelected == 1)
 						{
 							if (num2.IsEnabled())
 							{
@@ -2667,7 +2654,7 @@ public class GameLogic : MainScript
 								elegido = true;
 							}
 						}
-						else if (jugadores == 2)
+						else if (menuItemSelected == 2)
 						{
 							if (num3.IsEnabled())
 							{
@@ -2681,7 +2668,7 @@ public class GameLogic : MainScript
 								elegido = true;
 							}
 						}
-						else if (jugadores == 3)
+						else if (menuItemSelected == 3)
 						{
 							playerNum1.SendMessage("OnHover", false);
 							if (num2.IsEnabled())
@@ -2998,21 +2985,20 @@ public class GameLogic : MainScript
 		((Profile) profile1.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
 		((Profile) profile2.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
 		((Profile) profile3.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
-		var target = menuItemSelected;
 		// Only the target slot stays visible, showing its details.
-		if (target == 0)
+		if (menuItemSelected == 0)
 		{
 			profile2.SetActive(false);
 			profile3.SetActive(false);
 			((Profile) profile1.GetComponent(typeof (Profile))).ShowOnlyDetails();
 		}
-		else if (target == 1)
+		else if (menuItemSelected == 1)
 		{
 			profile1.SetActive(false);
 			profile3.SetActive(false);
 			((Profile) profile2.GetComponent(typeof (Profile))).ShowOnlyDetails();
 		}
-		else if (target == 2)
+		else if (menuItemSelected == 2)
 		{
 			profile1.SetActive(false);
 			profile2.SetActive(false);
@@ -3039,20 +3025,19 @@ public class GameLogic : MainScript
 			((Profile) profile1.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
 			((Profile) profile2.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
 			((Profile) profile3.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
-			var target = menuItemSelected;
-			if (target == 0)
+			if (menuItemSelected == 0)
 			{
 				profile2.SetActive(false);
 				profile3.SetActive(false);
 				((Profile) profile1.GetComponent(typeof (Profile))).ShowOnlyDetails();
 			}
-			else if (target == 1)
+			else if (menuItemSelected == 1)
 			{
 				profile1.SetActive(false);
 				profile3.SetActive(false);
 				((Profile) profile2.GetComponent(typeof (Profile))).ShowOnlyDetails();
 			}
-			else if (target == 2)
+			else if (menuItemSelected == 2)
 			{
 				profile1.SetActive(false);
 				profile2.SetActive(false);
@@ -3075,8 +3060,7 @@ public class GameLogic : MainScript
 			Profile profilez1 = (Profile) profile1.GetComponent(typeof (Profile));
 			Profile profilez2 = (Profile) profile2.GetComponent(typeof (Profile));
 			Profile profilez3 = (Profile) profile3.GetComponent(typeof (Profile));
-			var target = menuItemSelected;
-			if (target == 0)
+			if (menuItemSelected == 0)
 			{
 				// The source slot is marked not ready and disabled, and the DondeCopiar step
 				// relies on that to find it. The first of the other two slots is preselected.
@@ -3096,7 +3080,7 @@ public class GameLogic : MainScript
 				profilez3.cornerBox.SendMessage("Hide");
 				menuItemSelected = 1;
 			}
-			else if (target == 1)
+			else if (menuItemSelected == 1)
 			{
 				profilez2.cornerBox.SendMessage("Hide");
 				profilez2.ready = false;
@@ -3114,7 +3098,7 @@ public class GameLogic : MainScript
 				profilez3.cornerBox.SendMessage("Hide");
 				menuItemSelected = 0;
 			}
-			else if (target == 2)
+			else if (menuItemSelected == 2)
 			{
 				profilez3.cornerBox.SendMessage("Hide");
 				profilez3.ready = false;
@@ -3147,8 +3131,7 @@ public class GameLogic : MainScript
 			Profile profilez3
 				= (Profile) profile3.GetComponent(typeof (Profile))
 				;
-			var target = menuItemSelected;
-			if (target == 0)
+			if (menuItemSelected == 0)
 			{
 				// A destination in use asks for confirmation first, and SalirYa then performs the
 				// copy.
@@ -3182,7 +3165,7 @@ public class GameLogic : MainScript
 					Volver();
 				}
 			}
-			else if (target == 1)
+			else if (menuItemSelected == 1)
 			{
 				if (profilez2.IsUsed())
 				{
@@ -3209,7 +3192,7 @@ public class GameLogic : MainScript
 					Volver();
 				}
 			}
-			else if (target == 2)
+			else if (menuItemSelected == 2)
 			{
 				if (profilez3.IsUsed())
 				{

@@ -271,7 +271,7 @@ public class GameLogic : MainScript
 		if (nuevoJuego)
 		{
 			dayIndex = 0;
-			vidas = 5;
+			vidas = VIDAS;
 			level = 2;
 		}
 		else
@@ -287,7 +287,7 @@ public class GameLogic : MainScript
 			}
 			if (vidas < 0)
 			{
-				vidas = 5;
+				vidas = VIDAS;
 			}
 		}
 		// The modulo keeps any dayIndex inside dayArray.
@@ -495,40 +495,40 @@ public class GameLogic : MainScript
 		if (numeroJugadores > 1)
 		{
 			var playersAssigned = 0;
-			IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(characters);
-			while (iterator2.MoveNext())
+			IEnumerator iterator = UnityRuntimeServices.GetEnumerator(characters);
+			while (iterator.MoveNext())
 			{
-				var j = (GameObject) iterator2.Current;
+				var character = (GameObject) iterator.Current;
 				if (playersAssigned < numeroJugadores)
 				{
-					int g = rotatingPlayers[rotatingIndex];
-					j.SendMessage("SetPlayer", g);
-					UnityRuntimeServices.Update(iterator2, j);
-					if (g == 1)
+					int player = rotatingPlayers[rotatingIndex];
+					character.SendMessage("SetPlayer", player);
+					UnityRuntimeServices.Update(iterator, character);
+					if (player == 1)
 					{
-						this.player1 = j;
-						UnityRuntimeServices.Update(iterator2, j);
+						player1 = character;
+						UnityRuntimeServices.Update(iterator, character);
 					}
-					else if (g == 2)
+					else if (player == 2)
 					{
-						this.player2 = j;
-						UnityRuntimeServices.Update(iterator2, j);
+						player2 = character;
+						UnityRuntimeServices.Update(iterator, character);
 					}
-					else if (g == 3)
+					else if (player == 3)
 					{
-						this.player3 = j;
-						UnityRuntimeServices.Update(iterator2, j);
+						player3 = character;
+						UnityRuntimeServices.Update(iterator, character);
 					}
-					Debug.Log("Asignado jugador "+g+" a "+j.name+" con rotating index = "+rotatingIndex);
-					UnityRuntimeServices.Update(iterator2, j);
+					Debug.Log("Asignado jugador "+player+" a "+character.name+" con rotating index = "+rotatingIndex);
+					UnityRuntimeServices.Update(iterator, character);
 					playersAssigned++;
 					rotatingIndex = (rotatingIndex + 1)%rotatingPlayers.Count();
 				}
 				else
 				{
 					// Characters beyond the player count get player 0.
-					j.SendMessage("SetPlayer", (object)0);
-					UnityRuntimeServices.Update(iterator2, j);
+					character.SendMessage("SetPlayer", (object)0);
+					UnityRuntimeServices.Update(iterator, character);
 				}
 			}
 		}
@@ -541,7 +541,7 @@ public class GameLogic : MainScript
 		opciones.SetActive(false);
 		demoCompleta.SetActive(false);
 		isDemoRapida = true;
-		vidas = 5;
+		vidas = VIDAS;
 		soles = 0;
 		mainScreen.SetActive(false);
 		_logoMENU.SetActive(false);
@@ -2574,18 +2574,18 @@ public class GameLogic : MainScript
 			{
 				horizontal = Input.GetAxis("Horizontal");
 				vertical = Input.GetAxis("Vertical");
-				PlayerNum num2 = (PlayerNum) playerNum2.GetComponent(typeof (PlayerNum));
-				PlayerNum num3 = (PlayerNum) playerNum3.GetComponent(typeof (PlayerNum));
+				PlayerNum dosJugadores = (PlayerNum) playerNum2.GetComponent(typeof (PlayerNum));
+				PlayerNum tresJugadores = (PlayerNum) playerNum3.GetComponent(typeof (PlayerNum));
 				// The selection falls back when the 3- or 2-player button is disabled, so it never
 				// rests on a button that cannot be pressed.
-				if (menuItemSelected == 2 && !num3.IsEnabled())
+				if (menuItemSelected == 2 && !tresJugadores.IsEnabled())
 				{
 					menuItemSelected = 1;
 					playerNum3.SendMessage("OnHover", false);
 					playerNum3.SendMessage("DisableButton");
 					playerNum2.SendMessage("OnHover", true);
 				}
-				if (menuItemSelected == 1 && !num2.IsEnabled())
+				if (menuItemSelected == 1 && !dosJugadores.IsEnabled())
 				{
 					menuItemSelected = 0;
 					playerNum2.SendMessage("OnHover", false);
@@ -2629,11 +2629,11 @@ public class GameLogic : MainScript
 						if (menuItemSelected == 0)
 						{
 							playerNum1.SendMessage("OnHover", true);
-							if (num2.IsEnabled())
+							if (dosJugadores.IsEnabled())
 							{
 								playerNum2.SendMessage("OnHover", false);
 							}
-							if (num3.IsEnabled())
+							if (tresJugadores.IsEnabled())
 							{
 								playerNum3.SendMessage("OnHover", false);
 							}
@@ -2642,11 +2642,11 @@ public class GameLogic : MainScript
 						}
 						else if (menuItemSelected == 1)
 						{
-							if (num2.IsEnabled())
+							if (dosJugadores.IsEnabled())
 							{
 								playerNum1.SendMessage("OnHover", false);
 								playerNum2.SendMessage("OnHover", true);
-								if (num3.IsEnabled())
+								if (tresJugadores.IsEnabled())
 								{
 									playerNum3.SendMessage("OnHover", false);
 								}
@@ -2656,10 +2656,10 @@ public class GameLogic : MainScript
 						}
 						else if (menuItemSelected == 2)
 						{
-							if (num3.IsEnabled())
+							if (tresJugadores.IsEnabled())
 							{
 								playerNum1.SendMessage("OnHover", false);
-								if (num2.IsEnabled())
+								if (dosJugadores.IsEnabled())
 								{
 									playerNum2.SendMessage("OnHover", false);
 								}
@@ -2671,11 +2671,11 @@ public class GameLogic : MainScript
 						else if (menuItemSelected == 3)
 						{
 							playerNum1.SendMessage("OnHover", false);
-							if (num2.IsEnabled())
+							if (dosJugadores.IsEnabled())
 							{
 								playerNum2.SendMessage("OnHover", false);
 							}
-							if (num3.IsEnabled())
+							if (tresJugadores.IsEnabled())
 							{
 								playerNum3.SendMessage("OnHover", false);
 							}
@@ -2688,7 +2688,7 @@ public class GameLogic : MainScript
 				{
 					sinPulsarMenu = true;
 				}
-				if (menuItemSelected == 1 && !num2.IsEnabled() || menuItemSelected == 2 && !num3.IsEnabled())
+				if (menuItemSelected == 1 && !dosJugadores.IsEnabled() || menuItemSelected == 2 && !tresJugadores.IsEnabled())
 				{
 					menuItemSelected = 0;
 				}

@@ -378,12 +378,12 @@ public class GameLogic : MainScript
 			IEnumerator iterator = UnityRuntimeServices.GetEnumerator(partida.casillasCompletadas);
 			while (iterator.MoveNext())
 			{
-				var l = RuntimeServices.UnboxBoolean(iterator.Current);
+				var completada = RuntimeServices.UnboxBoolean(iterator.Current);
 				if (k < mapa.GetComponent<Mapa>().Casillas.Count)
 				{
-					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].completada = l;
-					UnityRuntimeServices.Update(iterator, l);
-					if (l)
+					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].completada = completada;
+					UnityRuntimeServices.Update(iterator, completada);
+					if (completada)
 					{
 						Debug.Log("La casilla " + (k + 1) + " estaba completada");
 					}
@@ -398,11 +398,11 @@ public class GameLogic : MainScript
 			IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(partida.casillasActivadas);
 			while (iterator2.MoveNext())
 			{
-				var l = RuntimeServices.UnboxBoolean(iterator2.Current);
+				var activa = RuntimeServices.UnboxBoolean(iterator2.Current);
 				if (k < mapa.GetComponent<Mapa>().Casillas.Count)
 				{
-					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].activa = l;
-					UnityRuntimeServices.Update(iterator2, l);
+					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].activa = activa;
+					UnityRuntimeServices.Update(iterator2, activa);
 					k++;
 				}
 				else
@@ -422,10 +422,10 @@ public class GameLogic : MainScript
 			var iterator4 = UnityRuntimeServices.GetEnumerator(misRecords);
 			while (iterator4.MoveNext())
 			{
-				var l = RuntimeServices.UnboxInt32(iterator4.Current);
+				var puntosNivel = RuntimeServices.UnboxInt32(iterator4.Current);
 				{
-					puntosTotales += l;
-					UnityRuntimeServices.Update(iterator4, l);
+					puntosTotales += puntosNivel;
+					UnityRuntimeServices.Update(iterator4, puntosNivel);
 				}
 			}
 
@@ -674,13 +674,12 @@ public class GameLogic : MainScript
 	public override void CreateSol()
 	{
 		fadeIn();
-		var a = GameObject.FindGameObjectsWithTag("BorrarInGame");
-		foreach (GameObject ua in a)
+		var borrar = GameObject.FindGameObjectsWithTag("BorrarInGame");
+		foreach (GameObject objeto in borrar)
 		{
-			Destroy(ua);
+			Destroy(objeto);
 		}
-		GameObject sol;
-		sol = Instantiate(Resources.Load("Prefabs/SolMapa")) as GameObject;
+		GameObject sol = Instantiate(Resources.Load("Prefabs/SolMapa")) as GameObject;
 		sol.name = "SolMapa";
 		sol.transform.parent = mapa.transform;
 		// The prefab's own world coordinates are reused as local ones, so its stored placement is
@@ -693,7 +692,7 @@ public class GameLogic : MainScript
 
 	public override void Menu()
 	{
-		var pauseController = (GameObject) GameObject.Find("/Pause Controller");
+		var pauseController = GameObject.Find("/Pause Controller");
 		pauseController.SendMessage("Process");
 	}
 
@@ -785,8 +784,7 @@ public class GameLogic : MainScript
 
 	public override void LoadBomb(int j)
 	{
-		GameObject bomba = null;
-		bomba = Pool.Instance().GiveMeABomb();
+		GameObject bomba = Pool.Instance().GiveMeABomb();
 		bomba.name = "bomba" + j;
 		Debug.Log(bomba);
 		bombs.Add(bomba);
@@ -795,8 +793,7 @@ public class GameLogic : MainScript
 
 	public override void LoadPenguin(int j)
 	{
-		GameObject penguin = null;
-		penguin = Pool.Instance().GiveMeAPenguin();
+		GameObject penguin = Pool.Instance().GiveMeAPenguin();
 		penguin.name = "penguin" + j;
 		Debug.Log(penguin);
 		penguins.Add(penguin);
@@ -826,8 +823,7 @@ public class GameLogic : MainScript
 
 	public override void LoadTurtle(int j)
 	{
-		GameObject tortuga = null;
-		tortuga = Pool.Instance().GiveMeATurtle();
+		GameObject tortuga = Pool.Instance().GiveMeATurtle();
 		tortuga.name = "tortuga" + j;
 		Debug.Log(tortuga);
 		tortugas.Add(tortuga);
@@ -959,10 +955,10 @@ public class GameLogic : MainScript
 		LoadCharacters();
 		//EliminarObjetosPrecargados
 		GameObject[] borrar = GameObject.FindGameObjectsWithTag("EditorOnly");
-		foreach (GameObject ua in borrar)
+		foreach (GameObject objeto in borrar)
 		{
 			// DestroyImmediate removes these objects before allLoaded is raised.
-			DestroyImmediate(ua);
+			DestroyImmediate(objeto);
 		}
 		allLoaded = true;
 	}
@@ -1000,8 +996,8 @@ public class GameLogic : MainScript
 			}
 			else
 			{
-				List<int> l = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
-				if (l.IndexOf(l1) >= 0)
+				List<int> niveles = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
+				if (niveles.IndexOf(l1) >= 0)
 				{
 					sol1.renderer.material.mainTexture = materialSinSol.mainTexture;
 				}
@@ -1023,8 +1019,8 @@ public class GameLogic : MainScript
 			}
 			else
 			{
-				List<int> l = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
-				if (l.IndexOf(l2) >= 0)
+				List<int> niveles = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
+				if (niveles.IndexOf(l2) >= 0)
 				{
 					sol2.renderer.material.mainTexture = materialSinSol.mainTexture;
 				}
@@ -1046,8 +1042,8 @@ public class GameLogic : MainScript
 			}
 			else
 			{
-				List<int> l = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
-				if (l.IndexOf(l3) >= 0)
+				List<int> niveles = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
+				if (niveles.IndexOf(l3) >= 0)
 				{
 					sol3.renderer.material.mainTexture = materialSinSol.mainTexture;
 				}
@@ -1205,10 +1201,10 @@ public class GameLogic : MainScript
 		bombas = 1;
 		foreach (string etiqueta in new[] { "BorrarInGame", "Cuerda", "Llama" })
 		{
-			foreach (GameObject ua in GameObject.FindGameObjectsWithTag(etiqueta))
+			foreach (GameObject objeto in GameObject.FindGameObjectsWithTag(etiqueta))
 			{
-				Debug.Log("Destruyendo " + ua);
-				Destroy(ua);
+				Debug.Log("Destruyendo " + objeto);
+				Destroy(objeto);
 			}
 		}
 		mapa.SetActive(true);

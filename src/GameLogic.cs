@@ -375,14 +375,14 @@ public class GameLogic : MainScript
 			// Saved flags are applied in order and stop at the number of map squares. Extra saved
 			// entries are ignored, and squares without an entry keep the state Reset gave them.
 			int k = 0;
-			IEnumerator iterator = UnityRuntimeServices.GetEnumerator(partida.casillasCompletadas);
-			while (iterator.MoveNext())
+			IEnumerator completadasIterator = UnityRuntimeServices.GetEnumerator(partida.casillasCompletadas);
+			while (completadasIterator.MoveNext())
 			{
-				var completada = RuntimeServices.UnboxBoolean(iterator.Current);
+				var completada = RuntimeServices.UnboxBoolean(completadasIterator.Current);
 				if (k < mapa.GetComponent<Mapa>().Casillas.Count)
 				{
 					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].completada = completada;
-					UnityRuntimeServices.Update(iterator, completada);
+					UnityRuntimeServices.Update(completadasIterator, completada);
 					if (completada)
 					{
 						Debug.Log("La casilla " + (k + 1) + " estaba completada");
@@ -395,14 +395,14 @@ public class GameLogic : MainScript
 				}
 			}
 			k = 0;
-			IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(partida.casillasActivadas);
-			while (iterator2.MoveNext())
+			IEnumerator activadasIterator = UnityRuntimeServices.GetEnumerator(partida.casillasActivadas);
+			while (activadasIterator.MoveNext())
 			{
-				var activa = RuntimeServices.UnboxBoolean(iterator2.Current);
+				var activa = RuntimeServices.UnboxBoolean(activadasIterator.Current);
 				if (k < mapa.GetComponent<Mapa>().Casillas.Count)
 				{
 					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].activa = activa;
-					UnityRuntimeServices.Update(iterator2, activa);
+					UnityRuntimeServices.Update(activadasIterator, activa);
 					k++;
 				}
 				else
@@ -410,22 +410,22 @@ public class GameLogic : MainScript
 					break;
 				}
 			}
-			var iterator3 = UnityRuntimeServices.GetEnumerator(solCogido);
-			while (iterator3.MoveNext())
+			var solCogidoIterator = UnityRuntimeServices.GetEnumerator(solCogido);
+			while (solCogidoIterator.MoveNext())
 			{
-				if (RuntimeServices.UnboxBoolean(iterator3.Current))
+				if (RuntimeServices.UnboxBoolean(solCogidoIterator.Current))
 				{
 					soles++;
 				}
 			}
 
-			var iterator4 = UnityRuntimeServices.GetEnumerator(misRecords);
-			while (iterator4.MoveNext())
+			var misRecordsIterator = UnityRuntimeServices.GetEnumerator(misRecords);
+			while (misRecordsIterator.MoveNext())
 			{
-				var puntosNivel = RuntimeServices.UnboxInt32(iterator4.Current);
+				var puntosNivel = RuntimeServices.UnboxInt32(misRecordsIterator.Current);
 				{
 					puntosTotales += puntosNivel;
-					UnityRuntimeServices.Update(iterator4, puntosNivel);
+					UnityRuntimeServices.Update(misRecordsIterator, puntosNivel);
 				}
 			}
 
@@ -847,57 +847,57 @@ public class GameLogic : MainScript
 	public override void reloadCharacters()
 	{
 		GameObject penguin;
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(penguins);
-		while (iterator.MoveNext())
+		IEnumerator penguinsIterator = UnityRuntimeServices.GetEnumerator(penguins);
+		while (penguinsIterator.MoveNext())
 		{
-			var l = (GameObject) iterator.Current;
+			var l = (GameObject) penguinsIterator.Current;
 			{
 				penguin = l;
 				Destroy(penguin);
-				UnityRuntimeServices.Update(iterator, penguin);
+				UnityRuntimeServices.Update(penguinsIterator, penguin);
 			}
 		}
 		GameObject conejo;
-		IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(conejos);
-		while (iterator2.MoveNext())
+		IEnumerator conejosIterator = UnityRuntimeServices.GetEnumerator(conejos);
+		while (conejosIterator.MoveNext())
 		{
-			var l = (GameObject) iterator2.Current;
+			var l = (GameObject) conejosIterator.Current;
 			{
 				conejo = l;
 				if (conejo != null)
 				{
 					conejo.SetActive(true);
-					UnityRuntimeServices.Update(iterator2, conejo);
+					UnityRuntimeServices.Update(conejosIterator, conejo);
 				}
 				Destroy(conejo);
-				UnityRuntimeServices.Update(iterator2, conejo);
+				UnityRuntimeServices.Update(conejosIterator, conejo);
 			}
 		}
 		GameObject tortuga;
-		IEnumerator iterator3 = UnityRuntimeServices.GetEnumerator(tortugas);
-		while (iterator3.MoveNext())
+		IEnumerator tortugasIterator = UnityRuntimeServices.GetEnumerator(tortugas);
+		while (tortugasIterator.MoveNext())
 		{
-			var l = (GameObject) iterator3.Current;
+			var l = (GameObject) tortugasIterator.Current;
 			{
 				tortuga = l;
 				Destroy(tortuga);
-				UnityRuntimeServices.Update(iterator3, tortuga);
+				UnityRuntimeServices.Update(tortugasIterator, tortuga);
 			}
 		}
 		GameObject bomba;
-		IEnumerator iterator4 = UnityRuntimeServices.GetEnumerator(bombs);
-		while (iterator4.MoveNext())
+		IEnumerator bombsIterator = UnityRuntimeServices.GetEnumerator(bombs);
+		while (bombsIterator.MoveNext())
 		{
-			var l = (GameObject) iterator4.Current;
+			var l = (GameObject) bombsIterator.Current;
 			{
 				bomba = l;
 				if (bomba != null)
 				{
 					bomba.SetActive(true);
-					UnityRuntimeServices.Update(iterator4, bomba);
+					UnityRuntimeServices.Update(bombsIterator, bomba);
 				}
 				Destroy(bomba);
-				UnityRuntimeServices.Update(iterator4, bomba);
+				UnityRuntimeServices.Update(bombsIterator, bomba);
 			}
 		}
 		// Destroy only takes effect at the end of the frame. The lists are cleared now and
@@ -3118,15 +3118,9 @@ public class GameLogic : MainScript
 		}
 		else if (mainMenu == MainMenu.DondeCopiar)
 		{
-			Profile profilez1
-				= (Profile) profile1.GetComponent(typeof (Profile))
-				;
-			Profile profilez2
-				= (Profile) profile2.GetComponent(typeof (Profile))
-				;
-			Profile profilez3
-				= (Profile) profile3.GetComponent(typeof (Profile))
-				;
+			Profile profilez1 = (Profile) profile1.GetComponent(typeof (Profile));
+			Profile profilez2 = (Profile) profile2.GetComponent(typeof (Profile));
+			Profile profilez3 = (Profile) profile3.GetComponent(typeof (Profile));
 			if (menuItemSelected == 0)
 			{
 				// A destination in use asks for confirmation first, and SalirYa then performs the

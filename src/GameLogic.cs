@@ -25,10 +25,10 @@ public class GameLogic : MainScript
 		Invoke("Completa", 1);
 		mainMenu = MainMenu.Nada;
 		fadeOut();
-		int numOfJoyssticks = Input.GetJoystickNames().Length;
+		int numOfJoysticks = Input.GetJoystickNames().Length;
 		if (numeroJugadores == 1)
 		{
-			if (numOfJoyssticks == 0)
+			if (numOfJoysticks == 0)
 			{
 				IBInput.Instance().SetDevicePlayer1(IBInput.Device.Keyboard);
 			}
@@ -44,7 +44,7 @@ public class GameLogic : MainScript
 			// The keyboard takes player 1 when there are fewer pads than players. For example,
 			// three players with two pads get keyboard, pad 1 and pad 2; with enough pads, player
 			// 1 uses pad 1.
-			if (numOfJoyssticks < 2)
+			if (numOfJoysticks < 2)
 			{
 				IBInput.Instance().SetDevicePlayer1(IBInput.Device.Keyboard);
 				IBInput.Instance().SetDevicePlayer2(IBInput.Device.Joystick1);
@@ -58,7 +58,7 @@ public class GameLogic : MainScript
 		}
 		else if (numeroJugadores == 3)
 		{
-			if (numOfJoyssticks < 3)
+			if (numOfJoysticks < 3)
 			{
 				IBInput.Instance().SetDevicePlayer1(IBInput.Device.Keyboard);
 				IBInput.Instance().SetDevicePlayer2(IBInput.Device.Joystick1);

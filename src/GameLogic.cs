@@ -25,11 +25,10 @@ public class GameLogic : MainScript
 		Invoke("Completa", 1);
 		mainMenu = MainMenu.Nada;
 		fadeOut();
-		int numOfJoyssticks = Input.GetJoystickNames().Length;
-		var player = numeroJugadores;
-		if (player == 1)
+		int numOfJoysticks = Input.GetJoystickNames().Length;
+		if (numeroJugadores == 1)
 		{
-			if (numOfJoyssticks == 0)
+			if (numOfJoysticks == 0)
 			{
 				IBInput.Instance().SetDevicePlayer1(IBInput.Device.Keyboard);
 			}
@@ -40,12 +39,12 @@ public class GameLogic : MainScript
 			IBInput.Instance().SetDevicePlayer2(IBInput.Device.None);
 			IBInput.Instance().SetDevicePlayer3(IBInput.Device.None);
 		}
-		else if (player == 2)
+		else if (numeroJugadores == 2)
 		{
 			// The keyboard takes player 1 when there are fewer pads than players. For example,
 			// three players with two pads get keyboard, pad 1 and pad 2; with enough pads, player
 			// 1 uses pad 1.
-			if (numOfJoyssticks < 2)
+			if (numOfJoysticks < 2)
 			{
 				IBInput.Instance().SetDevicePlayer1(IBInput.Device.Keyboard);
 				IBInput.Instance().SetDevicePlayer2(IBInput.Device.Joystick1);
@@ -57,9 +56,9 @@ public class GameLogic : MainScript
 			}
 			IBInput.Instance().SetDevicePlayer3(IBInput.Device.None);
 		}
-		else if (player == 3)
+		else if (numeroJugadores == 3)
 		{
-			if (numOfJoyssticks < 3)
+			if (numOfJoysticks < 3)
 			{
 				IBInput.Instance().SetDevicePlayer1(IBInput.Device.Keyboard);
 				IBInput.Instance().SetDevicePlayer2(IBInput.Device.Joystick1);
@@ -213,16 +212,15 @@ public class GameLogic : MainScript
 	{
 		var used = false;
 		// Values other than 1 to 3, such as slot 4, report false.
-		var p = profileSelected;
-		if (p == 1)
+		if (profileSelected == 1)
 		{
 			used = ((Profile)profile1.GetComponent(typeof(Profile))).IsUsed();
 		}
-		else if (p == 2)
+		else if (profileSelected == 2)
 		{
 			used = ((Profile)profile2.GetComponent(typeof(Profile))).IsUsed();
 		}
-		else if (p == 3)
+		else if (profileSelected == 3)
 		{
 			used = ((Profile)profile3.GetComponent(typeof(Profile))).IsUsed();
 		}
@@ -233,16 +231,15 @@ public class GameLogic : MainScript
 	{
 		SavingSystem.Partida partida = default(SavingSystem.Partida);
 		// Values other than 1 to 3 return the default.
-		int p = profileSelected;
-		if (p == 1)
+		if (profileSelected == 1)
 		{
 			partida = ((Profile)profile1.GetComponent(typeof(Profile))).GetPartida();
 		}
-		else if (p == 2)
+		else if (profileSelected == 2)
 		{
 			partida = ((Profile)profile2.GetComponent(typeof(Profile))).GetPartida();
 		}
-		else if (p == 3)
+		else if (profileSelected == 3)
 		{
 			partida = ((Profile)profile3.GetComponent(typeof(Profile))).GetPartida();
 		}
@@ -274,7 +271,7 @@ public class GameLogic : MainScript
 		if (nuevoJuego)
 		{
 			dayIndex = 0;
-			vidas = 5;
+			vidas = VIDAS;
 			level = 2;
 		}
 		else
@@ -290,25 +287,24 @@ public class GameLogic : MainScript
 			}
 			if (vidas < 0)
 			{
-				vidas = 5;
+				vidas = VIDAS;
 			}
 		}
 		// The modulo keeps any dayIndex inside dayArray.
 		timeOfDay = dayArray[dayIndex % dayArray.Count()];
-		var time = timeOfDay;
-		if (time == GroundScript.TimeOfDay.morning)
+		if (timeOfDay == GroundScript.TimeOfDay.morning)
 		{
 			LevelLoader.Instance().morning(level);
 		}
-		else if (time == GroundScript.TimeOfDay.day)
+		else if (timeOfDay == GroundScript.TimeOfDay.day)
 		{
 			LevelLoader.Instance().day(level);
 		}
-		else if (time == GroundScript.TimeOfDay.evening)
+		else if (timeOfDay == GroundScript.TimeOfDay.evening)
 		{
 			LevelLoader.Instance().evening(level);
 		}
-		else if (time == GroundScript.TimeOfDay.night)
+		else if (timeOfDay == GroundScript.TimeOfDay.night)
 		{
 			LevelLoader.Instance().night(level);
 		}
@@ -379,15 +375,15 @@ public class GameLogic : MainScript
 			// Saved flags are applied in order and stop at the number of map squares. Extra saved
 			// entries are ignored, and squares without an entry keep the state Reset gave them.
 			int k = 0;
-			IEnumerator iterator = UnityRuntimeServices.GetEnumerator(partida.casillasCompletadas);
-			while (iterator.MoveNext())
+			IEnumerator completadasIterator = UnityRuntimeServices.GetEnumerator(partida.casillasCompletadas);
+			while (completadasIterator.MoveNext())
 			{
-				var l = RuntimeServices.UnboxBoolean(iterator.Current);
+				var completada = RuntimeServices.UnboxBoolean(completadasIterator.Current);
 				if (k < mapa.GetComponent<Mapa>().Casillas.Count)
 				{
-					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].completada = l;
-					UnityRuntimeServices.Update(iterator, l);
-					if (l)
+					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].completada = completada;
+					UnityRuntimeServices.Update(completadasIterator, completada);
+					if (completada)
 					{
 						Debug.Log("La casilla " + (k + 1) + " estaba completada");
 					}
@@ -399,14 +395,14 @@ public class GameLogic : MainScript
 				}
 			}
 			k = 0;
-			IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(partida.casillasActivadas);
-			while (iterator2.MoveNext())
+			IEnumerator activadasIterator = UnityRuntimeServices.GetEnumerator(partida.casillasActivadas);
+			while (activadasIterator.MoveNext())
 			{
-				var l = RuntimeServices.UnboxBoolean(iterator2.Current);
+				var activa = RuntimeServices.UnboxBoolean(activadasIterator.Current);
 				if (k < mapa.GetComponent<Mapa>().Casillas.Count)
 				{
-					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].activa = l;
-					UnityRuntimeServices.Update(iterator2, l);
+					((Mapa)mapa.GetComponent(typeof(Mapa))).Casillas[k].activa = activa;
+					UnityRuntimeServices.Update(activadasIterator, activa);
 					k++;
 				}
 				else
@@ -414,22 +410,22 @@ public class GameLogic : MainScript
 					break;
 				}
 			}
-			var iterator3 = UnityRuntimeServices.GetEnumerator(solCogido);
-			while (iterator3.MoveNext())
+			var solCogidoIterator = UnityRuntimeServices.GetEnumerator(solCogido);
+			while (solCogidoIterator.MoveNext())
 			{
-				if (RuntimeServices.UnboxBoolean(iterator3.Current))
+				if (RuntimeServices.UnboxBoolean(solCogidoIterator.Current))
 				{
 					soles++;
 				}
 			}
 
-			var iterator4 = UnityRuntimeServices.GetEnumerator(misRecords);
-			while (iterator4.MoveNext())
+			var misRecordsIterator = UnityRuntimeServices.GetEnumerator(misRecords);
+			while (misRecordsIterator.MoveNext())
 			{
-				var l = RuntimeServices.UnboxInt32(iterator4.Current);
+				var puntosNivel = RuntimeServices.UnboxInt32(misRecordsIterator.Current);
 				{
-					puntosTotales += l;
-					UnityRuntimeServices.Update(iterator4, l);
+					puntosTotales += puntosNivel;
+					UnityRuntimeServices.Update(misRecordsIterator, puntosNivel);
 				}
 			}
 
@@ -499,41 +495,40 @@ public class GameLogic : MainScript
 		if (numeroJugadores > 1)
 		{
 			var playersAssigned = 0;
-			IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(characters);
-			while (iterator2.MoveNext())
+			IEnumerator iterator = UnityRuntimeServices.GetEnumerator(characters);
+			while (iterator.MoveNext())
 			{
-				var j = (GameObject) iterator2.Current;
+				var character = (GameObject) iterator.Current;
 				if (playersAssigned < numeroJugadores)
 				{
-					int g = rotatingPlayers[rotatingIndex];
-					j.SendMessage("SetPlayer", g);
-					UnityRuntimeServices.Update(iterator2, j);
-					int value = g;
-					if (value == 1)
+					int player = rotatingPlayers[rotatingIndex];
+					character.SendMessage("SetPlayer", player);
+					UnityRuntimeServices.Update(iterator, character);
+					if (player == 1)
 					{
-						this.player1 = j;
-						UnityRuntimeServices.Update(iterator2, j);
+						player1 = character;
+						UnityRuntimeServices.Update(iterator, character);
 					}
-					else if (value == 2)
+					else if (player == 2)
 					{
-						this.player2 = j;
-						UnityRuntimeServices.Update(iterator2, j);
+						player2 = character;
+						UnityRuntimeServices.Update(iterator, character);
 					}
-					else if (value == 3)
+					else if (player == 3)
 					{
-						this.player3 = j;
-						UnityRuntimeServices.Update(iterator2, j);
+						player3 = character;
+						UnityRuntimeServices.Update(iterator, character);
 					}
-					Debug.Log("Asignado jugador "+g+" a "+j.name+" con rotating index = "+rotatingIndex);
-					UnityRuntimeServices.Update(iterator2, j);
+					Debug.Log("Asignado jugador "+player+" a "+character.name+" con rotating index = "+rotatingIndex);
+					UnityRuntimeServices.Update(iterator, character);
 					playersAssigned++;
 					rotatingIndex = (rotatingIndex + 1)%rotatingPlayers.Count();
 				}
 				else
 				{
 					// Characters beyond the player count get player 0.
-					j.SendMessage("SetPlayer", (object)0);
-					UnityRuntimeServices.Update(iterator2, j);
+					character.SendMessage("SetPlayer", (object)0);
+					UnityRuntimeServices.Update(iterator, character);
 				}
 			}
 		}
@@ -546,7 +541,7 @@ public class GameLogic : MainScript
 		opciones.SetActive(false);
 		demoCompleta.SetActive(false);
 		isDemoRapida = true;
-		vidas = 5;
+		vidas = VIDAS;
 		soles = 0;
 		mainScreen.SetActive(false);
 		_logoMENU.SetActive(false);
@@ -569,20 +564,19 @@ public class GameLogic : MainScript
 			// current level.
 			dayIndex = 0;
 			timeOfDay = dayArray[dayIndex % dayArray.Count()];
-			var time = timeOfDay;
-			if (time == GroundScript.TimeOfDay.morning)
+			if (timeOfDay == GroundScript.TimeOfDay.morning)
 			{
 				LevelLoader.Instance().morning(level);
 			}
-			else if (time == GroundScript.TimeOfDay.day)
+			else if (timeOfDay == GroundScript.TimeOfDay.day)
 			{
 				LevelLoader.Instance().day(level);
 			}
-			else if (time == GroundScript.TimeOfDay.evening)
+			else if (timeOfDay == GroundScript.TimeOfDay.evening)
 			{
 				LevelLoader.Instance().evening(level);
 			}
-			else if (time == GroundScript.TimeOfDay.night)
+			else if (timeOfDay == GroundScript.TimeOfDay.night)
 			{
 				LevelLoader.Instance().night(level);
 			}
@@ -680,13 +674,12 @@ public class GameLogic : MainScript
 	public override void CreateSol()
 	{
 		fadeIn();
-		var a = GameObject.FindGameObjectsWithTag("BorrarInGame");
-		foreach (GameObject ua in a)
+		var borrar = GameObject.FindGameObjectsWithTag("BorrarInGame");
+		foreach (GameObject objeto in borrar)
 		{
-			Destroy(ua);
+			Destroy(objeto);
 		}
-		GameObject sol;
-		sol = Instantiate(Resources.Load("Prefabs/SolMapa")) as GameObject;
+		GameObject sol = Instantiate(Resources.Load("Prefabs/SolMapa")) as GameObject;
 		sol.name = "SolMapa";
 		sol.transform.parent = mapa.transform;
 		// The prefab's own world coordinates are reused as local ones, so its stored placement is
@@ -699,7 +692,7 @@ public class GameLogic : MainScript
 
 	public override void Menu()
 	{
-		var pauseController = (GameObject) GameObject.Find("/Pause Controller");
+		var pauseController = GameObject.Find("/Pause Controller");
 		pauseController.SendMessage("Process");
 	}
 
@@ -791,8 +784,7 @@ public class GameLogic : MainScript
 
 	public override void LoadBomb(int j)
 	{
-		GameObject bomba = null;
-		bomba = Pool.Instance().GiveMeABomb();
+		GameObject bomba = Pool.Instance().GiveMeABomb();
 		bomba.name = "bomba" + j;
 		Debug.Log(bomba);
 		bombs.Add(bomba);
@@ -801,8 +793,7 @@ public class GameLogic : MainScript
 
 	public override void LoadPenguin(int j)
 	{
-		GameObject penguin = null;
-		penguin = Pool.Instance().GiveMeAPenguin();
+		GameObject penguin = Pool.Instance().GiveMeAPenguin();
 		penguin.name = "penguin" + j;
 		Debug.Log(penguin);
 		penguins.Add(penguin);
@@ -832,8 +823,7 @@ public class GameLogic : MainScript
 
 	public override void LoadTurtle(int j)
 	{
-		GameObject tortuga = null;
-		tortuga = Pool.Instance().GiveMeATurtle();
+		GameObject tortuga = Pool.Instance().GiveMeATurtle();
 		tortuga.name = "tortuga" + j;
 		Debug.Log(tortuga);
 		tortugas.Add(tortuga);
@@ -857,57 +847,57 @@ public class GameLogic : MainScript
 	public override void reloadCharacters()
 	{
 		GameObject penguin;
-		IEnumerator iterator = UnityRuntimeServices.GetEnumerator(penguins);
-		while (iterator.MoveNext())
+		IEnumerator penguinsIterator = UnityRuntimeServices.GetEnumerator(penguins);
+		while (penguinsIterator.MoveNext())
 		{
-			var l = (GameObject) iterator.Current;
+			var l = (GameObject) penguinsIterator.Current;
 			{
 				penguin = l;
 				Destroy(penguin);
-				UnityRuntimeServices.Update(iterator, penguin);
+				UnityRuntimeServices.Update(penguinsIterator, penguin);
 			}
 		}
 		GameObject conejo;
-		IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(conejos);
-		while (iterator2.MoveNext())
+		IEnumerator conejosIterator = UnityRuntimeServices.GetEnumerator(conejos);
+		while (conejosIterator.MoveNext())
 		{
-			var l = (GameObject) iterator2.Current;
+			var l = (GameObject) conejosIterator.Current;
 			{
 				conejo = l;
 				if (conejo != null)
 				{
 					conejo.SetActive(true);
-					UnityRuntimeServices.Update(iterator2, conejo);
+					UnityRuntimeServices.Update(conejosIterator, conejo);
 				}
 				Destroy(conejo);
-				UnityRuntimeServices.Update(iterator2, conejo);
+				UnityRuntimeServices.Update(conejosIterator, conejo);
 			}
 		}
 		GameObject tortuga;
-		IEnumerator iterator3 = UnityRuntimeServices.GetEnumerator(tortugas);
-		while (iterator3.MoveNext())
+		IEnumerator tortugasIterator = UnityRuntimeServices.GetEnumerator(tortugas);
+		while (tortugasIterator.MoveNext())
 		{
-			var l = (GameObject) iterator3.Current;
+			var l = (GameObject) tortugasIterator.Current;
 			{
 				tortuga = l;
 				Destroy(tortuga);
-				UnityRuntimeServices.Update(iterator3, tortuga);
+				UnityRuntimeServices.Update(tortugasIterator, tortuga);
 			}
 		}
 		GameObject bomba;
-		IEnumerator iterator4 = UnityRuntimeServices.GetEnumerator(bombs);
-		while (iterator4.MoveNext())
+		IEnumerator bombsIterator = UnityRuntimeServices.GetEnumerator(bombs);
+		while (bombsIterator.MoveNext())
 		{
-			var l = (GameObject) iterator4.Current;
+			var l = (GameObject) bombsIterator.Current;
 			{
 				bomba = l;
 				if (bomba != null)
 				{
 					bomba.SetActive(true);
-					UnityRuntimeServices.Update(iterator4, bomba);
+					UnityRuntimeServices.Update(bombsIterator, bomba);
 				}
 				Destroy(bomba);
-				UnityRuntimeServices.Update(iterator4, bomba);
+				UnityRuntimeServices.Update(bombsIterator, bomba);
 			}
 		}
 		// Destroy only takes effect at the end of the frame. The lists are cleared now and
@@ -965,10 +955,10 @@ public class GameLogic : MainScript
 		LoadCharacters();
 		//EliminarObjetosPrecargados
 		GameObject[] borrar = GameObject.FindGameObjectsWithTag("EditorOnly");
-		foreach (GameObject ua in borrar)
+		foreach (GameObject objeto in borrar)
 		{
 			// DestroyImmediate removes these objects before allLoaded is raised.
-			DestroyImmediate(ua);
+			DestroyImmediate(objeto);
 		}
 		allLoaded = true;
 	}
@@ -1006,8 +996,8 @@ public class GameLogic : MainScript
 			}
 			else
 			{
-				List<int> l = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
-				if (l.IndexOf(l1) >= 0)
+				List<int> niveles = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
+				if (niveles.IndexOf(l1) >= 0)
 				{
 					sol1.renderer.material.mainTexture = materialSinSol.mainTexture;
 				}
@@ -1029,8 +1019,8 @@ public class GameLogic : MainScript
 			}
 			else
 			{
-				List<int> l = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
-				if (l.IndexOf(l2) >= 0)
+				List<int> niveles = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
+				if (niveles.IndexOf(l2) >= 0)
 				{
 					sol2.renderer.material.mainTexture = materialSinSol.mainTexture;
 				}
@@ -1052,8 +1042,8 @@ public class GameLogic : MainScript
 			}
 			else
 			{
-				List<int> l = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
-				if (l.IndexOf(l3) >= 0)
+				List<int> niveles = versionFeria && numeroJugadores == 1 ? casilla.levelsRapida : casilla.levelsDemo;
+				if (niveles.IndexOf(l3) >= 0)
 				{
 					sol3.renderer.material.mainTexture = materialSinSol.mainTexture;
 				}
@@ -1211,10 +1201,10 @@ public class GameLogic : MainScript
 		bombas = 1;
 		foreach (string etiqueta in new[] { "BorrarInGame", "Cuerda", "Llama" })
 		{
-			foreach (GameObject ua in GameObject.FindGameObjectsWithTag(etiqueta))
+			foreach (GameObject objeto in GameObject.FindGameObjectsWithTag(etiqueta))
 			{
-				Debug.Log("Destruyendo " + ua);
-				Destroy(ua);
+				Debug.Log("Destruyendo " + objeto);
+				Destroy(objeto);
 			}
 		}
 		mapa.SetActive(true);
@@ -1313,8 +1303,7 @@ public class GameLogic : MainScript
 			windowBack.SetActive(false);
 			_logoMENU.SetActive(true);
 			_transparentBackground.SetActive(true);
-			var target = menuItemSelected;
-			if (target == 0)
+			if (menuItemSelected == 0)
 			{
 				profile1.SetActive(false);
 				profile2.SetActive(false);
@@ -1322,7 +1311,7 @@ public class GameLogic : MainScript
 				spinWheel.SetActive(true);
 				dondePartida.SetActive(false);
 				// This uses the same source rule as BorraCopiaYa. The source is the slot still
-				// marked not ready since the copy step, so target 0 copies from slot 2 unless slot
+				// marked not ready since the copy step, so target slot 1 copies from slot 2 unless slot
 				// 2 is ready, and then from slot 3.
 				if (!profilez2.ready)
 				{
@@ -1337,7 +1326,7 @@ public class GameLogic : MainScript
 				profilez3.ready = false;
 				No();
 			}
-			else if (target == 1)
+			else if (menuItemSelected == 1)
 			{
 				profile1.SetActive(false);
 				profile2.SetActive(false);
@@ -1357,7 +1346,7 @@ public class GameLogic : MainScript
 				profilez3.ready = false;
 				No();
 			}
-			else if (target == 2)
+			else if (menuItemSelected == 2)
 			{
 				profile1.SetActive(false);
 				profile2.SetActive(false);
@@ -1550,16 +1539,15 @@ public class GameLogic : MainScript
 				deleteButton.SetActive(false);
 				copyButton.SetActive(false);
 				spinWheel.SetActive(true);
-				var target = menuItemSelected;
-				if (target == 0)
+				if (menuItemSelected == 0)
 				{
 					profile1.SendMessage("OnHover", true);
 				}
-				else if (target == 1)
+				else if (menuItemSelected == 1)
 				{
 					profile2.SendMessage("OnHover", true);
 				}
-				else if (target == 2)
+				else if (menuItemSelected == 2)
 				{
 					profile3.SendMessage("OnHover", true);
 				}
@@ -1958,16 +1946,15 @@ public class GameLogic : MainScript
 							deleteButton.SetActive(false);
 							copyButton.SetActive(false);
 							spinWheel.SetActive(true);
-							var perfil = profileSelected;
-							if (perfil == 1)
+							if (profileSelected == 1)
 							{
 								profile1.SendMessage("OnHover", true);
 							}
-							else if (perfil == 2)
+							else if (profileSelected == 2)
 							{
 								profile2.SendMessage("OnHover", true);
 							}
-							else if (perfil == 3)
+							else if (profileSelected == 3)
 							{
 								profile3.SendMessage("OnHover", true);
 							}
@@ -2144,8 +2131,7 @@ public class GameLogic : MainScript
 						{
 							menuItemSelected = menuItemSelected - 1 >= 0 ? menuItemSelected - 1 : 2;
 						}
-						var opcion = menuItemSelected;
-						if (opcion == 0)
+						if (menuItemSelected == 0)
 						{
 							_continuar.SendMessage("OnHover", true);
 							if (vidas > 0 || cameraM.activeSelf)
@@ -2154,7 +2140,7 @@ public class GameLogic : MainScript
 							}
 							_salir.SendMessage("OnHover", false);
 						}
-						else if (opcion == 1)
+						else if (menuItemSelected == 1)
 						{
 							// With no lives left in a level, restart is skipped. Moving onto index
 							// 1 jumps on to 2 when going down, or back to 0 when going up, so
@@ -2181,7 +2167,7 @@ public class GameLogic : MainScript
 								_salir.SendMessage("OnHover", false);
 							}
 						}
-						else if (opcion == 2)
+						else if (menuItemSelected == 2)
 						{
 							_continuar.SendMessage("OnHover", false);
 							if (vidas > 0 || cameraM.activeSelf)
@@ -2199,13 +2185,12 @@ public class GameLogic : MainScript
 					{
 						if (!sinPulsarAction)
 						{
-							var opcion = menuItemSelected;
-							if (opcion == 0)
+							if (menuItemSelected == 0)
 							{
 								_continuar.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 								_continuar.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
 							}
-							else if (opcion == 1)
+							else if (menuItemSelected == 1)
 							{
 								if ((vidas > 0 || cameraM.activeSelf) && _reiniciar.activeSelf)
 								{
@@ -2213,7 +2198,7 @@ public class GameLogic : MainScript
 									_reiniciar.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
 								}
 							}
-							else if (opcion == 2)
+							else if (menuItemSelected == 2)
 							{
 								_salir.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 								_salir.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
@@ -2234,16 +2219,15 @@ public class GameLogic : MainScript
 						SetColliderCenterX(_continuar, 5000);
 						SetColliderCenterX(_reiniciar, 5000);
 						SetColliderCenterX(_salir, 5000);
-						var opcion = menuItemSelected;
-						if (opcion == 0)
+						if (menuItemSelected == 0)
 						{
 							_continuar.SendMessage("OnPress", true);
 						}
-						else if (opcion == 1)
+						else if (menuItemSelected == 1)
 						{
 							_reiniciar.SendMessage("OnPress", true);
 						}
-						else if (opcion == 2)
+						else if (menuItemSelected == 2)
 						{
 							_salir.SendMessage("OnPress", true);
 						}
@@ -2586,18 +2570,18 @@ public class GameLogic : MainScript
 			{
 				horizontal = Input.GetAxis("Horizontal");
 				vertical = Input.GetAxis("Vertical");
-				PlayerNum num2 = (PlayerNum) playerNum2.GetComponent(typeof (PlayerNum));
-				PlayerNum num3 = (PlayerNum) playerNum3.GetComponent(typeof (PlayerNum));
+				PlayerNum dosJugadores = (PlayerNum) playerNum2.GetComponent(typeof (PlayerNum));
+				PlayerNum tresJugadores = (PlayerNum) playerNum3.GetComponent(typeof (PlayerNum));
 				// The selection falls back when the 3- or 2-player button is disabled, so it never
 				// rests on a button that cannot be pressed.
-				if (menuItemSelected == 2 && !num3.IsEnabled())
+				if (menuItemSelected == 2 && !tresJugadores.IsEnabled())
 				{
 					menuItemSelected = 1;
 					playerNum3.SendMessage("OnHover", false);
 					playerNum3.SendMessage("DisableButton");
 					playerNum2.SendMessage("OnHover", true);
 				}
-				if (menuItemSelected == 1 && !num2.IsEnabled())
+				if (menuItemSelected == 1 && !dosJugadores.IsEnabled())
 				{
 					menuItemSelected = 0;
 					playerNum2.SendMessage("OnHover", false);
@@ -2638,28 +2622,27 @@ public class GameLogic : MainScript
 						{
 							menuItemSelected = 0;
 						}
-						var jugadores = menuItemSelected;
-						if (jugadores == 0)
+						if (menuItemSelected == 0)
 						{
 							playerNum1.SendMessage("OnHover", true);
-							if (num2.IsEnabled())
+							if (dosJugadores.IsEnabled())
 							{
 								playerNum2.SendMessage("OnHover", false);
 							}
-							if (num3.IsEnabled())
+							if (tresJugadores.IsEnabled())
 							{
 								playerNum3.SendMessage("OnHover", false);
 							}
 							backButton2.SendMessage("OnHover", false);
 							elegido = true;
 						}
-						else if (jugadores == 1)
+						else if (menuItemSelected == 1)
 						{
-							if (num2.IsEnabled())
+							if (dosJugadores.IsEnabled())
 							{
 								playerNum1.SendMessage("OnHover", false);
 								playerNum2.SendMessage("OnHover", true);
-								if (num3.IsEnabled())
+								if (tresJugadores.IsEnabled())
 								{
 									playerNum3.SendMessage("OnHover", false);
 								}
@@ -2667,12 +2650,12 @@ public class GameLogic : MainScript
 								elegido = true;
 							}
 						}
-						else if (jugadores == 2)
+						else if (menuItemSelected == 2)
 						{
-							if (num3.IsEnabled())
+							if (tresJugadores.IsEnabled())
 							{
 								playerNum1.SendMessage("OnHover", false);
-								if (num2.IsEnabled())
+								if (dosJugadores.IsEnabled())
 								{
 									playerNum2.SendMessage("OnHover", false);
 								}
@@ -2681,14 +2664,14 @@ public class GameLogic : MainScript
 								elegido = true;
 							}
 						}
-						else if (jugadores == 3)
+						else if (menuItemSelected == 3)
 						{
 							playerNum1.SendMessage("OnHover", false);
-							if (num2.IsEnabled())
+							if (dosJugadores.IsEnabled())
 							{
 								playerNum2.SendMessage("OnHover", false);
 							}
-							if (num3.IsEnabled())
+							if (tresJugadores.IsEnabled())
 							{
 								playerNum3.SendMessage("OnHover", false);
 							}
@@ -2701,7 +2684,7 @@ public class GameLogic : MainScript
 				{
 					sinPulsarMenu = true;
 				}
-				if (menuItemSelected == 1 && !num2.IsEnabled() || menuItemSelected == 2 && !num3.IsEnabled())
+				if (menuItemSelected == 1 && !dosJugadores.IsEnabled() || menuItemSelected == 2 && !tresJugadores.IsEnabled())
 				{
 					menuItemSelected = 0;
 				}
@@ -2998,21 +2981,20 @@ public class GameLogic : MainScript
 		((Profile) profile1.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
 		((Profile) profile2.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
 		((Profile) profile3.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
-		var target = menuItemSelected;
 		// Only the target slot stays visible, showing its details.
-		if (target == 0)
+		if (menuItemSelected == 0)
 		{
 			profile2.SetActive(false);
 			profile3.SetActive(false);
 			((Profile) profile1.GetComponent(typeof (Profile))).ShowOnlyDetails();
 		}
-		else if (target == 1)
+		else if (menuItemSelected == 1)
 		{
 			profile1.SetActive(false);
 			profile3.SetActive(false);
 			((Profile) profile2.GetComponent(typeof (Profile))).ShowOnlyDetails();
 		}
-		else if (target == 2)
+		else if (menuItemSelected == 2)
 		{
 			profile1.SetActive(false);
 			profile2.SetActive(false);
@@ -3039,20 +3021,19 @@ public class GameLogic : MainScript
 			((Profile) profile1.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
 			((Profile) profile2.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
 			((Profile) profile3.GetComponent(typeof (Profile))).cornerBox.SetActive(false);
-			var target = menuItemSelected;
-			if (target == 0)
+			if (menuItemSelected == 0)
 			{
 				profile2.SetActive(false);
 				profile3.SetActive(false);
 				((Profile) profile1.GetComponent(typeof (Profile))).ShowOnlyDetails();
 			}
-			else if (target == 1)
+			else if (menuItemSelected == 1)
 			{
 				profile1.SetActive(false);
 				profile3.SetActive(false);
 				((Profile) profile2.GetComponent(typeof (Profile))).ShowOnlyDetails();
 			}
-			else if (target == 2)
+			else if (menuItemSelected == 2)
 			{
 				profile1.SetActive(false);
 				profile2.SetActive(false);
@@ -3075,8 +3056,7 @@ public class GameLogic : MainScript
 			Profile profilez1 = (Profile) profile1.GetComponent(typeof (Profile));
 			Profile profilez2 = (Profile) profile2.GetComponent(typeof (Profile));
 			Profile profilez3 = (Profile) profile3.GetComponent(typeof (Profile));
-			var target = menuItemSelected;
-			if (target == 0)
+			if (menuItemSelected == 0)
 			{
 				// The source slot is marked not ready and disabled, and the DondeCopiar step
 				// relies on that to find it. The first of the other two slots is preselected.
@@ -3096,7 +3076,7 @@ public class GameLogic : MainScript
 				profilez3.cornerBox.SendMessage("Hide");
 				menuItemSelected = 1;
 			}
-			else if (target == 1)
+			else if (menuItemSelected == 1)
 			{
 				profilez2.cornerBox.SendMessage("Hide");
 				profilez2.ready = false;
@@ -3114,7 +3094,7 @@ public class GameLogic : MainScript
 				profilez3.cornerBox.SendMessage("Hide");
 				menuItemSelected = 0;
 			}
-			else if (target == 2)
+			else if (menuItemSelected == 2)
 			{
 				profilez3.cornerBox.SendMessage("Hide");
 				profilez3.ready = false;
@@ -3138,17 +3118,10 @@ public class GameLogic : MainScript
 		}
 		else if (mainMenu == MainMenu.DondeCopiar)
 		{
-			Profile profilez1
-				= (Profile) profile1.GetComponent(typeof (Profile))
-				;
-			Profile profilez2
-				= (Profile) profile2.GetComponent(typeof (Profile))
-				;
-			Profile profilez3
-				= (Profile) profile3.GetComponent(typeof (Profile))
-				;
-			var target = menuItemSelected;
-			if (target == 0)
+			Profile profilez1 = (Profile) profile1.GetComponent(typeof (Profile));
+			Profile profilez2 = (Profile) profile2.GetComponent(typeof (Profile));
+			Profile profilez3 = (Profile) profile3.GetComponent(typeof (Profile));
+			if (menuItemSelected == 0)
 			{
 				// A destination in use asks for confirmation first, and SalirYa then performs the
 				// copy.
@@ -3182,7 +3155,7 @@ public class GameLogic : MainScript
 					Volver();
 				}
 			}
-			else if (target == 1)
+			else if (menuItemSelected == 1)
 			{
 				if (profilez2.IsUsed())
 				{
@@ -3209,7 +3182,7 @@ public class GameLogic : MainScript
 					Volver();
 				}
 			}
-			else if (target == 2)
+			else if (menuItemSelected == 2)
 			{
 				if (profilez3.IsUsed())
 				{

@@ -20,7 +20,7 @@ public class Loader2 : MonoBehaviour
     /// </summary>
     public static Loader2 Instance()
     {
-        if ((_instance == null))
+        if (_instance == null)
         {
             _instance = _i;
         }
@@ -32,7 +32,7 @@ public class Loader2 : MonoBehaviour
 
     public new IEnumerator Start()
     {
-        if ((_i == null))
+        if (_i == null)
         {
             _i = this;
         }
@@ -55,17 +55,12 @@ public class Loader2 : MonoBehaviour
         }
         UnityEngine.Application.targetFrameRate = 60;
         // Moves this object to x = 50000, keeping y and z, as the first step of its display.
-        int _anon0 = 50000;
-        UnityEngine.Vector3 _anon1 = ((UnityEngine.Vector3)((transform.localPosition)));
-        float _anon2 = _anon0;
-        UnityEngine.Vector3 _anon3 = ((UnityEngine.Vector3)(_anon1));
-        _anon3.x = _anon2;
-        UnityEngine.Vector3 _anon4 = ((UnityEngine.Vector3)(_anon3));
-        UnityEngine.Vector3 _anon5 = ((UnityEngine.Vector3)(_anon4));
-        transform.localPosition = _anon5;
+        UnityEngine.Vector3 position = transform.localPosition;
+        position.x = 50000;
+        transform.localPosition = position;
         // Forces normal speed in case a previous scene left time paused or scaled.
         UnityEngine.Time.timeScale = 1F;
-        UnityEngine.Debug.Log((RuntimeServices.op_Addition(RuntimeServices.op_Addition("Pronto empezamos a cargar (TimeScale=", UnityEngine.Time.timeScale), ")")));
+        UnityEngine.Debug.Log("Pronto empezamos a cargar (TimeScale=" + UnityEngine.Time.timeScale + ")");
         StartCoroutine_Auto(LoadAll());
     }
 
@@ -76,10 +71,6 @@ public class Loader2 : MonoBehaviour
         float tinincarga;
         float tinmidcarga;
         float tmidcarga;
-        int _anon6;
-        UnityEngine.Vector3 _anon7;
-        float _anon8;
-        UnityEngine.Vector3 _anon9;
         tinincarga = UnityEngine.Time.realtimeSinceStartup;
         UnityEngine.Debug.Log(("*****************Tiempo antes de carga:" + tinincarga));
         AssetBundle asset = AssetBundleSmartLoader.Instance().LoadBundle(AppConstants.NONE_BUNDLE, AppConstants.MENUMAIN_LEVEL);
@@ -98,7 +89,7 @@ public class Loader2 : MonoBehaviour
         tmidcarga = UnityEngine.Time.realtimeSinceStartup;
         asset = AssetBundleSmartLoader.Instance().LoadBundle(AppConstants.ONLYBOMBS_BUNDLE, AppConstants.ONLYBOMBS_LEVEL);
         Debug.Log("mainScript = GameObject.Find(CommonVars.PLATFORM CONTROLLER)");
-        mainScript = ((MainScript)(Manager.Instance().MainScript));
+        mainScript = Manager.Instance().MainScript;
         Debug.Log(("Comprobando Preferences.playerPackPreference " + Preferences.playerPackPreference));
         // Only "L1Entrenado" preloads characters; the other known values and any unknown value
         // preload nothing.
@@ -130,12 +121,9 @@ public class Loader2 : MonoBehaviour
         {
             // A float is not a yield instruction, so each step waits one frame, not one second.
             yield return 1F;
-            _anon6 = 50000;
-            _anon7 = ((UnityEngine.Vector3)((transform.localPosition)));
-            _anon8 = Mathf.Round((_anon6 * i));
-            _anon9 = ((UnityEngine.Vector3)(_anon7));
-            _anon9.x = _anon8;
-            transform.localPosition = _anon9;
+            UnityEngine.Vector3 position = transform.localPosition;
+            position.x = Mathf.Round(50000 * i);
+            transform.localPosition = position;
             asset = AssetBundleSmartLoader.Instance().LoadBundle(AppConstants.ONLYBOMBS_BUNDLE, AppConstants.ONLYBOMBS_LEVEL);
         }
     }
@@ -147,33 +135,33 @@ public class Loader2 : MonoBehaviour
         if (Input.GetKey("r"))
         {
             ES2.Delete(SavingSystem.RECORD_FILE);
-            ES2.Delete(((RuntimeServices.op_Addition(RuntimeServices.op_Addition(SavingSystem.PROFILE_FILE, "1"), SavingSystem.PROFILE_EXTENSION))));
-            ES2.Delete(((RuntimeServices.op_Addition(RuntimeServices.op_Addition(SavingSystem.PROFILE_FILE, "2"), SavingSystem.PROFILE_EXTENSION))));
-            ES2.Delete(((RuntimeServices.op_Addition(RuntimeServices.op_Addition(SavingSystem.PROFILE_FILE, "3"), SavingSystem.PROFILE_EXTENSION))));
+            ES2.Delete(SavingSystem.PROFILE_FILE + "1" + SavingSystem.PROFILE_EXTENSION);
+            ES2.Delete(SavingSystem.PROFILE_FILE + "2" + SavingSystem.PROFILE_EXTENSION);
+            ES2.Delete(SavingSystem.PROFILE_FILE + "3" + SavingSystem.PROFILE_EXTENSION);
         }
     }
 
     public new IEnumerator loadBomb()
     {
-        ((IslaBombaScript)(mainScript)).LoadBomb(i);
+        mainScript.LoadBomb(i);
         yield return null;
     }
 
     public new IEnumerator loadPenguin()
     {
-        ((IslaBombaScript)(mainScript)).LoadPenguin(i);
+        mainScript.LoadPenguin(i);
         yield return null;
     }
 
     public new IEnumerator loadRabbit()
     {
-        ((IslaBombaScript)(mainScript)).LoadRabbit(i);
+        mainScript.LoadRabbit(i);
         yield return null;
     }
 
     public new IEnumerator loadTurtle()
     {
-        ((IslaBombaScript)(mainScript)).LoadTurtle(i);
+        mainScript.LoadTurtle(i);
         yield return null;
     }
 }

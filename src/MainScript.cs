@@ -452,10 +452,10 @@ public class MainScript : IslaBombaScript
                 // The bomb number is read from the characters after the first five of the object
                 // name, so a name like "Bomba3" maps to 3. A shorter or non-numeric name throws,
                 // and the number must be 1 to 4 to pick an indicator and index mechaList.
-                int i = System.Convert.ToInt32(b.name.Substring(5));
+                int bombNumber = System.Convert.ToInt32(b.name.Substring(5));
                 Vector3 viewPos = camara.WorldToViewportPoint(b.transform.position);
 
-                switch (i)
+                switch (bombNumber)
                 {
                     case 1:
                         indicator = bombaM1;
@@ -472,10 +472,10 @@ public class MainScript : IslaBombaScript
                 }
                 // The indicator shows only when the bomb's mecha value is non-negative and the
                 // bomb lies outside the 0..1 viewport on either axis. Otherwise it is hidden.
-                if (mechaList[i - 1] >= 0 && (viewPos.x < 0 || viewPos.x > 1 || viewPos.y < 0 || viewPos.y > 1))
+                if (mechaList[bombNumber - 1] >= 0 && (viewPos.x < 0 || viewPos.x > 1 || viewPos.y < 0 || viewPos.y > 1))
                 {
 
-                    ((BombIndicator)indicator.GetComponent(typeof(BombIndicator))).SetPercent(mechaList[i - 1]);
+                    ((BombIndicator)indicator.GetComponent(typeof(BombIndicator))).SetPercent(mechaList[bombNumber - 1]);
 
                     //Posicion
                     if (viewPos.x > 1)
@@ -551,7 +551,7 @@ public class MainScript : IslaBombaScript
                     //Rotacion
                     Transform flecha = indicator.transform.Find("Flecha");
 
-                    Camera cameraHUD = (GameObject.Find("/HUD/MainHUD/Camera") as GameObject).GetComponent(typeof(Camera)) as Camera;
+                    Camera cameraHUD = GameObject.Find("/HUD/MainHUD/Camera").GetComponent(typeof(Camera)) as Camera;
                     Vector3 menuPos = cameraHUD.WorldToViewportPoint(indicator.transform.position);
 
                     Vector2 origen = new Vector2(menuPos.x, menuPos.y);
@@ -979,20 +979,20 @@ public class MainScript : IslaBombaScript
         foreach (GameObject go in todo)
         {
             Debug.Log("Destruyendo " + go);
-            Destroy(go as GameObject);
+            Destroy(go);
         }
 
         todo = GameObject.FindGameObjectsWithTag("Caja");
         foreach (GameObject go in todo)
         {
             Debug.Log("Destruyendo " + go);
-            Destroy(go as GameObject);
+            Destroy(go);
         }
 
         foreach (GameObject go in resetableList)
         {
             Debug.Log("Destruyendo " + go);
-            Destroy(go as GameObject);
+            Destroy(go);
         }
 
 
@@ -1000,7 +1000,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(false);
+                go.SetActive(false);
             }
         }
 
@@ -1009,7 +1009,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(false);
+                go.SetActive(false);
             }
         }
 
@@ -1017,7 +1017,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(false);
+                go.SetActive(false);
             }
         }
 
@@ -1025,7 +1025,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(false);
+                go.SetActive(false);
             }
         }
 
@@ -1046,7 +1046,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(true);
+                go.SetActive(true);
             }
         }
 
@@ -1054,7 +1054,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(true);
+                go.SetActive(true);
             }
         }
 
@@ -1062,7 +1062,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(true);
+                go.SetActive(true);
             }
         }
 
@@ -1070,7 +1070,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(true);
+                go.SetActive(true);
             }
         }
 
@@ -1086,20 +1086,20 @@ public class MainScript : IslaBombaScript
         foreach (GameObject go in todo)
         {
             Debug.Log("Destruyendo " + go);
-            Destroy(go as GameObject);
+            Destroy(go);
         }
 
         todo = GameObject.FindGameObjectsWithTag("Caja");
         foreach (GameObject go in todo)
         {
             Debug.Log("Destruyendo " + go);
-            Destroy(go as GameObject);
+            Destroy(go);
         }
 
         foreach (GameObject go in resetableList)
         {
             Debug.Log("Destruyendo " + go);
-            Destroy(go as GameObject);
+            Destroy(go);
         }
 
 
@@ -1139,7 +1139,7 @@ public class MainScript : IslaBombaScript
             {
                 if (go != null)
                 {
-                    (go as GameObject).SetActive(false);
+                    go.SetActive(false);
                 }
             }
 
@@ -1148,7 +1148,7 @@ public class MainScript : IslaBombaScript
             {
                 if (go != null)
                 {
-                    (go as GameObject).SetActive(false);
+                    go.SetActive(false);
                 }
             }
 
@@ -1156,7 +1156,7 @@ public class MainScript : IslaBombaScript
             {
                 if (go != null)
                 {
-                    (go as GameObject).SetActive(false);
+                    go.SetActive(false);
                 }
             }
 
@@ -1164,7 +1164,7 @@ public class MainScript : IslaBombaScript
             {
                 if (go != null)
                 {
-                    (go as GameObject).SetActive(false);
+                    go.SetActive(false);
                 }
             }
 
@@ -1195,7 +1195,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(true);
+                go.SetActive(true);
             }
         }
 
@@ -1203,7 +1203,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(true);
+                go.SetActive(true);
             }
         }
 
@@ -1211,7 +1211,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(true);
+                go.SetActive(true);
             }
         }
 
@@ -1219,7 +1219,7 @@ public class MainScript : IslaBombaScript
         {
             if (go != null)
             {
-                (go as GameObject).SetActive(true);
+                go.SetActive(true);
             }
         }
 
@@ -1239,20 +1239,20 @@ public class MainScript : IslaBombaScript
             foreach (GameObject go in todo)
             {
                 Debug.Log("Destruyendo " + go);
-                Destroy(go as GameObject);
+                Destroy(go);
             }
 
             todo = GameObject.FindGameObjectsWithTag("Caja");
             foreach (GameObject go in todo)
             {
                 Debug.Log("Destruyendo " + go);
-                Destroy(go as GameObject);
+                Destroy(go);
             }
 
             foreach (GameObject go in resetableList)
             {
                 Debug.Log("Destruyendo " + go);
-                Destroy(go as GameObject);
+                Destroy(go);
             }
 
 

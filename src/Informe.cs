@@ -227,34 +227,34 @@ public class Informe : MonoBehaviour
     {
         // RuntimeServices.op_Addition concatenates a string with non-string operands such as
         // numbers, booleans and enums by converting them to text.
-        string i = RuntimeServices.op_Addition(
+        string informe = RuntimeServices.op_Addition(
             RuntimeServices.op_Addition("ID: ", SystemInfo.deviceUniqueIdentifier),
             "\n"
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Fecha y hora: ", DateTime.Now),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(i, "\nGeneral\n-----------\n");
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(informe, "\nGeneral\n-----------\n");
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Player de Unity: ", Application.platform),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("SO: ", SystemInfo.operatingSystem),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Idioma SO: ",
@@ -263,22 +263,22 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Procesador: ", SystemInfo.processorType),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Núcleos: ", SystemInfo.processorCount),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Memoria: ", SystemInfo.systemMemorySize),
                 " MB\n"
@@ -287,8 +287,8 @@ public class Informe : MonoBehaviour
         // Only the first connected controller's name is reported. With none connected the line
         // reads False.
         var mando = Input.GetJoystickNames();
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 "Mando: ",
                 mando.Length <= 0
@@ -299,9 +299,9 @@ public class Informe : MonoBehaviour
                     )
             )
         );
-        i = RuntimeServices.op_Addition(i, "\nVídeo\n---------\n");
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(informe, "\nVídeo\n---------\n");
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Tarjeta Gráfica: ",
@@ -310,8 +310,8 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Memoria de Vídeo: ",
@@ -320,8 +320,8 @@ public class Informe : MonoBehaviour
                 " MB\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "API soportada: ",
@@ -330,8 +330,8 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Nivel de Shader: ",
@@ -341,8 +341,8 @@ public class Informe : MonoBehaviour
             )
         );
         // GetResolution is called twice. Width and height come from separate calls.
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     RuntimeServices.op_Addition(
@@ -357,8 +357,8 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Calidad: ",
@@ -367,16 +367,16 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("FPS medio: ", averageFPS),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(i, "\nPartida\n-----------\n");
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(informe, "\nPartida\n-----------\n");
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Versión completa: ",
@@ -385,15 +385,15 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Versión del juego: ", version),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Idioma Juego: ",
@@ -402,22 +402,22 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Tiempo partida: ", tiempo),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Ha muerto: ", derrotado),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Nivel Game Over: ",
@@ -426,8 +426,8 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Juego completado: ",
@@ -436,22 +436,22 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Puntuación: ", puntos),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Record: ", record),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Número máximo de vidas: ",
@@ -460,8 +460,8 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Soles con los que llegó al 1º Boss: ",
@@ -470,8 +470,8 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Vidas con las que llegó al 1º Boss: ",
@@ -480,8 +480,8 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "Puntos con las que llegó al 1º Boss: ",
@@ -490,26 +490,26 @@ public class Informe : MonoBehaviour
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Soles: ", soles),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition("Vidas: ", vidas),
                 "\n"
             )
         );
-        i = RuntimeServices.op_Addition(i, "\nPor nivel\n---------------\n");
-        i = RuntimeServices.op_Addition(i, "    MAPA:\n");
+        informe = RuntimeServices.op_Addition(informe, "\nPor nivel\n---------------\n");
+        informe = RuntimeServices.op_Addition(informe, "    MAPA:\n");
         // This entry has no trailing newline either, so the first level header's leading newlines
         // end the line.
-        i = RuntimeServices.op_Addition(
-            i,
+        informe = RuntimeServices.op_Addition(
+            informe,
             RuntimeServices.op_Addition(
                 "      -Sol cogido: ",
                 solCogido[0]
@@ -526,15 +526,15 @@ public class Informe : MonoBehaviour
                 // counts is also left out.
                 if (misRecords[nivel] > 0 || reinicios[nivel] > 0 || muertes[nivel] > 0)
                 {
-                    i = RuntimeServices.op_Addition(
-                        i,
+                    informe = RuntimeServices.op_Addition(
+                        informe,
                         RuntimeServices.op_Addition(
                             RuntimeServices.op_Addition("\n\n    LEVEL ", nivel),
                             ":\n"
                         )
                     );
-                    i = RuntimeServices.op_Addition(
-                        i,
+                    informe = RuntimeServices.op_Addition(
+                        informe,
                         RuntimeServices.op_Addition(
                             RuntimeServices.op_Addition(
                                 "      -Puntos: ",
@@ -543,8 +543,8 @@ public class Informe : MonoBehaviour
                             "\n"
                         )
                     );
-                    i = RuntimeServices.op_Addition(
-                        i,
+                    informe = RuntimeServices.op_Addition(
+                        informe,
                         RuntimeServices.op_Addition(
                             RuntimeServices.op_Addition(
                                 "      -Sol cogido: ",
@@ -553,8 +553,8 @@ public class Informe : MonoBehaviour
                             "\n"
                         )
                     );
-                    i = RuntimeServices.op_Addition(
-                        i,
+                    informe = RuntimeServices.op_Addition(
+                        informe,
                         RuntimeServices.op_Addition(
                             RuntimeServices.op_Addition(
                                 "      -Muertes: ",
@@ -565,8 +565,8 @@ public class Informe : MonoBehaviour
                     );
                     // No trailing newline. The next level's header begins with "\n\n", which
                     // supplies the separation.
-                    i = RuntimeServices.op_Addition(
-                        i,
+                    informe = RuntimeServices.op_Addition(
+                        informe,
                         RuntimeServices.op_Addition(
                             "      -Reinicios: ",
                             reinicios[nivel]
@@ -576,7 +576,7 @@ public class Informe : MonoBehaviour
             }
         }
 
-        return i;
+        return informe;
     }
 
     public virtual void SendInforme()

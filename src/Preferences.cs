@@ -171,7 +171,7 @@ public class Preferences : MonoBehaviour
 		{
 			// A second copy, for example one from reloading the first scene, destroys itself. Its
 			// own Load and Apply still run against the first instance.
-			UnityEngine.Object.Destroy((this as Component).gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 		if (!IsLoaded())
 		{
@@ -223,24 +223,24 @@ public class Preferences : MonoBehaviour
 		Resolution resolution = default(Resolution);
 		// Screen.resolutions is taken to be ordered, so the last entry serves as the largest mode.
 		// An empty list would throw here.
-		Resolution resolution2 = Screen.resolutions[Screen.resolutions.Length - 1];
+		Resolution largest = Screen.resolutions[Screen.resolutions.Length - 1];
 		if (UnityEngine.Application.platform == RuntimePlatform.OSXPlayer || UnityEngine.Application.platform == RuntimePlatform.OSXEditor)
 		{
 			// A Mac screen narrower than 1.7:1 gets half its largest mode, so 2880x1800 (1.6)
 			// gives 1440x900. A 16:9 screen (about 1.78) keeps the full size.
-			if (1f * (float)resolution2.width / (1f * (float)resolution2.height) < 1.7f)
+			if ((float)largest.width / largest.height < 1.7f)
 			{
-				resolution.width = resolution2.width / 2;
-				resolution.height = resolution2.height / 2;
+				resolution.width = largest.width / 2;
+				resolution.height = largest.height / 2;
 			}
 			else
 			{
-				resolution = resolution2;
+				resolution = largest;
 			}
 		}
 		else
 		{
-			resolution = resolution2;
+			resolution = largest;
 		}
 		return resolution;
 	}
@@ -271,12 +271,12 @@ public class Preferences : MonoBehaviour
 		if (PlayerPrefs.HasKey(RESOLUTION))
 		{
 			// Stored as "WIDTHxHEIGHT", for example "1920x1080" splits into 1920 and 1080. A value
-			// with no "x" leaves array[1] out of range, and that is caught below.
-			string[] array = LoadString(RESOLUTION).Split("x"[0]);
+			// with no "x" leaves parts[1] out of range, and that is caught below.
+			string[] parts = LoadString(RESOLUTION).Split('x');
 			try
 			{
-				int width = Convert.ToInt32(array[0]);
-				int height = Convert.ToInt32(array[1]);
+				int width = Convert.ToInt32(parts[0]);
+				int height = Convert.ToInt32(parts[1]);
 				Resolution resolution = default(Resolution);
 				resolution.width = width;
 				resolution.height = height;
@@ -429,9 +429,9 @@ public class Preferences : MonoBehaviour
 		UnityEngine.Debug.Log("VSync = " + GetVSync());
 		QualitySettings.SetQualityLevel(GetQualityLevel());
 		string[] names = QualitySettings.names;
-		for (int num = 0; num < names.Length; num++)
+		for (int i = 0; i < names.Length; i++)
 		{
-			UnityEngine.Debug.Log(names[num]);
+			UnityEngine.Debug.Log(names[i]);
 		}
 		UnityEngine.Debug.Log(GetQualityLevel());
 		// This throws if the stored level is outside the range of QualitySettings.names.
@@ -439,7 +439,7 @@ public class Preferences : MonoBehaviour
 		SmartLocalization.LanguageManager.Instance.ChangeLanguage(Convert.ToString(GetLanguage()));
 		if (MainScript.Instance() != null)
 		{
-			(MainScript.Instance() as Component).audio.volume = (float)GetMusicVolume() / 100f;
+			MainScript.Instance().audio.volume = GetMusicVolume() / 100f;
 			MainScript.Instance().language = GetLanguage();
 		}
 		SetApplied(true);
@@ -453,7 +453,7 @@ public class Preferences : MonoBehaviour
 		}
 		if (MainScript.Instance() != null)
 		{
-			(MainScript.Instance() as Component).audio.volume = (float)GetMusicVolume() / 100f;
+			MainScript.Instance().audio.volume = GetMusicVolume() / 100f;
 		}
 	}
 
@@ -466,7 +466,7 @@ public class Preferences : MonoBehaviour
 
 	public static void ApplyQualitySettings()
 	{
-		(Instance() as Component).gameObject.SendMessage("AplicarEfectos");
+		Instance().gameObject.SendMessage("AplicarEfectos");
 	}
 
 	public static void SaveFloat(string _name, float _value)

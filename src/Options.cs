@@ -255,14 +255,14 @@ public class Options : MonoBehaviour
 						
 					}
 					
-					var s = selectedElement.GetComponent("UISlider");
-					if(s != null){
+					var slider = selectedElement.GetComponent("UISlider");
+					if(slider != null){
 						
 						if(h>0){
-							s.SendMessage("Right");
+							slider.SendMessage("Right");
 						}
 						else{
-							s.SendMessage("Left");
+							slider.SendMessage("Left");
 						}
 						
 					}
@@ -454,7 +454,7 @@ public class Options : MonoBehaviour
 		Preferences.Apply();
 		Preferences.ApplyQualitySettings();
 		
-		((IslaBombaScript) MainScript.Instance()).HideOptions();
+		MainScript.Instance().HideOptions();
 		
 	}
 	public void Reset(){
@@ -471,7 +471,7 @@ public class Options : MonoBehaviour
 		Preferences.Load();
 		Preferences.ApplyVolumeSettings();
 		
-		((IslaBombaScript) MainScript.Instance()).HideOptions();
+		MainScript.Instance().HideOptions();
 		
 	}
 	

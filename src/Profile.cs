@@ -106,9 +106,9 @@ public class Profile : MonoBehaviour
 		yield return StartCoroutine_Auto(savingSystem.LoadPartida(profileNumber));
 		partida = savingSystem.GetPartida();
 		int soles = 0;
-		int compl = 0;
+		int completados = 0;
 		int lunas = 0;
-		int perfe = 0;
+		int perfectos = 0;
 		IEnumerator solesEnumerator = UnityRuntimeServices.GetEnumerator(partida.soles);
 		while (solesEnumerator.MoveNext())
 		{
@@ -118,14 +118,14 @@ public class Profile : MonoBehaviour
 		}
 		int index = 0;
 		// Index 0 counts towards completed levels but is never checked for a perfect score.
-		while (index < Enumerable.Count<int>((IEnumerable<int>)partida.misRecords))
+		while (index < Enumerable.Count<int>(partida.misRecords))
 		{
-			int n = partida.misRecords[index];
-			if (n > 0)
-			compl++;
+			int puntos = partida.misRecords[index];
+			if (puntos > 0)
+			completados++;
 			if (index > 0)
-			if (!(n <= LevelLoader.Instance().GetRecord(index).z))
-			perfe++;
+			if (!(puntos <= LevelLoader.Instance().GetRecord(index).z))
+			perfectos++;
 			index++;
 		}
 		IEnumerator lunasEnumerator = UnityRuntimeServices.GetEnumerator(partida.lunas);
@@ -137,7 +137,7 @@ public class Profile : MonoBehaviour
 		}
 		// Example: 10 levels done, 20 suns, 1 moon and 4 perfect give 3 + 3 + 1.25 + 0.8 = 8.05,
 		// shown as 8%.
-		float percentFloat = compl * 0.3f + soles * 0.15f + lunas * 1.25f + perfe * 0.2f;
+		float percentFloat = completados * 0.3f + soles * 0.15f + lunas * 1.25f + perfectos * 0.2f;
 		int percent = (int) Mathf.Floor(percentFloat);
 		percentLabel.SendMessage("SetText", percent + "%");
 		// A negative lives count is shown as 5.
@@ -200,10 +200,10 @@ public class Profile : MonoBehaviour
 		// dayIndex is 1-based; 0 or less wraps to the last entry, and the modulo keeps larger
 		// values inside the array.
 		int index = GetPartida().dayIndex - 1;
-		int count = Enumerable.Count<GroundScript.TimeOfDay>((IEnumerable<GroundScript.TimeOfDay>)((IslaBombaScript) mainScript).GetDayArray());
+		int count = Enumerable.Count<GroundScript.TimeOfDay>(mainScript.GetDayArray());
 		if (index < 0)
 		index = count - 1;
-		timeOfDay = ((IslaBombaScript) mainScript).GetDayArray()[index % count];
+		timeOfDay = mainScript.GetDayArray()[index % count];
 		LevelLoader.Instance().LoadLevelOnly(timeOfDay, GetPartida().level);
 		Camera cam = (Camera) mainScript.gameObject.GetComponent(typeof(Camera));
 		cam.enabled = true;

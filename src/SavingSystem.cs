@@ -97,8 +97,8 @@ public class SavingSystem : MonoBehaviour {
 		return partida;
 	}
 	
-	public virtual IEnumerator DeletePartida(int i) {
-		ES2.Delete(PROFILE_FILE + i + PROFILE_EXTENSION);
+	public virtual IEnumerator DeletePartida(int profileNumber) {
+		ES2.Delete(PROFILE_FILE + profileNumber + PROFILE_EXTENSION);
 		yield break;
 	}
 	
@@ -222,7 +222,7 @@ public class SavingSystem : MonoBehaviour {
 		}
 		// Needs a GameObject at the scene root named "Misterios" carrying a Misterio component at
 		// save time.
-		Misterio misterio = (Misterio)((GameObject)GameObject.Find("/Misterios")).GetComponent(typeof(Misterio));
+		Misterio misterio = (Misterio)GameObject.Find("/Misterios").GetComponent(typeof(Misterio));
 		switch(profileNumber) {
 		case 1:
 			pass = PROFILE1_PASSWORD;

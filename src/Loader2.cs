@@ -30,7 +30,7 @@ public class Loader2 : MonoBehaviour
     private float startTime;
     public GameObject movieObject;
 
-    public new IEnumerator Start()
+    public IEnumerator Start()
     {
         if (_i == null)
         {
@@ -64,7 +64,7 @@ public class Loader2 : MonoBehaviour
         StartCoroutine_Auto(LoadAll());
     }
 
-    public new IEnumerator LoadAll()
+    public IEnumerator LoadAll()
     {
         AsyncOperation loadasy;
         AsyncOperation loadup;
@@ -141,25 +141,25 @@ public class Loader2 : MonoBehaviour
         }
     }
 
-    public new IEnumerator loadBomb()
+    public IEnumerator loadBomb()
     {
         mainScript.LoadBomb(i);
         yield return null;
     }
 
-    public new IEnumerator loadPenguin()
+    public IEnumerator loadPenguin()
     {
         mainScript.LoadPenguin(i);
         yield return null;
     }
 
-    public new IEnumerator loadRabbit()
+    public IEnumerator loadRabbit()
     {
         mainScript.LoadRabbit(i);
         yield return null;
     }
 
-    public new IEnumerator loadTurtle()
+    public IEnumerator loadTurtle()
     {
         mainScript.LoadTurtle(i);
         yield return null;

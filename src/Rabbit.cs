@@ -258,7 +258,7 @@ public class Rabbit : IBPlayer {
 		// Only the controlled rabbit reads input. SetIsTaking(false) is cleared on every input
 		// poll by that rabbit.
 		if (this.soyYo()) {
-			((IslaBombaScript)mainScript).SetIsTaking(false);
+			mainScript.SetIsTaking(false);
 			if (playDerecha) {
 				// Scripted walk to the right uses x = speed, which is 5 by default. This is far
 				// above the 0.125 that stick input can reach.
@@ -376,7 +376,7 @@ public class Rabbit : IBPlayer {
 	/// either way.
 	/// </summary>
 	public override void Ahogar (){
-		if (!((IslaBombaScript)mainScript).GetVictoria()) {
+		if (!mainScript.GetVictoria()) {
 			mainScript.Derrota(Vector3.zero);
 			mainScript.ZoomWithPlayer(this.transform);
 		}
@@ -509,9 +509,9 @@ public class Rabbit : IBPlayer {
 	/// in multiplayer counts, or the character selected by the main script.
 	/// </summary>
 	public override bool soyYo (){
-		if ((this.mainScript.level == 26 && ((IslaBombaScript)this.mainScript).GetVictoria()) || this.mainScript.level == 28)
+		if ((this.mainScript.level == 26 && this.mainScript.GetVictoria()) || this.mainScript.level == 28)
 			return true;
-		return (this.mainScript.numeroJugadores > 1 && this.playerNum > 0) || this.transform.transform.gameObject == ((IslaBombaScript)this.mainScript).GetSelectedCharacter();
+		return (this.mainScript.numeroJugadores > 1 && this.playerNum > 0) || this.transform.gameObject == this.mainScript.GetSelectedCharacter();
 	}
 
 	/// <summary>
@@ -600,7 +600,7 @@ public class Rabbit : IBPlayer {
 	public override bool checkAction (){
 		bool result;
 		// Without control from the main script, no action is read and sinPulsar is not updated.
-		if (!((IslaBombaScript)this.mainScript).GetControl()) {
+		if (!this.mainScript.GetControl()) {
 			result = false;
 		} else {
 			// sinPulsar means the action button has been released. A press fires Pulsar only when
@@ -731,7 +731,7 @@ public class Rabbit : IBPlayer {
 		// A controlled rabbit giving input, not riding a penguin, or any rabbit after defeat, is
 		// detached and made dynamic. On a turtle it also snaps to the exact facing when more than
 		// 5 degrees off.
-		if (this.soyYo2() && ((Object)((Component)this.transform).transform.parent == (Object)null || !((Object)((Component)((Component)this.transform).transform.parent).gameObject).name.StartsWith("penguin")) || ((IslaBombaScript)this.mainScript).GetDerrota()) {
+		if (this.soyYo2() && (this.transform.parent == null || !this.transform.parent.gameObject.name.StartsWith("penguin")) || this.mainScript.GetDerrota()) {
 			((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
 			((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
 			((Component)((Component)this.transform).transform).collider.isTrigger = false;
@@ -761,7 +761,7 @@ public class Rabbit : IBPlayer {
 		}
 		// Victory plays only from Idle or Walking, and not on level 26. It stops pushing and z
 		// motion and spins 0.75 degrees per physics step in the facing's direction.
-		if (((IslaBombaScript)this.mainScript).GetVictoria() && (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) && mainScript.level != 26) {
+		if (this.mainScript.GetVictoria() && (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) && mainScript.level != 26) {
 			this.DejarDeEmpujar();
 			this.isOnTurtle = false;
 			((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
@@ -821,7 +821,7 @@ public class Rabbit : IBPlayer {
 			if (this.soyYo() && !this.checkAction()) {
 				return;
 			}
-			if (((IslaBombaScript)this.mainScript).GetDerrota()) {
+			if (this.mainScript.GetDerrota()) {
 				UnTakeBySpider();
 			}
 		} else {
@@ -861,7 +861,7 @@ public class Rabbit : IBPlayer {
 					}
 				}
 				// Defeat by explosion frees the rabbit from the spider.
-				if (((IslaBombaScript)this.mainScript).GetDerrota() && this.mainScript.explosition != Vector3.zero) {
+				if (this.mainScript.GetDerrota() && this.mainScript.explosition != Vector3.zero) {
 					this.UnTakeBySpider();
 					this.DejarDeEmpujar();
 					return;
@@ -900,19 +900,18 @@ public class Rabbit : IBPlayer {
 					}
 				}
 				else {
-					RaycastHit raycastHit = default(RaycastHit);
-					RaycastHit raycastHit2;
-					Vector3 vector = Vector3.zero;
-					Vector3 vector2 = Vector3.zero;
-					Vector3 vector3 = Vector3.zero;
-					bool flag = false;
-					bool flag2 = false;
-					bool flag3 = false;
-					bool flag5 = false;
-					bool flag6 = false;
-					bool flag7 = false;
-					bool flag9 = false;
-					if (((IslaBombaScript)this.mainScript).GetControl() || (this.mainScript.level == 26 && ((IslaBombaScript)this.mainScript).GetVictoria()) || this.mainScript.level == 28) {
+					RaycastHit pushHit = default(RaycastHit);
+					RaycastHit bombHit;
+					Vector3 footOrigin = Vector3.zero;
+					Vector3 midOrigin = Vector3.zero;
+					Vector3 headOrigin = Vector3.zero;
+					bool wallAhead = false;
+					bool wallBehind = false;
+					bool bombAhead = false;
+					bool wallAheadMid = false;
+					bool pushAhead = false;
+					bool pushConfirmed = false;
+					if (this.mainScript.GetControl() || (this.mainScript.level == 26 && this.mainScript.GetVictoria()) || this.mainScript.level == 28) {
 						if (((Component)this).animation.IsPlaying (empujarAnimation.name)) {
 							// Push expressions cross-fade at 200 per second. The opposite shape
 							// must reach 0 before the current one rises. A neutral face fades both
@@ -995,40 +994,39 @@ public class Rabbit : IBPlayer {
 						}
 						
 						this.checkAxis ();
-						raycastHit = default(RaycastHit);
-						raycastHit2 = default(RaycastHit);
-						vector = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y - 0.7f, ((Component)this.transform).transform.position.z);
-						vector2 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z);
-						vector3 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y + 0.7f, ((Component)this.transform).transform.position.z);
+						pushHit = default(RaycastHit);
+						bombHit = default(RaycastHit);
+						footOrigin = new Vector3 (this.transform.position.x, this.transform.position.y - 0.7f, this.transform.position.z);
+						midOrigin = this.transform.position;
+						headOrigin = new Vector3 (this.transform.position.x, this.transform.position.y + 0.7f, this.transform.position.z);
 						// Front wall probes are cast at feet (-0.7) and head (+0.7) height, 1.4
-						// ahead. The back probes are 1.2 long. flag2 keeps the front result for
+						// ahead. The back probes are 1.2 long. wallAhead is also the front result for
 						// the movement gate.
-						flag = Physics.Raycast (vector, ((Component)this.transform).transform.forward, 1.4f, 536871168);
-						if (!flag) {
-							flag = Physics.Raycast (vector3, ((Component)this.transform).transform.forward, 1.4f, 536871168);
+						wallAhead = Physics.Raycast (footOrigin, this.transform.forward, 1.4f, 536871168);
+						if (!wallAhead) {
+							wallAhead = Physics.Raycast (headOrigin, this.transform.forward, 1.4f, 536871168);
 						}
-						flag2 = flag;
-						flag3 = Physics.Raycast (vector, -((Component)this.transform).transform.forward, 1.2f, 536871168);
-						if (!flag3) {
-							flag3 = Physics.Raycast (vector3, -((Component)this.transform).transform.forward, 1.2f, 536871168);
+						wallBehind = Physics.Raycast (footOrigin, -this.transform.forward, 1.2f, 536871168);
+						if (!wallBehind) {
+							wallBehind = Physics.Raycast (headOrigin, -this.transform.forward, 1.2f, 536871168);
 						}
 						// Short sphere cast ahead at foot height. A hit starts the push check
 						// below.
-						flag5 = Physics.SphereCast (vector, 0.75f, ((Component)this.transform).transform.forward, out raycastHit2, 0.75f, 1024);
-						flag6 = Physics.Raycast (vector2, ((Component)this.transform).transform.forward, 1.5f, 536871168);
-						flag7 = Physics.Raycast (vector2, ((Component)this.transform).transform.forward, out raycastHit, 1.5f, this.empujarMask);
+						bombAhead = Physics.SphereCast (footOrigin, 0.75f, this.transform.forward, out bombHit, 0.75f, 1024);
+						wallAheadMid = Physics.Raycast (midOrigin, this.transform.forward, 1.5f, 536871168);
+						pushAhead = Physics.Raycast (midOrigin, this.transform.forward, out pushHit, 1.5f, this.empujarMask);
 					}
-					Vector3 vector4 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y + 0.5f, ((Component)this.transform).transform.position.z - 0.75f);
-					Vector3 vector5 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y + 0.5f, ((Component)this.transform).transform.position.z + 0.75f);
+					Vector3 earOriginMinusZ = new Vector3 (this.transform.position.x, this.transform.position.y + 0.5f, this.transform.position.z - 0.75f);
+					Vector3 earOriginPlusZ = new Vector3 (this.transform.position.x, this.transform.position.y + 0.5f, this.transform.position.z + 0.75f);
 					// The ear probes start 0.75 in front of and behind the rabbit, 0.5 up, and
 					// cast 2.5 upward. A hit sets topaOrejas, which cuts jumps short and flattens
 					// the ears in LateUpdate.
-					bool flag8 = Physics.Raycast (vector4, Vector3.up, 2.5f, 256);
-					if (!flag8) {
-						flag8 = Physics.Raycast (vector5, Vector3.up, 2.5f, 256);
+					bool ceilingAbove = Physics.Raycast (earOriginMinusZ, Vector3.up, 2.5f, 256);
+					if (!ceilingAbove) {
+						ceilingAbove = Physics.Raycast (earOriginPlusZ, Vector3.up, 2.5f, 256);
 					}
-					this.topaOrejas = flag8;
-					if (((IslaBombaScript)this.mainScript).GetControl() || this.mainScript.level == 28) {
+					this.topaOrejas = ceilingAbove;
+					if (this.mainScript.GetControl() || this.mainScript.level == 28) {
 						if (Mathf.Abs (x) > 0f) {
 							if (x < 0f) {
 								_characterDirection = RabbitDirection.Left;
@@ -1062,7 +1060,7 @@ public class Rabbit : IBPlayer {
 					// Ground movement and pushing run only when the rabbit is squarely facing one
 					// side, not mid turn.
 					if (this.angle == 0f || this.angle == -180f) {
-						if (((IslaBombaScript)this.mainScript).GetControl() || this.mainScript.level == 28) {
+						if (this.mainScript.GetControl() || this.mainScript.level == 28) {
 							if (this.soyYo2() && this._characterState != RabbitState.Idle) {
 								if (this.isOnTurtle) {
 									((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
@@ -1072,7 +1070,7 @@ public class Rabbit : IBPlayer {
 								// Horizontal motion is applied only when nothing blocks the front
 								// probes, or when the input points the way the rabbit faces.
 								// Pressing toward a wall while facing away can still move it.
-								if (!flag2 && !flag5 || (this._characterDirection == RabbitDirection.Right && this.x > 0f || this._characterDirection == RabbitDirection.Left && !(this.x >= 0f))) {
+								if (!wallAhead && !bombAhead || (this._characterDirection == RabbitDirection.Right && this.x > 0f || this._characterDirection == RabbitDirection.Left && !(this.x >= 0f))) {
 									if (this._characterState == RabbitState.Jumping) {
 										// In the air, input steers horizontalForce at 5 per second
 										// while jumping and 2.5 per second while falling. The sign
@@ -1098,7 +1096,7 @@ public class Rabbit : IBPlayer {
 										((Component)this).rigidbody.velocity = velocity4;
 									} else if (this._characterState != RabbitState.Landing && !girando) {
 										((Component)this).rigidbody.velocity = Mathf.Abs (this.x) * ((Component)this).transform.forward;
-										if (((IslaBombaScript)this.mainScript).GetVictoria() || this.mainScript.level == 28) {
+										if (this.mainScript.GetVictoria() || this.mainScript.level == 28) {
 											// Under victory, or on level 28, ground speed along z
 											// is capped at ±5.
 											float velocity5 = Mathf.Clamp (((Component)((Component)this.transform).transform).rigidbody.velocity.z, -5f, 5f);
@@ -1108,20 +1106,20 @@ public class Rabbit : IBPlayer {
 										}
 									}
 								}
-								flag9 = false;
+								pushConfirmed = false;
 								// When walking into that hit off a bomb, a longer ray of 3.35
 								// confirms a pushable object. Velocity is then scaled to 1 percent
 								// so the rabbit leans into the push instead of sliding.
-								if (flag5 && !IsOnBomb() && this._characterState == RabbitState.Walking) {
-									flag9 = Physics.Raycast (((Component)this).transform.position, ((Component)this).transform.forward, 3.35f, 256);
-									if (flag9){
+								if (bombAhead && !IsOnBomb() && this._characterState == RabbitState.Walking) {
+									pushConfirmed = Physics.Raycast (this.transform.position, this.transform.forward, 3.35f, 256);
+									if (pushConfirmed){
 										this.animation.CrossFade(this._characterDirection != RabbitDirection.Right ? this.empujarLeftAnimation.name : this.empujarAnimation.name);
 										((Component)this).rigidbody.velocity = Vector3.Scale(((Component)this).rigidbody.velocity, new Vector3(0.01f,0.01f,0.01f));
 									}
 								}
 								// A hit on the empujarMask plays the push pose toward the facing.
 								// Objects named pineapple are excluded by name.
-								if (flag7 && ((Object)((Component)raycastHit.collider).gameObject).name != "pineapple") {
+								if (pushAhead && pushHit.collider.gameObject.name != "pineapple") {
 									if (this._characterDirection == RabbitDirection.Right) {
 										((Component)this).animation.CrossFade(((Object)empujarAnimation).name);
 									} else {
@@ -1130,15 +1128,15 @@ public class Rabbit : IBPlayer {
 									// Objects that are not crates only slow the rabbit to at most
 									// 3 along z. A crate is sent Empujar with the push sign, and
 									// the rabbit is held at 1.8 so it keeps pace with the crate.
-									if (((Component)raycastHit.collider).tag != "Caja") {
+									if (pushHit.collider.tag != "Caja") {
 										if (!(Mathf.Abs (((Component)this).rigidbody.velocity.z) <= 3f)) {
 											float velocity7 = Mathf.Sign (((Component)this).rigidbody.velocity.z) * 3f;
 											Vector3 velocity8 = ((Component)this).rigidbody.velocity;
 											velocity8.z = velocity7;
 											((Component)this).rigidbody.velocity = velocity8;
 										}
-									} else if (((Component)raycastHit.collider).tag == "Caja") {
-										this.EmpujarCaja (((Component)raycastHit.collider).gameObject, Mathf.Sign (((Component)this).rigidbody.velocity.z));
+									} else if (pushHit.collider.tag == "Caja") {
+										this.EmpujarCaja (pushHit.collider.gameObject, Mathf.Sign (this.rigidbody.velocity.z));
 										float velocity9 = Mathf.Sign (((Component)this).rigidbody.velocity.z) * 1.8f;
 										Vector3 velocity10 = ((Component)this).rigidbody.velocity;
 										velocity10.z = velocity9;
@@ -1159,13 +1157,13 @@ public class Rabbit : IBPlayer {
 						// stored horizontalForce drives z.
 						if (!((Component)this).rigidbody.isKinematic && (this._characterState == RabbitState.Jumping || this._characterState == RabbitState.Falling)) {
 							if (this.debug) {
-								Debug.DrawRay (vector, ((Component)this).transform.forward * 1.2f, Color.red, 0.1f);
-								Debug.DrawRay (vector2, ((Component)this).transform.forward * 1.5f, Color.red, 0.1f);
-								Debug.DrawRay (vector3, ((Component)this).transform.forward * 1.2f, Color.red, 0.1f);
-								Debug.DrawRay (vector, -((Component)this).transform.forward * 1.2f, Color.cyan, 0.1f);
-								Debug.DrawRay (vector3, -((Component)this).transform.forward * 1.2f, Color.cyan, 0.1f);
+								Debug.DrawRay (footOrigin, this.transform.forward * 1.2f, Color.red, 0.1f);
+								Debug.DrawRay (midOrigin, this.transform.forward * 1.5f, Color.red, 0.1f);
+								Debug.DrawRay (headOrigin, this.transform.forward * 1.2f, Color.red, 0.1f);
+								Debug.DrawRay (footOrigin, -this.transform.forward * 1.2f, Color.cyan, 0.1f);
+								Debug.DrawRay (headOrigin, -this.transform.forward * 1.2f, Color.cyan, 0.1f);
 							}
-							if (flag3) {
+							if (wallBehind) {
 								// For a facing of Right the shift is -0.1, and +0.1 otherwise.
 								// This moves the rabbit out of the back contact. The front case
 								// below uses the opposite sign.
@@ -1180,7 +1178,7 @@ public class Rabbit : IBPlayer {
 								Vector3 velocity11 = ((Component)this).rigidbody.velocity;
 								velocity11.z = num6;
 								((Component)this).rigidbody.velocity = velocity11;
-							} else if (flag) {
+							} else if (wallAhead) {
 								float z2 = ((Component)this).transform.position.z + (!this._characterDirection.Equals (RabbitDirection.Right) ? -0.1f : 0.1f);
 								Vector3 position2 = ((Component)this).transform.position;
 								position2.z = z2;
@@ -1192,7 +1190,7 @@ public class Rabbit : IBPlayer {
 								Vector3 velocity12 = ((Component)this).rigidbody.velocity;
 								velocity12.z = num7;
 								((Component)this).rigidbody.velocity = velocity12;
-							} else if (!flag6) {
+							} else if (!wallAheadMid) {
 								float velocity13 = this.horizontalForce;
 								Vector3 velocity14 = ((Component)this).rigidbody.velocity;
 								velocity14.z = velocity13;
@@ -1200,7 +1198,7 @@ public class Rabbit : IBPlayer {
 							}
 						}
 					}
-					if (((IslaBombaScript)this.mainScript).GetControl() || this.mainScript.level == 28) {
+					if (this.mainScript.GetControl() || this.mainScript.level == 28) {
 						RabbitState rabbitState = this._characterState;
 						if (rabbitState != RabbitState.Landing) {
 							if (rabbitState == RabbitState.Jumping || rabbitState == RabbitState.Falling) {
@@ -1247,7 +1245,7 @@ public class Rabbit : IBPlayer {
 											// carries the normalized time of the clip playing so
 											// far, so the feet do not jump.
 											if (Mathf.Abs (this.rigidbody.velocity.z) > 5f) {
-												if (!flag7 && !flag9) {
+												if (!pushAhead && !pushConfirmed) {
 													if (this.animation.IsPlaying (this.idleAnimation.name)) {
 														this.animation [walkAnimation.name].time = animation [idleAnimation.name].time % 0.5f + 0.1f;
 													} else if (this.animation.IsPlaying (this.slowWalkAnim.name)) {
@@ -1312,7 +1310,7 @@ public class Rabbit : IBPlayer {
 													}
 												}
 											} else if (Mathf.Abs (this.rigidbody.velocity.z) <= 2.5f) {
-												if (!flag7 && !flag9) {
+												if (!pushAhead && !pushConfirmed) {
 													if (this.animation.IsPlaying (this.idleAnimation.name)) {
 														this.animation [slowWalkAnim2.name].time = ((Component)this).animation[idleAnimation.name].time / ((Component)this).animation[idleAnimation.name].length * this.animation[this.slowWalkAnim2.name].length;
 													} else if (this.animation.IsPlaying (this.slowWalkAnim.name)) {
@@ -1358,7 +1356,7 @@ public class Rabbit : IBPlayer {
 													}
 												}
 											} else {
-												if (!flag7 && !flag9) {
+												if (!pushAhead && !pushConfirmed) {
 													if (this.animation.IsPlaying (this.idleAnimation.name)) {
 														this.animation [slowWalkAnim.name].time = ((Component)this).animation[idleAnimation.name].time / ((Component)this).animation[idleAnimation.name].length * this.animation[this.slowWalkAnim.name].length;
 													} else if (this.animation.IsPlaying (this.slowWalkAnim2.name)) {
@@ -1459,9 +1457,9 @@ public class Rabbit : IBPlayer {
 					} else {
 						// Outside control, idle is restored unless a scripted angry intro is
 						// playing or queued.
-						if (this.introDone && !((IslaBombaScript)this.mainScript).GetDerrota() && !this.animation.IsPlaying (this.angryAnimation.name) && !IsInvoking("torito"))
+						if (this.introDone && !this.mainScript.GetDerrota() && !this.animation.IsPlaying (this.angryAnimation.name) && !IsInvoking("torito"))
 							this.animation.CrossFade (this.idleAnimation.name);
-						if (!((IslaBombaScript)this.mainScript).GetVictoria()) {
+						if (!this.mainScript.GetVictoria()) {
 							if (!this.introDone) {
 								if (this.alternativo){
 									this.animation [this.idleAnimation.name].speed = 1f;
@@ -1500,7 +1498,7 @@ public class Rabbit : IBPlayer {
 										break;
 									}
 								}
-							} else if (!((IslaBombaScript)this.mainScript).GetDerrota()) {
+							} else if (!this.mainScript.GetDerrota()) {
 								if (this._characterState == RabbitState.Jumping || this._characterState == RabbitState.Falling) {
 									this.gestionDelSalto ();
 								}
@@ -1509,7 +1507,7 @@ public class Rabbit : IBPlayer {
 						// Defeat from an explosion runs once, guarded by derrotaDone. It frees all
 						// constraints and flings the rabbit up and back, with the z sign chosen to
 						// move away from the explosion's z.
-						if (((IslaBombaScript)this.mainScript).GetDerrota() && !this.derrotaDone && ((IslaBombaScript)this.mainScript).GetExplosition() != Vector3.zero) {
+						if (this.mainScript.GetDerrota() && !this.derrotaDone && this.mainScript.GetExplosition() != Vector3.zero) {
 							Debug.Log ("Conejo derrota");
 							((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
 							((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
@@ -1517,7 +1515,7 @@ public class Rabbit : IBPlayer {
 							((Component) ((Component)this.transform).transform).gameObject.layer = 19;
 							this.derrotaDone = true;
 							((Component)this).rigidbody.constraints = RigidbodyConstraints.None;
-							Vector3 explosition = ((IslaBombaScript)this.mainScript).GetExplosition ();
+							Vector3 explosition = this.mainScript.GetExplosition ();
 							if (!(explosition.z <= ((Component)this).transform.position.z)) {
 								((Component)((Component)this.transform).transform).rigidbody.velocity = new Vector3 (-10f, 15f, -5f);
 							} else {
@@ -1558,84 +1556,80 @@ public class Rabbit : IBPlayer {
 					} else {
 						this.girando = false;
 					}
-					if (!((IslaBombaScript)this.mainScript).GetDerrota()) {
-						RaycastHit raycastHit3 = default(RaycastHit);
-						RaycastHit raycastHit4 = default(RaycastHit);
-						Vector3 vector6;
-						Vector3 vector7;
-						Vector3 vector8;
+					if (!this.mainScript.GetDerrota()) {
+						RaycastHit belowHit = default(RaycastHit);
+						RaycastHit groundHit = default(RaycastHit);
+						Vector3 backOrigin;
+						Vector3 centerOrigin;
+						Vector3 frontOrigin;
 						if (this._characterDirection == RabbitDirection.Left) {
-							vector6 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z - 0.5f);
-							vector7 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z);
-							vector8 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z + 0.5f);
+							backOrigin = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z - 0.5f);
+							centerOrigin = this.transform.position;
+							frontOrigin = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z + 0.5f);
 						} else {
-							vector6 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z + 0.5f);
-							vector7 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z);
-							vector8 = new Vector3 (((Component)this.transform).transform.position.x, ((Component)this.transform).transform.position.y, ((Component)this.transform).transform.position.z - 0.5f);
+							backOrigin = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z + 0.5f);
+							centerOrigin = this.transform.position;
+							frontOrigin = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z - 0.5f);
 						}
 						if (this.debug) {
-							Debug.DrawRay (vector6, -Vector3.up * 1.75f, Color.red, 5f);
-							Debug.DrawRay (vector7, -Vector3.up * 1.75f, Color.yellow, 5f);
-							Debug.DrawRay (vector8, -Vector3.up * 1.75f, Color.blue, 5f);
+							Debug.DrawRay (backOrigin, -Vector3.up * 1.75f, Color.red, 5f);
+							Debug.DrawRay (centerOrigin, -Vector3.up * 1.75f, Color.yellow, 5f);
+							Debug.DrawRay (frontOrigin, -Vector3.up * 1.75f, Color.blue, 5f);
 						}
-						bool flag10 = Physics.Raycast (vector6, -Vector3.up, 1.75f, this.layerMask);
-						bool flag11 = Physics.Raycast (vector8, -Vector3.up, 1.75f, this.layerMask);
-						bool flag12 = Physics.Raycast (vector7, -((Component)this.transform).transform.up, out raycastHit3, 1.75f, this.layerMask);
+						bool groundBehind = Physics.Raycast (backOrigin, -Vector3.up, 1.75f, this.layerMask);
+						bool groundAhead = Physics.Raycast (frontOrigin, -Vector3.up, 1.75f, this.layerMask);
+						bool groundBelow = Physics.Raycast (centerOrigin, -this.transform.up, out belowHit, 1.75f, this.layerMask);
 						// Ground test: a sphere of radius 1 cast 1.15 down from the center. A hit
 						// resets saltos and turns Falling into Landing. A puff and sound play only
 						// when descending faster than 0.25.
-						if (Physics.SphereCast (vector7, 1f, -Vector3.up, out raycastHit4, 1.15f, this.layerMask)) {
+						if (Physics.SphereCast (centerOrigin, 1f, -Vector3.up, out groundHit, 1.15f, this.layerMask)) {
 							this.saltos = 0;
 							if (((Rabbit.RabbitState)this._characterState).Equals (RabbitState.Falling)) {
 								this._characterState = RabbitState.Landing;
 								((Component)this).animation.Play (this.landingAnimation.name);
 								if (!(((Component)this).rigidbody.velocity.y >= -0.25f)) {
-									Vector3 position2 = new Vector3 (((Component)this).transform.position.x, ((Component)this).transform.position.y - 1f, ((Component)this).transform.position.z + (this._characterDirection != RabbitDirection.Right ? 0.25f : -0.25f));
-									GameObject gameObject = Instantiate (Resources.Load ("Prefabs/Puff"), position2, Quaternion.LookRotation (Vector3.right, Vector3.up)) as GameObject;
-									gameObject.SetActive (true);
+									Vector3 puffPosition = new Vector3 (this.transform.position.x, this.transform.position.y - 1f, this.transform.position.z + (this._characterDirection != RabbitDirection.Right ? 0.25f : -0.25f));
+									GameObject puff = Instantiate (Resources.Load ("Prefabs/Puff"), puffPosition, Quaternion.LookRotation (Vector3.right, Vector3.up)) as GameObject;
+									puff.SetActive (true);
 									this.audioSrc.PlayOneShot (this.hitSound, 0.6f * (Preferences.GetFXVolume() / 100f));
 								}
 								this.horizontalForce = 0;
 							}
-							if (!this.isOnTurtle && ( flag12 && ((Component)raycastHit3.collider).gameObject.tag == "Bomba" )) {
-								float distance8 = raycastHit3.distance;
+							if (!this.isOnTurtle && ( groundBelow && belowHit.collider.gameObject.tag == "Bomba" )) {
+								float hitDistance = belowHit.distance;
 								if (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) {
 									// On bombs, and on ground slopes below 75 degrees, a rabbit
 									// floating more than 1.14 above the hit is pulled down toward
 									// it by at most 2 * deltaTime per step. Only y and z change.
-									if (!(distance8 <= 1.14f)) {
-										Vector3 vector9 = Vector3.MoveTowards (((Component)this).transform.position, raycastHit3.point, (Time.deltaTime * 2f >= distance8) ? distance8 : (Time.deltaTime * 2f));
-										float y2 = vector9.y;
+									if (!(hitDistance <= 1.14f)) {
+										Vector3 pulledTo = Vector3.MoveTowards (this.transform.position, belowHit.point, (Time.deltaTime * 2f >= hitDistance) ? hitDistance : (Time.deltaTime * 2f));
 										Vector3 position3 = ((Component)this).transform.position;
-										position3.y = y2;
+										position3.y = pulledTo.y;
 										((Component)this).transform.position = position3;
-										float z4 = vector9.z;
 										Vector3 position4 = ((Component)this).transform.position;
-										position4.z = z4;
+										position4.z = pulledTo.z;
 										((Component)this).transform.position = position4;
 									}
 								}
 							}
-							if (!this.isOnTurtle && ( flag12 && (((Component)raycastHit3.collider).gameObject.tag == "Ground" && !(Vector3.Angle (Vector3.up, raycastHit3.normal) >= 75f) ))) {
-								float distance8 = raycastHit3.distance;
+							if (!this.isOnTurtle && ( groundBelow && (belowHit.collider.gameObject.tag == "Ground" && !(Vector3.Angle (Vector3.up, belowHit.normal) >= 75f) ))) {
+								float hitDistance = belowHit.distance;
 								if (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) {
-									if (!(distance8 <= 1.14f)) {
-										Vector3 vector9 = Vector3.MoveTowards (((Component)this).transform.position, raycastHit3.point, (Time.deltaTime * 2f >= distance8) ? distance8 : (Time.deltaTime * 2f));
-										float y2 = vector9.y;
+									if (!(hitDistance <= 1.14f)) {
+										Vector3 pulledTo = Vector3.MoveTowards (this.transform.position, belowHit.point, (Time.deltaTime * 2f >= hitDistance) ? hitDistance : (Time.deltaTime * 2f));
 										Vector3 position3 = ((Component)this).transform.position;
-										position3.y = y2;
+										position3.y = pulledTo.y;
 										((Component)this).transform.position = position3;
-										float z4 = vector9.z;
 										Vector3 position4 = ((Component)this).transform.position;
-										position4.z = z4;
+										position4.z = pulledTo.z;
 										((Component)this).transform.position = position4;
 									}
 								}
 								// On ground, the body tilts to the surface normal. The target is
 								// reset only when the new normal differs by more than 3 degrees,
 								// so small changes do not restart rotationStartTime.
-								if (!(Quaternion.Angle (this.rotationTarget, Quaternion.LookRotation (Vector3.Cross (((Component)this).transform.right, raycastHit3.normal), raycastHit3.normal)) <= 3f)) {
-									this.rotationTarget = Quaternion.LookRotation (Vector3.Cross (((Component)this).transform.right, raycastHit3.normal), raycastHit3.normal);
+								if (!(Quaternion.Angle (this.rotationTarget, Quaternion.LookRotation (Vector3.Cross (this.transform.right, belowHit.normal), belowHit.normal)) <= 3f)) {
+									this.rotationTarget = Quaternion.LookRotation (Vector3.Cross (this.transform.right, belowHit.normal), belowHit.normal);
 									this.rotationStartTime = Time.time;
 									this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
 								}
@@ -1644,12 +1638,12 @@ public class Rabbit : IBPlayer {
 									float num20 = num19 / this.rotationLength;
 									((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, this.rotationTarget, num20);
 								}
-							} else if (this.isOnTurtle && ((Component)raycastHit4.collider).gameObject.tag == "Player3") {
+							} else if (this.isOnTurtle && groundHit.collider.gameObject.tag == "Player3") {
 								if (soyYo2()) {
 									((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
 									((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
 									((Component)((Component)this.transform).transform).collider.isTrigger = false;
-									this.rotationTarget = ((Component)raycastHit4.collider).transform.rotation;
+									this.rotationTarget = groundHit.collider.transform.rotation;
 									this.rotationStartTime = Time.time;
 									this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
 									if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
@@ -1657,12 +1651,12 @@ public class Rabbit : IBPlayer {
 										float num20 = num19 / this.rotationLength;
 										((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, this.rotationTarget, num20);
 									}
-								} else if (((Object)((Component)raycastHit4.collider).gameObject).name.StartsWith ("tortuga")) {
-									((Component)((Component)this.transform).transform).gameObject.transform.parent = ((Component)raycastHit4.collider).transform;
+								} else if (groundHit.collider.gameObject.name.StartsWith ("tortuga")) {
+									this.transform.gameObject.transform.parent = groundHit.collider.transform;
 									((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
 									((Component)((Component)this.transform).transform).collider.isTrigger = true;
 								} else {
-									((Component)((Component)this.transform).transform).gameObject.transform.parent = ((Component)raycastHit4.collider).transform.parent;
+									this.transform.gameObject.transform.parent = groundHit.collider.transform.parent;
 									((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
 									((Component)((Component)this.transform).transform).collider.isTrigger = true;
 								}
@@ -1680,18 +1674,18 @@ public class Rabbit : IBPlayer {
 							// hang. horizontalForce is set to 5 away from the edge: from current z
 							// speed first, then from which side probe still finds ground, with the
 							// facing as the default.
-							if (this._characterState == RabbitState.Falling && !flag && this.x == 0) {
+							if (this._characterState == RabbitState.Falling && !wallAhead && this.x == 0) {
 								if (!(Mathf.Abs (((Component)this).rigidbody.velocity.y) >= 0.75f)) {
 									if (!(((Component)this).rigidbody.velocity.z <= 0f)) {
 										this.horizontalForce = 5f;
 									}else if(!(((Component)this).rigidbody.velocity.z >= 0f)) {
 										this.horizontalForce = -5f;
-									}else if(!flag11 && flag10) {
-										// Ground only behind, via vector6 versus vector8, pushes
+									}else if(!groundAhead && groundBehind) {
+										// Ground only behind, via backOrigin versus frontOrigin, pushes
 										// along the facing. The probe order flips with the facing,
 										// so "behind" is relative to it.
 										this.horizontalForce = (!this._characterDirection.Equals (RabbitDirection.Right) ? 5f : -5f);
-									}else if(flag11 && !flag10) {
+									}else if(groundAhead && !groundBehind) {
 										this.horizontalForce = (!this._characterDirection.Equals (RabbitDirection.Right) ? -5f : 5f);
 									}else {
 										this.horizontalForce = (!this._characterDirection.Equals (RabbitDirection.Right) ? 5f : -5f);
@@ -1718,7 +1712,7 @@ public class Rabbit : IBPlayer {
 		transform.localScale = sca;
 
 		((Component)this.transform).rigidbody.isKinematic = true;
-		if (!((IslaBombaScript)this.mainScript).GetVictoria() && ((IslaBombaScript)this.mainScript).GetControl()) this.mainScript.Derrota(Vector3.zero);
+		if (!this.mainScript.GetVictoria() && this.mainScript.GetControl()) this.mainScript.Derrota(Vector3.zero);
 		((CapsuleCollider)((Component)this).collider).radius = 0.1f;
 	}
 
@@ -1734,7 +1728,7 @@ public class Rabbit : IBPlayer {
 						horizontalForce = -0.01f;
 					}
 				}
-		} else if (collision.gameObject.tag == "Player3" && !((IslaBombaScript)this.mainScript).GetVictoria()) {
+		} else if (collision.gameObject.tag == "Player3" && !this.mainScript.GetVictoria()) {
 			// Touching a turtle before victory marks the rabbit as riding it and stops its z
 			// motion.
 			this.isOnTurtle = true;
@@ -1800,7 +1794,7 @@ public class Rabbit : IBPlayer {
 		}
 		// On level 5, outside player control, the rabbit is held at z <= 12 with no horizontal
 		// motion.
-		if (!((IslaBombaScript)this.mainScript).GetControl() && this.mainScript.level == 5 && !(((Component)this).transform.position.z <= 12f)) {
+		if (!this.mainScript.GetControl() && this.mainScript.level == 5 && !(this.transform.position.z <= 12f)) {
 			float z = 12f;
 			Vector3 position = ((Component)this).transform.position;
 			position.z = z;

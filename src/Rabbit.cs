@@ -528,10 +528,10 @@ public class Rabbit : IBPlayer {
 	public override void setNextEye (){ 
 		// Next blink in 3.0 to 6.9 s. Random.Range on ints excludes the top, so 30 to 69 gives
 		// tenths. A double blink happens for 26 of 100 values.
-		int num4 = Random.Range(30, 70);
-		this.timeStartEyes = Time.time + (float)num4 / 10f;
-		int num5 = Random.Range(0, 100);
-		this.doubleEye = !((float)num5 > 25f);
+		int delayTenths = Random.Range(30, 70);
+		this.timeStartEyes = Time.time + delayTenths / 10f;
+		int roll = Random.Range(0, 100);
+		this.doubleEye = !(roll > 25f);
 	}
 
 	/// <summary>
@@ -850,11 +850,11 @@ public class Rabbit : IBPlayer {
 					((Component)((Component)this.transform).transform).gameObject.layer = 14;
 					((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
 					this.target = new Vector3(((Component)this.transform).transform.position.x, this.spider.transform.position.y - 1.25f, this.spider.transform.position.z);
-					Vector3 a2 = this.target - ((Component)this.transform).transform.position;
-					float num9 = (Time.time - this.startTime) / this.journeyTime;
-					((Component)this.transform).transform.position = Vector3.Lerp(((Component)this.transform).transform.position, this.target, num9);
-					((Component)this.transform).transform.rotation = Quaternion.Slerp(((Component)this.transform).transform.rotation,this.targetRot, num9);
-					if (a2.magnitude < 0.25f) {
+					Vector3 toTarget = this.target - this.transform.position;
+					float fraction = (Time.time - this.startTime) / this.journeyTime;
+					this.transform.position = Vector3.Lerp(this.transform.position, this.target, fraction);
+					this.transform.rotation = Quaternion.Slerp(this.transform.rotation,this.targetRot, fraction);
+					if (toTarget.magnitude < 0.25f) {
 						((Component)this.transform).transform.position = this.target;
 						((Component)this.transform).transform.rotation = this.targetRot;
 						((Component)this.transform).transform.parent = this.spider.transform;
@@ -875,9 +875,9 @@ public class Rabbit : IBPlayer {
 					// 1. Until then, the rest of the step is skipped. The z speed at that point
 					// becomes the drift.
 					if (!(Quaternion.Angle (((Component)this.transform).transform.rotation, this.rotationTarget) <= 3f)) {
-						float num3 = (Time.time - this.rotationStartTime) * 10f;
-						float num4 = num3 / this.rotationLength;
-						((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, this.rotationTarget, num4);
+						float turned = (Time.time - this.rotationStartTime) * 10f;
+						float fraction = turned / this.rotationLength;
+						this.transform.rotation = Quaternion.Lerp (this.transform.rotation, this.rotationTarget, fraction);
 					}
 					if (Mathf.Abs (Vector3.Distance (((Component)this.transform).rigidbody.velocity, Vector3.zero)) < 1.0f || !(((Component)this.transform).rigidbody.velocity.y >= -1.0f)) {
 						this._characterState = RabbitState.Falling;
@@ -894,9 +894,9 @@ public class Rabbit : IBPlayer {
 					// total angle, until within 3 degrees.
 					float xTime = Time.time - timeAhogado;
 					if (!(Quaternion.Angle (((Component)this.transform).transform.rotation, rotationTarget) <= 3f)) {
-						float num3 = xTime * 3f;
-						float num4 = num3 / this.rotationLength;
-						((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, rotationTarget, num4);
+						float turned = xTime * 3f;
+						float fraction = turned / this.rotationLength;
+						this.transform.rotation = Quaternion.Lerp (this.transform.rotation, rotationTarget, fraction);
 					}
 				}
 				else {
@@ -1256,17 +1256,17 @@ public class Rabbit : IBPlayer {
 													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.2f);
 													this.animation [this.walkAnimation.name].speed = speed;
 													this.animation.CrossFade(this.walkAnimation.name,0.1f);
-													// num16 is the fractional part of the clip time. A
+													// cyclePhase is the fractional part of the clip time. A
 													// footstep fires once in the first half of each
 													// cycle. lastStep is odd after a step in that half
 													// and is raised to even in the second half, which
 													// arms the next step.
-													float num16 = ((Component)this).animation[this.walkAnimation.name].time - (float)Mathf.Floor(((Component)this).animation[this.walkAnimation.name].time);
+													float cyclePhase = this.animation[this.walkAnimation.name].time - Mathf.Floor(this.animation[this.walkAnimation.name].time);
 													// This gait uses the paso clips. If the current clip
 													// is from the other set, the counter is reset so the
 													// new set starts armed.
 													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("step")) lastStep = 0;
-													if (!((double)num16 >= 0.5)) {
+													if (!(cyclePhase >= 0.5)) {
 														if (lastStep % 2 == 0) {
 															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
 															lastStep++;
@@ -1321,9 +1321,9 @@ public class Rabbit : IBPlayer {
 													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.4f);
 													this.animation [this.slowWalkAnim2.name].speed = speed;
 													this.animation.CrossFade(this.slowWalkAnim2.name);
-													float num16 = ((Component)this).animation[this.slowWalkAnim2.name].time - (float)Mathf.Floor(((Component)this).animation[this.slowWalkAnim2.name].time);
+													float cyclePhase = this.animation[this.slowWalkAnim2.name].time - Mathf.Floor(this.animation[this.slowWalkAnim2.name].time);
 													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("paso")) lastStep = 0;
-													if (!((double)num16 >= 0.5)) {
+													if (!(cyclePhase >= 0.5)) {
 														if (lastStep % 2 == 0) {
 															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
 															lastStep++;
@@ -1367,9 +1367,9 @@ public class Rabbit : IBPlayer {
 													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.25f);
 													this.animation [this.slowWalkAnim.name].speed = speed;
 													this.animation.CrossFade(this.slowWalkAnim.name);
-													float num16 = ((Component)this).animation[this.slowWalkAnim.name].time - (float)Mathf.Floor(((Component)this).animation[this.slowWalkAnim.name].time);
+													float cyclePhase = this.animation[this.slowWalkAnim.name].time - Mathf.Floor(this.animation[this.slowWalkAnim.name].time);
 													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("step")) lastStep = 0;
-													if (!((double)num16 >= 0.5)) {
+													if (!(cyclePhase >= 0.5)) {
 														if (lastStep % 2 == 0) {
 															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
 															lastStep++;
@@ -1535,23 +1535,23 @@ public class Rabbit : IBPlayer {
 							// 0.106 s. The last step is clamped so angle lands exactly on -180 or
 							// 0. It uses the same RotateAround as elsewhere, so angle tracks the
 							// applied rotation.
-							float num18 = (Time.time - this.timeLastFrame2) * 1700f;
-							if (!(this.angle - num18 >= -180f)) {
-								num18 = this.angle + 180;
+							float turnStep = (Time.time - this.timeLastFrame2) * 1700f;
+							if (!(this.angle - turnStep >= -180f)) {
+								turnStep = this.angle + 180;
 							}
-							((Component)this.transform).transform.RotateAround (((Component)this).transform.position, ((Component)this).transform.up, num18);
-							this.angle -= num18;
+							this.transform.RotateAround (this.transform.position, this.transform.up, turnStep);
+							this.angle -= turnStep;
 							this.timeLastFrame2 = Time.time;
 						} else {
 							this.girando = false;
 						}
 					} else if (!(this.angle >= 0f)) {
-						float num18 = (Time.time - this.timeLastFrame2) * 1700f;
-						if (!(this.angle + num18 <= 0f)) {
-							num18 = -this.angle;
+						float turnStep = (Time.time - this.timeLastFrame2) * 1700f;
+						if (!(this.angle + turnStep <= 0f)) {
+							turnStep = -this.angle;
 						}
-						((Component)this.transform).transform.RotateAround (((Component)this).transform.position, ((Component)this).transform.up, -num18);
-						this.angle += num18;
+						this.transform.RotateAround (this.transform.position, this.transform.up, -turnStep);
+						this.angle += turnStep;
 						this.timeLastFrame2 = Time.time;
 					} else {
 						this.girando = false;
@@ -1634,9 +1634,9 @@ public class Rabbit : IBPlayer {
 									this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
 								}
 								if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
-									float num19 = (Time.time - this.rotationStartTime) * 50f;
-									float num20 = num19 / this.rotationLength;
-									((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, this.rotationTarget, num20);
+									float turned = (Time.time - this.rotationStartTime) * 50f;
+									float fraction = turned / this.rotationLength;
+									this.transform.rotation = Quaternion.Lerp (this.transform.rotation, this.rotationTarget, fraction);
 								}
 							} else if (this.isOnTurtle && groundHit.collider.gameObject.tag == "Player3") {
 								if (soyYo2()) {
@@ -1647,9 +1647,9 @@ public class Rabbit : IBPlayer {
 									this.rotationStartTime = Time.time;
 									this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
 									if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
-										float num19 = (Time.time - this.rotationStartTime) * 10f;
-										float num20 = num19 / this.rotationLength;
-										((Component)this.transform).transform.rotation = Quaternion.Lerp (((Component)this.transform).transform.rotation, this.rotationTarget, num20);
+										float turned = (Time.time - this.rotationStartTime) * 10f;
+										float fraction = turned / this.rotationLength;
+										this.transform.rotation = Quaternion.Lerp (this.transform.rotation, this.rotationTarget, fraction);
 									}
 								} else if (groundHit.collider.gameObject.name.StartsWith ("tortuga")) {
 									this.transform.gameObject.transform.parent = groundHit.collider.transform;
@@ -1756,16 +1756,16 @@ public class Rabbit : IBPlayer {
 			((Component)this.transform).transform.rigidbody.isKinematic = false;
 			((Component)this.transform).transform.collider.isTrigger = false;
 			((Component)this).animation.CrossFade (this.jumpAnimation.name);
-			float num = Time.time - this.timeLastJump;
+			float sinceJump = Time.time - this.timeLastJump;
 			// The rise ends after 0.5 s, or at once when the ears touch something above
 			// (topaOrejas). Without the ear check the rabbit would keep pushing upward into a
 			// ceiling.
-			if (!(num >= 0.5f) && !this.topaOrejas) {
+			if (!(sinceJump >= 0.5f) && !this.topaOrejas) {
 				// Jump curve y = -(2t - 1.15)^3 * 20, where t is the time since salto. At t = 0 it
 				// gives about 30.4 upward, at t = 0.25 about 5.8, and at t = 0.5 about 0.07. It
 				// stays positive over the whole 0.5 s window, so the rise slows smoothly before
 				// the switch to Falling.
-				float y = -Mathf.Pow (num * 2f - 1.15f, 3f) * 20f;
+				float y = -Mathf.Pow (sinceJump * 2f - 1.15f, 3f) * 20f;
 				Vector3 velocity = ((Component)this).rigidbody.velocity;
 				velocity.y = y;
 				((Component)this).rigidbody.velocity = velocity;
@@ -1821,9 +1821,9 @@ public class Rabbit : IBPlayer {
 			// The blend factor grows with time since rotationStartTime and is scaled by the total
 			// angle. Each step lerps from the current rotation, so the turn closes faster than
 			// linearly. It stops once within 3 degrees.
-			float num2 = (Time.time - this.rotationStartTime) * 30f;
-			float num3 = num2 / this.rotationLength;
-			((Component)this).transform.rotation = Quaternion.Lerp (((Component)this).transform.rotation, this.rotationTarget, num3);
+			float turned = (Time.time - this.rotationStartTime) * 30f;
+			float fraction = turned / this.rotationLength;
+			this.transform.rotation = Quaternion.Lerp (this.transform.rotation, this.rotationTarget, fraction);
 		}
 	}
 

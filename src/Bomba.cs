@@ -327,25 +327,23 @@ public class Bomba : UnityEngine.MonoBehaviour
             rigidbody.velocity = new UnityEngine.Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0f);
             rigidbody.angularVelocity = UnityEngine.Vector3.zero;
         }
-        UnityEngine.RaycastHit raycastHit = default(UnityEngine.RaycastHit);
-        UnityEngine.RaycastHit raycastHit2 = default(UnityEngine.RaycastHit);
-        UnityEngine.RaycastHit raycastHit3 = default(UnityEngine.RaycastHit);
-        UnityEngine.RaycastHit raycastHit4 = default(UnityEngine.RaycastHit);
-        UnityEngine.RaycastHit raycastHit5 = default(UnityEngine.RaycastHit);
-        float x = transform.position.x;
-        float y = transform.position.y;
-        UnityEngine.Vector3 origin = new UnityEngine.Vector3(x, y, transform.position.z);
+        UnityEngine.RaycastHit downHit = default(UnityEngine.RaycastHit);
+        UnityEngine.RaycastHit upHit = default(UnityEngine.RaycastHit);
+        UnityEngine.RaycastHit backHit = default(UnityEngine.RaycastHit);
+        UnityEngine.RaycastHit frontHit = default(UnityEngine.RaycastHit);
+        UnityEngine.RaycastHit rabbitHit = default(UnityEngine.RaycastHit);
+        UnityEngine.Vector3 origin = transform.position;
         // Four short sphere casts (down, up, back, forward) detect contact with ground on each
         // side. A new contact on any side triggers a puff and a hit sound.
-        bool flag = UnityEngine.Physics.SphereCast(origin, 1f, -UnityEngine.Vector3.up, out raycastHit, 0.56f, groundLayerMask);
-        bool flag2 = UnityEngine.Physics.SphereCast(origin, 1f, UnityEngine.Vector3.up, out raycastHit2, 0.56f, groundLayerMask);
-        bool flag3 = UnityEngine.Physics.SphereCast(origin, 1f, -UnityEngine.Vector3.forward, out raycastHit3, 0.56f, groundLayerMask);
-        bool flag4 = UnityEngine.Physics.SphereCast(origin, 1f, UnityEngine.Vector3.forward, out raycastHit4, 0.56f, groundLayerMask);
+        bool groundDown = UnityEngine.Physics.SphereCast(origin, 1f, -UnityEngine.Vector3.up, out downHit, 0.56f, groundLayerMask);
+        bool groundUp = UnityEngine.Physics.SphereCast(origin, 1f, UnityEngine.Vector3.up, out upHit, 0.56f, groundLayerMask);
+        bool groundBack = UnityEngine.Physics.SphereCast(origin, 1f, -UnityEngine.Vector3.forward, out backHit, 0.56f, groundLayerMask);
+        bool groundFront = UnityEngine.Physics.SphereCast(origin, 1f, UnityEngine.Vector3.forward, out frontHit, 0.56f, groundLayerMask);
         // Layer 2048 is mask bit 11. Only a Rabbit found above the bomb counts as standing on it.
-        bool flag5 = UnityEngine.Physics.SphereCast(origin, 0.65f, UnityEngine.Vector3.up, out raycastHit5, 1f, 2048);
-        if (flag5 && ((Rabbit)raycastHit5.transform.gameObject.GetComponent(typeof(Rabbit)) != null))
+        bool rabbitAbove = UnityEngine.Physics.SphereCast(origin, 0.65f, UnityEngine.Vector3.up, out rabbitHit, 1f, 2048);
+        if (rabbitAbove && rabbitHit.transform.gameObject.GetComponent(typeof(Rabbit)) != null)
         {
-            rabbit = raycastHit5.transform.gameObject;
+            rabbit = rabbitHit.transform.gameObject;
             if (!bajoConejo)
             {
                 startBajoConejo = UnityEngine.Time.time;
@@ -362,76 +360,73 @@ public class Bomba : UnityEngine.MonoBehaviour
             rabbit = null;
             bajoConejo = false;
         }
-        bool flag6 = false;
+        bool newContact = false;
         if (idCurrentLevel == 25)
         {
             // On level 25, touching ground both above and below explodes the bomb unless either
             // surface is named "Plomo".
-            if (flag && flag2 && raycastHit.collider.gameObject.name != "Plomo" && raycastHit2.collider.gameObject.name != "Plomo")
+            if (groundDown && groundUp && downHit.collider.gameObject.name != "Plomo" && upHit.collider.gameObject.name != "Plomo")
             {
                 Explode();
             }
         }
         // The onGround flags latch per side, so a contact fires the effect once. Flags are cleared
         // only on frames when no new contact occurred.
-        if (flag && !onGround1)
+        if (groundDown && !onGround1)
         {
             onGround1 = true;
-            flag6 = true;
+            newContact = true;
         }
-        if (flag2 && !onGround2)
+        if (groundUp && !onGround2)
         {
             onGround2 = true;
-            flag6 = true;
+            newContact = true;
         }
-        if (flag3 && !onGround3)
+        if (groundBack && !onGround3)
         {
             onGround3 = true;
-            flag6 = true;
+            newContact = true;
         }
-        if (flag4 && !onGround4)
+        if (groundFront && !onGround4)
         {
             onGround4 = true;
-            flag6 = true;
+            newContact = true;
         }
-        if (flag6)
+        if (newContact)
         {
             // On level 22, a carried bomb touching "Paloma" is dropped by both the penguin and the
             // bomb.
-            if (isTaken && idCurrentLevel == 22 && ((raycastHit.collider && raycastHit.collider.gameObject.name == "Paloma") || (raycastHit2.collider && raycastHit2.collider.gameObject.name == "Paloma") || (raycastHit3.collider && raycastHit3.collider.gameObject.name == "Paloma") || (raycastHit4.collider && raycastHit4.collider.gameObject.name == "Paloma")))
+            if (isTaken && idCurrentLevel == 22 && ((downHit.collider && downHit.collider.gameObject.name == "Paloma") || (upHit.collider && upHit.collider.gameObject.name == "Paloma") || (backHit.collider && backHit.collider.gameObject.name == "Paloma") || (frontHit.collider && frontHit.collider.gameObject.name == "Paloma")))
             {
                 ((Penguin)penguin.GetComponent(typeof(Penguin))).UnTake();
                 UnTake();
             }
             else if (!isTaken)
             {
-                float x2 = transform.position.x;
-                float num = transform.position.y - 1f;
-                UnityEngine.Vector3 position = transform.position;
-                UnityEngine.Vector3 position2 = new UnityEngine.Vector3(x2, num, position.z);
-                UnityEngine.GameObject gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/Puff"), position2, UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.right, UnityEngine.Vector3.up));
-                gameObject.SetActive(true);
+                UnityEngine.Vector3 puffPosition = new UnityEngine.Vector3(transform.position.x, transform.position.y - 1f, transform.position.z);
+                UnityEngine.GameObject puff = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/Puff"), puffPosition, UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.right, UnityEngine.Vector3.up));
+                puff.SetActive(true);
                 // Range(0,30) gives 0..29. Values 0..10 pick sound 1 (11 values), 11..20 pick
                 // sound 2 and 21..29 pick sound 3, so the three sounds are not equally likely.
-                int num2 = UnityEngine.Random.Range(0, 30);
-                int num3 = 0;
-                if (num2 <= 10f)
+                int roll = UnityEngine.Random.Range(0, 30);
+                int hitSoundNumber = 0;
+                if (roll <= 10f)
                 {
-                    num3 = 1;
+                    hitSoundNumber = 1;
                 }
-                else if (num2 <= 20f)
+                else if (roll <= 20f)
                 {
-                    num3 = 2;
+                    hitSoundNumber = 2;
                 }
                 else
                 {
-                    num3 = 3;
+                    hitSoundNumber = 3;
                 }
-                if (num3 == 1)
+                if (hitSoundNumber == 1)
                 {
                     audio.PlayOneShot(hit1Sound, 0.6f * mainVolume);
                 }
-                else if (num3 == 2)
+                else if (hitSoundNumber == 2)
                 {
                     audio.PlayOneShot(hit2Sound, 0.6f * mainVolume);
                 }
@@ -443,29 +438,29 @@ public class Bomba : UnityEngine.MonoBehaviour
         }
         else
         {
-            if (!flag)
+            if (!groundDown)
             {
                 onGround1 = false;
             }
-            if (!flag2)
+            if (!groundUp)
             {
                 onGround2 = false;
             }
-            if (!flag3)
+            if (!groundBack)
             {
                 onGround3 = false;
             }
-            if (!flag4)
+            if (!groundFront)
             {
                 onGround4 = false;
             }
         }
-        bool flag7 = false;
+        bool groundBelow = false;
         if (bajoConejo)
         {
-            flag7 = UnityEngine.Physics.Raycast(transform.position, -UnityEngine.Vector3.up, 1.5f, groundLayerMask);
+            groundBelow = UnityEngine.Physics.Raycast(transform.position, -UnityEngine.Vector3.up, 1.5f, groundLayerMask);
         }
-        if (bajoConejo && rabbit && flag7)
+        if (bajoConejo && rabbit && groundBelow)
         {
             // While a rabbit stands on the grounded bomb, the bomb takes on the rabbit's z
             // velocity and spin. Its z position then eases toward the rabbit's z by at most 2
@@ -476,15 +471,15 @@ public class Bomba : UnityEngine.MonoBehaviour
             {
                 ((Rabbit)rabbit.GetComponent(typeof(Rabbit))).OnBomb();
             }
-            float num4 = transform.position.z - rabbit.transform.position.z;
-            float num5 = UnityEngine.Time.deltaTime * 2f;
-            if (num4 > 0.1f)
+            float gap = transform.position.z - rabbit.transform.position.z;
+            float maxStep = UnityEngine.Time.deltaTime * 2f;
+            if (gap > 0.1f)
             {
-                transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, transform.position.z - ((num5 <= UnityEngine.Mathf.Abs(num4)) ? num5 : UnityEngine.Mathf.Abs(num4)));
+                transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, transform.position.z - ((maxStep <= UnityEngine.Mathf.Abs(gap)) ? maxStep : UnityEngine.Mathf.Abs(gap)));
             }
-            else if (num4 < -0.1f)
+            else if (gap < -0.1f)
             {
-                transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, transform.position.z + ((num5 <= UnityEngine.Mathf.Abs(num4)) ? num5 : UnityEngine.Mathf.Abs(num4)));
+                transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, transform.position.z + ((maxStep <= UnityEngine.Mathf.Abs(gap)) ? maxStep : UnityEngine.Mathf.Abs(gap)));
             }
             else
             {
@@ -493,31 +488,31 @@ public class Bomba : UnityEngine.MonoBehaviour
             // Temporarily moves the bomb, rabbit and level to layer 19 so the overlap test only
             // sees other obstacles in collisionLayerMask. The original layers are restored right
             // after.
-            int layer = transform.gameObject.layer;
-            int layer2 = rabbit.layer;
-            int layer3 = ((IslaBombaScript)mainScript).GetGameLevel().layer;
+            int bombLayer = transform.gameObject.layer;
+            int rabbitLayer = rabbit.layer;
+            int levelLayer = mainScript.GetGameLevel().layer;
             transform.gameObject.layer = 19;
             rabbit.layer = 19;
-            ((IslaBombaScript)mainScript).GetGameLevel().layer = 19;
+            mainScript.GetGameLevel().layer = 19;
             if (UnityEngine.Physics.CheckSphere(transform.position, 1.1f, collisionLayerMask))
             {
                 if (rigidbody.velocity.z < 0)
                 {
-                    if (UnityEngine.Physics.Raycast(transform.position, -UnityEngine.Vector3.forward, out raycastHit3, 1.5f, collisionLayerMask))
+                    if (UnityEngine.Physics.Raycast(transform.position, -UnityEngine.Vector3.forward, out backHit, 1.5f, collisionLayerMask))
                     {
                         // Pushes the bomb 2.1 units off the obstacle's pivot along z to resolve
                         // the overlap.
-                        transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, raycastHit3.transform.position.z + 2.1f);
+                        transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, backHit.transform.position.z + 2.1f);
                     }
                 }
-                else if (UnityEngine.Physics.Raycast(transform.position, UnityEngine.Vector3.forward, out raycastHit3, 1.5f, collisionLayerMask))
+                else if (UnityEngine.Physics.Raycast(transform.position, UnityEngine.Vector3.forward, out backHit, 1.5f, collisionLayerMask))
                 {
-                    transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, raycastHit3.transform.position.z - 2.1f);
+                    transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, backHit.transform.position.z - 2.1f);
                 }
             }
-            transform.gameObject.layer = layer;
-            rabbit.layer = layer2;
-            ((IslaBombaScript)mainScript).GetGameLevel().layer = layer3;
+            transform.gameObject.layer = bombLayer;
+            rabbit.layer = rabbitLayer;
+            mainScript.GetGameLevel().layer = levelLayer;
         }
         if (!apagada)
         {
@@ -721,11 +716,11 @@ public class Bomba : UnityEngine.MonoBehaviour
                     }
                     else
                     {
-                        float num16 = ((UnityEngine.Component)penguin).transform.position.y - py;
-                        if (num16 != 0f)
+                        float rise = penguin.position.y - py;
+                        if (rise != 0f)
                         {
-                            py = ((UnityEngine.Component)penguin).transform.position.y;
-                            transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y + num16, transform.position.z);
+                            py = penguin.position.y;
+                            transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y + rise, transform.position.z);
                         }
                     }
                 }
@@ -776,17 +771,17 @@ public class Bomba : UnityEngine.MonoBehaviour
             shapekeys.SetBlendShapeWeight(2, 0f);
             shapekeys.SetBlendShapeWeight(3, 0f);
             shapekeys.SetBlendShapeWeight(4, 0f);
-            float num17 = UnityEngine.Time.time - startTimeShapeKeys;
-            if (num17 < 0.5f)
+            float sinceApagada = UnityEngine.Time.time - startTimeShapeKeys;
+            if (sinceApagada < 0.5f)
             {
                 // When extinguished, blend shape 0 fades from its captured value over 0.5 s, then
                 // blend shape 1 rises to 100 over the next 0.5 s.
-                shapekeys.SetBlendShapeWeight(0, caraOhBlend - caraOhBlend * (num17 / 0.5f));
+                shapekeys.SetBlendShapeWeight(0, caraOhBlend - caraOhBlend * (sinceApagada / 0.5f));
             }
-            else if (num17 < 1f)
+            else if (sinceApagada < 1f)
             {
                 shapekeys.SetBlendShapeWeight(0, 0f);
-                shapekeys.SetBlendShapeWeight(1, (num17 - 0.5f) / 0.5f * 100f);
+                shapekeys.SetBlendShapeWeight(1, (sinceApagada - 0.5f) / 0.5f * 100f);
             }
             else if (shapekeys.GetBlendShapeWeight(1) != 100f)
             {
@@ -812,11 +807,11 @@ public class Bomba : UnityEngine.MonoBehaviour
                         }
                         else
                         {
-                            float num16 = ((UnityEngine.Component)penguin).transform.position.y - py;
-                            if (num16 != 0f)
+                            float rise = penguin.position.y - py;
+                            if (rise != 0f)
                             {
-                                py = ((UnityEngine.Component)penguin).transform.position.y;
-                                transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y + num16, transform.position.z);
+                                py = penguin.position.y;
+                                transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y + rise, transform.position.z);
                             }
                         }
                     }
@@ -847,7 +842,7 @@ public class Bomba : UnityEngine.MonoBehaviour
         int player = -1;
         if (penguin)
         {
-            player = ((IBPlayer)(Penguin)penguin.gameObject.GetComponent(typeof(Penguin))).GetPlayer();
+            player = ((Penguin)penguin.gameObject.GetComponent(typeof(Penguin))).GetPlayer();
         }
         else
         {
@@ -855,25 +850,20 @@ public class Bomba : UnityEngine.MonoBehaviour
             // width it last had.
             return;
         }
-        bool flag = false;
+        bool showLine = false;
         // In single-player, or with one character, the line is shown only when the selected
         // character is this bomb's parent. Otherwise it is shown when the carrying penguin's
         // player index is not 0.
         if (mainScript.numeroJugadores == 1 || ((IslaBombaScript)mainScript).GetCharacters() == 1)
         {
-            flag = (((IslaBombaScript)mainScript).GetSelectedCharacter().transform == transform.parent);
+            showLine = (mainScript.GetSelectedCharacter().transform == transform.parent);
         }
         else
         {
             Penguin penguinComponent = (Penguin)this.penguin.gameObject.GetComponent(typeof(Penguin));
-            bool flag2 = penguinComponent != null;
-            if (flag2)
-            {
-                flag2 = (((IBPlayer)penguinComponent).GetPlayer() != 0);
-            }
-            flag = flag2;
+            showLine = penguinComponent != null && penguinComponent.GetPlayer() != 0;
         }
-        if (isTaken && flag && enablePrediction)
+        if (isTaken && showLine && enablePrediction)
         {
             float vertical = IBInput.Instance().GetVertical(player);
             UnityEngine.Quaternion rotation = default(UnityEngine.Quaternion);
@@ -949,7 +939,7 @@ public class Bomba : UnityEngine.MonoBehaviour
             transform.rotation = ((Penguin)penguin.GetComponent(typeof(Penguin))).vertebra2.rotation;
             transform.Rotate(new UnityEngine.Vector3(-90f, 180f, 0f));
         }
-        if (!enablePrediction || flag == false)
+        if (!enablePrediction || showLine == false)
         {
             predictionLine.SetWidth(0f, 0f);
         }
@@ -1068,7 +1058,7 @@ public class Bomba : UnityEngine.MonoBehaviour
         startTime = UnityEngine.Time.time;
         // This value is computed here, but nothing shown reads it.
         animStep = (1f - shapekeys.GetBlendShapeWeight(0) / 100f) / journeyTime;
-        py = ((UnityEngine.Component)penguin).transform.position.y;
+        py = penguin.position.y;
     }
 
     public virtual void UnTake()

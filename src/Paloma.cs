@@ -76,7 +76,7 @@ public partial class Paloma : MonoBehaviour
 	float timeComienzo;
 	GameObject bomba = null;
 	
-	private bool de = false;
+	private bool collisionIgnored = false;
     
     void findConejoYPenguin() {
     	conejo = GameObject.Find("/conejo1");
@@ -120,7 +120,7 @@ public partial class Paloma : MonoBehaviour
 	public virtual void Reset ()
 	{
 		// Clearing this lets Update register IgnoreCollision again after a restart.
-		de = false;
+		collisionIgnored = false;
 		
 		if(rigidbody != null) {
 	    	rigidbody.isKinematic = true;
@@ -243,8 +243,8 @@ public partial class Paloma : MonoBehaviour
 			
 			// Done once per run, and only after the first bomb's collider is enabled. From then on
 			// the bomb passes through the bird rather than bouncing off it.
-			if(!de && collider.enabled && mainScript.GetBomba(0) && mainScript.GetBomba(0).collider.enabled) {
-					de = true;
+			if(!collisionIgnored && collider.enabled && mainScript.GetBomba(0) && mainScript.GetBomba(0).collider.enabled) {
+					collisionIgnored = true;
 					
 					Physics.IgnoreCollision(mainScript.GetBomba(0).collider, collider, true);	
 			}
@@ -287,8 +287,8 @@ public partial class Paloma : MonoBehaviour
 					// Intro flight. It lerps from the placed position to the perch over 3 s, for
 					// example halfway at 1.5 s, and then goes Idle.
 					if(tiempo <= 3.0f) {
-						float index						= tiempo / 3.0f;
-						transform.position				= Vector3.Lerp(initialIntroPosition, initialPosition, index);
+						float fraction						= tiempo / 3.0f;
+						transform.position				= Vector3.Lerp(initialIntroPosition, initialPosition, fraction);
 					} else
 						_characterState 				= PalomaState.Idle;
 					
@@ -556,17 +556,17 @@ public partial class Paloma : MonoBehaviour
 					
 					// The z offset points toward the opposite of the facing side. Its sign gives
 					// the direction to drift back.
-					float currentPositionLocalX		= _characterDirection != PalomaDirection.Left ? -0.27275f : 0.27275f;
+					float sideOffsetZ		= _characterDirection != PalomaDirection.Left ? -0.27275f : 0.27275f;
 					if(transform.position.z != initialPosition.z) {
-						float avance				= transform.position.z - (mult * Mathf.Sign(currentPositionLocalX));
+						float avance				= transform.position.z - (mult * Mathf.Sign(sideOffsetZ));
 					 	Vector3 newPalomaPos		= transform.position;
 					 	newPalomaPos.z				= avance;
 					 	transform.position			= newPalomaPos;
 					
-						float newPalomaPalomaZ			= Mathf.Clamp(transform.position.z, Mathf.Min(initialPosition.z, initialPosition.z + currentPositionLocalX), Mathf.Max(initialPosition.z, initialPosition.z + currentPositionLocalX));
-				 		Vector3 newPaloma_Paloma		= transform.position;
-				 		newPaloma_Paloma.z				= newPalomaPalomaZ;
-				 		transform.position				= newPaloma_Paloma;
+						float newPalomaZ			= Mathf.Clamp(transform.position.z, Mathf.Min(initialPosition.z, initialPosition.z + sideOffsetZ), Mathf.Max(initialPosition.z, initialPosition.z + sideOffsetZ));
+				 		Vector3 newPaloma		= transform.position;
+				 		newPaloma.z				= newPalomaZ;
+				 		transform.position				= newPaloma;
 					}
 			      }
 			      break;
@@ -592,17 +592,17 @@ public partial class Paloma : MonoBehaviour
 					 	
 			      	}
 
-					float currentPositionLocalX		= _characterDirection != PalomaDirection.Left ? -0.27275f : 0.27275f;
-					if(transform.position.z * Mathf.Sign(currentPositionLocalX) < (initialPosition.z + currentPositionLocalX) * Mathf.Sign(currentPositionLocalX)) {
-						float avance					= transform.position.z + (mult * Mathf.Sign(currentPositionLocalX));
+					float sideOffsetZ		= _characterDirection != PalomaDirection.Left ? -0.27275f : 0.27275f;
+					if(transform.position.z * Mathf.Sign(sideOffsetZ) < (initialPosition.z + sideOffsetZ) * Mathf.Sign(sideOffsetZ)) {
+						float avance					= transform.position.z + (mult * Mathf.Sign(sideOffsetZ));
 					 	Vector3 newPalomaPos			= transform.position;
 					 	newPalomaPos.z					= avance;
 					 	transform.position				= newPalomaPos;
 					
-						float newPalomaPalomaZ				= Mathf.Clamp(transform.position.z, Mathf.Min(initialPosition.z, initialPosition.z + currentPositionLocalX), Mathf.Max(initialPosition.z, initialPosition.z + currentPositionLocalX));
-				 		Vector3 newPaloma_Paloma			= transform.position;
-				 		newPaloma_Paloma.z					= newPalomaPalomaZ;
-				 		transform.position					= newPaloma_Paloma;
+						float newPalomaZ				= Mathf.Clamp(transform.position.z, Mathf.Min(initialPosition.z, initialPosition.z + sideOffsetZ), Mathf.Max(initialPosition.z, initialPosition.z + sideOffsetZ));
+				 		Vector3 newPaloma			= transform.position;
+				 		newPaloma.z					= newPalomaZ;
+				 		transform.position					= newPaloma;
 					}
 			      }
 			      break;
@@ -623,8 +623,8 @@ public partial class Paloma : MonoBehaviour
 			// The level sun is looked up by its full path every frame, but it is made to ignore
 			// the bird only once.
 			GameObject sol 				= GameObject.Find("/Level22/Sol");
-			if(!de && sol && sol.collider && collider) {
-				de 						= true;
+			if(!collisionIgnored && sol && sol.collider && collider) {
+				collisionIgnored 						= true;
 				Physics.IgnoreCollision(sol.collider, collider, true);
 
 			}

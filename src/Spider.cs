@@ -76,9 +76,9 @@ public class Spider : MonoBehaviour {
 	/// it. mainScript must already be set by Start.
 	/// </summary>
 	public virtual void ponerNegro(){
-		var renderers = gameObject.transform.Find("Spider").renderer.materials;
-		renderers[0] = negroSpider;
-		gameObject.transform.Find("Spider").renderer.materials = renderers;
+		var materials = gameObject.transform.Find("Spider").renderer.materials;
+		materials[0] = negroSpider;
+		gameObject.transform.Find("Spider").renderer.materials = materials;
 		hardValue = 100.0f;
 		state = SpiderState.Waiting;
 		GameObject smoke = Instantiate(Resources.Load("Prefabs/SmokePenguin"), transform.position, Quaternion.LookRotation(transform.forward, Vector3.up)) as GameObject;
@@ -103,9 +103,9 @@ public class Spider : MonoBehaviour {
 			myParent = transform.parent.gameObject;
 		transform.parent = null;
 		isNegro = false;
-		var renderers = gameObject.transform.Find("Spider").renderer.materials;
-		renderers[0] = cuerpoSpider;
-		gameObject.transform.Find("Spider").renderer.materials = renderers;
+		var materials = gameObject.transform.Find("Spider").renderer.materials;
+		materials[0] = cuerpoSpider;
+		gameObject.transform.Find("Spider").renderer.materials = materials;
 
 		nextShape = Time.time + Random.Range(1.0f,3.0f);
 

@@ -88,10 +88,10 @@ public class Bomba : UnityEngine.MonoBehaviour
 
     public virtual void setNextEye()
     {
-        float num = UnityEngine.Random.Range(3, 6);
-        timeStartEyes = UnityEngine.Time.time + num;
-        float num2 = UnityEngine.Random.Range(0, 100);
-        lookRight = (num2 <= 50f);
+        float delay = UnityEngine.Random.Range(3, 6);
+        timeStartEyes = UnityEngine.Time.time + delay;
+        float roll = UnityEngine.Random.Range(0, 100);
+        lookRight = (roll <= 50f);
     }
 
     public virtual void BombaFija()
@@ -1195,9 +1195,8 @@ public class Bomba : UnityEngine.MonoBehaviour
 
     public virtual void aSuLayer()
     {
-        Bomba bomba = this;
         transform.gameObject.layer = 10;
-        bomba.reactivateCollision();
+        reactivateCollision();
     }
 
     public virtual void Apagada()
@@ -1242,22 +1241,22 @@ public class Bomba : UnityEngine.MonoBehaviour
         {
             ((Spider)spider.GetComponent(typeof(Spider))).ponerNegro();
         }
-        UnityEngine.GameObject gameObject = null;
+        UnityEngine.GameObject explosion = null;
         // The ground or air explosion prefab is chosen by whether ground lies within 1.5 units
         // behind the bomb's local forward.
         if (UnityEngine.Physics.Raycast(transform.position, -transform.forward, 1.5f, groundLayerMask))
         {
-            gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/ExplosionGround"), transform.position, UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.right, UnityEngine.Vector3.up));
+            explosion = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/ExplosionGround"), transform.position, UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.right, UnityEngine.Vector3.up));
         }
         else
         {
-            gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/ExplosionAir"), transform.position, UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.right, UnityEngine.Vector3.up));
+            explosion = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/ExplosionAir"), transform.position, UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.right, UnityEngine.Vector3.up));
         }
-        gameObject.SetActive(true);
+        explosion.SetActive(true);
         mainScript.Derrota(transform.position);
         transform.rigidbody.isKinematic = false;
         transform.rigidbody.velocity = UnityEngine.Vector3.zero;
-        ((SmoothFollow2D)mainScript.gameObject.GetComponent(typeof(SmoothFollow2D))).SetTarget(gameObject.transform);
+        ((SmoothFollow2D)mainScript.gameObject.GetComponent(typeof(SmoothFollow2D))).SetTarget(explosion.transform);
         if (mecha)
         {
             UnityEngine.Object.Destroy(mecha);

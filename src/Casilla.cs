@@ -70,8 +70,7 @@ public class Casilla : MonoBehaviour {
 				transform.renderer.materials = materials;
 			}
 			
-			foreach (var c in caminos) {
-				var camino=c as Camino;
+			foreach (var camino in caminos) {
 				
 				//Si son caminos ocultos y están activos
 				if(camino.caminoOculto && camino.activo)
@@ -90,12 +89,12 @@ public class Casilla : MonoBehaviour {
 			//Si no está completa, esconder caminos ocultos al principio
 			if(!completada)
 			{
-				foreach (var camino1 in caminos) {
+				foreach (var camino in caminos) {
 					
 					//Si son caminos ocultos y están activos
-					if(camino1.caminoOculto && camino1.activo)
+					if(camino.caminoOculto && camino.activo)
 					{
-						camino1.Esconder();
+						camino.Esconder();
 					}
 				}
 			}
@@ -105,39 +104,35 @@ public class Casilla : MonoBehaviour {
 			if(!casillaSol)
 			{
 				//Sacar bajando la posición Z
-				var b = (startPosition.z - 0.25f);
-				var c1 = transform.localPosition;
-				c1.z = b;
-				transform.localPosition=c1;
+				var posicion = transform.localPosition;
+				posicion.z = startPosition.z - 0.25f;
+				transform.localPosition=posicion;
 				
 				//Esconder caminos
-				foreach (var c2 in caminos) {
-					var camino2=c2 as Camino;
+				foreach (var camino in caminos) {
 					
 					//Si están activos
-					if(camino2.activo)
+					if(camino.activo)
 					{
-						camino2.Esconder();
+						camino.Esconder();
 					}
 				}
 			}
 			else
 			{
 				//Sacar bajando la posición Z
-				var b1 = (startPosition.z - 0.25f);
-				var c3 = transform.localPosition;
-				c3.z = b1;
-				transform.localPosition=c3;
+				var posicion = transform.localPosition;
+				posicion.z = startPosition.z - 0.25f;
+				transform.localPosition=posicion;
 				
 				// Resetting a sun tile also clears its mystery, so it must be solved again before
 				// the tile unlocks.
 				misterios.SetMisterio(idMisterio,false);
 				
-				foreach (var c4 in caminos) {
-					var camino3=c4 as Camino;
+				foreach (var camino in caminos) {
 					
 					//Esconder caminos
-					camino3.Esconder();
+					camino.Esconder();
 				}
 			}
 		}
@@ -147,7 +142,7 @@ public class Casilla : MonoBehaviour {
 	{
 		// Requires a root object named "Misterios" with a Misterio component, or Start and Update
 		// fail on misterios.
-		misterios=(GameObject.Find("/Misterios") as GameObject).GetComponent(typeof(Misterio)) as Misterio;
+		misterios=GameObject.Find("/Misterios").GetComponent(typeof(Misterio)) as Misterio;
 	}
 	
 	public virtual void Start () {
@@ -177,8 +172,7 @@ public class Casilla : MonoBehaviour {
 			//Si no está completa, esconder caminos ocultos al principio
 			if(!completada)
 			{
-				foreach (var camino1 in caminos) {
-					var camino=camino1 as Camino;
+				foreach (var camino in caminos) {
 					
 					//Si son caminos ocultos
 					if(camino.caminoOculto)
@@ -193,31 +187,27 @@ public class Casilla : MonoBehaviour {
 			if(!casillaSol)
 			{
 				//Sacar bajando la posición Z
-				var b = (startPosition.z - 0.25f);
-				var c1 = transform.localPosition;
-				c1.z = b;
-				transform.localPosition=c1;
+				var posicion = transform.localPosition;
+				posicion.z = startPosition.z - 0.25f;
+				transform.localPosition=posicion;
 				
 				//Esconder caminos
-				foreach (var c2 in caminos) {
-					var camino1=c2 as Camino;
-					camino1.Esconder();
+				foreach (var camino in caminos) {
+					camino.Esconder();
 				}
 			}
 			else
 			{
 				//Sacar bajando la posición Z
-				var b1 = (startPosition.z - 0.25f);
-				var c3 = transform.localPosition;
-				c3.z = b1;
-				transform.localPosition=c3;
+				var posicion = transform.localPosition;
+				posicion.z = startPosition.z - 0.25f;
+				transform.localPosition=posicion;
 				
 				//Esconder caminos si el misterio no está completado
 				if(!misterios.GetMisterio(idMisterio))
 				{
-					foreach (var c4 in caminos) {
-						var camino2=c4 as Camino;
-						camino2.Esconder();
+					foreach (var camino in caminos) {
+						camino.Esconder();
 					}
 				}
 			}
@@ -233,14 +223,11 @@ public class Casilla : MonoBehaviour {
 		}
 		// True as soon as any connecting path lists c and allows this animal; other animals always
 		// get false.
-		foreach (var c1 in conexiones) {
-			var camino=c1 as Camino;
-			foreach (var c2 in camino.casillas) {
-				var camino1=c2 as Casilla;
-				if(camino1==c)
+		foreach (var camino in conexiones) {
+			foreach (var casilla in camino.casillas) {
+				if(casilla==c)
 				{
-					var animal1=animal;
-					if(PlayerMap.PlayerMapAnimal.Rabbit == animal1)
+					if(PlayerMap.PlayerMapAnimal.Rabbit == animal)
 					{
 						if(camino.conejo)
 						{
@@ -249,7 +236,7 @@ public class Casilla : MonoBehaviour {
 					}
 					else
 					{
-						if(PlayerMap.PlayerMapAnimal.Penguin == animal1)
+						if(PlayerMap.PlayerMapAnimal.Penguin == animal)
 						{
 							if(camino.penguin)
 							{
@@ -258,7 +245,7 @@ public class Casilla : MonoBehaviour {
 						}
 						else
 						{
-							if(PlayerMap.PlayerMapAnimal.Turtle == animal1)
+							if(PlayerMap.PlayerMapAnimal.Turtle == animal)
 							{
 								if(camino.tortuga)
 								{
@@ -280,8 +267,7 @@ public class Casilla : MonoBehaviour {
 		StartCoroutine_Auto(cambiaCompleta());
 		
 		//Sacar los caminos extra
-		foreach (var c1 in caminos) {
-			var camino=c1 as Camino;
+		foreach (var camino in caminos) {
 			if(camino.caminoOculto && !camino.activo)
 			{
 				camino.Salir(1);
@@ -299,14 +285,12 @@ public class Casilla : MonoBehaviour {
 		transform.renderer.materials = materials;
 		
 		//Volver a la posición Z inicial
-		var b = startPosition.z;
-		var c1 = transform.localPosition;
-		c1.z = b;
-		transform.localPosition=c1;
+		var posicion = transform.localPosition;
+		posicion.z = startPosition.z;
+		transform.localPosition=posicion;
 		
 		//Sacar caminos
-		foreach (var c2 in caminos) {
-			var camino=c2 as Camino;
+		foreach (var camino in caminos) {
 			
 			//Si son caminos ocultos y no están activos
 			if(camino.caminoOculto && !camino.activo)
@@ -323,14 +307,12 @@ public class Casilla : MonoBehaviour {
 		saliendo=true;
 		
 		//Volver a la posición Z inicial
-		var b = startPosition.z;
-		var c1 = transform.localPosition;
-		c1.z = b;
-		transform.localPosition=c1;
+		var posicion = transform.localPosition;
+		posicion.z = startPosition.z;
+		transform.localPosition=posicion;
 		
 		//Sacar caminos
-		foreach (var c2 in caminos) {
-			var camino=c2 as Camino;
+		foreach (var camino in caminos) {
 			
 			//Si no son caminos ocultos
 			if(!camino.caminoOculto)
@@ -343,18 +325,18 @@ public class Casilla : MonoBehaviour {
 	public virtual IEnumerator cambiaCompleta()
 	{
 		//Creamos una barra de progreso orientativa
-		var f1=0f;
+		var progreso=0f;
 		GameObject fuegos=null;
-		while(f1<1)
+		while(progreso<1)
 		{
 			var materials = transform.renderer.materials;
 			// At 0.75 per second the fade takes about 1.33 s; past 0.5 (about 0.67 s) the firework
 			// and sound fire once, since fuegos is then set.
-			f1+=Time.deltaTime*0.75f;	//0.75f no es más que una constante para controlar la velocidad del incremento de f1
-			f1=Mathf.Clamp(f1,0,1);	//Hacemos que el valor de f1 esté siempre entre 0 y 1
-			materials[1].SetFloat("_Blend",Mathf.Lerp(0,1,f1));	//Para cambiar el grado de fusion del material usamos una propiedad llamada "_Blend" que lo borra poco a poco.
+			progreso+=Time.deltaTime*0.75f;	//0.75f no es más que una constante para controlar la velocidad del incremento de progreso
+			progreso=Mathf.Clamp(progreso,0,1);	//Hacemos que el valor de progreso esté siempre entre 0 y 1
+			materials[1].SetFloat("_Blend",Mathf.Lerp(0,1,progreso));	//Para cambiar el grado de fusion del material usamos una propiedad llamada "_Blend" que lo borra poco a poco.
 			
-			if(f1>0.5f && fuegos==null)
+			if(progreso>0.5f && fuegos==null)
 			{
 				fuegos=Instantiate(Resources.Load("Prefabs/CFXM_Firework"), transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
 				var mapa=GameObject.Find("/Mapa").GetComponent(typeof(Mapa)) as Mapa;
@@ -373,8 +355,7 @@ public class Casilla : MonoBehaviour {
 		if(!activa)
 		{
 			//Ver todas las requeridas
-			foreach (var c1 in casillasRequeridas) {
-				var casilla=c1 as Casilla;
+			foreach (var casilla in casillasRequeridas) {
 				//Si alguna no está completa, return
 				if(!casilla.completada)
 				{
@@ -401,19 +382,17 @@ public class Casilla : MonoBehaviour {
 	public virtual void Salir () {
 		
 		//Sacar los caminos una vez se suben los huevos
-		foreach (var c1 in caminos) {
-			var camino=c1 as Camino;
+		foreach (var camino in caminos) {
 			if(!camino.caminoOculto)
 			{
 				camino.Salir(caminos.Count);
 			}
 		}
 		
-		// This local shadows the field casillaSol; it is only the aura's spawn point, 0.25 above
-		// the tile.
-		var casillaSol=transform.position;
-		casillaSol.y+=0.25f;
-		Instantiate(Resources.Load("Prefabs/CFX_GroundAura"), casillaSol, Quaternion.identity);
+		// The aura's spawn point, 0.25 above the tile.
+		var posicionAura=transform.position;
+		posicionAura.y+=0.25f;
+		Instantiate(Resources.Load("Prefabs/CFX_GroundAura"), posicionAura, Quaternion.identity);
 		
 		var camara=GameObject.Find("/CameraM");
 		(camara.GetComponent(typeof(SmoothFollowMap)) as SmoothFollowMap).SetTmpTarget(transform);
@@ -431,10 +410,10 @@ public class Casilla : MonoBehaviour {
 		{
 			// Rises 0.1 units per second, so the 0.25 drop takes 2.5 s; Min stops it exactly at
 			// startPosition.z.
-			var tmp=Mathf.Min(Time.deltaTime/10,startPosition.z-transform.localPosition.z);
-			var c1 = transform.localPosition;
-			c1.z = c1.z + tmp;
-			transform.localPosition=c1;
+			var subida=Mathf.Min(Time.deltaTime/10,startPosition.z-transform.localPosition.z);
+			var posicion = transform.localPosition;
+			posicion.z = posicion.z + subida;
+			transform.localPosition=posicion;
 			yield return null;
 		}
 	}

@@ -110,8 +110,8 @@ public class Camino : MonoBehaviour
         // and (index+1)/Count; with 4 points this samples t = 0, 0.25, 0.5, 0.75 and 1.
         for (int index = 0; index < sortedList.Count; ++index)
         {
-            Vector3 dPrev = Bezier(coords, ((float)index + 0) / ((float)sortedList.Count + 0));
-            Vector3 dCurrent = Bezier(coords, (index + 1f) / ((float)sortedList.Count + 0));
+            Vector3 dPrev = Bezier(coords, (float)index / sortedList.Count);
+            Vector3 dCurrent = Bezier(coords, (index + 1f) / sortedList.Count);
 
             Vector2 dPrev2D = new Vector2(dPrev.x, dPrev.y);
             Vector2 dCurrent2D = new Vector2(dCurrent.x, dCurrent.y);
@@ -147,24 +147,22 @@ public class Camino : MonoBehaviour
         }
 
 
-        float hipotesis = c1.transform.localPosition.x;
-        Vector2 c1c = new Vector2(hipotesis, c1.transform.localPosition.z);
-        float hipotesis2 = c2.transform.localPosition.x;
-        Vector2 c2c = new Vector2(hipotesis2, c2.transform.localPosition.z);
+        Vector2 c1c = new Vector2(c1.transform.localPosition.x, c1.transform.localPosition.z);
+        Vector2 c2c = new Vector2(c2.transform.localPosition.x, c2.transform.localPosition.z);
 
 
         var raw = Bezier(coords, delta);
-        Vector3 tmp;
+        Vector3 punto;
         // Decides travel direction by which square lies nearer the first sorted point; alReves
         // flips the sign so a path authored backwards still reports the right direction in z.
         Vector2 primero = new Vector2(sortedList[0].transform.localPosition.x, sortedList[0].transform.localPosition.z);
         if (Vector2.Distance(c1c, primero) < Vector2.Distance(c2c, primero))
         {
-            tmp = new Vector3(raw.x, raw.y, alReves ? -1 : 1);
+            punto = new Vector3(raw.x, raw.y, alReves ? -1 : 1);
         }
         else
         {
-            tmp = new Vector3(raw.x, raw.y, alReves ? 1 : -1);
+            punto = new Vector3(raw.x, raw.y, alReves ? 1 : -1);
         }
 
         //Calculamos posición del camino dependiendo de los animales conectados
@@ -172,7 +170,7 @@ public class Camino : MonoBehaviour
         // A negative z means travel runs from c2 towards c1, so the square behind the animal swaps
         // sides; before the midpoint the start square's animals decide the shift, after it the end
         // square's.
-        if (tmp.z < 0)
+        if (punto.z < 0)
         {
             if (delta < 0.5f)
                 ani = CheckAnimales(c2);
@@ -194,8 +192,8 @@ public class Camino : MonoBehaviour
                     // The shift is 4·(delta−0.5)²·scale, largest at the ends and zero at delta
                     // 0.5; at delta 0 or 1 it is 0.6, at delta 0.25 it is 0.15, so animals sharing
                     // a square separate near it and merge mid-path.
-                    case Animales.PT: tmp.x -= Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f; break;
-                    case Animales.CP: tmp.x += Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f; break;
+                    case Animales.PT: punto.x -= Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f; break;
+                    case Animales.CP: punto.x += Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f; break;
                 }
                 break;
             case PlayerMap.PlayerMapAnimal.Rabbit:
@@ -203,13 +201,13 @@ public class Camino : MonoBehaviour
                 {
                     case Animales.CT:
                     case Animales.CP:
-                        tmp.x -= Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f;
+                        punto.x -= Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f;
                         break;
                     case Animales.CPT:
                         // With all three animals present the rabbit moves twice as far sideways
                         // and also along y, so it stays clear of both the penguin and the turtle.
-                        tmp.x -= Mathf.Pow(2 * (delta - 0.5f), 2) * 1.2f;
-                        tmp.y += Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f;
+                        punto.x -= Mathf.Pow(2 * (delta - 0.5f), 2) * 1.2f;
+                        punto.y += Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f;
                         break;
                 }
                 break;
@@ -218,17 +216,17 @@ public class Camino : MonoBehaviour
                 {
                     case Animales.PT:
                     case Animales.CT:
-                        tmp.x += Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f;
+                        punto.x += Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f;
                         break;
                     case Animales.CPT:
-                        tmp.x += Mathf.Pow(2 * (delta - 0.5f), 2) * 1.2f;
-                        tmp.y += Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f;
+                        punto.x += Mathf.Pow(2 * (delta - 0.5f), 2) * 1.2f;
+                        punto.y += Mathf.Pow(2 * (delta - 0.5f), 2) * 0.6f;
                         break;
                 }
                 break;
         }
 
-        return tmp;
+        return punto;
     }
 
 
@@ -249,8 +247,7 @@ public class Camino : MonoBehaviour
         }
         var r1 = Bezier(point_list.GetRange(0, point_list.Count - 1), t);
         var r2 = Bezier(point_list.GetRange(1, point_list.Count - 1), t);
-        var r3 = (1f - t) * r1 + t * r2;
-        return r3;
+        return (1f - t) * r1 + t * r2;
     }
 
     public virtual IEnumerator SalirCoroutine()
@@ -273,15 +270,15 @@ public class Camino : MonoBehaviour
             // from overshooting, ending at y 0 from the -0.25 set by Salir.
             while (offset < 0.25f)
             {
-                var tmp = Mathf.Min(Time.deltaTime, 0.25f - offset);
-                offset += tmp;
-                child.localPosition = new Vector3(child.localPosition.x, child.localPosition.y + tmp, child.localPosition.z);
+                var subida = Mathf.Min(Time.deltaTime, 0.25f - offset);
+                offset += subida;
+                child.localPosition = new Vector3(child.localPosition.x, child.localPosition.y + subida, child.localPosition.z);
 
                 yield return null;
             }
             trozos++;
             // Pitch climbs from just above 1 to 3 as pieces finish, e.g. 2 of 4 gives 2.
-            audio.pitch = ((float)trozos + 0) / ((float)ntrozos + 0) * 2 + 1;
+            audio.pitch = (float)trozos / ntrozos * 2 + 1;
             // Volume is split across the number of paths rising together, so caminos must not be
             // zero or the division gives infinity.
             audio.volume = (1f / caminos) * (Preferences.GetFXVolume() / 100f);

@@ -315,19 +315,19 @@ public partial class Mapa : MonoBehaviour
 	//Pasa las casillas
 	public virtual float Dijkstra (Casilla c1, Casilla c2, PlayerMap.PlayerMapAnimal animal, List<Casilla> colaCamino)
 	{
-		float camino = float.MaxValue;
+		float peso = float.MaxValue;
 		switch (animal) {
 		case PlayerMap.PlayerMapAnimal.Penguin:
-			camino = Dijkstra (c1, c2, matrizPenguin, colaCamino);
+			peso = Dijkstra (c1, c2, matrizPenguin, colaCamino);
 			break;
 		case PlayerMap.PlayerMapAnimal.Rabbit:
-			camino = Dijkstra (c1, c2, matrizRabbit, colaCamino);
+			peso = Dijkstra (c1, c2, matrizRabbit, colaCamino);
 			break;
 		case PlayerMap.PlayerMapAnimal.Turtle:
-			camino = Dijkstra (c1, c2, matrizTurtle, colaCamino);
+			peso = Dijkstra (c1, c2, matrizTurtle, colaCamino);
 			break;
 		}
-		return camino;
+		return peso;
 	}
 
 	public virtual void GetCamino (Casilla c1, Casilla c2, PlayerMap.PlayerMapAnimal animal, List<Casilla> colaCamino)
@@ -434,14 +434,14 @@ public partial class Mapa : MonoBehaviour
 				return peso [c2.id];
 			}
 			visitado [indice] = true;
-			foreach (Camino c3 in Casillas[indice].conexiones) {
+			foreach (Camino conexion in Casillas[indice].conexiones) {
 				// The far end of the Camino seen from the square just settled.
-				Casilla c22 = (c3.casillas [0] != Casillas [indice]) ? c3.casillas [0] : c3.casillas [1];
+				Casilla vecina = (conexion.casillas [0] != Casillas [indice]) ? conexion.casillas [0] : conexion.casillas [1];
 				// Assumes every Camino in conexiones is also in Caminos; otherwise the lookup is
 				// null.
-				if (matrizCaminos [c22.id] [indice].activo && peso [c22.id] > peso [indice] + matriz [c22.id] [indice]) {
-					peso [c22.id] = peso [indice] + matriz [c22.id] [indice];
-					previo [c22.id] = indice;
+				if (matrizCaminos [vecina.id] [indice].activo && peso [vecina.id] > peso [indice] + matriz [vecina.id] [indice]) {
+					peso [vecina.id] = peso [indice] + matriz [vecina.id] [indice];
+					previo [vecina.id] = indice;
 				}
 			}
 		}		
@@ -565,7 +565,7 @@ public partial class Mapa : MonoBehaviour
 			// object with a Misterio component.
 			if (casillaActual.id == 3) { //casilla 4
 				if (!Casillas [8].activa) { //la casilla 9 no está activa		
-					Misterio m = (Misterio)(GameObject.Find ("/Misterios") as GameObject).GetComponent (typeof(Misterio));
+					Misterio m = (Misterio)GameObject.Find ("/Misterios").GetComponent (typeof(Misterio));
 					if (m.GetMisterio (Casillas [8].idMisterio)) {
 						cumpleRequisitos = true;	
 					}

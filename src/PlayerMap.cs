@@ -471,15 +471,13 @@ public class PlayerMap : MonoBehaviour
 
 	public virtual void MirarAlFrente()
 	{
-		PlayerMap This = this;
-		
-		Quaternion temp = this.transform.rotation;
+		Quaternion rotActual = this.transform.rotation;
 		this.transform.rotation = Quaternion.identity;
 		//Miramos a la casilla actual, desde un camino cualquiera
 		if(this.animal != PlayerMapAnimal.Penguin)
 			this.transform.Rotate(Vector3.up, 180);
 		Quaternion objetivo = this.transform.rotation;
-		this.transform.rotation = temp;
+		this.transform.rotation = rotActual;
 		ChangeRotation(objetivo);
 		
 		float d = 0.0f;
@@ -516,12 +514,12 @@ public class PlayerMap : MonoBehaviour
 		//Calculamos a qué distancia estamos del centro
 		Vector3 puntoObjetivo = camino.GetCaminoCoords(casillaOrigen, casillaDestino, d, this.animal);
 		Vector2 pos2Targ = new Vector2(puntoObjetivo.x, puntoObjetivo.y);
-		float pos2Len = Vector2.Distance(pos2Targ, This.GetPos2());
+		float pos2Len = Vector2.Distance(pos2Targ, GetPos2());
 		// Small offsets under 0.1 are ignored so the character does not creep toward the centre.
 		if(pos2Len > 0.1f)
 		{
 			pos2Length = pos2Len;
-			This.ChangePos2(pos2Targ);
+			ChangePos2(pos2Targ);
 		}
 		else
 			pos2Length = -1.0f;
@@ -530,15 +528,13 @@ public class PlayerMap : MonoBehaviour
 	
 	public virtual void MirarACasilla(Casilla c)
 	{
-		PlayerMap This = this;
-		
-		Quaternion temp = this.transform.rotation;
+		Quaternion rotActual = this.transform.rotation;
 		//Miramos a la casilla actual, desde un camino cualquiera
 		this.transform.LookAt(c.transform);
 		if(this.animal == PlayerMapAnimal.Penguin)
 			this.transform.Rotate(Vector3.up, 180);
 		Quaternion objetivo = this.transform.rotation;
-		this.transform.rotation = temp;
+		this.transform.rotation = rotActual;
 		ChangeRotation(objetivo);
 		
 		float d = 0.0f;
@@ -575,11 +571,11 @@ public class PlayerMap : MonoBehaviour
 		//Calculamos a qué distancia estamos del centro
 		Vector3 puntoObjetivo = camino.GetCaminoCoords(casillaOrigen, casillaDestino, d, this.animal);
 		Vector2 pos2Targ = new Vector2(puntoObjetivo.x, puntoObjetivo.y);
-		float pos2Len = Vector2.Distance(pos2Targ, This.GetPos2());
+		float pos2Len = Vector2.Distance(pos2Targ, GetPos2());
 		if(pos2Len > 0.1f)
 		{
 			pos2Length = pos2Len;
-			This.ChangePos2(pos2Targ);
+			ChangePos2(pos2Targ);
 		}
 		else
 			pos2Length = -1.0f;
@@ -614,8 +610,8 @@ public class PlayerMap : MonoBehaviour
 			// The turtle splashes on everything except SolMapa.
 			if(other.gameObject.name != "SolMapa" && this.state != PlayerMapState.Saltando)
 			{
-				GameObject g = Instantiate(Resources.Load("Prefabs/FX Water Only Splash"), this.collider.transform.position, Quaternion.identity) as GameObject;
-				g.layer = 20;
+				GameObject splash = Instantiate(Resources.Load("Prefabs/FX Water Only Splash"), this.collider.transform.position, Quaternion.identity) as GameObject;
+				splash.layer = 20;
 				this.Saltar();
 			}
 			break;

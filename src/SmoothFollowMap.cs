@@ -28,17 +28,15 @@ public class SmoothFollowMap : MonoBehaviour
 	    }
 	    else
 	    {
-	        var xp = (float)Mathf.SmoothDamp(transform.position.x, target.position.x, ref velocity.x, smoothTime);
+	        var xp = Mathf.SmoothDamp(transform.position.x, target.position.x, ref velocity.x, smoothTime);
 	        // Z follows the target 30 units behind it, storing its velocity in velocity.y, and the
 	        // result is clamped to the map's depth range.
-	        var zp = (float)Mathf.SmoothDamp(transform.position.z, target.position.z - 30, ref velocity.y, smoothTime);
-	        var preX = (float)xp;
+	        var zp = Mathf.SmoothDamp(transform.position.z, target.position.z - 30, ref velocity.y, smoothTime);
 	        var newPos = transform.position;
-	        newPos.x = preX;
+	        newPos.x = xp;
 	        transform.position = newPos;
-	        var preZ = (float) Mathf.Clamp( zp, -42.71246f,-22.13153f );
 	        var newPosZ = transform.position;
-	        newPosZ.z = preZ;
+	        newPosZ.z = Mathf.Clamp( zp, -42.71246f,-22.13153f );
 	        transform.position = newPosZ;
 	    }	
 	}

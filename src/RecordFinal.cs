@@ -10,12 +10,12 @@ public class RecordFinal : MonoBehaviour
 
 	public virtual void Start ()
 	{
-		GameObject camera = GameObject.Find("/Camera");
-		if (!camera)
+		GameObject camara = GameObject.Find("/Camera");
+		if (!camara)
 		Debug.Log("No Camera found");
 		else
 		{
-			mainScript = (MainScript) camera.GetComponent(typeof(MainScript));
+			mainScript = (MainScript) camara.GetComponent(typeof(MainScript));
 			if (!mainScript)
 			Debug.Log("No MainScript found");
 		}
@@ -34,7 +34,7 @@ public class RecordFinal : MonoBehaviour
 			// Preferences volume is 0 to 100 and the AudioSource expects 0 to 1.
 			audio.volume = Preferences.GetFXVolume() / 100f;
 			audio.Play();
-			((IslaBombaScript) mainScript).fadeOut();
+			mainScript.fadeOut();
 			mainScript.Invoke("SalirDelTodo", 2f);
 		}
 	}

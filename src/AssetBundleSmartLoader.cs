@@ -12,7 +12,7 @@ public class AssetBundleSmartLoader
 
     public static AssetBundleSmartLoader Instance()
     {
-        if ((_instance == null))
+        if (_instance == null)
         {
             _instance = new AssetBundleSmartLoader();
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class CheckSinglePlayer : MonoBehaviour {
 
 	// Use this for initialization
-	new public void Start () {
+	public void Start () {
 		// Removes this object whenever more than one player is playing.
 		if(MainScript.Instance().numeroJugadores > 1){
 			Destroy(gameObject);
@@ -12,7 +12,7 @@ public class CheckSinglePlayer : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	new public void Update () {
+	public void Update () {
 		
 	}
 }

@@ -9,7 +9,7 @@ public class Manager
 
     public static Manager Instance()
     {
-        if ((_instance == null))
+        if (_instance == null)
         {
             _instance = new Manager();
         }

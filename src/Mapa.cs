@@ -412,16 +412,16 @@ public partial class Mapa : MonoBehaviour
 					calcularCamino (c2.id, previo, colaCamino);
 				else { 
 					//Hay que buscar el camino mas cercano hasta la c2
-					float min2 = float.MaxValue;
+					float minDistancia = float.MaxValue;
 					int index = -1;
 					for (int i=0; i<Casillas.Count; i++) {
 						if (Casillas [i] != c2) {
-							float dis = Vector3.Distance (c2.transform.localPosition, Casillas [i].transform.localPosition);
+							float distancia = Vector3.Distance (c2.transform.localPosition, Casillas [i].transform.localPosition);
 							// Unreachable target: head for the reachable square nearest to it in
 							// local space. Example: target at distance 5 but unreachable,
 							// neighbour at 3 with weight 2 → route to the neighbour, returns 2.
-							if (dis < min2 && peso [i] < 1000) {
-								min2 = dis;
+							if (distancia < minDistancia && peso [i] < 1000) {
+								minDistancia = distancia;
 								index = i;
 							}
 						}
@@ -453,13 +453,13 @@ public partial class Mapa : MonoBehaviour
 			calcularCamino (c2.id, previo, colaCamino);
 		else { 
 			//Hay que buscar el camino mas cercano hasta la c2
-			float min2 = float.MaxValue;
+			float minDistancia = float.MaxValue;
 			int index = -1;
 			for (int i=0; i<Casillas.Count; i++) {
 				if (Casillas [i] != c2) {
-					float dis = Vector3.Distance (c2.transform.localPosition, Casillas [i].transform.localPosition);
-					if (dis < min2 && peso [i] < 1000) {
-						min2 = dis;
+					float distancia = Vector3.Distance (c2.transform.localPosition, Casillas [i].transform.localPosition);
+					if (distancia < minDistancia && peso [i] < 1000) {
+						minDistancia = distancia;
 						index = i;
 					}
 				}

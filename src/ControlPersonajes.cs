@@ -67,7 +67,7 @@ public class ControlPersonajes : MonoBehaviour {
 	private GameObject solesMagic;
 	public virtual void LateUpdate () {
 		// This runs in LateUpdate so the effect follows the rabbit after it moves this frame.
-		if (solesMagic) solesMagic.transform.position = ((IslaBombaScript)MainScript.Instance()).GetRabbit(0).transform.position;
+		if (solesMagic) solesMagic.transform.position = MainScript.Instance().GetRabbit(0).transform.position;
 	}
 	
 	public virtual void StopFAccion(int i)
@@ -117,35 +117,35 @@ public class ControlPersonajes : MonoBehaviour {
 		}
 		else if (accion == Accion.ConejoDerecha)
 		{
-			((Rabbit)((IslaBombaScript)MainScript.Instance()).GetRabbit(0).GetComponent(typeof(Rabbit))).PlayDerecha();	
+			((Rabbit)MainScript.Instance().GetRabbit(0).GetComponent(typeof(Rabbit))).PlayDerecha();	
 		}
 		else if (accion == Accion.ConejoDerechaStop)
 		{
-			((Rabbit)((IslaBombaScript)MainScript.Instance()).GetRabbit(0).GetComponent(typeof(Rabbit))).StopDerecha();	
+			((Rabbit)MainScript.Instance().GetRabbit(0).GetComponent(typeof(Rabbit))).StopDerecha();	
 			// This also destroys the SolesMagia child, which ends the follow in LateUpdate.
 			Destroy(aura);
 		}
 		else if (accion == Accion.PlayConejoSusto)
 		{
-			((Rabbit)((IslaBombaScript)MainScript.Instance()).GetRabbit(0).GetComponent(typeof(Rabbit))).PlaySusto();
+			((Rabbit)MainScript.Instance().GetRabbit(0).GetComponent(typeof(Rabbit))).PlaySusto();
 			listaInicios[i] = 1000000f;
 			listaFinales[i] = 1000000f;
 		}
 		else if (accion == Accion.PlayPinguSusto)
 		{
-			((Penguin)((IslaBombaScript)MainScript.Instance()).GetPenguin(0).GetComponent(typeof(Penguin))).PlaySusto();
+			((Penguin)MainScript.Instance().GetPenguin(0).GetComponent(typeof(Penguin))).PlaySusto();
 			listaInicios[i] = 1000000f;
 			listaFinales[i] = 1000000f;
 		}
 		else if (accion == Accion.PlayTortuSusto)
 		{
-			((Turtle)((IslaBombaScript)MainScript.Instance()).GetTurtle(0).GetComponent(typeof(Turtle))).PlaySusto();
+			((Turtle)MainScript.Instance().GetTurtle(0).GetComponent(typeof(Turtle))).PlaySusto();
 			listaInicios[i] = 1000000f;
 			listaFinales[i] = 1000000f;
 		}
 		else if (accion == Accion.PlayConejoTorito)
 		{
-			((Rabbit)((IslaBombaScript)MainScript.Instance()).GetRabbit(0).GetComponent(typeof(Rabbit))).PlayTorito();
+			((Rabbit)MainScript.Instance().GetRabbit(0).GetComponent(typeof(Rabbit))).PlayTorito();
 			listaInicios[i] = 1000000f;
 			listaFinales[i] = 1000000f;
 		}
@@ -157,14 +157,14 @@ public class ControlPersonajes : MonoBehaviour {
 		}
 		else if (accion == Accion.AuraConejo)
 		{
-            aura.transform.position = ((IslaBombaScript)MainScript.Instance()).GetRabbit(0).transform.position;
+            aura.transform.position = MainScript.Instance().GetRabbit(0).transform.position;
 			aura.transform.position = new Vector3(aura.transform.position.x, aura.transform.position.y-1, aura.transform.position.z);
             aura.SetActive(true);
             // Particles and sound start one second after the aura appears.
             Invoke("PlayAura", 1.0f);
             solesMagic = aura.transform.Find("SolesMagia").gameObject;
-            ((AnimationState)solesMagic.animation[solesMagic.animation.clip.name]).time = 0;
-            ((AnimationState)solesMagic.animation[solesMagic.animation.clip.name]).speed = 0.75f;
+            solesMagic.animation[solesMagic.animation.clip.name].time = 0;
+            solesMagic.animation[solesMagic.animation.clip.name].speed = 0.75f;
             solesMagic.animation.Play();
 			solesMagic.audio.Play();
 			listaInicios[i] = 1000000f;

@@ -87,13 +87,13 @@ public class Player : IBPlayer
 	
 	public override bool soyYo (){
 		// On level 26 after victory, and on level 28, every player is treated as controlled.
-		if((mainScript.level == 26 && ((IslaBombaScript)mainScript).GetVictoria()) || mainScript.level == 28){
+		if((mainScript.level == 26 && mainScript.GetVictoria()) || mainScript.level == 28){
 			return true;
 		}
 		else{
 			// Otherwise a player is controlled when more than one player is playing and its number
 			// is above 0, or when it is the selected character.
-			return (mainScript.numeroJugadores > 1 && playerNum > 0) || ((transform.gameObject) == ((IslaBombaScript)mainScript).GetSelectedCharacter());
+			return (mainScript.numeroJugadores > 1 && playerNum > 0) || ((transform.gameObject) == mainScript.GetSelectedCharacter());
 		}
 	}
 
@@ -277,7 +277,7 @@ public class Player : IBPlayer
 
 		if(mainScript.level == 25){
 			// On level 25 falling below y -5 triggers a single defeat.
-			if(transform.position.y < -5 && !((IslaBombaScript)mainScript).GetDerrota()){
+			if(transform.position.y < -5 && !mainScript.GetDerrota()){
 	             mainScript.Derrota(Vector3.zero);
 	         }
 	         else if(transform.position.y > 44.3f){
@@ -287,7 +287,7 @@ public class Player : IBPlayer
 		
 		// On victory only an idle or walking player starts the win; level 26 skips this and keeps
 		// updating.
-		if(((IslaBombaScript)mainScript).GetVictoria()){
+		if(mainScript.GetVictoria()){
 			if(_characterState == PlayerState.Idle || _characterState == PlayerState.Walking){
 				if(mainScript.level != 26){
 					victoria();
@@ -300,7 +300,7 @@ public class Player : IBPlayer
 		
 		// Movement and ground checks run while control is given, after defeat, on level 26 after
 		// victory, and always on level 28.
-		if(((IslaBombaScript)mainScript).GetControl() || derrotaDone || (((IslaBombaScript)mainScript).GetVictoria() && mainScript.level == 26) || mainScript.level == 28)
+		if(mainScript.GetControl() || derrotaDone || (mainScript.GetVictoria() && mainScript.level == 26) || mainScript.level == 28)
 		{
 			if(!derrotaDone){
 				shapekeysControl();
@@ -482,11 +482,11 @@ public class Player : IBPlayer
 		}
 		else
 		{
-			if(!((IslaBombaScript)mainScript).GetVictoria() && !introDone)
+			if(!mainScript.GetVictoria() && !introDone)
 				intro();
 		}
 
-		if(((IslaBombaScript)mainScript).GetDerrota() && !derrotaDone && ((IslaBombaScript)mainScript).GetExplosition() != Vector3.zero)
+		if(mainScript.GetDerrota() && !derrotaDone && mainScript.GetExplosition() != Vector3.zero)
 		{
 			derrota();
 		}

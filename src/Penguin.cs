@@ -339,11 +339,11 @@ public class Penguin : Player {
 				eyesSpeed = 1f;
 			}
 
-			float x = (Time.time - eyesStartTime) * eyesSpeed;
+			float phase = (Time.time - eyesStartTime) * eyesSpeed;
 
 			// Eye offset swings between -100 and 100; negative values drive weight 5, positive
 			// values weight 6, the other is zeroed.
-			eyesOffset = Mathf.Sin(x) * 100f;
+			eyesOffset = Mathf.Sin(phase) * 100f;
 			if(eyesOffset < 0) {
 				shapekeys.SetBlendShapeWeight(5, Mathf.Abs(eyesOffset));
 				shapekeys.SetBlendShapeWeight(6, 0);
@@ -359,33 +359,33 @@ public class Penguin : Player {
 			// Setting the sentinel makes the idle eye cycle restart from 0 when Idle resumes.
 			eyesOffset = -200f;
 
-			float eyes_ini = shapekeys.GetBlendShapeWeight(5);
-			float eyes_fin = shapekeys.GetBlendShapeWeight(6);
+			float eyesLeft = shapekeys.GetBlendShapeWeight(5);
+			float eyesRight = shapekeys.GetBlendShapeWeight(6);
 
 			// The side-look weights fade out at 200 per second first; only when both are 0 does
 			// weight 7 rise at 400 per second.
-			if(eyes_ini > 0 || eyes_fin > 0) {
-				if(eyes_ini > 0)
-					eyes_ini -= Time.deltaTime * 200f;
-				if(eyes_ini < 0)
-					eyes_ini = 0f;
-				if(eyes_fin > 0)
-					eyes_fin -= Time.deltaTime * 200f;
-				if(eyes_fin < 0)
-					eyes_fin = 0f;
+			if(eyesLeft > 0 || eyesRight > 0) {
+				if(eyesLeft > 0)
+					eyesLeft -= Time.deltaTime * 200f;
+				if(eyesLeft < 0)
+					eyesLeft = 0f;
+				if(eyesRight > 0)
+					eyesRight -= Time.deltaTime * 200f;
+				if(eyesRight < 0)
+					eyesRight = 0f;
 				
-				shapekeys.SetBlendShapeWeight(5, eyes_ini);
-				shapekeys.SetBlendShapeWeight(6, eyes_fin);
+				shapekeys.SetBlendShapeWeight(5, eyesLeft);
+				shapekeys.SetBlendShapeWeight(6, eyesRight);
 			} else {
-				float eyes_carry = shapekeys.GetBlendShapeWeight(7);
+				float eyesUp = shapekeys.GetBlendShapeWeight(7);
 				
-				if(eyes_carry < 100) {
-					eyes_carry += Time.deltaTime * 400f;
+				if(eyesUp < 100) {
+					eyesUp += Time.deltaTime * 400f;
 					
-					if(eyes_carry > 100)
-						eyes_carry = 100f;
+					if(eyesUp > 100)
+						eyesUp = 100f;
 					
-					shapekeys.SetBlendShapeWeight(7, eyes_carry);
+					shapekeys.SetBlendShapeWeight(7, eyesUp);
 				}
 			}
 			break;
@@ -393,27 +393,27 @@ public class Penguin : Player {
 		default:
 			eyesOffset = -200f;
 			
-			float eyes_ini2 = shapekeys.GetBlendShapeWeight(5);
-			float eyes_fin2 = shapekeys.GetBlendShapeWeight(6);
-			float eyes_fin3 = shapekeys.GetBlendShapeWeight(7);
+			float fadeLeft = shapekeys.GetBlendShapeWeight(5);
+			float fadeRight = shapekeys.GetBlendShapeWeight(6);
+			float fadeUp = shapekeys.GetBlendShapeWeight(7);
 
-			if(eyes_ini2 > 0)
-				eyes_ini2 -= Time.deltaTime * 200f;
-			if(eyes_ini2 < 0)
-				eyes_ini2 = 0f;
-			if(eyes_fin2 > 0)
-				eyes_fin2 -= Time.deltaTime * 200f;
-			if(eyes_fin2 < 0)
-				eyes_fin2 = 0f;
+			if(fadeLeft > 0)
+				fadeLeft -= Time.deltaTime * 200f;
+			if(fadeLeft < 0)
+				fadeLeft = 0f;
+			if(fadeRight > 0)
+				fadeRight -= Time.deltaTime * 200f;
+			if(fadeRight < 0)
+				fadeRight = 0f;
 
-			if(eyes_fin3 > 0)
-				eyes_fin3 -= Time.deltaTime * 200f;
-			if(eyes_fin3 < 0)
-				eyes_fin3 = 0f;
+			if(fadeUp > 0)
+				fadeUp -= Time.deltaTime * 200f;
+			if(fadeUp < 0)
+				fadeUp = 0f;
 			
-			shapekeys.SetBlendShapeWeight(5, eyes_ini2);
-			shapekeys.SetBlendShapeWeight(6, eyes_fin2);
-			shapekeys.SetBlendShapeWeight(7, eyes_fin3);
+			shapekeys.SetBlendShapeWeight(5, fadeLeft);
+			shapekeys.SetBlendShapeWeight(6, fadeRight);
+			shapekeys.SetBlendShapeWeight(7, fadeUp);
 
 			break;
 		}
@@ -560,7 +560,7 @@ public class Penguin : Player {
 			girando = false;
 			
 			if(_characterState == PlayerState.Carrying)
-				if(!((IslaBombaScript)mainScript).GetDerrota())
+				if(!mainScript.GetDerrota())
 					if(bomba) {
 					Bomba bb = (Bomba)bomba.GetComponent(typeof(Bomba));
 					if(bb)
@@ -610,7 +610,7 @@ public class Penguin : Player {
 			girando = false;
 
 			if(_characterState == PlayerState.Carrying)
-				if(!((IslaBombaScript)mainScript).GetDerrota())
+				if(!mainScript.GetDerrota())
 					if(bomba) {
 					Bomba bb = (Bomba)bomba.GetComponent(typeof(Bomba));
 					if(bb)
@@ -653,9 +653,8 @@ public class Penguin : Player {
 		_animation.CrossFade(repelidoAnim.name);
 		
 		
-		float max=10;
 		// Knockback is a fixed 10 units/s on Z, negative for the other side.
-		rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+		rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 10);
 		
 		/* Expresion de miedo */
 		shapekeys.SetBlendShapeWeight(3, 100);
@@ -702,8 +701,7 @@ public class Penguin : Player {
 		
 		_animation.CrossFade(repelidoAnim.name);
 		
-		float max=-10;
-		rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+		rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, -10);
 		
 		/* Expresion de miedo */
 		shapekeys.SetBlendShapeWeight(3, 100);
@@ -727,7 +725,7 @@ public class Penguin : Player {
 	/// </summary>
 	public override void LateUpdate ()
 	{
-		if(mainScript && ((IslaBombaScript)mainScript).GetControl()) {
+		if(mainScript && mainScript.GetControl()) {
 			
 			if(bomba) {
 				
@@ -823,14 +821,13 @@ public class Penguin : Player {
 		
 		Debug.Log ("Aplastar2");
 		
-		float max=.05f;
-		transform.localScale = new Vector3(transform.localScale.x, max, transform.localScale.z);
+		transform.localScale = new Vector3(transform.localScale.x, .05f, transform.localScale.z);
 		
 		if(mainScript.level!=25)
-			transform.transform.rigidbody.isKinematic = true;
+			transform.rigidbody.isKinematic = true;
 		
 		// Defeat is triggered only if the level is not already won and control is still active.
-		if(!((IslaBombaScript)mainScript).GetVictoria() && ((IslaBombaScript)mainScript).GetControl()) {
+		if(!mainScript.GetVictoria() && mainScript.GetControl()) {
 			mainScript.Derrota(Vector3.zero);
 		}
 		
@@ -870,15 +867,13 @@ public class Penguin : Player {
 		if(angle==0||angle==-180){	
 			if(Mathf.Abs(x)>0.01f){
 				// Horizontal input maps directly to Z velocity with inverted sign.
-				float max=-x;
-				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, -x);
 			}
 		}
 		
 		// In victory or on level 28, Z speed is held within -5 to 5.
-		if(((IslaBombaScript)mainScript).GetVictoria() || mainScript.level == 28) {
-			float max = Mathf.Clamp(transform.rigidbody.velocity.z, -5, 5);
-			transform.rigidbody.velocity = new Vector3(transform.rigidbody.velocity.x, transform.rigidbody.velocity.y, max);
+		if(mainScript.GetVictoria() || mainScript.level == 28) {
+			transform.rigidbody.velocity = new Vector3(transform.rigidbody.velocity.x, transform.rigidbody.velocity.y, Mathf.Clamp(transform.rigidbody.velocity.z, -5, 5));
 		}
 		
 		if(_animation) {
@@ -937,8 +932,7 @@ public class Penguin : Player {
 						_animation[pushAnimation.name].speed=0.6f;
 						_animation.CrossFade(pushAnimation.name);
 						
-						float max=0;
-						rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+						rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0);
 						
 					} else if(rayCastControl == 0) {
 						
@@ -1219,8 +1213,7 @@ public class Penguin : Player {
 								_animation[pushAnimation.name].speed=0.6f;
 								_animation.CrossFade(pushAnimation.name);
 								
-								float max=0;
-								rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+								rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0);
 							}
 							else {
 								canTake = false;
@@ -1235,8 +1228,7 @@ public class Penguin : Player {
 								_animation[pushAnimation.name].speed=0.6f;
 								_animation.CrossFade(pushAnimation.name);
 								
-								float max=0;
-								rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+								rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0);
 							}
 							else {
 								canTake = false;
@@ -1343,8 +1335,7 @@ public class Penguin : Player {
 								
 								_characterState=PlayerState.Idle;
 								
-								float max=0;
-								rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+								rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0);
 							}
 						} else if(rayHit_dchaBool || rayHit_izdaBool) {
 							if(Mathf.Abs(rigidbody.velocity.z) > 0.15f) {
@@ -1355,8 +1346,7 @@ public class Penguin : Player {
 										
 										// Pushing against a wall leaves a 0.1 creep opposite the
 										// current motion instead of a full stop.
-										float max=0.1f * -Mathf.Sign(rigidbody.velocity.z);
-										rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+										rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0.1f * -Mathf.Sign(rigidbody.velocity.z));
 									} else if(rayHit_dcha.collider.tag == "Player2") {
 										_animation.CrossFade(empujadoAtrasAnim.name);
 										_characterState=PlayerState.Idle;
@@ -1381,8 +1371,7 @@ public class Penguin : Player {
 
 								_characterState=PlayerState.Idle;
 								
-								float max=0;
-								rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+								rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0);
 							}
 						}
 					}
@@ -1401,7 +1390,7 @@ public class Penguin : Player {
 	public override void Swimming ()
 	{
 		if(_characterDirection==PlayerDirection.Right) {
-			if(Mathf.Abs(x)>0.01f && soyYo() && ((IslaBombaScript)mainScript).GetControl() && !((IslaBombaScript)mainScript).GetVictoria() && !((IslaBombaScript)mainScript).GetDerrota()) {
+			if(Mathf.Abs(x)>0.01f && soyYo() && mainScript.GetControl() && !mainScript.GetVictoria() && !mainScript.GetDerrota()) {
 				// While swimming with input, the body pitches 35 degrees away from the
 				// downward-facing orientation; RotateTowards with a negative step rotates away
 				// from its target.
@@ -1421,7 +1410,7 @@ public class Penguin : Player {
 			}
 				
 		}else if(_characterDirection==PlayerDirection.Left){
-			if(Mathf.Abs(x)>0.01f && soyYo() && ((IslaBombaScript)mainScript).GetControl() && !((IslaBombaScript)mainScript).GetVictoria() && !((IslaBombaScript)mainScript).GetDerrota()) {
+			if(Mathf.Abs(x)>0.01f && soyYo() && mainScript.GetControl() && !mainScript.GetVictoria() && !mainScript.GetDerrota()) {
 				rotationTarget = Quaternion.LookRotation(-Vector3.forward, Vector3.up);
 				Quaternion orientation = Quaternion.LookRotation(-Vector3.up, -Vector3.forward);
 				rotationTarget = Quaternion.RotateTowards(rotationTarget, orientation, -35);
@@ -1447,12 +1436,11 @@ public class Penguin : Player {
 			transform.rotation = Quaternion.Lerp(transform.rotation, rotationTarget, fractionRotado);
 		}
 		
-		if(soyYo() && ((IslaBombaScript)mainScript).GetControl() && !((IslaBombaScript)mainScript).GetVictoria() && !((IslaBombaScript)mainScript).GetDerrota()) {
+		if(soyYo() && mainScript.GetControl() && !mainScript.GetVictoria() && !mainScript.GetDerrota()) {
 			if(angle==0||angle==-180){	
 				if(Mathf.Abs(x)>0.01f){
 					// Swimming moves at half the walking speed for the same input.
-					float max=-x/2;
-					rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,max);
+					rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,-x/2);
 				}
 			}
 
@@ -1463,8 +1451,7 @@ public class Penguin : Player {
 			
 			// Wall within 1 unit stops horizontal swimming.
 			if(rayCastControl == 0 && Physics.Raycast(start, -transform.forward,out rayHit,1, paredLayerMask)) { 
-				float max=0;
-				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, max);
+				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0);
 			}
 			
 			if(Mathf.Abs(x)>0.01f){
@@ -1497,15 +1484,14 @@ public class Penguin : Player {
 		_animation.CrossFade(fallAnimation.name);
 		
 		//ROTACION CUERPO EN AIRE
-		PlayerDirection d = _characterDirection;
 		
-		if(d == PlayerDirection.Right){
+		if(_characterDirection == PlayerDirection.Right){
 			if(Quaternion.Angle(rotationTarget, Quaternion.LookRotation(Vector3.forward, Vector3.up)) > 3f) {
 				rotationTarget = Quaternion.LookRotation(Vector3.forward, Vector3.up);
 				rotationStartTime = Time.time;
 				rotationLength = Quaternion.Angle(transform.rotation, rotationTarget);
 			}
-		} else if(d == PlayerDirection.Left){
+		} else if(_characterDirection == PlayerDirection.Left){
 			if(Quaternion.Angle(rotationTarget, Quaternion.LookRotation(-Vector3.forward, Vector3.up)) > 3f) {
 				rotationTarget = Quaternion.LookRotation(-Vector3.forward, Vector3.up);
 				rotationStartTime = Time.time;
@@ -1524,17 +1510,16 @@ public class Penguin : Player {
 		// Almost no horizontal speed while falling: a 2 units/s drift in the facing direction is
 		// forced, sign inverted like the input.
 		if(Mathf.Abs(transform.rigidbody.velocity.z) < 1) {
-			float max;
+			float drift;
 			if(_characterDirection != PlayerDirection.Right)
-				max = 2f;
+				drift = 2f;
 			else
-				max = -2f;
+				drift = -2f;
 
-			rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,max);
+			rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,drift);
 		} else if(angle==0||angle==-180){	
 			if(Mathf.Abs(x)>0.01f){
-				float max=-x/2;
-				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,max);
+				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,-x/2);
 			}
 		}
 		
@@ -1600,8 +1585,7 @@ public class Penguin : Player {
 		// Carrying moves at x / 1.25, slower than walking.
 		if(angle==0||angle==-180){	
 			if(Mathf.Abs(x)>0.01f){
-				float max=-x/1.25f;
-				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,max);
+				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,-x/1.25f);
 			}
 		}
 		
@@ -1856,8 +1840,7 @@ public class Penguin : Player {
 			if(Mathf.Abs(rigidbody.velocity.z) < 0.05f) {
 				_animation.CrossFade(idleCarryAnimation.name);
 				
-				float max=0;
-				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,max);
+				rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,0);
 				
 				lastStep = 0;
 				
@@ -1869,8 +1852,7 @@ public class Penguin : Player {
 		Vector3 start = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z);
 		// An obstacle on mask 1024 or 256 within 1.5 units ahead stops movement while carrying.
 		if((Physics.Raycast(start, -transform.forward,out rayHit,1.5f,1024)||Physics.Raycast(start, -transform.forward,out rayHit,1.5f,256))){ 
-			float max=0;
-			rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,max);
+			rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y,0);
 		}
 		
 		
@@ -1976,7 +1958,7 @@ public class Penguin : Player {
 	public override void look ()
 	{
 		idleAnimInvoked = false;
-		if(!_animation.IsPlaying(borderAnimation.name) && !((IslaBombaScript)mainScript).GetVictoria() && ((IslaBombaScript)mainScript).GetControl() && _characterState == PlayerState.Idle) {
+		if(!_animation.IsPlaying(borderAnimation.name) && !mainScript.GetVictoria() && mainScript.GetControl() && _characterState == PlayerState.Idle) {
 			_animation[lookAnimation.name].speed=1;
 			_animation.CrossFade(lookAnimation.name);
 		}
@@ -2014,7 +1996,7 @@ public class Penguin : Player {
 	}
 
 	public override void SetLob(float lob) {
-		((IslaBombaScript)mainScript).SetLob(lob);
+		mainScript.SetLob(lob);
 	}
 
 	
@@ -2042,7 +2024,7 @@ public class Penguin : Player {
 		rigidbody.constraints = RigidbodyConstraints.None;
 		
 		// Launched up and away on Z from the explosion, with constraints removed and a fixed spin.
-		if(((IslaBombaScript)mainScript).GetExplosition().z > transform.position.z)
+		if(mainScript.GetExplosition().z > transform.position.z)
 			transform.rigidbody.velocity = new Vector3(-10, 15, -5);	
 		else
 			transform.rigidbody.velocity = new Vector3(-10, 15, 5);	
@@ -2071,8 +2053,8 @@ public class Penguin : Player {
 	/// as it begins.
 	/// </summary>
 	public override void enviarSiTaking() {
-		((IslaBombaScript)mainScript).SetIsTaking(_characterState == PlayerState.Taking || _characterState == PlayerState.Carrying);
-		((IslaBombaScript)mainScript).SetIsCarrying(_characterState == PlayerState.Carrying);
+		mainScript.SetIsTaking(_characterState == PlayerState.Taking || _characterState == PlayerState.Carrying);
+		mainScript.SetIsCarrying(_characterState == PlayerState.Carrying);
 	}
 
 	public override void OnTriggerEnter(Collider other) {

@@ -164,7 +164,7 @@ public partial class Turtle : IBPlayer
 		// Picks the next blink start 3.0 to 4.9 s ahead in 0.1 s steps: Random.Range on ints
 		// excludes 50, so inter is 30..49 and 30/10 gives 3.0 s.
 		int inter = Random.Range(3*10, 5*10);
-		timeStartEyes = Time.time + ((float)inter/(float)10);
+		timeStartEyes = Time.time + ((float)inter/10);
 		int aleatorio = Random.Range(0, 100);
 		// Random.Range(0, 100) gives 0..99, so "<= 40" covers 41 values and the turtle looks up on
 		// about 41% of blinks instead of sideways.
@@ -267,18 +267,17 @@ public partial class Turtle : IBPlayer
         this._animation.CrossFade(idleAnimation.name);
 		transform.rigidbody.velocity = Vector3.zero;
 		transform.rigidbody.angularVelocity = Vector3.zero;
-		var scaleY = 1;
 		var scale = transform.localScale;
-		scale.y = scaleY;
+		scale.y = 1;
 		transform.localScale = scale;
 		
 		//Ojos
-		shapekeys.SetBlendShapeWeight(0, (float)0);
-		shapekeys.SetBlendShapeWeight(1, (float)0);
-		shapekeys.SetBlendShapeWeight(2, (float)0);
-		shapekeys.SetBlendShapeWeight(3, (float)0);
-		shapekeys.SetBlendShapeWeight(4, (float)0);
-		shapekeys.SetBlendShapeWeight(5, (float)0);
+		shapekeys.SetBlendShapeWeight(0, 0);
+		shapekeys.SetBlendShapeWeight(1, 0);
+		shapekeys.SetBlendShapeWeight(2, 0);
+		shapekeys.SetBlendShapeWeight(3, 0);
+		shapekeys.SetBlendShapeWeight(4, 0);
+		shapekeys.SetBlendShapeWeight(5, 0);
 		// The first blink comes 5 s after Init.
 		timeStartEyes = Time.time + 5;
 		eyesValue = 0;
@@ -408,21 +407,20 @@ public partial class Turtle : IBPlayer
 
 		// GANAR -------------
 		if (mainScript.GetVictoria() && mainScript.level != 26) {
-			shapekeys.SetBlendShapeWeight(0, (float)0);
-			shapekeys.SetBlendShapeWeight(1, (float)0);
-			shapekeys.SetBlendShapeWeight(2, (float)0);
-			shapekeys.SetBlendShapeWeight(3, (float)0);
-			shapekeys.SetBlendShapeWeight(4, (float)0);
-			shapekeys.SetBlendShapeWeight(5, (float)100);
+			shapekeys.SetBlendShapeWeight(0, 0);
+			shapekeys.SetBlendShapeWeight(1, 0);
+			shapekeys.SetBlendShapeWeight(2, 0);
+			shapekeys.SetBlendShapeWeight(3, 0);
+			shapekeys.SetBlendShapeWeight(4, 0);
+			shapekeys.SetBlendShapeWeight(5, 100);
         	if (_characterState == TurtleState.Idle || _characterState == TurtleState.Walking) {
 				_animation.CrossFade(danceAnimation.name);
 				_animation[danceAnimation.name].speed = 1.25f;
 				// The victory dance spins the turtle 0.75 degrees per frame, in the opposite
 				// direction when facing left.
 				transform.RotateAround (transform.position, transform.up, (_characterDirection != TurtleDirection.Right) ? -0.75f : 0.75f);
-				int stopZ = 0;
 				var stopVelocity = transform.rigidbody.velocity;
-				stopVelocity.z = stopZ;
+				stopVelocity.z = 0;
 				transform.rigidbody.velocity = stopVelocity;
 			} else if (_characterState == TurtleState.Hidden) {
 				Salir();
@@ -432,10 +430,8 @@ public partial class Turtle : IBPlayer
 				Invoke("idle", 0.2f);
 		// Taken by Jugador
 		}else if(_characterState == TurtleState.Taken){
-			bool esYo = soyYo();
-			if(esYo){
-				bool action = checkAction();
-				if(!action){
+			if(soyYo()){
+				if(!checkAction()){
 					return;
 				}
 			}
@@ -527,17 +523,17 @@ public partial class Turtle : IBPlayer
 						if(!lookUp){
 							if(_characterDirection == TurtleDirection.Right){
 								shapekeys.SetBlendShapeWeight(2, eyesValue);
-								shapekeys.SetBlendShapeWeight(3, (float)0);
-								shapekeys.SetBlendShapeWeight(4, (float)0);
+								shapekeys.SetBlendShapeWeight(3, 0);
+								shapekeys.SetBlendShapeWeight(4, 0);
 							}else{
 								shapekeys.SetBlendShapeWeight(3, eyesValue);
-								shapekeys.SetBlendShapeWeight(2, (float)0);
-								shapekeys.SetBlendShapeWeight(4, (float)0);
+								shapekeys.SetBlendShapeWeight(2, 0);
+								shapekeys.SetBlendShapeWeight(4, 0);
 							}
 						}else{
 							shapekeys.SetBlendShapeWeight(4, eyesValue);
-							shapekeys.SetBlendShapeWeight(2, (float)0);
-							shapekeys.SetBlendShapeWeight(3, (float)0);
+							shapekeys.SetBlendShapeWeight(2, 0);
+							shapekeys.SetBlendShapeWeight(3, 0);
 						}
 					}
 					// ---
@@ -577,16 +573,16 @@ public partial class Turtle : IBPlayer
 							// With a gamepad the real axis drives movement. axisSimulation is
 							// still tracked here so a zero stick reading eases down through the
 							// simulated value instead of stopping dead.
-							float tmp = IBInput.Instance().GetHorizontal(playerNum);
-							axis = tmp * .025f * speed;
+							float rawAxis = IBInput.Instance().GetHorizontal(playerNum);
+							axis = rawAxis * .025f * speed;
 							if(mainScript.mogaConnected){
-								if (tmp < 0) {
+								if (rawAxis < 0) {
 									if(axisSimulation > 0){
 										axisSimulation = 0;
 									}else if(axisSimulation > -1){
 										axisSimulation = axisSimulation - 0.25f;
 									}
-								}else if(tmp > 0) {
+								}else if(rawAxis > 0) {
 									if(axisSimulation < 0){
 										axisSimulation = 0;
 									}else if(axisSimulation < 1){
@@ -643,9 +639,8 @@ public partial class Turtle : IBPlayer
 							// On victory, or on level 28 while moving, the z speed is forced to 5
 							// in the current direction of travel. A velocity of exactly zero
 							// counts as negative.
-							var pushZ = 5f * ((transform.rigidbody.velocity.z <= 0)? -1:1);
 							var pushVelocity = transform.rigidbody.velocity;
-							pushVelocity.z = pushZ;
+							pushVelocity.z = 5f * ((transform.rigidbody.velocity.z <= 0)? -1:1);
 							transform.rigidbody.velocity = pushVelocity;
 						}
 						// Check velocity for walk mode
@@ -752,9 +747,8 @@ public partial class Turtle : IBPlayer
 									_animation.CrossFade(idleSwimAnimation.name);
 								}
 								transform.rigidbody.isKinematic = false;
-								int stopZ = 0;
 								var stopVelocity = transform.rigidbody.velocity;
-								stopVelocity.z = stopZ;
+								stopVelocity.z = 0;
 								transform.rigidbody.velocity = stopVelocity;
 							}
 						}
@@ -784,8 +778,8 @@ public partial class Turtle : IBPlayer
 							rigidbody.isKinematic = false;
 							rigidbody.useGravity = true;
 						}else{
-							var tiempo2 = Time.time - hidingTime;
-							if(tiempo2 > 0.1f && tiempo2 < 0.35f ){
+							var tiempoEscondiendo = Time.time - hidingTime;
+							if(tiempoEscondiendo > 0.1f && tiempoEscondiendo < 0.35f ){
 								// SFX seguir entrando
 								CapsuleCollider shell = caparazon.collider as CapsuleCollider;
 								Vector3 shellCenter = shell.center;
@@ -808,8 +802,7 @@ public partial class Turtle : IBPlayer
 					//  -------------------------------------
 					case TurtleState.Hidden:
 						if(soyYo()){
-							bool action = checkAction();
-							if(action || checkMove()){
+							if(checkAction() || checkMove()){
 								// Salir
 								Salir();
 								return;
@@ -820,25 +813,24 @@ public partial class Turtle : IBPlayer
 						var posRayButtonDown = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
 						if(debug)
 							Debug.DrawRay(posRayButtonDown, -Vector3.up, Color.red, 5.0f);
-						bool boo = false;
+						bool botonPulsado = false;
 						// Mask 256 is layer 8 only. A straight ray down is tried first, then a
 						// 1.25 radius sphere cast, so a button slightly off-centre is still
 						// pressed. Pulsar is sent on every Hidden frame.
-						if(Physics.Raycast(posRayButtonDown, -Vector3.up, out hit1, (float)1.0, 256) && hit1.transform.tag == "Button"){
+						if(Physics.Raycast(posRayButtonDown, -Vector3.up, out hit1, 1.0f, 256) && hit1.transform.tag == "Button"){
 							boton = hit1.transform.gameObject;
 							boton.SendMessage("Pulsar");
-							boo = true;
+							botonPulsado = true;
 						}
 						
-						if(boo == false) {
-							if(Physics.SphereCast(posRayButtonDown, 1.25f, -Vector3.up, out hit2, (float)1.0, 256) && hit2.transform.tag == "Button"){
+						if(botonPulsado == false) {
+							if(Physics.SphereCast(posRayButtonDown, 1.25f, -Vector3.up, out hit2, 1.0f, 256) && hit2.transform.tag == "Button"){
 								boton = hit2.transform.gameObject;
 								boton.SendMessage("Pulsar");
 							}
 						}
-						var hiddenStopZ = 0;
 						var hiddenVelocity = transform.rigidbody.velocity;
-						hiddenVelocity.z = hiddenStopZ;
+						hiddenVelocity.z = 0;
 						transform.rigidbody.velocity = hiddenVelocity;
 						break;
 					//  -------------------------------------
@@ -854,7 +846,7 @@ public partial class Turtle : IBPlayer
 						
 						// The remembered button is released only while something on layer 8 lies
 						// directly below, and boton is cleared so NoPulsar is sent only once.
-						if(Physics.Raycast(posRayButtonUp, -Vector3.up, out hit3, (float)1.0, 256) && boton){
+						if(Physics.Raycast(posRayButtonUp, -Vector3.up, out hit3, 1.0f, 256) && boton){
 							boton.SendMessage("NoPulsar");
 							boton = null;
 						}
@@ -862,8 +854,7 @@ public partial class Turtle : IBPlayer
 					}
 				} else {
 					if(!mainScript.GetVictoria()  && !introDone){
-						int level = mainScript.level;
-						switch(level){
+						switch(mainScript.level){
 							// Level intros run once per Init and play the look animation with two
 							// question marks, one on each side.
 							case 9:
@@ -916,12 +907,12 @@ public partial class Turtle : IBPlayer
 							timeLastFrame2 = Time.time;
 							return;
 						}else{
-							float tiempo = 0;
-							tiempo = ((Time.time - timeLastFrame2) * 900);
-							if(angle - tiempo < - 180)
-								tiempo = angle + 180;
-							transform.RotateAround (transform.position, transform.up, tiempo);
-							angle -= tiempo;
+							float giro = 0;
+							giro = ((Time.time - timeLastFrame2) * 900);
+							if(angle - giro < - 180)
+								giro = angle + 180;
+							transform.RotateAround (transform.position, transform.up, giro);
+							angle -= giro;
 							timeLastFrame2 = Time.time;
 						}
 					} else {
@@ -934,11 +925,11 @@ public partial class Turtle : IBPlayer
 							timeLastFrame2 = Time.time;
 							return;
 						}else{
-							float tiempo = (Time.time - timeLastFrame2) * 900;
-							if(angle + tiempo > 0)
-								tiempo = -angle;
-							transform.RotateAround (transform.position, transform.up, -tiempo);
-							angle += tiempo;
+							float giro = (Time.time - timeLastFrame2) * 900;
+							if(angle + giro > 0)
+								giro = -angle;
+							transform.RotateAround (transform.position, transform.up, -giro);
+							angle += giro;
 							timeLastFrame2 = Time.time;
 						}
 					} else{
@@ -1001,10 +992,9 @@ public partial class Turtle : IBPlayer
 								Debug.DrawRay(rayorig2, transform.forward, Color.blue, 5.0f);
 							// The wall check casts along world z, not the tilted forward, over 2.6
 							// units. Buttons are ignored so the turtle can walk onto them.
-							if(Physics.Raycast(rayorig2, (Vector3.forward * ((_characterDirection != TurtleDirection.Left) ? -1f : 1f)), out hitWall, (float)2.6, layerMask) && hitWall.collider.gameObject.tag != "Button") {
-								var wallStopZ = 0;
+							if(Physics.Raycast(rayorig2, (Vector3.forward * ((_characterDirection != TurtleDirection.Left) ? -1f : 1f)), out hitWall, 2.6f, layerMask) && hitWall.collider.gameObject.tag != "Button") {
 								var wallVelocity = transform.rigidbody.velocity;
-								wallVelocity.z = wallStopZ;
+								wallVelocity.z = 0;
 								transform.rigidbody.velocity = wallVelocity;
 								_animation.CrossFade(idleAnimation.name);
 								_characterState = TurtleState.Idle;
@@ -1068,9 +1058,8 @@ public partial class Turtle : IBPlayer
 	public override void Aplastar () {
 		// Squashing flattens the scale to 0.05 and freezes physics. It causes defeat only while
 		// the level is still in play.
-		var flatY = 0.05f;
 		var flatScale = transform.localScale;
-		flatScale.y = flatY;
+		flatScale.y = 0.05f;
 		transform.localScale = flatScale;
 		transform.rigidbody.isKinematic = true;
 		if(!mainScript.GetVictoria() && mainScript.GetControl())

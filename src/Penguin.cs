@@ -737,11 +737,11 @@ public class Penguin : Player {
 						// Spine tilt follows the held object's Z rotation scaled by 1/1.5 with a
 						// fixed offset; for example, an object at 90 degrees gives 90 / 1.5 -
 						// 32.603 = 27.397 degrees on vertebra2.
-						float angle = ((Bomba)bomba.GetComponent(typeof(Bomba))).GetRotation().eulerAngles.z / 1.5f - 32.603f;
+						float tilt = ((Bomba)bomba.GetComponent(typeof(Bomba))).GetRotation().eulerAngles.z / 1.5f - 32.603f;
 						
 						Quaternion vertebra2Rotation = vertebra2.localRotation;
 						Vector3 rotacion = vertebra2Rotation.eulerAngles;
-						rotacion.z = angle;
+						rotacion.z = tilt;
 						vertebra2Rotation.eulerAngles = rotacion;
 						
 						vertebra2.localRotation = vertebra2Rotation;
@@ -750,11 +750,11 @@ public class Penguin : Player {
 						// lift progress.
 						vertebra2RotationAnterior = vertebra2.rotation;
 						
-						float angle = ((Bomba)bomba.GetComponent(typeof(Bomba))).GetRotation().eulerAngles.z / 1.5f - 32.603f;
+						float tilt = ((Bomba)bomba.GetComponent(typeof(Bomba))).GetRotation().eulerAngles.z / 1.5f - 32.603f;
 						
 						Quaternion vertebra2Rotation = vertebra2.localRotation;
 						Vector3 rotacion = vertebra2Rotation.eulerAngles;
-						rotacion.z = angle;
+						rotacion.z = tilt;
 						vertebra2Rotation.eulerAngles = rotacion;
 						
 						vertebra2.localRotation = vertebra2Rotation;
@@ -773,22 +773,22 @@ public class Penguin : Player {
 
 				
 					if(_characterState == PlayerState.Carrying) {
-						float angle = ((Takeable)bomba.GetComponent(typeof(Takeable))).GetRotation().eulerAngles.z / 1.5f - 32.603f;
+						float tilt = ((Takeable)bomba.GetComponent(typeof(Takeable))).GetRotation().eulerAngles.z / 1.5f - 32.603f;
 						
 						Quaternion vertebra2Rotation = vertebra2.localRotation;
 						Vector3 rotacion = vertebra2Rotation.eulerAngles;
-						rotacion.z = angle;
+						rotacion.z = tilt;
 						vertebra2Rotation.eulerAngles = rotacion;
 						
 						vertebra2.localRotation = vertebra2Rotation;
 					} else if(_characterState == PlayerState.Taking) {
 						vertebra2RotationAnterior = vertebra2.rotation;
 						
-						float angle = ((Takeable)bomba.GetComponent(typeof(Takeable))).GetRotation().eulerAngles.z / 1.5f - 32.603f;
+						float tilt = ((Takeable)bomba.GetComponent(typeof(Takeable))).GetRotation().eulerAngles.z / 1.5f - 32.603f;
 						
 						Quaternion vertebra2Rotation = vertebra2.localRotation;
 						Vector3 rotacion = vertebra2Rotation.eulerAngles;
-						rotacion.z = angle;
+						rotacion.z = tilt;
 						vertebra2Rotation.eulerAngles = rotacion;
 						
 						vertebra2.localRotation = vertebra2Rotation;

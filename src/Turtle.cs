@@ -148,12 +148,11 @@ public partial class Turtle : IBPlayer
 	public override void Throw () {
 		_characterState = TurtleState.Thrown;
 		_animation.Play(leaveAnimation.name);
-		Turtle.TurtleDirection direction = _characterDirection;
-		if (direction == TurtleDirection.Right) {
+		if (_characterDirection == TurtleDirection.Right) {
 			rotationTarget = Quaternion.LookRotation(-Vector3.forward, Vector3.up);
 			rotationStartTime = Time.time;
 			rotationLength = Quaternion.Angle(transform.rotation, rotationTarget);
-		} else if (direction == TurtleDirection.Left) {
+		} else if (_characterDirection == TurtleDirection.Left) {
 			rotationTarget = Quaternion.LookRotation(Vector3.forward, Vector3.up);
 			rotationStartTime = Time.time;
 			rotationLength = Quaternion.Angle(transform.rotation, rotationTarget);
@@ -808,8 +807,8 @@ public partial class Turtle : IBPlayer
 								return;
 							}
 						}
-						RaycastHit hit1 = new RaycastHit();
-						RaycastHit hit2 = new RaycastHit();
+						RaycastHit hitButtonDown = new RaycastHit();
+						RaycastHit hitButtonNear = new RaycastHit();
 						var posRayButtonDown = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
 						if(debug)
 							Debug.DrawRay(posRayButtonDown, -Vector3.up, Color.red, 5.0f);
@@ -817,15 +816,15 @@ public partial class Turtle : IBPlayer
 						// Mask 256 is layer 8 only. A straight ray down is tried first, then a
 						// 1.25 radius sphere cast, so a button slightly off-centre is still
 						// pressed. Pulsar is sent on every Hidden frame.
-						if(Physics.Raycast(posRayButtonDown, -Vector3.up, out hit1, 1.0f, 256) && hit1.transform.tag == "Button"){
-							boton = hit1.transform.gameObject;
+						if(Physics.Raycast(posRayButtonDown, -Vector3.up, out hitButtonDown, 1.0f, 256) && hitButtonDown.transform.tag == "Button"){
+							boton = hitButtonDown.transform.gameObject;
 							boton.SendMessage("Pulsar");
 							botonPulsado = true;
 						}
 						
 						if(botonPulsado == false) {
-							if(Physics.SphereCast(posRayButtonDown, 1.25f, -Vector3.up, out hit2, 1.0f, 256) && hit2.transform.tag == "Button"){
-								boton = hit2.transform.gameObject;
+							if(Physics.SphereCast(posRayButtonDown, 1.25f, -Vector3.up, out hitButtonNear, 1.0f, 256) && hitButtonNear.transform.tag == "Button"){
+								boton = hitButtonNear.transform.gameObject;
 								boton.SendMessage("Pulsar");
 							}
 						}
@@ -839,14 +838,14 @@ public partial class Turtle : IBPlayer
 							_characterState = TurtleState.Idle;
 							_animation.Play(idleAnimation.name);
 						}
-						RaycastHit hit3 = new RaycastHit();
+						RaycastHit hitButtonUp = new RaycastHit();
 						var posRayButtonUp = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
 						if(debug)
 							Debug.DrawRay(posRayButtonUp, -Vector3.up, Color.red, 5.0f);
 						
 						// The remembered button is released only while something on layer 8 lies
 						// directly below, and boton is cleared so NoPulsar is sent only once.
-						if(Physics.Raycast(posRayButtonUp, -Vector3.up, out hit3, 1.0f, 256) && boton){
+						if(Physics.Raycast(posRayButtonUp, -Vector3.up, out hitButtonUp, 1.0f, 256) && boton){
 							boton.SendMessage("NoPulsar");
 							boton = null;
 						}
@@ -987,12 +986,12 @@ public partial class Turtle : IBPlayer
 
 						if(_characterState.Equals(TurtleState.Walking)) {
 							RaycastHit hitWall = new RaycastHit();
-							var rayorig2 = new Vector3(this.transform.position.x, this.transform.position.y + 0.35f, this.transform.position.z);
+							var rayorigWall = new Vector3(this.transform.position.x, this.transform.position.y + 0.35f, this.transform.position.z);
 							if(debug)
-								Debug.DrawRay(rayorig2, transform.forward, Color.blue, 5.0f);
+								Debug.DrawRay(rayorigWall, transform.forward, Color.blue, 5.0f);
 							// The wall check casts along world z, not the tilted forward, over 2.6
 							// units. Buttons are ignored so the turtle can walk onto them.
-							if(Physics.Raycast(rayorig2, (Vector3.forward * ((_characterDirection != TurtleDirection.Left) ? -1f : 1f)), out hitWall, 2.6f, layerMask) && hitWall.collider.gameObject.tag != "Button") {
+							if(Physics.Raycast(rayorigWall, (Vector3.forward * ((_characterDirection != TurtleDirection.Left) ? -1f : 1f)), out hitWall, 2.6f, layerMask) && hitWall.collider.gameObject.tag != "Button") {
 								var wallVelocity = transform.rigidbody.velocity;
 								wallVelocity.z = 0;
 								transform.rigidbody.velocity = wallVelocity;
@@ -1004,14 +1003,13 @@ public partial class Turtle : IBPlayer
 					}else{
 						if(_characterState != TurtleState.Hiding && _characterState != TurtleState.Hidden && _characterState != TurtleState.Leaving)
 							_characterState = TurtleState.Swimming;
-						var swimDirection = _characterDirection;
-						if (swimDirection == TurtleDirection.Right) {
+						if (_characterDirection == TurtleDirection.Right) {
 							if (Quaternion.Angle(rotationTarget, Quaternion.LookRotation(-Vector3.forward, Vector3.up)) > 3) {
 								rotationTarget = Quaternion.LookRotation(-Vector3.forward, Vector3.up);
 								rotationStartTime = Time.time;
 								rotationLength = Quaternion.Angle(transform.rotation, rotationTarget);
 							}
-						} else if (swimDirection == TurtleDirection.Left) {
+						} else if (_characterDirection == TurtleDirection.Left) {
 							if (Quaternion.Angle(rotationTarget, Quaternion.LookRotation(Vector3.forward, Vector3.up)) > 3) {
 								rotationTarget = Quaternion.LookRotation(Vector3.forward, Vector3.up);
 								rotationStartTime = Time.time;

@@ -1263,14 +1263,14 @@ public class Penguin : Player {
 						RaycastHit rayHit_dcha = new RaycastHit();
 
 						Vector3 start = new Vector3(transform.position.x, transform.position.y + 1.05f, transform.position.z);
-						Vector3 start_dcha;
-						Vector3 start_izda = new Vector3(transform.position.x, transform.position.y + 1.0f, transform.position.z);
+						Vector3 start_borde;
+						Vector3 start_lados = new Vector3(transform.position.x, transform.position.y + 1.0f, transform.position.z);
 						if(_characterDirection == PlayerDirection.Left) {
 							// The ground probe sits 0.9 units ahead in the facing direction to
 							// detect a ledge.
-							start_dcha = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z + 0.9f);
+							start_borde = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z + 0.9f);
 						} else {
-							start_dcha = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z - 0.9f);
+							start_borde = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z - 0.9f);
 						}
 
 						if(debug)
@@ -1305,19 +1305,19 @@ public class Penguin : Player {
 						}
 
 						if(debug) {
-							Debug.DrawRay(start_dcha, -transform.up, Color.blue, 5f);
-							Debug.DrawRay(start_izda, transform.forward, Color.green, 5f);
+							Debug.DrawRay(start_borde, -transform.up, Color.blue, 5f);
+							Debug.DrawRay(start_lados, transform.forward, Color.green, 5f);
 						}
 
-						// Both rays start from start_izda, 1 unit up, and probe 1.5 units each way
+						// Both rays start from start_lados, 1 unit up, and probe 1.5 units each way
 						// against layer mask 2048.
-						bool rayHit_dchaBool = Physics.Raycast(start_izda, transform.forward, out rayHit_dcha, 1.5f, 2048);
-						bool rayHit_izdaBool = Physics.Raycast(start_izda, -transform.forward, out rayHit_izda, 1.5f, 2048);
+						bool rayHit_dchaBool = Physics.Raycast(start_lados, transform.forward, out rayHit_dcha, 1.5f, 2048);
+						bool rayHit_izdaBool = Physics.Raycast(start_lados, -transform.forward, out rayHit_izda, 1.5f, 2048);
 						
 						// Nearly stopped with nothing beside: no ground ahead within 1 unit (mask
 						// 256) means standing at a border.
 						if(Mathf.Abs(rigidbody.velocity.z) < 0.15f && !(rayHit_dchaBool || rayHit_izdaBool)) {
-							if(!Physics.Raycast(start_dcha, -transform.up,out rayHit_,1.0f, 256)) {
+							if(!Physics.Raycast(start_borde, -transform.up,out rayHit_,1.0f, 256)) {
 								_characterState=PlayerState.Idle;
 								_animation[borderAnimation.name].speed = 1;
 								_animation.CrossFade(borderAnimation.name);

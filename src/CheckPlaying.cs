@@ -145,18 +145,18 @@ public class CheckPlaying : MonoBehaviour {
 			// Panel is shown at the origin while the player has control and the game isn't paused
 			// (the left panel also not on victory), or while the map camera is up without the
 			// options menu; otherwise it is parked off-screen at y=1200.
-			if ( (((IslaBombaScript)mainScript).GetControl() && !mainScript.paused && (!panelIzq || !((IslaBombaScript)mainScript).GetVictoria())) 
+			if ( (mainScript.GetControl() && !mainScript.paused && (!panelIzq || !mainScript.GetVictoria())) 
 			    || (cameraM.activeSelf && Options.Instance().isVisible == false)  ){
 				SetLocalX(transform, 0);
 				SetLocalY(transform, 0);
 			}
 			else if (panelIzq){
 				if(mainScript.introRunning){
-					if( !((IslaBombaScript)mainScript).GetVictoria()){
+					if( !mainScript.GetVictoria()){
     					SetLocalY(transform, 1200);
     				}
 				}
-				else if(!((IslaBombaScript)mainScript).GetDerrota() || mainScript.vidas < 0){
+				else if(!mainScript.GetDerrota() || mainScript.vidas < 0){
 					SetLocalY(transform, 1200);
 				}
 			}
@@ -190,12 +190,11 @@ public class CheckPlaying : MonoBehaviour {
 						labelVidas.SendMessage("SetText", "x"+vidas);
 				    }
 					
-					players = null;
 					if(cameraM.activeSelf){
 						players = ((Mapa)IslaBombaScript.mapa.GetComponent(typeof(Mapa))).GetPlayers();
 					}
 					else{
-						players = ((IslaBombaScript)mainScript).GetPlayers();
+						players = mainScript.GetPlayers();
 					}
 		
 					// With no players the marker layout is left untouched.
@@ -204,24 +203,24 @@ public class CheckPlaying : MonoBehaviour {
 	
 	
 					bool bombOver = false;
-					foreach(bool bl in listBombIndicatorsLeft){
-						if(bl){
+					foreach(bool indicador in listBombIndicatorsLeft){
+						if(indicador){
 							bombOver = true;
 							break;
 						}
 					}
-					if( ((IslaBombaScript)mainScript).GetControl() ){
+					if( mainScript.GetControl() ){
 						if(bombOver){
-							foreach(GameObject marc in listaMarcadores){
-								((MarcadorPersonaje)marc.GetComponent(typeof(MarcadorPersonaje) as System.Type)).Ocultar();
+							foreach(GameObject marcador in listaMarcadores){
+								((MarcadorPersonaje)marcador.GetComponent(typeof(MarcadorPersonaje))).Ocultar();
 							}
-							((MarcadorPersonaje)labelVidas.GetComponent(typeof(MarcadorPersonaje) as System.Type)).Ocultar();
+							((MarcadorPersonaje)labelVidas.GetComponent(typeof(MarcadorPersonaje))).Ocultar();
 						}
 						else{
-							foreach(GameObject marc in listaMarcadores){
-								((MarcadorPersonaje)marc.GetComponent(typeof(MarcadorPersonaje) as System.Type)).Mostrar();
+							foreach(GameObject marcador in listaMarcadores){
+								((MarcadorPersonaje)marcador.GetComponent(typeof(MarcadorPersonaje))).Mostrar();
 							}
-							((MarcadorPersonaje)labelVidas.GetComponent(typeof(MarcadorPersonaje) as System.Type)).Mostrar();
+							((MarcadorPersonaje)labelVidas.GetComponent(typeof(MarcadorPersonaje))).Mostrar();
 						}
 					}
 					
@@ -348,13 +347,13 @@ public class CheckPlaying : MonoBehaviour {
 					}
 
 					bool bombOver = false;
-					foreach(bool bl in listBombIndicatorsRight){
-						if(bl){
+					foreach(bool indicador in listBombIndicatorsRight){
+						if(indicador){
 							bombOver = true;
 							break;
 						}
 					}
-					if( ((IslaBombaScript)mainScript).GetControl() ){
+					if( mainScript.GetControl() ){
 						if(bombOver){
 							sol1.GetComponent<MarcadorPersonaje>().Ocultar();
 							sol2.GetComponent<MarcadorPersonaje>().Ocultar();
@@ -390,7 +389,7 @@ public class CheckPlaying : MonoBehaviour {
 							SetLocalY(sol2.transform, startYSoles);
 							SetLocalY(sol3.transform, startYSoles);
 							
-							Vector3 ptSoles = ((IslaBombaScript)mainScript).GetSoles();
+							Vector3 ptSoles = mainScript.GetSoles();
 							// Each component of the vector is one slot; 0.5 or more counts as
 							// collected.
 							if(ptSoles.x < 0.5){

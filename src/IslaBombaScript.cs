@@ -284,15 +284,15 @@ public virtual GameObject GetRabbit ( int r )
 }
 public virtual GameObject GetBomba ( int b )
 {
-    return ((GameObject)this.bombs[b]);
+    return this.bombs[b];
 }
 public virtual GameObject GetPenguin ( int p )
 {
-    return ((GameObject)this.penguins[p]);
+    return this.penguins[p];
 }
 public virtual GameObject GetTurtle ( int t )
 {
-    return ((GameObject)this.tortugas[t]);
+    return this.tortugas[t];
 }
 public virtual bool GetObnorix ()
 {
@@ -431,20 +431,20 @@ public virtual int GetRonda ()
     Casilla casilla = ((Mapa)IslaBombaScript.mapa.GetComponent(typeof(Mapa))).GetCasillaActual();
     // Round is the 1-based position of the current level in the current map square's level list; a
     // level not in that list gives 0, since IndexOf returns -1.
-    int ronda = (int)(((List<int>)casilla.levels).IndexOf(level) + 1);
+    int ronda = casilla.levels.IndexOf(level) + 1;
     IslaBombaScript.mapa.SetActive(mapaActivo);
-    return (int)ronda;
+    return ronda;
 }
 public virtual int GetLevel ()
 {
     // A levelIndex of 0 is treated as not yet computed, so the first level in the list is looked
     // up again on every call; the returned value is 1-based.
-    if((int)levelIndex == 0)
+    if(levelIndex == 0)
     {
         // If level is not in levels, IndexOf gives -1 and the method returns 0.
-        this.levelIndex = ((List<int>)this.levels).IndexOf(level);
+        this.levelIndex = this.levels.IndexOf(level);
     }
-    return (int)((int)levelIndex + 1);
+    return levelIndex + 1;
 }
 public virtual int GetPuntos ()
 {
@@ -453,20 +453,20 @@ public virtual int GetPuntos ()
 public virtual int GetPuntosTotales ()
 {
     // With no records loaded, the total is reported as 0 whatever puntosTotales holds.
-    if(((List<int>)this.misRecords).Count <= 0)
+    if(this.misRecords.Count <= 0)
     {
-        return (int)0;
+        return 0;
     }
-    return (int)this.puntosTotales;
+    return this.puntosTotales;
 }
 public virtual void SetBombaLength ( Vector2 v )
 {
     // The incoming vector carries a 1-based fuse number in x and a length in y; x = 2.0 writes
     // mechaList[1]. Numbers past the list are dropped, but an x below 1 gives a negative index and
     // throws.
-    int mechaIndex = (int)(Mathf.Round(((Vector2)v).x) - 1);
-    float longitud = ((Vector2)v).y;
-    if(mechaIndex < ((List<float>)this.mechaList).Count)
+    int mechaIndex = (int)(Mathf.Round(v.x) - 1);
+    float longitud = v.y;
+    if(mechaIndex < this.mechaList.Count)
     {
         this.mechaList[mechaIndex] = longitud;
     }
@@ -476,11 +476,11 @@ public virtual void SetSelectedCharacter ( int s )
     // Any negative index clears the selection; an index at or past the character count throws.
     if(s >= 0)
     {
-        this.SetSelectedCharacter(((List<GameObject>)this.characters)[s]);
+        this.SetSelectedCharacter(this.characters[s]);
     }
     else
     {
-        this.SetSelectedCharacter((GameObject)null);
+        this.SetSelectedCharacter(null);
     }
 }
 public virtual void SetSelectedCharacter ( GameObject character )
@@ -489,25 +489,25 @@ public virtual void SetSelectedCharacter ( GameObject character )
     {
         // This walks forward from the current charIndex and wraps to 0, so it stops only if the
         // character is in the list; a character not in characters loops forever.
-        while(((List<GameObject>)this.characters)[this.charIndex] != character)
+        while(this.characters[this.charIndex] != character)
         {
             this.charIndex++;
-            if((int)this.charIndex == this.characters.Count)
+            if(this.charIndex == this.characters.Count)
             {
-                this.charIndex = (int)0;
+                this.charIndex = 0;
             }
         }
-        this.selectedCharacter = ((List<GameObject>)this.characters)[this.charIndex];
+        this.selectedCharacter = this.characters[this.charIndex];
         // The camera follows the chosen character only in single-player play or when there is just
         // one character; otherwise the camera target is left alone.
-        if((int)this.numeroJugadores == 1 || this.GetCharacters() == 1)
+        if(this.numeroJugadores == 1 || this.GetCharacters() == 1)
         {
-            ((SmoothFollow2D)((MonoBehaviour)((Component)this).GetComponent(typeof(SmoothFollow2D)))).SetTarget(((GameObject)this.selectedCharacter).transform);
+            ((SmoothFollow2D)this.GetComponent(typeof(SmoothFollow2D))).SetTarget(this.selectedCharacter.transform);
         }
     }
-    else if((int)this.numeroJugadores == 1 || this.GetCharacters() == 1)
+    else if(this.numeroJugadores == 1 || this.GetCharacters() == 1)
     {
-        ((SmoothFollow2D)((MonoBehaviour)((Component)this).GetComponent(typeof(SmoothFollow2D)))).SetTarget((Transform)null);
+        ((SmoothFollow2D)this.GetComponent(typeof(SmoothFollow2D))).SetTarget(null);
     }
     // The change time is stamped even when the selection is cleared, so both paths restart the
     // timing from the moment of the call.
@@ -533,16 +533,16 @@ public virtual void SetCirculitoPressed ( bool cPressed )
 public virtual void SetLevels ( List<int> _levels )
 {
     Debug.Log("Cambiando niveles");
-    ((List<int>)this.levels).Clear();
+    this.levels.Clear();
     int nivel;
     // The Boo runtime enumerator unboxes each entry; levels is cleared first, so passing
     // this.levels itself would leave it empty.
-    IEnumerator enumerador = UnityRuntimeServices.GetEnumerator((object)_levels);
+    IEnumerator enumerador = UnityRuntimeServices.GetEnumerator(_levels);
     while(enumerador.MoveNext())
     {
         nivel = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(enumerador.Current);
-        ((List<int>)this.levels).Add(nivel);
-        UnityRuntimeServices.Update(enumerador, (object)nivel);
+        this.levels.Add(nivel);
+        UnityRuntimeServices.Update(enumerador, nivel);
     }
 }
 public virtual Vector3 GetSoles ()
@@ -598,7 +598,7 @@ public virtual void AddBomb ( GameObject b )
 }
 public virtual void AddMecha ()
 {
-    this.mechaList.Add((float)0);
+    this.mechaList.Add(0f);
 }
 public virtual void SetGoTime ( float t )
 {
@@ -608,7 +608,7 @@ public virtual void InvokeRonda ()
 {
     // The intro is due 2 seconds before the end of the default animation clip. This needs a clip
     // on the Animation component, or it throws.
-    this.timeStartIntro = Time.time + (((Animation)((Component)this).animation).clip.length - 2f);
+    this.timeStartIntro = Time.time + (this.animation.clip.length - 2f);
     this.invokingRonda = true;
 }
 public virtual void ResetInvocaciones ()
@@ -637,17 +637,17 @@ public virtual void PrepareLevel ()
     // reference is shared by every instance.
     if(this.cameraM == null)
     {
-        this.cameraM = (GameObject)GameObject.Find("/CameraM");
+        this.cameraM = GameObject.Find("/CameraM");
     }
     if(IslaBombaScript.mapa == null)
     {
-        IslaBombaScript.mapa = (GameObject)GameObject.Find("/Mapa");
+        IslaBombaScript.mapa = GameObject.Find("/Mapa");
     }
-    Debug.Log((object)this.cameraM);
-    Debug.Log((object)IslaBombaScript.mapa);
-    Debug.Log((object)this.penguinMapa);
-    Debug.Log((object)this.conejoMapa);
-    Debug.Log((object)this.tortugaMapa);
+    Debug.Log(this.cameraM);
+    Debug.Log(IslaBombaScript.mapa);
+    Debug.Log(this.penguinMapa);
+    Debug.Log(this.conejoMapa);
+    Debug.Log(this.tortugaMapa);
     // The map camera, map and the map's animal figures are all hidden before the level state is
     // reset, so none of them shows during play. Any of them being null throws here.
     this.cameraM.SetActive(false);
@@ -687,14 +687,14 @@ public virtual void PrepareLevel ()
     this.noControlledZoomOut = false;
     // Per-level score, selection, character, bomb and fuse lists are emptied here. Characters,
     // bombs and fuses must be added again before SetSelectedCharacter or SetBombaLength is used.
-    this.puntos = (int)0;
-    this.selectedCharacter = (GameObject)null;
+    this.puntos = 0;
+    this.selectedCharacter = null;
     this.characters.Clear();
     this.bombList.Clear();
     this.mechaList.Clear();
     // charIndex goes back to 0 so the wrap-around search in SetSelectedCharacter starts at the
     // head of the new list.
-    this.charIndex = (int)0;
+    this.charIndex = 0;
     // Pooled bombs and animals are only deactivated, not destroyed, so the same objects can be
     // reused by the next level.
     foreach(GameObject bomba in this.bombs)
@@ -728,8 +728,8 @@ public virtual void PrepareLevel ()
 }
 public virtual void InitLevel ()
 {
-    Debug.Log((object)(("Iniciando nivel " as string)+(int)this.level));
-    LevelLoader.Instance().InitLevel((int)this.level);
+    Debug.Log("Iniciando nivel " + this.level);
+    LevelLoader.Instance().InitLevel(this.level);
 }
 public virtual void JugarYa ()
 {

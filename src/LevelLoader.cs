@@ -76,9 +76,7 @@ public class LevelLoader : MonoBehaviour
                 if (line.StartsWith("Level"))
                 {
                     line = reader.ReadLine();
-                    string[] args = null;
-                    char[] charArray = new[] { ',' };
-                    args = line.Split(charArray);
+                    string[] args = line.Split(',');
                     // Fields 5 to 7 of the line after "Level" are the same three values InitLevel
                     // reads as the one-, two- and three-star thresholds. They are parsed here as
                     // integers, so a decimal value in any of them throws a FormatException and
@@ -111,12 +109,12 @@ public class LevelLoader : MonoBehaviour
             mainScript = (MainScript)GameObject.Find("/Camera").GetComponent(typeof(MainScript));
         (gameObject.GetComponent(typeof(SmoothFollow2D)) as SmoothFollow2D).ResetVelocity();
         // Play runs at 1.35 times normal speed for every level.
-        Time.timeScale = 1.35f;
+        Time.timeScale = IslaBombaScript.GAME_SPEED;
         // The sun count is rebuilt from solCogido each time a level is loaded.
         mainScript.soles = 0;
-        foreach (bool isActive in mainScript.solCogido)
+        foreach (bool cogido in mainScript.solCogido)
         {
-            if (isActive) mainScript.soles++;
+            if (cogido) mainScript.soles++;
         }
         mainScript.PrepareLevel();
         // Ropes left from the previous level are removed before the new one is built.
@@ -145,9 +143,7 @@ public class LevelLoader : MonoBehaviour
                 // The line after "Level" holds: prefab name, x, y, z, one field not read here,
                 // then the one-, two- and three-star thresholds.
                 line = reader.ReadLine();
-                string[] args = null;
-                char[] charArray = new[] { ',' };
-                args = line.Split(charArray);
+                string[] args = line.Split(',');
                 // Coordinates are parsed with the en-US culture so the file's '.' decimal
                 // separator works on any device locale. The same applies to every other parse in
                 // this method.
@@ -201,7 +197,6 @@ public class LevelLoader : MonoBehaviour
                     }
                 }
 
-                timeOfDay = new GroundScript.TimeOfDay();
                 // When a saved game is loading, the index is moved one further before choosing.
                 // With dayIndex 3 and a 4-entry array, entry 0 is used instead of entry 3.
                 if (mainScript.cargandoPartida > 0)
@@ -298,9 +293,7 @@ public class LevelLoader : MonoBehaviour
                 while (!line.StartsWith("}"))
                 {
                     Debug.Log("Creando bomba " + (i + 1) + " en " + Time.realtimeSinceStartup);
-                    string[] args = null;
-                    char[] charArray = new[] { ',' };
-                    args = line.Split(charArray);
+                    string[] args = line.Split(',');
                     var position = new Vector3(float.Parse(args[0], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[1], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[2], NumberStyles.Number, new CultureInfo("en-US")));
 
                     // Bombs come from a pool in MainScript by index, so a level cannot list more
@@ -332,7 +325,7 @@ public class LevelLoader : MonoBehaviour
                     // The fuse creator receives both points rounded to one decimal with '.'
                     // separators, followed by ",/" and the bomb name. The example above becomes
                     // "0.0,3.2,5.0,0.0,6.2,5.5,/<bomb name>".
-                    string posiciones = string.Empty + mechaPosition.x.ToString("0.0", new CultureInfo("en-US")) + "," + mechaPosition.y.ToString("0.0", new CultureInfo("en-US")) + "," + mechaPosition.z.ToString("0.0", new CultureInfo("en-US")) + "," + targetPosition.x.ToString("0.0", new CultureInfo("en-US")) + "," + targetPosition.y.ToString("0.0", new CultureInfo("en-US")) + "," + targetPosition.z.ToString("0.0", new CultureInfo("en-US")) + ",/" + bomb.name;
+                    string posiciones = mechaPosition.x.ToString("0.0", new CultureInfo("en-US")) + "," + mechaPosition.y.ToString("0.0", new CultureInfo("en-US")) + "," + mechaPosition.z.ToString("0.0", new CultureInfo("en-US")) + "," + targetPosition.x.ToString("0.0", new CultureInfo("en-US")) + "," + targetPosition.y.ToString("0.0", new CultureInfo("en-US")) + "," + targetPosition.z.ToString("0.0", new CultureInfo("en-US")) + ",/" + bomb.name;
                     List<System.Object> paquete = new List<System.Object>();
                     paquete.Add(posiciones);
                     paquete.Add(bomb);
@@ -355,9 +348,7 @@ public class LevelLoader : MonoBehaviour
                 int i = 0;
                 while (!line.StartsWith("}"))
                 {
-                    string[] args = null;
-                    char[] charArray = new[] { ',' };
-                    args = line.Split(charArray);
+                    string[] args = line.Split(',');
                     var position = new Vector3(float.Parse(args[0], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[1], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[2], NumberStyles.Number, new CultureInfo("en-US")));
                     var penguin = mainScript.GetPenguin(i);
                     penguin.SetActive(true);
@@ -378,21 +369,19 @@ public class LevelLoader : MonoBehaviour
                 int i = 0;
                 while (!line.StartsWith("}"))
                 {
-                    string[] args = null;
-                    char[] charArray = new[] { ',' };
-                    args = line.Split(charArray);
+                    string[] args = line.Split(',');
                     var position = new Vector3(float.Parse(args[0], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[1], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[2], NumberStyles.Number, new CultureInfo("en-US")));
-                    var coelho = mainScript.GetRabbit(i);
-                    coelho.SetActive(true);
-                    coelho.transform.position = position;
-                    mainScript.SetTarget(coelho.transform);
+                    var conejo = mainScript.GetRabbit(i);
+                    conejo.SetActive(true);
+                    conejo.transform.position = position;
+                    mainScript.SetTarget(conejo.transform);
                     if (args[3].Equals("right"))
-                        (coelho.GetComponent(typeof(Rabbit)) as Rabbit).InitRight();
+                        (conejo.GetComponent(typeof(Rabbit)) as Rabbit).InitRight();
                     else
-                        (coelho.GetComponent(typeof(Rabbit)) as Rabbit).InitLeft();
+                        (conejo.GetComponent(typeof(Rabbit)) as Rabbit).InitLeft();
                     i++;
                     line = reader.ReadLine();
-                    mainScript.AddCharacter(coelho);
+                    mainScript.AddCharacter(conejo);
                 }
             }
             else if (line.StartsWith("Turtles") && ( level != 4 || mainScript.special ))
@@ -403,9 +392,7 @@ public class LevelLoader : MonoBehaviour
                 while (!line.StartsWith("}"))
                 {
 
-                    string[] args = null;
-                    char[] charArray = new[] { ',' };
-                    args = line.Split(charArray);
+                    string[] args = line.Split(',');
                     var position = new Vector3(float.Parse(args[0], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[1], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[2], NumberStyles.Number, new CultureInfo("en-US")));
                     var tortuga = mainScript.GetTurtle(i);
                     tortuga.SetActive(true);
@@ -425,9 +412,7 @@ public class LevelLoader : MonoBehaviour
                 // The bounds line is left,right,bottom,top. Left and right limit the camera's Z,
                 // and bottom and top limit its Y.
                 line = reader.ReadLine();
-                string[] args = null;
-                char[] charArray = new[] { ',' };
-                args = line.Split(charArray);
+                string[] args = line.Split(',');
                 var followScript = (SmoothFollow2D)(GetComponent(typeof(SmoothFollow2D)));
                 mainScript.boundIzquierdo = float.Parse(args[0], NumberStyles.Number, new CultureInfo("en-US"));
                 mainScript.boundDerecho = float.Parse(args[1], NumberStyles.Number, new CultureInfo("en-US"));
@@ -454,7 +439,7 @@ public class LevelLoader : MonoBehaviour
             mainScript.rio.SetActive(true);
             var cajas = GameObject.FindGameObjectsWithTag("Caja");
             if (cajas.Count() > 1)
-                Destroy((cajas[cajas.Count() - 1] as GameObject));
+                Destroy(cajas[cajas.Count() - 1]);
 
         }
         else
@@ -472,10 +457,10 @@ public class LevelLoader : MonoBehaviour
         Debug.Log("Level " + level + " started en " + Time.realtimeSinceStartup);
         // Every "Listener" or "Button" in the level hierarchy is sent "Reset", so a reused level
         // starts from its initial state.
-        foreach (Transform transformt in gameLevel.GetComponentsInChildren(typeof(Transform)))
+        foreach (Transform child in gameLevel.GetComponentsInChildren(typeof(Transform)))
         {
-            if (transformt.gameObject.GetComponent("Listener") || transformt.gameObject.GetComponent("Button"))
-                transformt.gameObject.SendMessage("Reset");
+            if (child.gameObject.GetComponent("Listener") || child.gameObject.GetComponent("Button"))
+                child.gameObject.SendMessage("Reset");
         }
         // In single-player, levels 23 and 24 start with the second rabbit selected. Otherwise the
         // first character is selected, or -1 when there are none.
@@ -519,7 +504,7 @@ public class LevelLoader : MonoBehaviour
 
         // The depth-of-field effect, when enabled, focuses on the character just selected.
         var focusScript = (this.GetComponent(typeof(DepthOfFieldScatter)) as DepthOfFieldScatter);
-        if (focusScript && (focusScript as Behaviour).enabled)
+        if (focusScript && focusScript.enabled)
             focusScript.focalTransform = mainScript.GetSelectedCharacter().transform;
 
         // GUI objects for the other mode are destroyed, so the scene has to be reloaded to change
@@ -670,42 +655,42 @@ public class LevelLoader : MonoBehaviour
     /// </summary>
     public virtual void morningPropiedades()
     {
-        var sols = GameObject.FindGameObjectsWithTag("LuzDia");
-        foreach (var sol in sols)
+        var luces = GameObject.FindGameObjectsWithTag("LuzDia");
+        foreach (var luz in luces)
         {
             // Lights are moved under the level only when they did not already belong to it: in the
             // editor, or when coming from evening or night. In that case they come from a
             // temporary copy of the level that is about to be destroyed.
             if ((!Application.isPlaying || mainScript.GetTimeOfDay() != GroundScript.TimeOfDay.morning && mainScript.GetTimeOfDay() != GroundScript.TimeOfDay.day))
             {
-                sol.transform.parent = mainScript.GetGameLevel().transform;
+                luz.transform.parent = mainScript.GetGameLevel().transform;
             }
-            var script = (sol.GetComponent(typeof(Light)) as Light);
-            if (script != null)
+            var foco = (luz.GetComponent(typeof(Light)) as Light);
+            if (foco != null)
             {
-                switch (script.type)
+                switch (foco.type)
                 {
                     case LightType.Directional:
                         // Directional lights with "Arboles" in their name keep their own settings.
-                        if (sol.name.Contains("Arboles") == false)
+                        if (luz.name.Contains("Arboles") == false)
                         {
-                            script.intensity = 0.5f;
-                            script.color = new Color(231f / 255f, 231f / 255f, 0f / 255f, 255f / 255f);
+                            foco.intensity = 0.5f;
+                            foco.color = new Color(231f / 255f, 231f / 255f, 0f / 255f, 255f / 255f);
                         }
                         break;
                     case LightType.Point:
                         // Point lights with names shorter than 17 characters get the dim setting
                         // and longer names the bright one. Renaming a light can therefore change
                         // its lighting.
-                        if (sol.name.Length < 17)
+                        if (luz.name.Length < 17)
                         {
-                            script.intensity = 0.28f;
-                            script.color = new Color(54 / 255f, 64 / 255f, 0f / 255f, 255f / 255f);
+                            foco.intensity = 0.28f;
+                            foco.color = new Color(54 / 255f, 64 / 255f, 0f / 255f, 255f / 255f);
                         }
                         else
                         {
-                            script.intensity = 1f;
-                            script.color = new Color(126 / 255f, 128 / 255f, 0f / 255f, 255f / 255f);
+                            foco.intensity = 1f;
+                            foco.color = new Color(126 / 255f, 128 / 255f, 0f / 255f, 255f / 255f);
                         }
                         break;
                 }
@@ -774,7 +759,7 @@ public class LevelLoader : MonoBehaviour
             }
             // The level is found again by the name "Level<n>", so this branch needs a scene object
             // with that exact name.
-            mainScript.SetGameLevel(GameObject.Find("Level" + level) as GameObject);
+            mainScript.SetGameLevel(GameObject.Find("Level" + level));
             nivel = Instantiate(Resources.Load("Levels/Level" + level), mainScript.GetGameLevel().transform.position, mainScript.GetGameLevel().transform.rotation) as GameObject;
             morningPropiedades();
             DestroyImmediate(nivel);
@@ -847,7 +832,7 @@ public class LevelLoader : MonoBehaviour
                 // the level, so those lights survive.
                 if (!puedoCrear)
                     Destroy(nivel);
-                ((sonidos)mainScript.emptySonido.GetComponent(typeof(sonidos)) as sonidos).PlayGallo();
+                ((sonidos)mainScript.emptySonido.GetComponent(typeof(sonidos))).PlayGallo();
             }
             else
             {
@@ -877,43 +862,43 @@ public class LevelLoader : MonoBehaviour
     /// </summary>
     public virtual void eveningPropiedades()
     {
-        var sols = GameObject.FindGameObjectsWithTag("LuzNoche");
-        foreach (var sol in sols)
+        var luces = GameObject.FindGameObjectsWithTag("LuzNoche");
+        foreach (var luz in luces)
         {
             // As in morningPropiedades, lights are moved under the level only when they came from
             // a temporary copy.
             if ((!Application.isPlaying || mainScript.GetTimeOfDay() != GroundScript.TimeOfDay.evening && mainScript.GetTimeOfDay() != GroundScript.TimeOfDay.night))
             {
-                sol.transform.parent = mainScript.GetGameLevel().transform;
+                luz.transform.parent = mainScript.GetGameLevel().transform;
             }
-            var script = (sol.GetComponent(typeof(Light)) as Light);
-            if (script != null)
+            var foco = (luz.GetComponent(typeof(Light)) as Light);
+            if (foco != null)
             {
 
-                switch (script.type)
+                switch (foco.type)
                 {
                     case LightType.Directional:
-                        if (script.shadows == LightShadows.None)
+                        if (foco.shadows == LightShadows.None)
                         {
-                            script.intensity = 0.5f;
-                            script.color = new Color(246 / 255f, 146 / 255f, 231 / 255f, 255f / 255f);
+                            foco.intensity = 0.5f;
+                            foco.color = new Color(246 / 255f, 146 / 255f, 231 / 255f, 255f / 255f);
                         }
                         else
-                            script.color = new Color(250 / 255f, 150 / 255f, 0f / 255f, 255f / 255f);
+                            foco.color = new Color(250 / 255f, 150 / 255f, 0f / 255f, 255f / 255f);
                         break;
                     case LightType.Point:
                         // Names shorter than 20 characters get the general pink. Longer names are
                         // only changed if they contain "Frente" or "Fondo".
-                        if (sol.name.Length < 20)
-                            script.color = new Color(1f, 140 / 255f, 255 / 255f, 255f / 255f);
+                        if (luz.name.Length < 20)
+                            foco.color = new Color(1f, 140 / 255f, 255 / 255f, 255f / 255f);
                         else
                         {
-                            if (sol.name.Contains("Frente"))
-                                script.color = new Color(1f, 220 / 255f, 255 / 255f, 255f / 255f);
-                            else if (sol.name.Contains("Fondo"))
+                            if (luz.name.Contains("Frente"))
+                                foco.color = new Color(1f, 220 / 255f, 255 / 255f, 255f / 255f);
+                            else if (luz.name.Contains("Fondo"))
                             {
-                                script.color = new Color(1f, 208 / 255f, 255 / 255f, 255f / 255f);
-                                script.intensity = 0.35f;
+                                foco.color = new Color(1f, 208 / 255f, 255 / 255f, 255f / 255f);
+                                foco.intensity = 0.35f;
                             }
                         }
                         break;
@@ -974,7 +959,7 @@ public class LevelLoader : MonoBehaviour
             }
             // Editor branch: the night lights are rebuilt from a fresh copy of the prefab and the
             // day lights are removed.
-            mainScript.SetGameLevel(GameObject.Find("Level" + level) as GameObject);
+            mainScript.SetGameLevel(GameObject.Find("Level" + level));
             nivel = Instantiate(Resources.Load("Levels/Level" + level), mainScript.GetGameLevel().transform.position, mainScript.GetGameLevel().transform.rotation) as GameObject;
             eveningPropiedades();
             DestroyImmediate(nivel);
@@ -1156,36 +1141,36 @@ public class LevelLoader : MonoBehaviour
     /// </summary>
     public virtual void dayPropiedades()
     {
-        var sols = GameObject.FindGameObjectsWithTag("LuzDia");
-        foreach (var sol in sols)
+        var luces = GameObject.FindGameObjectsWithTag("LuzDia");
+        foreach (var luz in luces)
         {
             if ((!Application.isPlaying || mainScript.GetTimeOfDay() != GroundScript.TimeOfDay.morning && mainScript.GetTimeOfDay() != GroundScript.TimeOfDay.day))
             {
-                sol.transform.parent = mainScript.GetGameLevel().transform;
+                luz.transform.parent = mainScript.GetGameLevel().transform;
             }
-            var script = (sol.GetComponent(typeof(Light)) as Light);
-            if (script != null)
+            var foco = (luz.GetComponent(typeof(Light)) as Light);
+            if (foco != null)
             {
-                switch (script.type)
+                switch (foco.type)
                 {
                     case LightType.Directional:
-                        if (sol.name.Contains("Arboles") == false)
+                        if (luz.name.Contains("Arboles") == false)
                         {
-                            script.intensity = 0.59f;
-                            script.color = new Color(1f, 1f, 1f, 1f);
+                            foco.intensity = 0.59f;
+                            foco.color = new Color(1f, 1f, 1f, 1f);
                         }
                         break;
                     case LightType.Point:
                         // Same 17-character split as morning.
-                        if (sol.name.Length < 17)
+                        if (luz.name.Length < 17)
                         {
-                            script.intensity = 0.28f;
-                            script.color = new Color(1f, 1f, 1f, 1f);
+                            foco.intensity = 0.28f;
+                            foco.color = new Color(1f, 1f, 1f, 1f);
                         }
                         else
                         {
-                            script.intensity = 1.7f;
-                            script.color = new Color(120 / 255f, 139 / 255f, 151 / 255f, 255f / 255f);
+                            foco.intensity = 1.7f;
+                            foco.color = new Color(120 / 255f, 139 / 255f, 151 / 255f, 255f / 255f);
                         }
                         break;
                 }
@@ -1243,7 +1228,7 @@ public class LevelLoader : MonoBehaviour
             {
                 DestroyImmediate(luz);
             }
-            mainScript.SetGameLevel(GameObject.Find("Level" + level) as GameObject);
+            mainScript.SetGameLevel(GameObject.Find("Level" + level));
             nivel = Instantiate(Resources.Load("Levels/Level" + level), mainScript.GetGameLevel().transform.position, mainScript.GetGameLevel().transform.rotation) as GameObject; //creas uno nuevo y las obstáculos
             dayPropiedades();
             DestroyImmediate(nivel); //destruyes el nuevo nivel
@@ -1390,38 +1375,38 @@ public class LevelLoader : MonoBehaviour
     /// </summary>
     public virtual void nightPropiedades()
     {
-        var sols = GameObject.FindGameObjectsWithTag("LuzNoche");
-        foreach (var sol in sols)
+        var luces = GameObject.FindGameObjectsWithTag("LuzNoche");
+        foreach (var luz in luces)
         {
             if ((!Application.isPlaying || mainScript.GetTimeOfDay() != GroundScript.TimeOfDay.evening && mainScript.GetTimeOfDay() != GroundScript.TimeOfDay.night))
             {
-                sol.transform.parent = mainScript.GetGameLevel().transform;
+                luz.transform.parent = mainScript.GetGameLevel().transform;
             }
-            var script = (sol.GetComponent(typeof(Light)) as Light);
-            if (script != null)
+            var foco = (luz.GetComponent(typeof(Light)) as Light);
+            if (foco != null)
             {
-                switch (script.type)
+                switch (foco.type)
                 {
                     case LightType.Directional:
-                        if (script.shadows == LightShadows.None)
+                        if (foco.shadows == LightShadows.None)
                         {
-                            script.intensity = 1f;
-                            script.color = new Color(163 / 255f, 169 / 255f, 138 / 255f, 255f / 255f);
+                            foco.intensity = 1f;
+                            foco.color = new Color(163 / 255f, 169 / 255f, 138 / 255f, 255f / 255f);
                         }
                         else
-                            script.color = new Color(140 / 255f, 140 / 255f, 140 / 255f, 255f / 255f);
+                            foco.color = new Color(140 / 255f, 140 / 255f, 140 / 255f, 255f / 255f);
                         break;
                     case LightType.Point:
-                        if (sol.name.Length < 20)
-                            script.color = new Color(142 / 255f, 1f, 1f, 1f);
+                        if (luz.name.Length < 20)
+                            foco.color = new Color(142 / 255f, 1f, 1f, 1f);
                         else
                         {
-                            if (sol.name.Contains("Frente"))
-                                script.color = new Color(1f, 1f, 1f, 1f);
-                            else if (sol.name.Contains("Fondo"))
+                            if (luz.name.Contains("Frente"))
+                                foco.color = new Color(1f, 1f, 1f, 1f);
+                            else if (luz.name.Contains("Fondo"))
                             {
-                                script.color = new Color(1f, 1f, 1f, 1f);
-                                script.intensity = 0.32f;
+                                foco.color = new Color(1f, 1f, 1f, 1f);
+                                foco.intensity = 0.32f;
                             }
 
                         }
@@ -1485,7 +1470,7 @@ public class LevelLoader : MonoBehaviour
             }
             // Unlike the other editor branches, an existing level reference is kept here.
             if (mainScript.GetGameLevel() == null)
-                mainScript.SetGameLevel(GameObject.Find("Level" + level) as GameObject);
+                mainScript.SetGameLevel(GameObject.Find("Level" + level));
             nivel = Instantiate(Resources.Load("Levels/Level" + level), mainScript.GetGameLevel().transform.position, mainScript.GetGameLevel().transform.rotation) as GameObject;
             nightPropiedades();
             DestroyImmediate(nivel);
@@ -1579,7 +1564,7 @@ public class LevelLoader : MonoBehaviour
             background1.SendMessage("Night");
             // The owl sound plays only on the step from evening to night.
             if (mainScript.GetTimeOfDay() == GroundScript.TimeOfDay.evening)
-                ((sonidos)mainScript.emptySonido.GetComponent(typeof(sonidos)) as sonidos).PlayBuho();
+                ((sonidos)mainScript.emptySonido.GetComponent(typeof(sonidos))).PlayBuho();
             if (mainScript.GetTimeOfDay() == GroundScript.TimeOfDay.morning || mainScript.GetTimeOfDay() == GroundScript.TimeOfDay.day)
             {
                 bool puedoCrear = GameObject.FindGameObjectsWithTag("LuzNoche").Length > 0 && GameObject.FindGameObjectsWithTag("LuzDia").Length > 0;
@@ -1676,7 +1661,7 @@ public class LevelLoader : MonoBehaviour
                     DestroyImmediate(luz);
                 }
             }
-            mainScript.SetGameLevel(GameObject.Find("Level" + level) as GameObject);
+            mainScript.SetGameLevel(GameObject.Find("Level" + level));
             // The lights from this copy are moved to the scene level before the copy is destroyed,
             // so both sets survive.
             var nivel = Instantiate(Resources.Load("Levels/Level" + level), mainScript.GetGameLevel().transform.position, mainScript.GetGameLevel().transform.rotation) as GameObject;
@@ -1720,9 +1705,7 @@ public class LevelLoader : MonoBehaviour
             if (line.StartsWith("Level"))
             {
                 line = reader.ReadLine();
-                string[] args = null;
-                char[] charArray = new[] { ',' };
-                args = line.Split(charArray);
+                string[] args = line.Split(',');
                 var levelPosition = new Vector3(float.Parse(args[1], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[2], NumberStyles.Number, new CultureInfo("en-US")), float.Parse(args[3], NumberStyles.Number, new CultureInfo("en-US")));
                 Debug.Log("La posición del nivel es " + levelPosition.x + ", " + levelPosition.y + "," + levelPosition.z);
                 Debug.Log("************** Cargando nivel " + level + "...");
@@ -1752,14 +1735,14 @@ public class LevelLoader : MonoBehaviour
                 minilevel.tag = "Ground";
                 // The clip is sampled at its end and then disabled, so the preview shows the
                 // finished layout without playing the intro.
-                var temp = animation[args[0]];
-                if (temp)
+                var clipState = animation[args[0]];
+                if (clipState)
                 {
-                    temp.enabled = true;
-                    temp.weight = 1;
-                    temp.normalizedTime = 1f;
+                    clipState.enabled = true;
+                    clipState.weight = 1;
+                    clipState.normalizedTime = 1f;
                     animation.Sample();
-                    temp.enabled = false;
+                    clipState.enabled = false;
                 }
 
                 // Water and every untagged object outside layer 8 are removed from the whole
@@ -1779,16 +1762,16 @@ public class LevelLoader : MonoBehaviour
                 // components.
                 foreach (var item in minilevel.transform)
                 {
-                    foreach (var item2 in (item as Transform).GetComponents<MonoBehaviour>())
+                    foreach (var behaviour in (item as Transform).GetComponents<MonoBehaviour>())
                     {
-                        Debug.Log(item2.name);
+                        Debug.Log(behaviour.name);
                         // The name checked is the GameObject's name. Behaviours on objects named
                         // "Caja" or containing "nenufar" are kept.
-                        if (item2.name != "Caja" && !item2.name.Contains("nenufar"))
-                            Destroy(item2);
+                        if (behaviour.name != "Caja" && !behaviour.name.Contains("nenufar"))
+                            Destroy(behaviour);
                     }
-                    foreach (var item2 in (item as Transform).GetComponents<AudioSource>())
-                        Destroy(item2);
+                    foreach (var source in (item as Transform).GetComponents<AudioSource>())
+                        Destroy(source);
                 }
                 break;
             }

@@ -35,12 +35,12 @@ public class SmoothFollow2D : MonoBehaviour
 
     public virtual void Start()
     {
-        thisTransform = ((Component)this).transform;
+        thisTransform = transform;
     }
 
     public virtual void SetTmpTarget()
     {
-        if ((UnityEngine.Object)tmpTarget)
+        if (tmpTarget)
         {
             SetTarget(tmpTarget);
             tmpTarget = null;
@@ -57,7 +57,7 @@ public class SmoothFollow2D : MonoBehaviour
         timeFromLastTarget = Time.time;
         target = t;
         tmpTarget = null;
-        Debug.Log(RuntimeServices.op_Addition("target Only = ", (object)t));
+        Debug.Log(RuntimeServices.op_Addition("target Only = ", t));
     }
 
     public virtual void SetTarget(Transform t)
@@ -69,13 +69,13 @@ public class SmoothFollow2D : MonoBehaviour
         {
             target = t;
             timeFromLastTarget = Time.time;
-            Debug.Log(RuntimeServices.op_Addition("target normal = ", (object)t));
+            Debug.Log(RuntimeServices.op_Addition("target normal = ", t));
         }
     }
 
     public virtual void ResetVelocity()
     {
-        velocity = (Vector3)(Vector2)Vector2.zero;
+        velocity = Vector3.zero;
         deltaRot = 0;
     }
 
@@ -111,9 +111,9 @@ public class SmoothFollow2D : MonoBehaviour
 
         // With one player or one character the camera starts at the selected character, with Y and
         // Z clamped to the level limits and X taken as given.
-        if (mainScript.numeroJugadores == 1 || ((IslaBombaScript)mainScript).GetCharacters() == 1)
+        if (mainScript.numeroJugadores == 1 || mainScript.GetCharacters() == 1)
         {
-            target = ((IslaBombaScript)mainScript).GetSelectedCharacter().transform;
+            target = mainScript.GetSelectedCharacter().transform;
             posX = xp;
             posY = Mathf.Clamp(target.position.y, _minY, _maxY);
             posZ = Mathf.Clamp(target.position.z, _minZ, _maxZ);
@@ -147,10 +147,10 @@ public class SmoothFollow2D : MonoBehaviour
     /// </summary>
     public virtual Vector3 Calculate()
     {
-        Camera camera = (Camera)this.gameObject.GetComponent(typeof(Camera)) as Camera;
-        var x = 0f;
-        var y = 0f;
-        foreach (GameObject player in ((IslaBombaScript)mainScript).GetPlayers())
+        Camera camera = (Camera)this.gameObject.GetComponent(typeof(Camera));
+        var maxX = 0f;
+        var maxY = 0f;
+        foreach (GameObject player in mainScript.GetPlayers())
         {
             if (player == null)
             {
@@ -178,20 +178,20 @@ public class SmoothFollow2D : MonoBehaviour
             float offsetX = ((viewport.x >= 0.5f ? viewport.x : 1f - viewport.x) - 0.5f) * 2f;
             float offsetY = ((viewport.y >= 0.5f ? viewport.y : 1f - viewport.y) - 0.5f) * 2f;
             Debug.Log(player.name + " en (" + offsetX + "," + offsetY + ")");
-            if (!(offsetX <= x))
+            if (!(offsetX <= maxX))
             {
-                x = offsetX;
+                maxX = offsetX;
             }
-            if (!(offsetY <= y))
+            if (!(offsetY <= maxY))
             {
-                y = offsetY;
+                maxY = offsetY;
             }
         }
 
         // Vector3.Lerp clamps its weight, so an off-screen player gives the zoom point itself.
-        float maxOffset = x <= y ? y : x;
+        float maxOffset = maxX <= maxY ? maxY : maxX;
         Debug.Log("max = " + maxOffset);
-        GameObject gameLevel = ((IslaBombaScript)mainScript).GetGameLevel();
+        GameObject gameLevel = mainScript.GetGameLevel();
         Vector3 result;
         if (gameLevel)
         {
@@ -207,10 +207,9 @@ public class SmoothFollow2D : MonoBehaviour
 
     public virtual void LateUpdate()
     {
-        IslaBombaScript island = (IslaBombaScript)mainScript;
         // The camera is frozen on victory, during an uncontrolled zoom-out, with no target, at
         // time scales below 0.5, and while control is off.
-        if (island.GetVictoria())
+        if (mainScript.GetVictoria())
         {
             return;
         }
@@ -218,14 +217,14 @@ public class SmoothFollow2D : MonoBehaviour
         {
             return;
         }
-        if (target == null || Time.timeScale < 0.5f || !island.GetControl())
+        if (target == null || Time.timeScale < 0.5f || !mainScript.GetControl())
         {
             return;
         }
 
         if (mainScript.controlledZoomOut || mainScript.noControlledZoomOut)
         {
-            GameObject gameLevel = island.GetGameLevel();
+            GameObject gameLevel = mainScript.GetGameLevel();
             if (gameLevel)
             {
                 Vector3 zoomPos = ((GroundScript)gameLevel.GetComponent(typeof(GroundScript))).zoomCameraPos;
@@ -266,7 +265,7 @@ public class SmoothFollow2D : MonoBehaviour
                 }
             }
         }
-        else if (mainScript.numeroJugadores == 1 || island.GetCharacters() == 1)
+        else if (mainScript.numeroJugadores == 1 || mainScript.GetCharacters() == 1)
         {
             float offsetY = 0f;
             float offsetZ = 0f;
@@ -284,7 +283,7 @@ public class SmoothFollow2D : MonoBehaviour
             }
             else if (mainScript.level == 20)
             {
-                GameObject bomb = island.GetBomba(0);
+                GameObject bomb = mainScript.GetBomba(0);
                 // On level 20 the camera follows the bomb while it is below height 26, and the Y
                 // offset switches at that same height.
                 if (!(bomb.transform.position.y >= 26f))
@@ -370,7 +369,7 @@ public class SmoothFollow2D : MonoBehaviour
                 thisTransform.position = position;
             }
 
-            GameObject gameLevel = island.GetGameLevel();
+            GameObject gameLevel = mainScript.GetGameLevel();
             // This branch assumes a game level exists; GetComponent is called on it without a
             // check.
             Vector3 zoomPos = ((GroundScript)gameLevel.GetComponent(typeof(GroundScript))).zoomCameraPos;
@@ -406,7 +405,7 @@ public class SmoothFollow2D : MonoBehaviour
         }
         else
         {
-            Camera component = GetComponent(typeof(Camera)) as Camera;
+            Camera camera = GetComponent(typeof(Camera)) as Camera;
             float maxX = 0f;
             float maxY = 0f;
             float offsetY = 0f;
@@ -486,7 +485,7 @@ public class SmoothFollow2D : MonoBehaviour
                 spread = Mathf.Abs(first.transform.position.y - second.transform.position.y);
                 // The rise runs from -10 at equal heights to 0 at a gap of 5 or more.
                 offsetY = Mathf.Clamp(spread * 2f - 10f, -10f, 0f);
-                GameObject rabbit = island.GetRabbit(0);
+                GameObject rabbit = mainScript.GetRabbit(0);
                 if (!(rabbit.transform.position.y <= 30) && !(rabbit.transform.position.z <= 30))
                 {
                     offsetZ = 9f;
@@ -494,9 +493,9 @@ public class SmoothFollow2D : MonoBehaviour
             }
             else if (mainScript.level == 20)
             {
-                GameObject rabbit = island.GetRabbit(0);
-                GameObject penguin = island.GetPenguin(0);
-                GameObject bomb = island.GetBomba(0);
+                GameObject rabbit = mainScript.GetRabbit(0);
+                GameObject penguin = mainScript.GetPenguin(0);
+                GameObject bomb = mainScript.GetBomba(0);
                 float rabbitHeight = rabbit.transform.position.y - penguin.transform.position.y;
                 float bombHeight = bomb.transform.position.y - penguin.transform.position.y;
                 // When both the rabbit and the bomb are less than 3 below the penguin, the offset
@@ -513,7 +512,7 @@ public class SmoothFollow2D : MonoBehaviour
             }
             else if (mainScript.level == 27)
             {
-                GameObject rabbit = island.GetRabbit(0);
+                GameObject rabbit = mainScript.GetRabbit(0);
                 offsetZ = (rabbit.transform.position.z - target.position.z) / 2f;
             }
             else if (mainScript.level == 21)
@@ -540,7 +539,7 @@ public class SmoothFollow2D : MonoBehaviour
                 {
                     continue;
                 }
-                Vector3 viewport = component.WorldToViewportPoint(player.transform.position);
+                Vector3 viewport = camera.WorldToViewportPoint(player.transform.position);
                 float viewX = ((viewport.x >= 0.5f ? viewport.x : 1f - viewport.x) - 0.5f) * 2f;
                 float viewY = ((viewport.y >= 0.5f ? viewport.y : 1f - viewport.y) - 0.5f) * 2f;
                 if (!(viewX <= maxX))
@@ -554,7 +553,7 @@ public class SmoothFollow2D : MonoBehaviour
             }
             float maxOffset = maxX <= maxY ? maxY : maxX;
 
-            GameObject gameLevel = island.GetGameLevel();
+            GameObject gameLevel = mainScript.GetGameLevel();
             if (gameLevel)
             {
                 Vector3 zoomPos = ((GroundScript)gameLevel.GetComponent(typeof(GroundScript))).zoomCameraPos;
@@ -594,9 +593,9 @@ public class SmoothFollow2D : MonoBehaviour
                             offsetY = 1.5f;
                         }
                     }
-                    if (((IBPlayer)island.GetRabbit(0).GetComponent(typeof(IBPlayer))).GetPlayer() != 0)
+                    if (((IBPlayer)mainScript.GetRabbit(0).GetComponent(typeof(IBPlayer))).GetPlayer() != 0)
                     {
-                        Vector3 rabbitPos = island.GetRabbit(0).transform.position;
+                        Vector3 rabbitPos = mainScript.GetRabbit(0).transform.position;
                         // While an active rabbit is between heights 40 and 50 and deeper than Z
                         // 10, the zoom is raised to at least 0.8.
                         if (!(rabbitPos.y <= 40) && !(rabbitPos.y >= 50) && !(rabbitPos.z <= 10) && !(zoom >= 0.8f))

@@ -128,8 +128,7 @@ public class Takeable : MonoBehaviour{
 				transform.position = targetposition;
 				Vector3 coordentasubebombas=transform.position;
 
-				Vector3 tercercoordmano; 
-				tercercoordmano = Vector3.Cross(manoizq,manoder);
+				Vector3 tercercoordmano = Vector3.Cross(manoizq,manoder);
 				tercercoordmano.Normalize();//normalizamos el vector
 				
 				// Pushes the object out from the hand midpoint along the hands' cross product, at
@@ -164,7 +163,7 @@ public class Takeable : MonoBehaviour{
 		// With one player or one character, only the selected character's carried object shows
 		// controls. Otherwise any carrier whose player index is not 0 does.
 		if(mainScript.numeroJugadores == 1 || mainScript.GetCharacters() == 1)
-			control = mainScript.GetSelectedCharacter().transform == transform.parent ? true : false; //Si estamos en singleplayer o 1p vs CPU el control está siempre al pingüino que controlamos
+			control = mainScript.GetSelectedCharacter().transform == transform.parent; //Si estamos en singleplayer o 1p vs CPU el control está siempre al pingüino que controlamos
 		else 
 			control = ((Penguin) penguin.gameObject.GetComponent(typeof(Penguin))) != null ? ((Penguin) penguin.gameObject.GetComponent(typeof(Penguin))).GetPlayer()!=0 : false;
 		if(isTaken){
@@ -172,38 +171,35 @@ public class Takeable : MonoBehaviour{
 				float vmove=IBInput.Instance().GetVertical(player);
 				if(vmove>0 && lob <2.5f){//Al pulsar arriba subimos 10 veces mejor dicho 10 gradas la curva ,es decir en el vertical offset se eleva , en el lob también , como están interrelanacionadas siempre estaran de acuerdo al porcentaje de lob, como minimo, 0,1 y como
 					//máxìmo 2,5
-					float t;
-					t=Time.time - startTimeTrajectory;
+					float t=Time.time - startTimeTrajectory;
 					// Scales the change by the elapsed time measured in 60 Hz frames, at 0.21 per
 					// frame, capped at 0.21 so a long gap since the last adjustment cannot jump
 					// the arc. Because startTimeTrajectory is only reset while input is held, the
 					// first frame after a pause always hits the cap.
-					float get=((t) / (1.0F /60f)) * .21f ;//OJO CON ESTO!!!!!!!!!!!
-					get= get <= .21f ? get : .21f;
-					verticalOffset+=get*Mathf.Abs(vmove);//EN realidad se guarda la posicion en la trayectoria y ese valor es el que se pasa a la linea de prediccion... El offset es igual que el lob pero en lugar de estar entre 2.5 y .25 esta entre 10 y 0.1. a esto por el lob tambien es natural y no modifica nada, el lob no se observa
+					float step=(t / (1.0F /60f)) * .21f ;//OJO CON ESTO!!!!!!!!!!!
+					step= step <= .21f ? step : .21f;
+					verticalOffset+=step*Mathf.Abs(vmove);//EN realidad se guarda la posicion en la trayectoria y ese valor es el que se pasa a la linea de prediccion... El offset es igual que el lob pero en lugar de estar entre 2.5 y .25 esta entre 10 y 0.1. a esto por el lob tambien es natural y no modifica nada, el lob no se observa
 					//es esto pero multiplicado por 10
 					startTimeTrajectory = Time.time; 
 				}
 				if(vmove <0 && lob>0.25f){
-					float t;
-					t=Time.time - startTimeTrajectory;
-					float get=((t) / (1.0F /60f)) * .21f ;//OJO CON ESTO!!!!!!!!!!!
-					get= get <= .21f ? get : .21f;
-					verticalOffset-=get*Mathf.Abs(vmove);
+					float t=Time.time - startTimeTrajectory;
+					float step=(t / (1.0F /60f)) * .21f ;//OJO CON ESTO!!!!!!!!!!!
+					step= step <= .21f ? step : .21f;
+					verticalOffset-=step*Mathf.Abs(vmove);
 					startTimeTrajectory = Time.time; 
 				}
 				if(SystemInfo.supportsGyroscope && Input.gyro.enabled){
 					float hmove = Input.gyro.rotationRateUnbiased.x;//PRimero obtiene la rotacion en X del telefono
 					if(hmove <-0.25f && lob <2.5f){
-						float t;
-						t=Time.time - startTimeTrajectory;
+						float t=Time.time - startTimeTrajectory;
 						// Same frame scaling as the stick, but by gyro rate and capped at 1 per
 						// call instead of 0.21.
-						float get=((t) / (1.0F /60f)) * Mathf.Abs(hmove);//OJO CON ESTO!!!!!!!!!!!
-						get= get <= 1f ? get : 1f;
-						verticalOffset+=get;
+						float step=(t / (1.0F /60f)) * Mathf.Abs(hmove);//OJO CON ESTO!!!!!!!!!!!
+						step= step <= 1f ? step : 1f;
+						verticalOffset+=step;
 						Quaternion before=transform.rotation;
-						transform.RotateAround(transform.position,transform.right,get * - 3.570000f);
+						transform.RotateAround(transform.position,transform.right,step * - 3.570000f);
 						// Reverts the tilt when the x Euler angle passes 288 degrees, keeping the
 						// object from rotating past that pitch.
 						float eulerc = transform.eulerAngles.x;//Y aquí comprobamos a ver si se ha pasado las 288 y si lo ha hecho lo dejamos donde estaba antes
@@ -212,13 +208,12 @@ public class Takeable : MonoBehaviour{
 						startTimeTrajectory = Time.time; 
 					}
 					if(hmove >0.25f && lob >0.25f){
-						float t;
-						t=Time.time - startTimeTrajectory;
-						float get=((t) / (1.0F /60f)) * Mathf.Abs(hmove);//OJO CON ESTO!!!!!!!!!!!
-						get= get <= 1f ? get : 1f;
-						verticalOffset-=get;
+						float t=Time.time - startTimeTrajectory;
+						float step=(t / (1.0F /60f)) * Mathf.Abs(hmove);//OJO CON ESTO!!!!!!!!!!!
+						step= step <= 1f ? step : 1f;
+						verticalOffset-=step;
 						Quaternion before=transform.rotation;
-						transform.RotateAround(transform.position,transform.right,get * 3.570000f);
+						transform.RotateAround(transform.position,transform.right,step * 3.570000f);
 						float eulerc = transform.eulerAngles.x;
 						if(eulerc > 288)
 							transform.rotation = before;
@@ -241,7 +236,7 @@ public class Takeable : MonoBehaviour{
 			}
 		
 		}
-		if(enablePrediction && control != false){//Si puede pintar la trayectoria...
+		if(enablePrediction && control){//Si puede pintar la trayectoria...
 			UpdatePredictionLine();
 			predictionLine.SetWidth(lineWidth,lineWidth);
 			((Penguin)penguin.GetComponent(typeof(Penguin))).SetLob(lob-0.25f-0.0005f);//El pengui necesita el lob teniendo en cuenta que la base es +0.25
@@ -289,8 +284,7 @@ public class Takeable : MonoBehaviour{
 			target.x=x;
 			Vector3 coordentasubebombas=target;
 			
-			Vector3 tercercoordmano; 
-			tercercoordmano = Vector3.Cross(manoizq,manoder);
+			Vector3 tercercoordmano = Vector3.Cross(manoizq,manoder);
 			tercercoordmano.Normalize();//normalizamos el vector
 			
 			tercercoordmano = target + Vector3.ClampMagnitude(tercercoordmano, .24464f);//Daremos el alcance de la mano
@@ -298,11 +292,11 @@ public class Takeable : MonoBehaviour{
 			target.y=coordentasubebombas.y;
 			if(turtle)	target.y-=1f;//aseguramos que la bomba no se eleva con las alas
 
-			Quaternion ellos = transform.rotation;
+			Quaternion rotacionPrevia = transform.rotation;
 			transform.rotation=((Penguin) penguin.GetComponent(typeof(Penguin))).vertebra2.rotation;
 			transform.Rotate(new Vector3(-90f,180f,0f));
 			targetRot=transform.rotation;
-			transform.rotation = ellos;
+			transform.rotation = rotacionPrevia;
 			
 			transform.position=Vector3.Lerp(transform.position,target,porcentaje);
 			transform.rotation= Quaternion.Slerp(transform.rotation,targetRot,porcentaje);
@@ -475,14 +469,13 @@ public class Takeable : MonoBehaviour{
 		float physicsFrameTime = Time.fixedDeltaTime;
 		// Number of physics steps in one second, rounded up, so lob reads as a flight time in
 		// seconds.
-		float flightDuration = Mathf.Ceil(1/physicsFrameTime);
-		float flightSteps = lob * flightDuration;
+		float stepsPerSecond = Mathf.Ceil(1/physicsFrameTime);
+		float flightSteps = lob * stepsPerSecond;
 		Vector3 stepGravity = physicsFrameTime * physicsFrameTime * gravity;
-		Vector3 requiredStepVelocity = targetPosition;
 		// Inverts GetTrajectoryPoint: the velocity that reaches targetPosition after flightSteps
-		// physics steps. With fixedDeltaTime 0.02, flightDuration is 50, so lob 0.75 gives 37.5
+		// physics steps. With fixedDeltaTime 0.02, stepsPerSecond is 50, so lob 0.75 gives 37.5
 		// steps. lob must be above zero or this divides by zero.
-		Vector3 velocity = ((startingPosition + ((flightSteps*flightSteps+flightSteps)*stepGravity/2) - requiredStepVelocity) * -1 / flightSteps);
+		Vector3 velocity = ((startingPosition + ((flightSteps*flightSteps+flightSteps)*stepGravity/2) - targetPosition) * -1 / flightSteps);
 		velocity /= physicsFrameTime;
 		return velocity ;
 	}
@@ -492,7 +485,7 @@ public class Takeable : MonoBehaviour{
 		
 		Rigidbody rb = transform.rigidbody;
 		 rb.transform.position = spawnTarget.position;
-		rb.velocity = startingVelocity*1f;
+		rb.velocity = startingVelocity;
 		Rabbit rabs = (Rabbit)transform.GetComponent(typeof(Rabbit));
 		// Velocity is set after UnTake makes the body non-kinematic, so the throw takes physics
 		// effect.

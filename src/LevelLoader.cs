@@ -1747,8 +1747,8 @@ public class LevelLoader : MonoBehaviour
 
                 // Water and every untagged object outside layer 8 are removed from the whole
                 // scene, not only from the preview.
-                var extraTargets = GameObject.FindGameObjectsWithTag("DynamicWater");
-                foreach (var item in extraTargets)
+                var aguas = GameObject.FindGameObjectsWithTag("DynamicWater");
+                foreach (var item in aguas)
                 {
                     Destroy(item);
                 }

@@ -220,8 +220,8 @@ public class Rabbit : IBPlayer {
 	public override void UnTakeBySpider (){
 		spider = null;
 		_characterState = RabbitState.Falling;
-		((Transform)((Component)this).transform).gameObject.layer = 11;
-		((Transform)((Component)this).transform).rigidbody.isKinematic = false;
+		this.transform.gameObject.layer = 11;
+		this.transform.rigidbody.isKinematic = false;
 		this.transform.parent = null;
 		if (IsInvoking("Enfadar")) CancelInvoke("Enfadar");
 	}
@@ -363,7 +363,7 @@ public class Rabbit : IBPlayer {
 	public override void Start() {
 		// A separate AudioSource is added for one-shot jump, hit and other sounds, so they do not
 		// cut off footsteps playing on the main audio.
-		audioSrc = (AudioSource)((Component)this).gameObject.AddComponent (typeof(AudioSource));
+		audioSrc = (AudioSource)this.gameObject.AddComponent (typeof(AudioSource));
 		audioSrc.loop = false;
 		audioSrc.playOnAwake = false;
 		audioSrc.clip = jumpSound;
@@ -488,9 +488,9 @@ public class Rabbit : IBPlayer {
 		shapekeys.SetBlendShapeWeight (3, 0);
 		shapekeys.SetBlendShapeWeight (4, 0);
 		shapekeys.SetBlendShapeWeight (5, 0);
-		((Transform)((Component)this.transform).transform).rigidbody.isKinematic = false;
-		((Transform)((Component)this.transform).transform).rigidbody.velocity = Vector3.zero;
-		((Transform)((Component)this.transform).transform).rigidbody.angularVelocity = Vector3.zero;
+		this.transform.rigidbody.isKinematic = false;
+		this.transform.rigidbody.velocity = Vector3.zero;
+		this.transform.rigidbody.angularVelocity = Vector3.zero;
 		// The first blink is held back 5 s.
 		timeStartEyes = Time.time + 5.0f;
 		eyesValue = 0;
@@ -662,17 +662,17 @@ public class Rabbit : IBPlayer {
 		// the animated pose for this frame.
 		if (this.topaOrejas) {
 			float degrees = -70f;
-			Quaternion localRotation = ((Transform)this.orejaIzq).localRotation;
+			Quaternion localRotation = this.orejaIzq.localRotation;
 		Vector3 eulerAngles = localRotation.eulerAngles;
 		eulerAngles.x = degrees;
 		localRotation.eulerAngles = eulerAngles;
-		((Transform)this.orejaIzq).localRotation = localRotation;
+		this.orejaIzq.localRotation = localRotation;
 		float degrees2 = -70f;
-		Quaternion localRotation2 = ((Transform)this.orejaDer).localRotation;
+		Quaternion localRotation2 = this.orejaDer.localRotation;
 		Vector3 eulerAngles2 = localRotation2.eulerAngles;
 		eulerAngles2.x = degrees2;
 		localRotation2.eulerAngles = eulerAngles2;
-		((Transform)this.orejaDer).localRotation = localRotation2;
+		this.orejaDer.localRotation = localRotation2;
 		}
 	}
 
@@ -713,15 +713,15 @@ public class Rabbit : IBPlayer {
 
 		// Parented to a Pool, missing the main script, or being repelled all stop FixedUpdate
 		// here. The repel impulse set in reizq and reder is then left to physics.
-		if ((bool)((Component)this.transform).transform.parent && ((Object)((Component)this.transform).transform.parent).name == "Pool" || (!this.mainScript  || this._characterState == RabbitState.Repelido)) return;
+		if ((bool)this.transform.parent && this.transform.parent.name == "Pool" || (!this.mainScript  || this._characterState == RabbitState.Repelido)) return;
 		if (this.mainScript.level == 25) {
 			// Level 25: falling below y = -5 loses. Above 44.3, anything within 1.5 below squashes
 			// the rabbit.
-			if (((Component) this).transform.position.y<-5)this.mainScript.Derrota(Vector3.zero);
-			else if (((Component) this).transform.position.y>44.3f)
+			if (this.transform.position.y<-5)this.mainScript.Derrota(Vector3.zero);
+			else if (this.transform.position.y>44.3f)
 			{
 				Debug.Log("aquí");						
-				if (Physics.Raycast(((Component) this).transform.position, -Vector3.up, 1.5f))
+				if (Physics.Raycast(this.transform.position, -Vector3.up, 1.5f))
 				{
 					Debug.Log("Y aquí");
 					this.Aplastar();
@@ -732,28 +732,28 @@ public class Rabbit : IBPlayer {
 		// detached and made dynamic. On a turtle it also snaps to the exact facing when more than
 		// 5 degrees off.
 		if (this.soyYo2() && (this.transform.parent == null || !this.transform.parent.gameObject.name.StartsWith("penguin")) || this.mainScript.GetDerrota()) {
-			((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
-			((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
-			((Component)((Component)this.transform).transform).collider.isTrigger = false;
+			this.transform.gameObject.transform.parent = null;
+			this.transform.rigidbody.isKinematic = false;
+			this.transform.collider.isTrigger = false;
 			if (this.isOnTurtle) {
 				Quaternion a = Quaternion.LookRotation (-Vector3.forward, Vector3.up);
-				float num12 = ((Component)this).transform.rotation.eulerAngles.x;
+				float num12 = this.transform.rotation.eulerAngles.x;
 				Vector3 eulerAngles10 = a.eulerAngles;
 				eulerAngles10.x = num12;
 				a.eulerAngles = eulerAngles10;
 				Quaternion b = Quaternion.LookRotation (Vector3.forward, Vector3.up);
-				float num13 = ((Component)this).transform.rotation.eulerAngles.x;
+				float num13 = this.transform.rotation.eulerAngles.x;
 				Vector3 eulerAngles11 = b.eulerAngles;
 				eulerAngles11.x = num13;
 				b.eulerAngles = eulerAngles11;
-				if (this.angle == 0 && !(Quaternion.Angle (((Component)this).transform.rotation, a) <= 5f)) {
-					((Component)this).transform.rotation = Quaternion.identity;
-					((Component)this).transform.rotation = b;
+				if (this.angle == 0 && !(Quaternion.Angle (this.transform.rotation, a) <= 5f)) {
+					this.transform.rotation = Quaternion.identity;
+					this.transform.rotation = b;
 					this.angle = (-180f);
 					this._characterDirection = RabbitDirection.Left;
-				} else if (this.angle == -180 && !(Quaternion.Angle (((Component)this).transform.rotation, b) <= 5f)) {
-					((Component)this).transform.rotation = Quaternion.identity;
-					((Component)this).transform.rotation = a;
+				} else if (this.angle == -180 && !(Quaternion.Angle (this.transform.rotation, b) <= 5f)) {
+					this.transform.rotation = Quaternion.identity;
+					this.transform.rotation = a;
 					this.angle = 0;
 					this._characterDirection = RabbitDirection.Right;
 				}
@@ -764,9 +764,9 @@ public class Rabbit : IBPlayer {
 		if (this.mainScript.GetVictoria() && (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) && mainScript.level != 26) {
 			this.DejarDeEmpujar();
 			this.isOnTurtle = false;
-			((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
-			((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
-			((Component)((Component)this.transform).transform).collider.isTrigger = false;
+			this.transform.gameObject.transform.parent = null;
+			this.transform.rigidbody.isKinematic = false;
+			this.transform.collider.isTrigger = false;
 			animation[victoryAnimation.name].speed = 1f;
 			animation.CrossFade(victoryAnimation.name);
 			shapekeys.SetBlendShapeWeight(0, 0);
@@ -775,10 +775,10 @@ public class Rabbit : IBPlayer {
 			shapekeys.SetBlendShapeWeight(4, 0);
 			shapekeys.SetBlendShapeWeight(5, 0);
 			int num14 = 0;
-			Vector3 velocity11 = ((Component)((Component)this.transform).transform).rigidbody.velocity;
+			Vector3 velocity11 = this.transform.rigidbody.velocity;
 			velocity11.z = num14;
-			((Component)((Component)this.transform).transform).rigidbody.velocity = velocity11;
-			((Component)this).transform.RotateAround(((Component)this).transform.position, ((Component)this).transform.up, (float) (this._characterDirection != RabbitDirection.Right ? -0.75 : 0.75));
+			this.transform.rigidbody.velocity = velocity11;
+			this.transform.RotateAround(this.transform.position, this.transform.up, (float) (this._characterDirection != RabbitDirection.Right ? -0.75 : 0.75));
 			return;
 		}
 		// Angry face envelope. The value rises over 0.5 s, holds at 1 until 1 s, then falls over
@@ -846,18 +846,18 @@ public class Rabbit : IBPlayer {
 				// While not yet parented, the rabbit is kinematic and moves toward a point 1.25
 				// below the spider. The factor reaches 1 after journeyTime (0.7 s). Within 0.25 it
 				// snaps and parents, so this block stops running.
-				if (((Component)((Component)this.transform).transform).transform.parent != this.spider.transform) {
-					((Component)((Component)this.transform).transform).gameObject.layer = 14;
-					((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
-					this.target = new Vector3(((Component)this.transform).transform.position.x, this.spider.transform.position.y - 1.25f, this.spider.transform.position.z);
+				if (this.transform.parent != this.spider.transform) {
+					this.transform.gameObject.layer = 14;
+					this.transform.rigidbody.isKinematic = true;
+					this.target = new Vector3(this.transform.position.x, this.spider.transform.position.y - 1.25f, this.spider.transform.position.z);
 					Vector3 toTarget = this.target - this.transform.position;
 					float fraction = (Time.time - this.startTime) / this.journeyTime;
 					this.transform.position = Vector3.Lerp(this.transform.position, this.target, fraction);
 					this.transform.rotation = Quaternion.Slerp(this.transform.rotation,this.targetRot, fraction);
 					if (toTarget.magnitude < 0.25f) {
-						((Component)this.transform).transform.position = this.target;
-						((Component)this.transform).transform.rotation = this.targetRot;
-						((Component)this.transform).transform.parent = this.spider.transform;
+						this.transform.position = this.target;
+						this.transform.rotation = this.targetRot;
+						this.transform.parent = this.spider.transform;
 					}
 				}
 				// Defeat by explosion frees the rabbit from the spider.
@@ -874,14 +874,14 @@ public class Rabbit : IBPlayer {
 					// drown turn. Falling is entered when nearly stopped or dropping faster than
 					// 1. Until then, the rest of the step is skipped. The z speed at that point
 					// becomes the drift.
-					if (!(Quaternion.Angle (((Component)this.transform).transform.rotation, this.rotationTarget) <= 3f)) {
+					if (!(Quaternion.Angle (this.transform.rotation, this.rotationTarget) <= 3f)) {
 						float turned = (Time.time - this.rotationStartTime) * 10f;
 						float fraction = turned / this.rotationLength;
 						this.transform.rotation = Quaternion.Lerp (this.transform.rotation, this.rotationTarget, fraction);
 					}
-					if (Mathf.Abs (Vector3.Distance (((Component)this.transform).rigidbody.velocity, Vector3.zero)) < 1.0f || !(((Component)this.transform).rigidbody.velocity.y >= -1.0f)) {
+					if (Mathf.Abs (Vector3.Distance (this.transform.rigidbody.velocity, Vector3.zero)) < 1.0f || !(this.transform.rigidbody.velocity.y >= -1.0f)) {
 						this._characterState = RabbitState.Falling;
-						this.horizontalForce = ((Component)this.transform).rigidbody.velocity.z;
+						this.horizontalForce = this.transform.rigidbody.velocity.z;
 						shapekeys.SetBlendShapeWeight (2, 0);
 					} else {
 						return;
@@ -893,7 +893,7 @@ public class Rabbit : IBPlayer {
 					// While drowning, the body turns sideways at 3 times the elapsed time over the
 					// total angle, until within 3 degrees.
 					float xTime = Time.time - timeAhogado;
-					if (!(Quaternion.Angle (((Component)this.transform).transform.rotation, rotationTarget) <= 3f)) {
+					if (!(Quaternion.Angle (this.transform.rotation, rotationTarget) <= 3f)) {
 						float turned = xTime * 3f;
 						float fraction = turned / this.rotationLength;
 						this.transform.rotation = Quaternion.Lerp (this.transform.rotation, rotationTarget, fraction);
@@ -912,7 +912,7 @@ public class Rabbit : IBPlayer {
 					bool pushAhead = false;
 					bool pushConfirmed = false;
 					if (this.mainScript.GetControl() || (this.mainScript.level == 26 && this.mainScript.GetVictoria()) || this.mainScript.level == 28) {
-						if (((Component)this).animation.IsPlaying (empujarAnimation.name)) {
+						if (this.animation.IsPlaying (empujarAnimation.name)) {
 							// Push expressions cross-fade at 200 per second. The opposite shape
 							// must reach 0 before the current one rises. A neutral face fades both
 							// out.
@@ -926,7 +926,7 @@ public class Rabbit : IBPlayer {
 								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight + num5));
 							}
 							shapekeys.SetBlendShapeWeight (1, 0);
-						} else if (((Component)this).animation.IsPlaying (empujarLeftAnimation.name)) {
+						} else if (this.animation.IsPlaying (empujarLeftAnimation.name)) {
 							if (shapekeys.GetBlendShapeWeight (3) > 0) {
 								float blendShapeWeight = shapekeys.GetBlendShapeWeight (3);
 								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
@@ -1063,9 +1063,9 @@ public class Rabbit : IBPlayer {
 						if (this.mainScript.GetControl() || this.mainScript.level == 28) {
 							if (this.soyYo2() && this._characterState != RabbitState.Idle) {
 								if (this.isOnTurtle) {
-									((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
-									((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
-									((Component)((Component)this.transform).transform).collider.isTrigger = false;
+									this.transform.gameObject.transform.parent = null;
+									this.transform.rigidbody.isKinematic = false;
+									this.transform.collider.isTrigger = false;
 								}
 								// Horizontal motion is applied only when nothing blocks the front
 								// probes, or when the input points the way the rabbit faces.
@@ -1082,27 +1082,27 @@ public class Rabbit : IBPlayer {
 											this.horizontalForce = 6f * (!this._characterDirection.Equals (RabbitDirection.Right) ? 1f : -1f);
 										}
 										float velocity = this.horizontalForce;
-										Vector3 velocity2 = ((Component)this).rigidbody.velocity;
+										Vector3 velocity2 = this.rigidbody.velocity;
 										velocity2.z = velocity;
-										((Component)this).rigidbody.velocity = velocity2;
+										this.rigidbody.velocity = velocity2;
 									} else if (this._characterState == RabbitState.Falling) {
 										this.horizontalForce += -this.x * Time.deltaTime * 2.5f;
 										if (!(Mathf.Abs (this.horizontalForce) <= 6f)) {
 											this.horizontalForce = 6f * (!this._characterDirection.Equals (RabbitDirection.Right) ? 1f : -1f);
 										}
 										float velocity3 = this.horizontalForce;
-										Vector3 velocity4 = ((Component)this).rigidbody.velocity;
+										Vector3 velocity4 = this.rigidbody.velocity;
 										velocity4.z = velocity3;
-										((Component)this).rigidbody.velocity = velocity4;
+										this.rigidbody.velocity = velocity4;
 									} else if (this._characterState != RabbitState.Landing && !girando) {
-										((Component)this).rigidbody.velocity = Mathf.Abs (this.x) * ((Component)this).transform.forward;
+										this.rigidbody.velocity = Mathf.Abs (this.x) * this.transform.forward;
 										if (this.mainScript.GetVictoria() || this.mainScript.level == 28) {
 											// Under victory, or on level 28, ground speed along z
 											// is capped at ±5.
-											float velocity5 = Mathf.Clamp (((Component)((Component)this.transform).transform).rigidbody.velocity.z, -5f, 5f);
-											Vector3 velocity6 = ((Component)((Component)this.transform).transform).rigidbody.velocity;
+											float velocity5 = Mathf.Clamp (this.transform.rigidbody.velocity.z, -5f, 5f);
+											Vector3 velocity6 = this.transform.rigidbody.velocity;
 											velocity6.z = velocity5;
-											((Component)((Component)this.transform).transform).rigidbody.velocity = velocity6;
+											this.transform.rigidbody.velocity = velocity6;
 										}
 									}
 								}
@@ -1114,33 +1114,33 @@ public class Rabbit : IBPlayer {
 									pushConfirmed = Physics.Raycast (this.transform.position, this.transform.forward, 3.35f, 256);
 									if (pushConfirmed){
 										this.animation.CrossFade(this._characterDirection != RabbitDirection.Right ? this.empujarLeftAnimation.name : this.empujarAnimation.name);
-										((Component)this).rigidbody.velocity = Vector3.Scale(((Component)this).rigidbody.velocity, new Vector3(0.01f,0.01f,0.01f));
+										this.rigidbody.velocity = Vector3.Scale(this.rigidbody.velocity, new Vector3(0.01f,0.01f,0.01f));
 									}
 								}
 								// A hit on the empujarMask plays the push pose toward the facing.
 								// Objects named pineapple are excluded by name.
 								if (pushAhead && pushHit.collider.gameObject.name != "pineapple") {
 									if (this._characterDirection == RabbitDirection.Right) {
-										((Component)this).animation.CrossFade(((Object)empujarAnimation).name);
+										this.animation.CrossFade(empujarAnimation.name);
 									} else {
-										((Component)this).animation.CrossFade(((Object)empujarLeftAnimation).name);
+										this.animation.CrossFade(empujarLeftAnimation.name);
 									}
 									// Objects that are not crates only slow the rabbit to at most
 									// 3 along z. A crate is sent Empujar with the push sign, and
 									// the rabbit is held at 1.8 so it keeps pace with the crate.
 									if (pushHit.collider.tag != "Caja") {
-										if (!(Mathf.Abs (((Component)this).rigidbody.velocity.z) <= 3f)) {
-											float velocity7 = Mathf.Sign (((Component)this).rigidbody.velocity.z) * 3f;
-											Vector3 velocity8 = ((Component)this).rigidbody.velocity;
+										if (!(Mathf.Abs (this.rigidbody.velocity.z) <= 3f)) {
+											float velocity7 = Mathf.Sign (this.rigidbody.velocity.z) * 3f;
+											Vector3 velocity8 = this.rigidbody.velocity;
 											velocity8.z = velocity7;
-											((Component)this).rigidbody.velocity = velocity8;
+											this.rigidbody.velocity = velocity8;
 										}
 									} else if (pushHit.collider.tag == "Caja") {
 										this.EmpujarCaja (pushHit.collider.gameObject, Mathf.Sign (this.rigidbody.velocity.z));
-										float velocity9 = Mathf.Sign (((Component)this).rigidbody.velocity.z) * 1.8f;
-										Vector3 velocity10 = ((Component)this).rigidbody.velocity;
+										float velocity9 = Mathf.Sign (this.rigidbody.velocity.z) * 1.8f;
+										Vector3 velocity10 = this.rigidbody.velocity;
 										velocity10.z = velocity9;
-										((Component)this).rigidbody.velocity = velocity10;
+										this.rigidbody.velocity = velocity10;
 									}
 								} else {
 									this.DejarDeEmpujar ();
@@ -1155,7 +1155,7 @@ public class Rabbit : IBPlayer {
 						// direction, and a front hit shoves 0.1 along it. Both zero z speed and,
 						// while falling, the stored drift. With no front hit at mid height, the
 						// stored horizontalForce drives z.
-						if (!((Component)this).rigidbody.isKinematic && (this._characterState == RabbitState.Jumping || this._characterState == RabbitState.Falling)) {
+						if (!this.rigidbody.isKinematic && (this._characterState == RabbitState.Jumping || this._characterState == RabbitState.Falling)) {
 							if (this.debug) {
 								Debug.DrawRay (footOrigin, this.transform.forward * 1.2f, Color.red, 0.1f);
 								Debug.DrawRay (midOrigin, this.transform.forward * 1.5f, Color.red, 0.1f);
@@ -1167,34 +1167,34 @@ public class Rabbit : IBPlayer {
 								// For a facing of Right the shift is -0.1, and +0.1 otherwise.
 								// This moves the rabbit out of the back contact. The front case
 								// below uses the opposite sign.
-								float z = ((Component)this).transform.position.z - (!this._characterDirection.Equals (RabbitDirection.Right) ? -0.1f : 0.1f);
-								Vector3 position = ((Component)this).transform.position;
+								float z = this.transform.position.z - (!this._characterDirection.Equals (RabbitDirection.Right) ? -0.1f : 0.1f);
+								Vector3 position = this.transform.position;
 								position.z = z;
-								((Component)this).transform.position = position;
+								this.transform.position = position;
 								if (this._characterState == RabbitState.Falling) {
 									this.horizontalForce = 0;
 								}
 								int num6 = 0;
-								Vector3 velocity11 = ((Component)this).rigidbody.velocity;
+								Vector3 velocity11 = this.rigidbody.velocity;
 								velocity11.z = num6;
-								((Component)this).rigidbody.velocity = velocity11;
+								this.rigidbody.velocity = velocity11;
 							} else if (wallAhead) {
-								float z2 = ((Component)this).transform.position.z + (!this._characterDirection.Equals (RabbitDirection.Right) ? -0.1f : 0.1f);
-								Vector3 position2 = ((Component)this).transform.position;
+								float z2 = this.transform.position.z + (!this._characterDirection.Equals (RabbitDirection.Right) ? -0.1f : 0.1f);
+								Vector3 position2 = this.transform.position;
 								position2.z = z2;
-								((Component)this).transform.position = position2;
+								this.transform.position = position2;
 								if (this._characterState == RabbitState.Falling) {
 									this.horizontalForce = 0;
 								}
 								int num7 = 0;
-								Vector3 velocity12 = ((Component)this).rigidbody.velocity;
+								Vector3 velocity12 = this.rigidbody.velocity;
 								velocity12.z = num7;
-								((Component)this).rigidbody.velocity = velocity12;
+								this.rigidbody.velocity = velocity12;
 							} else if (!wallAheadMid) {
 								float velocity13 = this.horizontalForce;
-								Vector3 velocity14 = ((Component)this).rigidbody.velocity;
+								Vector3 velocity14 = this.rigidbody.velocity;
 								velocity14.z = velocity13;
-								((Component)this).rigidbody.velocity = velocity14;
+								this.rigidbody.velocity = velocity14;
 							}
 						}
 					}
@@ -1249,11 +1249,11 @@ public class Rabbit : IBPlayer {
 													if (this.animation.IsPlaying (this.idleAnimation.name)) {
 														this.animation [walkAnimation.name].time = animation [idleAnimation.name].time % 0.5f + 0.1f;
 													} else if (this.animation.IsPlaying (this.slowWalkAnim.name)) {
-														this.animation [walkAnimation.name].time = ((Component)this).animation[slowWalkAnim.name].time / ((Component)this).animation[slowWalkAnim.name].length * this.animation[this.walkAnimation.name].length;
+														this.animation [walkAnimation.name].time = this.animation[slowWalkAnim.name].time / this.animation[slowWalkAnim.name].length * this.animation[this.walkAnimation.name].length;
 													}else if (this.animation.IsPlaying (this.slowWalkAnim2.name)) {
-														this.animation [walkAnimation.name].time = ((Component)this).animation[slowWalkAnim2.name].time / ((Component)this).animation[slowWalkAnim2.name].length * this.animation[this.walkAnimation.name].length;
+														this.animation [walkAnimation.name].time = this.animation[slowWalkAnim2.name].time / this.animation[slowWalkAnim2.name].length * this.animation[this.walkAnimation.name].length;
 													}
-													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.2f);
+													float speed = Mathf.Abs(this.transform.rigidbody.velocity.z * 0.2f);
 													this.animation [this.walkAnimation.name].speed = speed;
 													this.animation.CrossFade(this.walkAnimation.name,0.1f);
 													// cyclePhase is the fractional part of the clip time. A
@@ -1265,35 +1265,35 @@ public class Rabbit : IBPlayer {
 													// This gait uses the paso clips. If the current clip
 													// is from the other set, the counter is reset so the
 													// new set starts armed.
-													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("step")) lastStep = 0;
+													if ((bool)this.audio.clip && this.audio.clip.name.StartsWith("step")) lastStep = 0;
 													if (!(cyclePhase >= 0.5)) {
 														if (lastStep % 2 == 0) {
-															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
+															this.audio.volume = (Preferences.GetFXVolume() / 100f);
 															lastStep++;
 															// Random.Range on ints excludes the upper bound, so
 															// this picks 1 to 6, one per clip.
 															int RandNum = Mathf.RoundToInt(Random.Range(1, 7));
 															switch (RandNum) {
 															case 1:
-																((Component)this).audio.clip = paso1;
+																this.audio.clip = paso1;
 																break;
 															case 2:
-																((Component)this).audio.clip = paso2;
+																this.audio.clip = paso2;
 																break;
 															case 3:
-																((Component)this).audio.clip = paso3;
+																this.audio.clip = paso3;
 																break;
 															case 4:
-																((Component)this).audio.clip = paso4;
+																this.audio.clip = paso4;
 																break;
 															case 5:
-																((Component)this).audio.clip = paso5;
+																this.audio.clip = paso5;
 																break;
 															case 6:
-																((Component)this).audio.clip = paso6;
+																this.audio.clip = paso6;
 																break;
 															}
-															((Component)this).audio.Play();
+															this.audio.Play();
 															// The dust hit spawns midway between the two feet,
 															// flipped to match the facing.
 															Vector3 spawnPos = new Vector3((pieLeft.position.x + pieRight.position.x) / 2f, 
@@ -1312,43 +1312,43 @@ public class Rabbit : IBPlayer {
 											} else if (Mathf.Abs (this.rigidbody.velocity.z) <= 2.5f) {
 												if (!pushAhead && !pushConfirmed) {
 													if (this.animation.IsPlaying (this.idleAnimation.name)) {
-														this.animation [slowWalkAnim2.name].time = ((Component)this).animation[idleAnimation.name].time / ((Component)this).animation[idleAnimation.name].length * this.animation[this.slowWalkAnim2.name].length;
+														this.animation [slowWalkAnim2.name].time = this.animation[idleAnimation.name].time / this.animation[idleAnimation.name].length * this.animation[this.slowWalkAnim2.name].length;
 													} else if (this.animation.IsPlaying (this.slowWalkAnim.name)) {
-														this.animation [slowWalkAnim2.name].time = ((Component)this).animation[slowWalkAnim.name].time / ((Component)this).animation[slowWalkAnim.name].length * this.animation[this.slowWalkAnim2.name].length;
+														this.animation [slowWalkAnim2.name].time = this.animation[slowWalkAnim.name].time / this.animation[slowWalkAnim.name].length * this.animation[this.slowWalkAnim2.name].length;
 													} else if (this.animation.IsPlaying (this.walkAnimation.name)) {
-														this.animation [slowWalkAnim2.name].time = ((Component)this).animation[walkAnimation.name].time / ((Component)this).animation[walkAnimation.name].length * this.animation[this.slowWalkAnim2.name].length;
+														this.animation [slowWalkAnim2.name].time = this.animation[walkAnimation.name].time / this.animation[walkAnimation.name].length * this.animation[this.slowWalkAnim2.name].length;
 													}
-													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.4f);
+													float speed = Mathf.Abs(this.transform.rigidbody.velocity.z * 0.4f);
 													this.animation [this.slowWalkAnim2.name].speed = speed;
 													this.animation.CrossFade(this.slowWalkAnim2.name);
 													float cyclePhase = this.animation[this.slowWalkAnim2.name].time - Mathf.Floor(this.animation[this.slowWalkAnim2.name].time);
-													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("paso")) lastStep = 0;
+													if ((bool)this.audio.clip && this.audio.clip.name.StartsWith("paso")) lastStep = 0;
 													if (!(cyclePhase >= 0.5)) {
 														if (lastStep % 2 == 0) {
-															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
+															this.audio.volume = (Preferences.GetFXVolume() / 100f);
 															lastStep++;
 															int RandNum = Mathf.RoundToInt(Random.Range(1, 7));
 															switch (RandNum) {
 															case 1:
-																((Component)this).audio.clip = step1;
+																this.audio.clip = step1;
 																break;
 															case 2:
-																((Component)this).audio.clip = step2;
+																this.audio.clip = step2;
 																break;
 															case 3:
-																((Component)this).audio.clip = step3;
+																this.audio.clip = step3;
 																break;
 															case 4:
-																((Component)this).audio.clip = step4;
+																this.audio.clip = step4;
 																break;
 															case 5:
-																((Component)this).audio.clip = step5;
+																this.audio.clip = step5;
 																break;
 															case 6:
-																((Component)this).audio.clip = step6;
+																this.audio.clip = step6;
 																break;
 															}
-															((Component)this).audio.Play();
+															this.audio.Play();
 														}
 													} else {
 														if (lastStep % 2 == 1) lastStep++;
@@ -1358,43 +1358,43 @@ public class Rabbit : IBPlayer {
 											} else {
 												if (!pushAhead && !pushConfirmed) {
 													if (this.animation.IsPlaying (this.idleAnimation.name)) {
-														this.animation [slowWalkAnim.name].time = ((Component)this).animation[idleAnimation.name].time / ((Component)this).animation[idleAnimation.name].length * this.animation[this.slowWalkAnim.name].length;
+														this.animation [slowWalkAnim.name].time = this.animation[idleAnimation.name].time / this.animation[idleAnimation.name].length * this.animation[this.slowWalkAnim.name].length;
 													} else if (this.animation.IsPlaying (this.slowWalkAnim2.name)) {
-														this.animation [slowWalkAnim.name].time = ((Component)this).animation[slowWalkAnim2.name].time / ((Component)this).animation[slowWalkAnim2.name].length * this.animation[this.slowWalkAnim.name].length;
+														this.animation [slowWalkAnim.name].time = this.animation[slowWalkAnim2.name].time / this.animation[slowWalkAnim2.name].length * this.animation[this.slowWalkAnim.name].length;
 													} else if (this.animation.IsPlaying (this.walkAnimation.name)) {
-														this.animation [slowWalkAnim.name].time = ((Component)this).animation[walkAnimation.name].time / ((Component)this).animation[walkAnimation.name].length * this.animation[this.slowWalkAnim.name].length;
+														this.animation [slowWalkAnim.name].time = this.animation[walkAnimation.name].time / this.animation[walkAnimation.name].length * this.animation[this.slowWalkAnim.name].length;
 													}
-													float speed = Mathf.Abs(((Component)((Component)this.transform).transform).rigidbody.velocity.z * 0.25f);
+													float speed = Mathf.Abs(this.transform.rigidbody.velocity.z * 0.25f);
 													this.animation [this.slowWalkAnim.name].speed = speed;
 													this.animation.CrossFade(this.slowWalkAnim.name);
 													float cyclePhase = this.animation[this.slowWalkAnim.name].time - Mathf.Floor(this.animation[this.slowWalkAnim.name].time);
-													if ((bool)((Component)this).audio.clip && ((Object)((Component)this).audio.clip).name.StartsWith("step")) lastStep = 0;
+													if ((bool)this.audio.clip && this.audio.clip.name.StartsWith("step")) lastStep = 0;
 													if (!(cyclePhase >= 0.5)) {
 														if (lastStep % 2 == 0) {
-															((Component)this).audio.volume = (Preferences.GetFXVolume() / 100f);
+															this.audio.volume = (Preferences.GetFXVolume() / 100f);
 															lastStep++;
 															int RandNum = Mathf.RoundToInt(Random.Range(1, 7));
 															switch (RandNum) {
 															case 1:
-																((Component)this).audio.clip = paso1;
+																this.audio.clip = paso1;
 																break;
 															case 2:
-																((Component)this).audio.clip = paso2;
+																this.audio.clip = paso2;
 																break;
 															case 3:
-																((Component)this).audio.clip = paso3;
+																this.audio.clip = paso3;
 																break;
 															case 4:
-																((Component)this).audio.clip = paso4;
+																this.audio.clip = paso4;
 																break;
 															case 5:
-																((Component)this).audio.clip = paso5;
+																this.audio.clip = paso5;
 																break;
 															case 6:
-																((Component)this).audio.clip = paso6;
+																this.audio.clip = paso6;
 																break;
 															}
-															((Component)this).audio.Play();
+															this.audio.Play();
 															Vector3 spawnPos = new Vector3((pieLeft.position.x + pieRight.position.x) / 2f, 
 															                               (pieLeft.position.y + pieRight.position.y) / 2f,
 															                               (pieLeft.position.z + pieRight.position.z) / 2f);
@@ -1420,13 +1420,13 @@ public class Rabbit : IBPlayer {
 											if (this.shapekeys.GetBlendShapeWeight(5) > 0)
 												this.shapekeys.SetBlendShapeWeight(5,Mathf.Clamp(this.shapekeys.GetBlendShapeWeight(5) - Time.fixedDeltaTime*200.0f,0f,100f));
 										} else if (this.animation.IsPlaying (this.walkAnimation.name)) {
-											this.animation [this.idleAnimation.name].time = ((Component)this).animation[this.walkAnimation.name].time + 0.1f;
+											this.animation [this.idleAnimation.name].time = this.animation[this.walkAnimation.name].time + 0.1f;
 											this.animation.CrossFade (this.idleAnimation.name,0.1f);
 										} else if (this.animation.IsPlaying (this.slowWalkAnim.name)) {
-											this.animation [this.idleAnimation.name].time = (((Component)this).animation[this.slowWalkAnim.name].time + 0.1f) / ((Component)this).animation[this.slowWalkAnim.name].length * this.animation[this.idleAnimation.name].length;
+											this.animation [this.idleAnimation.name].time = (this.animation[this.slowWalkAnim.name].time + 0.1f) / this.animation[this.slowWalkAnim.name].length * this.animation[this.idleAnimation.name].length;
 											this.animation.CrossFade (this.idleAnimation.name,0.1f);
 										} else if (this.animation.IsPlaying (this.slowWalkAnim2.name)) {
-											this.animation [this.idleAnimation.name].time = (((Component)this).animation[this.slowWalkAnim2.name].time + 0.1f) / ((Component)this).animation[this.slowWalkAnim2.name].length * this.animation[this.idleAnimation.name].length;
+											this.animation [this.idleAnimation.name].time = (this.animation[this.slowWalkAnim2.name].time + 0.1f) / this.animation[this.slowWalkAnim2.name].length * this.animation[this.idleAnimation.name].length;
 											this.animation.CrossFade (this.idleAnimation.name,0.1f);
 										} else {
 											this.animation.CrossFade (this.idleAnimation.name);
@@ -1437,9 +1437,9 @@ public class Rabbit : IBPlayer {
 										// parent or a script moves it.
 										if (!this.isOnTurtle && !this.rigidbody.isKinematic) {
 											int num17 = 0;
-											Vector3 velocity15 = ((Component)((Component)this.transform).transform).rigidbody.velocity;
+											Vector3 velocity15 = this.transform.rigidbody.velocity;
 											velocity15.z = num17;
-											((Component)((Component)this.transform).transform).rigidbody.velocity = velocity15;
+											this.transform.rigidbody.velocity = velocity15;
 										}
 									}
 								}
@@ -1471,7 +1471,7 @@ public class Rabbit : IBPlayer {
 									// the object named conejo1 plays it.
 									switch (this.mainScript.level) {
 									case 5:
-										if (((Object)this.transform.gameObject).name.Equals ("conejo1")) {
+										if (this.transform.gameObject.name.Equals ("conejo1")) {
 											this.torito ();
 											Invoke ("salto", 2f);
 										}
@@ -1509,24 +1509,24 @@ public class Rabbit : IBPlayer {
 						// move away from the explosion's z.
 						if (this.mainScript.GetDerrota() && !this.derrotaDone && this.mainScript.GetExplosition() != Vector3.zero) {
 							Debug.Log ("Conejo derrota");
-							((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
-							((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
-							((Component)((Component)this.transform).transform).collider.isTrigger = false;
-							((Component) ((Component)this.transform).transform).gameObject.layer = 19;
+							this.transform.gameObject.transform.parent = null;
+							this.transform.rigidbody.isKinematic = false;
+							this.transform.collider.isTrigger = false;
+							this.transform.gameObject.layer = 19;
 							this.derrotaDone = true;
-							((Component)this).rigidbody.constraints = RigidbodyConstraints.None;
+							this.rigidbody.constraints = RigidbodyConstraints.None;
 							Vector3 explosition = this.mainScript.GetExplosition ();
-							if (!(explosition.z <= ((Component)this).transform.position.z)) {
-								((Component)((Component)this.transform).transform).rigidbody.velocity = new Vector3 (-10f, 15f, -5f);
+							if (!(explosition.z <= this.transform.position.z)) {
+								this.transform.rigidbody.velocity = new Vector3 (-10f, 15f, -5f);
 							} else {
-								((Component)((Component)this.transform).transform).rigidbody.velocity = new Vector3 (-10f, 15f, 5f);
+								this.transform.rigidbody.velocity = new Vector3 (-10f, 15f, 5f);
 							}
-							((Component)this).rigidbody.angularVelocity = new Vector3 (10f, 20f, 10f);
-							((Component)this).animation.Play (this.stampingAnimation.name);
+							this.rigidbody.angularVelocity = new Vector3 (10f, 20f, 10f);
+							this.animation.Play (this.stampingAnimation.name);
 							this.shapekeys.SetBlendShapeWeight (2, 100f);
-							((Component)this.transform).transform.parent = null;
-							((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
-							((Component)((Component)this.transform).transform).collider.isTrigger = false;
+							this.transform.parent = null;
+							this.transform.rigidbody.isKinematic = false;
+							this.transform.collider.isTrigger = false;
 						}
 					}
 					if (this._characterDirection.Equals (RabbitDirection.Left)) {
@@ -1586,8 +1586,8 @@ public class Rabbit : IBPlayer {
 							this.saltos = 0;
 							if (((Rabbit.RabbitState)this._characterState).Equals (RabbitState.Falling)) {
 								this._characterState = RabbitState.Landing;
-								((Component)this).animation.Play (this.landingAnimation.name);
-								if (!(((Component)this).rigidbody.velocity.y >= -0.25f)) {
+								this.animation.Play (this.landingAnimation.name);
+								if (!(this.rigidbody.velocity.y >= -0.25f)) {
 									Vector3 puffPosition = new Vector3 (this.transform.position.x, this.transform.position.y - 1f, this.transform.position.z + (this._characterDirection != RabbitDirection.Right ? 0.25f : -0.25f));
 									GameObject puff = Instantiate (Resources.Load ("Prefabs/Puff"), puffPosition, Quaternion.LookRotation (Vector3.right, Vector3.up)) as GameObject;
 									puff.SetActive (true);
@@ -1603,12 +1603,12 @@ public class Rabbit : IBPlayer {
 									// it by at most 2 * deltaTime per step. Only y and z change.
 									if (!(hitDistance <= 1.14f)) {
 										Vector3 pulledTo = Vector3.MoveTowards (this.transform.position, belowHit.point, (Time.deltaTime * 2f >= hitDistance) ? hitDistance : (Time.deltaTime * 2f));
-										Vector3 position3 = ((Component)this).transform.position;
+										Vector3 position3 = this.transform.position;
 										position3.y = pulledTo.y;
-										((Component)this).transform.position = position3;
-										Vector3 position4 = ((Component)this).transform.position;
+										this.transform.position = position3;
+										Vector3 position4 = this.transform.position;
 										position4.z = pulledTo.z;
-										((Component)this).transform.position = position4;
+										this.transform.position = position4;
 									}
 								}
 							}
@@ -1617,12 +1617,12 @@ public class Rabbit : IBPlayer {
 								if (this._characterState == RabbitState.Idle || this._characterState == RabbitState.Walking) {
 									if (!(hitDistance <= 1.14f)) {
 										Vector3 pulledTo = Vector3.MoveTowards (this.transform.position, belowHit.point, (Time.deltaTime * 2f >= hitDistance) ? hitDistance : (Time.deltaTime * 2f));
-										Vector3 position3 = ((Component)this).transform.position;
+										Vector3 position3 = this.transform.position;
 										position3.y = pulledTo.y;
-										((Component)this).transform.position = position3;
-										Vector3 position4 = ((Component)this).transform.position;
+										this.transform.position = position3;
+										Vector3 position4 = this.transform.position;
 										position4.z = pulledTo.z;
-										((Component)this).transform.position = position4;
+										this.transform.position = position4;
 									}
 								}
 								// On ground, the body tilts to the surface normal. The target is
@@ -1631,39 +1631,39 @@ public class Rabbit : IBPlayer {
 								if (!(Quaternion.Angle (this.rotationTarget, Quaternion.LookRotation (Vector3.Cross (this.transform.right, belowHit.normal), belowHit.normal)) <= 3f)) {
 									this.rotationTarget = Quaternion.LookRotation (Vector3.Cross (this.transform.right, belowHit.normal), belowHit.normal);
 									this.rotationStartTime = Time.time;
-									this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
+									this.rotationLength = Quaternion.Angle (this.transform.rotation, this.rotationTarget);
 								}
-								if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
+								if (!(Quaternion.Angle (this.transform.rotation, this.rotationTarget) <= 3f)) {
 									float turned = (Time.time - this.rotationStartTime) * 50f;
 									float fraction = turned / this.rotationLength;
 									this.transform.rotation = Quaternion.Lerp (this.transform.rotation, this.rotationTarget, fraction);
 								}
 							} else if (this.isOnTurtle && groundHit.collider.gameObject.tag == "Player3") {
 								if (soyYo2()) {
-									((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
-									((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
-									((Component)((Component)this.transform).transform).collider.isTrigger = false;
+									this.transform.gameObject.transform.parent = null;
+									this.transform.rigidbody.isKinematic = false;
+									this.transform.collider.isTrigger = false;
 									this.rotationTarget = groundHit.collider.transform.rotation;
 									this.rotationStartTime = Time.time;
-									this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
-									if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
+									this.rotationLength = Quaternion.Angle (this.transform.rotation, this.rotationTarget);
+									if (!(Quaternion.Angle (this.transform.rotation, this.rotationTarget) <= 3f)) {
 										float turned = (Time.time - this.rotationStartTime) * 10f;
 										float fraction = turned / this.rotationLength;
 										this.transform.rotation = Quaternion.Lerp (this.transform.rotation, this.rotationTarget, fraction);
 									}
 								} else if (groundHit.collider.gameObject.name.StartsWith ("tortuga")) {
 									this.transform.gameObject.transform.parent = groundHit.collider.transform;
-									((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
-									((Component)((Component)this.transform).transform).collider.isTrigger = true;
+									this.transform.rigidbody.isKinematic = true;
+									this.transform.collider.isTrigger = true;
 								} else {
 									this.transform.gameObject.transform.parent = groundHit.collider.transform.parent;
-									((Component)((Component)this.transform).transform).rigidbody.isKinematic = true;
-									((Component)((Component)this.transform).transform).collider.isTrigger = true;
+									this.transform.rigidbody.isKinematic = true;
+									this.transform.collider.isTrigger = true;
 								}
 							} else if (!this.isOnTurtle) {
-								((Component)((Component)this.transform).transform).gameObject.transform.parent = null;
-								((Component)((Component)this.transform).transform).rigidbody.isKinematic = false;
-								((Component)((Component)this.transform).transform).collider.isTrigger = false;
+								this.transform.gameObject.transform.parent = null;
+								this.transform.rigidbody.isKinematic = false;
+								this.transform.collider.isTrigger = false;
 							}
 						} else {
 							// No ground below: anything except an active jump becomes Falling.
@@ -1675,10 +1675,10 @@ public class Rabbit : IBPlayer {
 							// speed first, then from which side probe still finds ground, with the
 							// facing as the default.
 							if (this._characterState == RabbitState.Falling && !wallAhead && this.x == 0) {
-								if (!(Mathf.Abs (((Component)this).rigidbody.velocity.y) >= 0.75f)) {
-									if (!(((Component)this).rigidbody.velocity.z <= 0f)) {
+								if (!(Mathf.Abs (this.rigidbody.velocity.y) >= 0.75f)) {
+									if (!(this.rigidbody.velocity.z <= 0f)) {
 										this.horizontalForce = 5f;
-									}else if(!(((Component)this).rigidbody.velocity.z >= 0f)) {
+									}else if(!(this.rigidbody.velocity.z >= 0f)) {
 										this.horizontalForce = -5f;
 									}else if(!groundAhead && groundBehind) {
 										// Ground only behind, via backOrigin versus frontOrigin, pushes
@@ -1711,9 +1711,9 @@ public class Rabbit : IBPlayer {
 		sca.y = scale;
 		transform.localScale = sca;
 
-		((Component)this.transform).rigidbody.isKinematic = true;
+		this.transform.rigidbody.isKinematic = true;
 		if (!this.mainScript.GetVictoria() && this.mainScript.GetControl()) this.mainScript.Derrota(Vector3.zero);
-		((CapsuleCollider)((Component)this).collider).radius = 0.1f;
+		((CapsuleCollider)this.collider).radius = 0.1f;
 	}
 
 	public override void OnCollisionEnter (Collision collision){
@@ -1733,16 +1733,16 @@ public class Rabbit : IBPlayer {
 			// motion.
 			this.isOnTurtle = true;
 			float velocity = 0;
-			Vector3 velocity2 = ((Component)this.transform.transform).rigidbody.velocity;
+			Vector3 velocity2 = this.transform.rigidbody.velocity;
 			velocity2.z = velocity;
-			((Component)this.transform.transform).rigidbody.velocity = velocity2;
+			this.transform.rigidbody.velocity = velocity2;
 		}
 	}
 
 	public override void OnCollisionExit (Collision collision){
 		// Leaving the turtle counts only while dynamic. While kinematic and parented, contacts
 		// stop, and that must not clear isOnTurtle.
-		if (collision.gameObject.tag == "Player3" && !((Component) this).rigidbody.isKinematic) {
+		if (collision.gameObject.tag == "Player3" && !this.rigidbody.isKinematic) {
 			Debug.Log("Deja de tocar la tortuga *********");
 			this.isOnTurtle = false;
 		}
@@ -1752,10 +1752,10 @@ public class Rabbit : IBPlayer {
 		if (this._characterState == RabbitState.Jumping) {
 			// A jump always leaves any turtle or parent and becomes a dynamic non-trigger body.
 			this.isOnTurtle = false;
-			((Component)this.transform).transform.parent = null;
-			((Component)this.transform).transform.rigidbody.isKinematic = false;
-			((Component)this.transform).transform.collider.isTrigger = false;
-			((Component)this).animation.CrossFade (this.jumpAnimation.name);
+			this.transform.parent = null;
+			this.transform.rigidbody.isKinematic = false;
+			this.transform.collider.isTrigger = false;
+			this.animation.CrossFade (this.jumpAnimation.name);
 			float sinceJump = Time.time - this.timeLastJump;
 			// The rise ends after 0.5 s, or at once when the ears touch something above
 			// (topaOrejas). Without the ear check the rabbit would keep pushing upward into a
@@ -1766,43 +1766,43 @@ public class Rabbit : IBPlayer {
 				// stays positive over the whole 0.5 s window, so the rise slows smoothly before
 				// the switch to Falling.
 				float y = -Mathf.Pow (sinceJump * 2f - 1.15f, 3f) * 20f;
-				Vector3 velocity = ((Component)this).rigidbody.velocity;
+				Vector3 velocity = this.rigidbody.velocity;
 				velocity.y = y;
-				((Component)this).rigidbody.velocity = velocity;
+				this.rigidbody.velocity = velocity;
 			} else {
 				this._characterState = RabbitState.Falling;
 				// When the rise ends, vertical speed is forced to at most -0.1. Falling therefore
 				// always starts with a downward velocity, even if the curve or a collision left it
 				// near zero or positive.
-				if (!(((Component)this).rigidbody.velocity.y <= -0.1f)) {
+				if (!(this.rigidbody.velocity.y <= -0.1f)) {
 					float y2 = -0.1f;
-					Vector3 velocity2 = ((Component)this).rigidbody.velocity;
+					Vector3 velocity2 = this.rigidbody.velocity;
 					velocity2.y = y2;
-					((Component)this).rigidbody.velocity = velocity2;
+					this.rigidbody.velocity = velocity2;
 				}
 			}
 		} else {
-			((Component)this).animation.CrossFade (this.fallAnimation.name);
+			this.animation.CrossFade (this.fallAnimation.name);
 			// While falling under a ceiling, upward velocity is cancelled in the same way, so the
 			// rabbit cannot keep rising into it.
-			if (this.topaOrejas && !(((Component)this).rigidbody.velocity.y <= -0.1f)) {
+			if (this.topaOrejas && !(this.rigidbody.velocity.y <= -0.1f)) {
 				float y3 = -0.1f;
-				Vector3 velocity3 = ((Component)this).rigidbody.velocity;
+				Vector3 velocity3 = this.rigidbody.velocity;
 				velocity3.y = y3;
-				((Component)this).rigidbody.velocity = velocity3;
+				this.rigidbody.velocity = velocity3;
 			}
 		}
 		// On level 5, outside player control, the rabbit is held at z <= 12 with no horizontal
 		// motion.
 		if (!this.mainScript.GetControl() && this.mainScript.level == 5 && !(this.transform.position.z <= 12f)) {
 			float z = 12f;
-			Vector3 position = ((Component)this).transform.position;
+			Vector3 position = this.transform.position;
 			position.z = z;
-			((Component)this).transform.position = position;
+			this.transform.position = position;
 			float velocity4 = 0;
-			Vector3 velocity5 = ((Component)this).rigidbody.velocity;
+			Vector3 velocity5 = this.rigidbody.velocity;
 			velocity5.z = velocity4;
-			((Component)this).rigidbody.velocity = velocity5;
+			this.rigidbody.velocity = velocity5;
 			this.horizontalForce = 0;
 		}
 		Rabbit.RabbitDirection rabbitDirection = this._characterDirection;
@@ -1810,14 +1810,14 @@ public class Rabbit : IBPlayer {
 			if (!(Quaternion.Angle (this.rotationTarget, Quaternion.LookRotation (-Vector3.forward, Vector3.up)) <= 3f)) {
 				this.rotationTarget = Quaternion.LookRotation (-Vector3.forward, Vector3.up);
 				this.rotationStartTime = Time.time;
-				this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
+				this.rotationLength = Quaternion.Angle (this.transform.rotation, this.rotationTarget);
 			}
 		} else if (rabbitDirection == RabbitDirection.Left && !(Quaternion.Angle (this.rotationTarget, Quaternion.LookRotation (Vector3.forward, Vector3.up)) <= 3f)) {
 			this.rotationTarget = Quaternion.LookRotation (Vector3.forward, Vector3.up);
 			this.rotationStartTime = Time.time;
-			this.rotationLength = Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget);
+			this.rotationLength = Quaternion.Angle (this.transform.rotation, this.rotationTarget);
 		}
-		if (!(Quaternion.Angle (((Component)this).transform.rotation, this.rotationTarget) <= 3f)) {
+		if (!(Quaternion.Angle (this.transform.rotation, this.rotationTarget) <= 3f)) {
 			// The blend factor grows with time since rotationStartTime and is scaled by the total
 			// angle. Each step lerps from the current rotation, so the turn closes faster than
 			// linearly. It stops once within 3 degrees.
@@ -1832,32 +1832,32 @@ public class Rabbit : IBPlayer {
 		// the alternativo air-jump check needs saltos < 1.
 		this.saltos++;
 		this.timeLastJump = Time.time;
-		Vector3 vector = new Vector3 (((Component)this).transform.position.x, ((Component)this).transform.position.y + 0.5f, ((Component)this).transform.position.z);
+		Vector3 vector = new Vector3 (this.transform.position.x, this.transform.position.y + 0.5f, this.transform.position.z);
 		if (this.debug2) {
-			Debug.DrawRay (vector, ((Component)this).transform.up * 2f, Color.red, 5f);
+			Debug.DrawRay (vector, this.transform.up * 2f, Color.red, 5f);
 		}
 		// Standing on a turtle, the rabbit's rotation can drift from its facing. If it is more
 		// than 5 degrees off the pose that angle implies, the rabbit snaps to the opposite facing
 		// and flips angle and direction to match. The X tilt is kept.
 		if (this.isOnTurtle) {
 			Quaternion a = Quaternion.LookRotation(-Vector3.forward, Vector3.up);
-			float num12 = ((Component)this).transform.rotation.eulerAngles.x;
+			float num12 = this.transform.rotation.eulerAngles.x;
 			Vector3 eulerAngles10 = a.eulerAngles;
 			eulerAngles10.x = num12;
 			a.eulerAngles = eulerAngles10;
 			Quaternion b = Quaternion.LookRotation(Vector3.forward, Vector3.up);
-			float num13 = ((Component)this).transform.rotation.eulerAngles.x;
+			float num13 = this.transform.rotation.eulerAngles.x;
 			Vector3 eulerAngles11 = b.eulerAngles;
 			eulerAngles11.x = num13;
 			b.eulerAngles = eulerAngles11;
-			if (this.angle == 0f && !(Quaternion.Angle (((Component)this).transform.rotation, a) <= 5f)) {
-				((Component)this).transform.rotation = Quaternion.identity;
-				((Component)this).transform.rotation = b;
+			if (this.angle == 0f && !(Quaternion.Angle (this.transform.rotation, a) <= 5f)) {
+				this.transform.rotation = Quaternion.identity;
+				this.transform.rotation = b;
 				this.angle = -180f;
 				this._characterDirection = RabbitDirection.Left;
-			} else if (this.angle == -180f && !(Quaternion.Angle (((Component)this).transform.rotation, b) <= 5f)) {
-				((Component)this).transform.rotation = Quaternion.identity;
-				((Component)this).transform.rotation = a;
+			} else if (this.angle == -180f && !(Quaternion.Angle (this.transform.rotation, b) <= 5f)) {
+				this.transform.rotation = Quaternion.identity;
+				this.transform.rotation = a;
 				this.angle = 0f;
 				this._characterDirection = RabbitDirection.Right;
 			}

@@ -65,7 +65,7 @@ public class CheckPlaying : MonoBehaviour {
 		t.localPosition = pos;
 	}
 
-	new public void Awake(){
+	public void Awake(){
 
 		// Only the exact name "PanelIzq" selects left-panel behaviour; any other name runs the
 		// right-panel code.
@@ -84,15 +84,15 @@ public class CheckPlaying : MonoBehaviour {
 	/// <summary>
 	/// Index must be 0..3, since Awake fills each list with exactly four entries.
 	/// </summary>
-	new public void SetBombOverLeft(int index, bool val){
+	public void SetBombOverLeft(int index, bool val){
 		listBombIndicatorsLeft[index] = val;
 	}
 
-	new public void SetBombOverRight(int index, bool val){
+	public void SetBombOverRight(int index, bool val){
 		listBombIndicatorsRight[index] = val;
 	}
 	
-	new public void Start () {
+	public void Start () {
 		GameObject camera = GameObject.Find("/Camera");
 		if(!camera){
 			Debug.Log("No Camera found");
@@ -129,14 +129,14 @@ public class CheckPlaying : MonoBehaviour {
 		}
 	}
 	
-	new public void SetCharacters(List<GameObject>	characters){
+	public void SetCharacters(List<GameObject>	characters){
 		_characters.Clear();
 		foreach(GameObject character in characters){
 			_characters.Add(character);
 		}
 	}
 
-	new public void Update () {
+	public void Update () {
 
 		if(Application.isPlaying){
 

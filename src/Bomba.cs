@@ -290,9 +290,8 @@ public class Bomba : UnityEngine.MonoBehaviour
         nextFace = UnityEngine.Mathf.Clamp(nextFace, 0f, 100f);
         // Relies on the object name being "bomba" followed by an integer, such as "bomba3". Any
         // other name makes Convert throw.
-        int num = Convert.ToInt32(gameObject.name.Substring(5));
-        UnityEngine.Vector2 vector = new UnityEngine.Vector2((float)num, length);
-        ((IslaBombaScript)mainScript).SetBombaLength(vector);
+        int bombNumber = Convert.ToInt32(gameObject.name.Substring(5));
+        mainScript.SetBombaLength(new UnityEngine.Vector2(bombNumber, length));
     }
 
     public virtual void ponerNaranja()
@@ -557,13 +556,13 @@ public class Bomba : UnityEngine.MonoBehaviour
             }
             else if (nextFace < currentFace)
             {
-                float num6 = UnityEngine.Time.time - timeLastFace;
-                float num7 = nextFace - currentFace;
-                currentFace += num7 * num6 * 1.5f;
+                float elapsed = UnityEngine.Time.time - timeLastFace;
+                float gap = nextFace - currentFace;
+                currentFace += gap * elapsed * 1.5f;
             }
             // The face shape's weight is capped so that it plus blend shape 0 never exceeds 100.
-            float num8 = UnityEngine.Mathf.Clamp(currentFace, 0f, 100f - shapekeys.GetBlendShapeWeight(0));
-            shapekeys.SetBlendShapeWeight(2, num8);
+            float faceWeight = UnityEngine.Mathf.Clamp(currentFace, 0f, 100f - shapekeys.GetBlendShapeWeight(0));
+            shapekeys.SetBlendShapeWeight(2, faceWeight);
             timeLastFace = UnityEngine.Time.time;
             // Fewer than five joints starts blinking between the two material sets. The period is
             // 0.5 s at four joints. At three or fewer joints it is 0.3 s during the first 2 s
@@ -589,15 +588,15 @@ public class Bomba : UnityEngine.MonoBehaviour
                     {
                         duracionParpadeo = 0.15f;
                     }
-                    float num9 = UnityEngine.Time.time - startParpadeo;
-                    if (num9 < duracionParpadeo / 2f)
+                    float sinceBlink = UnityEngine.Time.time - startParpadeo;
+                    if (sinceBlink < duracionParpadeo / 2f)
                     {
                         ponerNegro();
                     }
                     else
                     {
                         ponerNaranja();
-                        if (num9 > duracionParpadeo)
+                        if (sinceBlink > duracionParpadeo)
                         {
                             startParpadeo = UnityEngine.Time.time;
                         }
@@ -610,8 +609,8 @@ public class Bomba : UnityEngine.MonoBehaviour
             // 2.7, matching Init.
             if (currentJoints < 4 && UnityEngine.Time.time - timeEngorde > 3.3f)
             {
-                float num10 = UnityEngine.Time.deltaTime / 10f;
-                transform.localScale = new UnityEngine.Vector3(transform.localScale.x + num10, transform.localScale.y + num10, transform.localScale.z + num10);
+                float growth = UnityEngine.Time.deltaTime / 10f;
+                transform.localScale = new UnityEngine.Vector3(transform.localScale.x + growth, transform.localScale.y + growth, transform.localScale.z + growth);
                 (transform.collider as UnityEngine.SphereCollider).radius = 4.5f * (1f - transform.localScale.x);
             }
             if (spider)
@@ -621,13 +620,13 @@ public class Bomba : UnityEngine.MonoBehaviour
                     transform.gameObject.layer = 14;
                     transform.rigidbody.isKinematic = true;
                     target = new UnityEngine.Vector3(transform.position.x, spider.transform.position.y - 1.25f, spider.transform.position.z);
-                    UnityEngine.Vector3 vector = target - transform.position;
+                    UnityEngine.Vector3 toTarget = target - transform.position;
                     // The interpolation factor is measured from the TakeBySpider call. Lerping
                     // from the current position with it makes the approach speed up, and the snap
                     // below finishes the move within 0.25 units.
-                    float num11 = (UnityEngine.Time.time - startTime) / journeyTime;
-                    transform.position = UnityEngine.Vector3.Lerp(transform.position, target, num11);
-                    if (vector.magnitude < 0.25f)
+                    float fraction = (UnityEngine.Time.time - startTime) / journeyTime;
+                    transform.position = UnityEngine.Vector3.Lerp(transform.position, target, fraction);
+                    if (toTarget.magnitude < 0.25f)
                     {
                         transform.position = target;
                         transform.parent = spider.transform;
@@ -640,32 +639,29 @@ public class Bomba : UnityEngine.MonoBehaviour
                 // Uses the sum of velocity components, not the speed, so motions in opposite
                 // directions can cancel out. Blend shape 0 follows half of that magnitude, moving
                 // at most 0.15 per frame.
-                float num12 = transform.rigidbody.velocity.x + transform.rigidbody.velocity.y + transform.rigidbody.velocity.z;
-                num12 = UnityEngine.Mathf.Abs(num12) * 0.5f;
-                float num13 = shapekeys.GetBlendShapeWeight(0) / 100f;
-                float num7 = num12 - num13;
-                float num14 = num13 + ((UnityEngine.Mathf.Abs(num7) <= 0.15f) ? num7 : (0.15f * ((num7 < 0f) ? -1 : 1)));
-                num14 = ((num14 < 0f) ? 0f : ((num14 > 1f) ? 1f : num14));
+                float speedWeight = transform.rigidbody.velocity.x + transform.rigidbody.velocity.y + transform.rigidbody.velocity.z;
+                speedWeight = UnityEngine.Mathf.Abs(speedWeight) * 0.5f;
+                float currentWeight = shapekeys.GetBlendShapeWeight(0) / 100f;
+                float change = speedWeight - currentWeight;
+                float newWeight = currentWeight + ((UnityEngine.Mathf.Abs(change) <= 0.15f) ? change : (0.15f * ((change < 0f) ? -1 : 1)));
+                newWeight = ((newWeight < 0f) ? 0f : ((newWeight > 1f) ? 1f : newWeight));
                 // Small changes under 5% are skipped to avoid rewriting the blend shape every
                 // frame.
-                if (UnityEngine.Mathf.Abs(num13 - num14) > 0.05f)
+                if (UnityEngine.Mathf.Abs(currentWeight - newWeight) > 0.05f)
                 {
-                    shapekeys.SetBlendShapeWeight(0, num14 * 100f);
+                    shapekeys.SetBlendShapeWeight(0, newWeight * 100f);
                 }
                 if (!transform.rigidbody.isKinematic && UnityEngine.Mathf.Abs(transform.rigidbody.velocity.z) < 0.05f)
                 {
                     transform.rigidbody.velocity = new UnityEngine.Vector3(transform.rigidbody.velocity.x, transform.rigidbody.velocity.y, 0f);
                 }
                 UnityEngine.RaycastHit raycastHit6 = default(UnityEngine.RaycastHit);
-                float x3 = transform.position.x;
-                float num15 = transform.position.y + 0.5f;
-                UnityEngine.Vector3 position3 = transform.position;
-                UnityEngine.Vector3 origin2 = new UnityEngine.Vector3(x3, num15, position3.z);
+                UnityEngine.Vector3 probeOrigin = new UnityEngine.Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z);
                 if (debug)
                 {
-                    UnityEngine.Debug.DrawRay(origin2, -UnityEngine.Vector3.up * 2f, UnityEngine.Color.red, 5f);
+                    UnityEngine.Debug.DrawRay(probeOrigin, -UnityEngine.Vector3.up * 2f, UnityEngine.Color.red, 5f);
                 }
-                if (UnityEngine.Physics.Raycast(origin2, -UnityEngine.Vector3.up, out raycastHit6, 2f, groundLayerMask))
+                if (UnityEngine.Physics.Raycast(probeOrigin, -UnityEngine.Vector3.up, out raycastHit6, 2f, groundLayerMask))
                 {
                     // Keeps the bomb no higher than 1.4734 above a woodPlat it is resting over.
                     if (raycastHit6.collider.gameObject.name.Equals("woodPlat") && transform.position.y - raycastHit6.collider.transform.position.y > 1.4734f)
@@ -677,14 +673,14 @@ public class Bomba : UnityEngine.MonoBehaviour
                 {
                     if (debug)
                     {
-                        UnityEngine.Debug.DrawRay(origin2, UnityEngine.Vector3.forward * 1.2f, UnityEngine.Color.blue, 0.1f);
-                        UnityEngine.Debug.DrawRay(origin2, -UnityEngine.Vector3.forward * 1.2f, UnityEngine.Color.blue, 0.1f);
+                        UnityEngine.Debug.DrawRay(probeOrigin, UnityEngine.Vector3.forward * 1.2f, UnityEngine.Color.blue, 0.1f);
+                        UnityEngine.Debug.DrawRay(probeOrigin, -UnityEngine.Vector3.forward * 1.2f, UnityEngine.Color.blue, 0.1f);
                     }
-                    bool flag8 = UnityEngine.Physics.Raycast(origin2, UnityEngine.Vector3.forward, 1.2f, groundLayerMask);
-                    bool flag9 = UnityEngine.Physics.Raycast(origin2, -UnityEngine.Vector3.forward, 1.2f, groundLayerMask);
+                    bool wallForward = UnityEngine.Physics.Raycast(probeOrigin, UnityEngine.Vector3.forward, 1.2f, groundLayerMask);
+                    bool wallBack = UnityEngine.Physics.Raycast(probeOrigin, -UnityEngine.Vector3.forward, 1.2f, groundLayerMask);
                     // When nothing is below, a wall within 1.2 units in z nudges the bomb away
                     // from it by 0.025 per frame. Velocity into the wall is zeroed.
-                    if (flag8)
+                    if (wallForward)
                     {
                         transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, transform.position.z - 0.025f);
                         if (rigidbody.velocity.z > 0f)
@@ -692,7 +688,7 @@ public class Bomba : UnityEngine.MonoBehaviour
                             rigidbody.velocity = new UnityEngine.Vector3(rigidbody.velocity.x, rigidbody.velocity.y, 0f);
                         }
                     }
-                    if (flag9)
+                    if (wallBack)
                     {
                         transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, transform.position.z + 0.025f);
                         if (rigidbody.velocity.z < 0f)
@@ -750,9 +746,9 @@ public class Bomba : UnityEngine.MonoBehaviour
                 position6.x = x4;
                 transform.position = position6;
                 UnityEngine.Vector3 position7 = transform.position;
-                UnityEngine.Vector3 vector2 = UnityEngine.Vector3.Cross(manoLeftCoords, manoRightCoords);
-                vector2.Normalize();
-                UnityEngine.Vector3 position8 = transform.position + UnityEngine.Vector3.ClampMagnitude(vector2, 0.24464f);
+                UnityEngine.Vector3 handsNormal = UnityEngine.Vector3.Cross(manoLeftCoords, manoRightCoords);
+                handsNormal.Normalize();
+                UnityEngine.Vector3 position8 = transform.position + UnityEngine.Vector3.ClampMagnitude(handsNormal, 0.24464f);
                 transform.position = position8;
                 float y3 = position7.y;
                 UnityEngine.Vector3 position9 = transform.position;
@@ -854,7 +850,7 @@ public class Bomba : UnityEngine.MonoBehaviour
         // In single-player, or with one character, the line is shown only when the selected
         // character is this bomb's parent. Otherwise it is shown when the carrying penguin's
         // player index is not 0.
-        if (mainScript.numeroJugadores == 1 || ((IslaBombaScript)mainScript).GetCharacters() == 1)
+        if (mainScript.numeroJugadores == 1 || mainScript.GetCharacters() == 1)
         {
             showLine = (mainScript.GetSelectedCharacter().transform == transform.parent);
         }
@@ -870,37 +866,37 @@ public class Bomba : UnityEngine.MonoBehaviour
             float x = default(float);
             if (vertical > 0f && lob < 2.5f)
             {
-                float num = UnityEngine.Time.time - startTimeTrajectory;
+                float t = UnityEngine.Time.time - startTimeTrajectory;
                 // Converts elapsed time to 60 Hz frames, so the offset moves about 0.21 per frame
                 // at full stick. The cap stops a long pause from applying one large jump.
-                float num2 = num / 0.016666668f * 0.21f;
-                num2 = ((num2 > 0.21f) ? 0.21f : num2);
-                verticalOffset += num2 * UnityEngine.Mathf.Abs(vertical);
+                float step = t / 0.016666668f * 0.21f;
+                step = ((step > 0.21f) ? 0.21f : step);
+                verticalOffset += step * UnityEngine.Mathf.Abs(vertical);
                 // Resets the timer only when a change is applied. After an idle period, the first
                 // input therefore sees a large elapsed time, which the cap above bounds.
                 startTimeTrajectory = UnityEngine.Time.time;
             }
             if (vertical < 0f && lob > 0.25f)
             {
-                float num = UnityEngine.Time.time - startTimeTrajectory;
-                float num2 = num / 0.016666668f * 0.21f;
-                num2 = ((num2 > 0.21f) ? 0.21f : num2);
-                verticalOffset -= num2 * UnityEngine.Mathf.Abs(vertical);
+                float t = UnityEngine.Time.time - startTimeTrajectory;
+                float step = t / 0.016666668f * 0.21f;
+                step = ((step > 0.21f) ? 0.21f : step);
+                verticalOffset -= step * UnityEngine.Mathf.Abs(vertical);
                 startTimeTrajectory = UnityEngine.Time.time;
             }
             if (UnityEngine.SystemInfo.supportsGyroscope && UnityEngine.Input.gyro.enabled)
             {
-                float x2 = UnityEngine.Input.gyro.rotationRateUnbiased.x;
-                if (x2 < -0.25f && lob < 2.5f)
+                float pitchRate = UnityEngine.Input.gyro.rotationRateUnbiased.x;
+                if (pitchRate < -0.25f && lob < 2.5f)
                 {
-                    float num = UnityEngine.Time.time - startTimeTrajectory;
+                    float t = UnityEngine.Time.time - startTimeTrajectory;
                     // Gyro pitch rate adjusts the arc. The step is capped at 1 per update and also
                     // tilts the bomb by 3.57 degrees per unit.
-                    float num2 = num / 0.016666668f * UnityEngine.Mathf.Abs(x2);
-                    num2 = ((num2 > 1f) ? 1f : num2);
-                    verticalOffset += num2;
+                    float step = t / 0.016666668f * UnityEngine.Mathf.Abs(pitchRate);
+                    step = ((step > 1f) ? 1f : step);
+                    verticalOffset += step;
                     rotation = transform.rotation;
-                    transform.RotateAround(transform.position, transform.up, num2 * 3.57f);
+                    transform.RotateAround(transform.position, transform.up, step * 3.57f);
                     x = transform.eulerAngles.x;
                     // Undoes the tilt when the resulting pitch would exceed 288 degrees, which
                     // keeps the rotation inside a bounded range.
@@ -910,14 +906,14 @@ public class Bomba : UnityEngine.MonoBehaviour
                     }
                     startTimeTrajectory = UnityEngine.Time.time;
                 }
-                if (x2 > 0.25f && lob > 0.25f)
+                if (pitchRate > 0.25f && lob > 0.25f)
                 {
-                    float num = UnityEngine.Time.time - startTimeTrajectory;
-                    float num2 = num / 0.016666668f * UnityEngine.Mathf.Abs(x2);
-                    num2 = ((num2 > 1f) ? 1f : num2);
-                    verticalOffset -= num2;
+                    float t = UnityEngine.Time.time - startTimeTrajectory;
+                    float step = t / 0.016666668f * UnityEngine.Mathf.Abs(pitchRate);
+                    step = ((step > 1f) ? 1f : step);
+                    verticalOffset -= step;
                     rotation = transform.rotation;
-                    transform.RotateAround(transform.position, transform.up, num2 * -3.57f);
+                    transform.RotateAround(transform.position, transform.up, step * -3.57f);
                     x = transform.eulerAngles.x;
                     if (x > 288f)
                     {
@@ -999,9 +995,9 @@ public class Bomba : UnityEngine.MonoBehaviour
             target.z = (manoLeftCoords.z + manoRightCoords.z) / 2f;
             target.x = (manoLeftCoords.x + manoRightCoords.x) / 2f;
             UnityEngine.Vector3 b = target;
-            UnityEngine.Vector3 vector = UnityEngine.Vector3.Cross(manoLeftCoords, manoRightCoords);
-            vector.Normalize();
-            target += UnityEngine.Vector3.ClampMagnitude(vector, 0.24464f);
+            UnityEngine.Vector3 handsNormal = UnityEngine.Vector3.Cross(manoLeftCoords, manoRightCoords);
+            handsNormal.Normalize();
+            target += UnityEngine.Vector3.ClampMagnitude(handsNormal, 0.24464f);
             target.y = b.y;
             // The current rotation is saved so that the target rotation can be computed from the
             // bone without jumping to it. The bomb is then slerped toward it.
@@ -1113,11 +1109,11 @@ public class Bomba : UnityEngine.MonoBehaviour
         for (int i = 0; i < 180; i++)
         {
             UnityEngine.Vector3 trajectoryPoint = GetTrajectoryPoint(spawnTarget.position, startingVelocity, i, 1f, UnityEngine.Physics.gravity);
-            UnityEngine.Vector3 vector = trajectoryPoint - lastPoint;
-            vector.Normalize();
+            UnityEngine.Vector3 direction = trajectoryPoint - lastPoint;
+            direction.Normalize();
             float maxDistance = UnityEngine.Vector3.Distance(trajectoryPoint, lastPoint);
             UnityEngine.RaycastHit raycastHit = default(UnityEngine.RaycastHit);
-            if (UnityEngine.Physics.Raycast(lastPoint, vector, out raycastHit, maxDistance, groundLayerMask))
+            if (UnityEngine.Physics.Raycast(lastPoint, direction, out raycastHit, maxDistance, groundLayerMask))
             {
                 predictionLine.SetPosition(i, raycastHit.point);
                 // The line ends at the hit point just written at index i.
@@ -1131,25 +1127,25 @@ public class Bomba : UnityEngine.MonoBehaviour
 
     public virtual UnityEngine.Vector3 GetMousePosition(UnityEngine.Vector3 t)
     {
-        float num = 0.75f;
+        float reach = 0.75f;
         if (lob > 0.75f)
         {
             // Horizontal throw reach shrinks as lob moves away from 0.75 in either direction.
             // Example: lob 2.5 gives 0.75 - 1.75/2.5 = 0.05; lob 0.25 gives 0.75 - 0.5/1.65, about
             // 0.447.
-            num = 0.75f - (lob - 0.75f) / 2.5f;
+            reach = 0.75f - (lob - 0.75f) / 2.5f;
         }
         else if (lob < 0.75f)
         {
-            num = 0.75f - (0.75f - lob) / 1.65f;
+            reach = 0.75f - (0.75f - lob) / 1.65f;
         }
         // Scales the reach to world units. At lob 0.75, 0.75*9.333 is about 7 units along z.
-        num *= 9.333333f;
+        reach *= 9.333333f;
         // Throws to the right aim toward negative z, so the sign flips when right is true.
-        num = ((!right) ? num : (-num));
+        reach = ((!right) ? reach : (-reach));
         // The aim point sits verticalOffset above the start, so raising the offset raises the apex
         // target as well as the lob.
-        return new UnityEngine.Vector3(t.x, t.y + verticalOffset, t.z + num);
+        return new UnityEngine.Vector3(t.x, t.y + verticalOffset, t.z + reach);
     }
 
     public virtual UnityEngine.Vector3 GetTrajectoryPoint(UnityEngine.Vector3 startingPosition, UnityEngine.Vector3 initialVelocity, float timestep, float lob, UnityEngine.Vector3 gravity)
@@ -1168,16 +1164,14 @@ public class Bomba : UnityEngine.MonoBehaviour
         float fixedDeltaTime = UnityEngine.Time.fixedDeltaTime;
         // Steps per second, rounded up. At fixedDeltaTime 0.02 this is 50, so a lob of 1.375 gives
         // about 68.75 steps of flight time.
-        float num = UnityEngine.Mathf.Ceil(1f / fixedDeltaTime);
-        float num2 = lob * num;
+        float stepsPerSecond = UnityEngine.Mathf.Ceil(1f / fixedDeltaTime);
+        float steps = lob * stepsPerSecond;
         UnityEngine.Vector3 a = fixedDeltaTime * fixedDeltaTime * gravity;
-        UnityEngine.Vector3 a2 = targetPosition;
-        UnityEngine.Vector3 a3 = startingPosition;
-        // Inverts GetTrajectoryPoint for n = lob*steps: the per-step displacement that lands on
+        // Inverts GetTrajectoryPoint for n = steps: the per-step displacement that lands on
         // targetPosition after n steps. Dividing by dt turns it back into a velocity. Lob must
         // stay above zero or this divides by zero; callers clamp it to 0.25..2.5 first.
-        UnityEngine.Vector3 vector = (a3 + (num2 * num2 + num2) * a / 2f - a2) * -1f / num2;
-        return vector / fixedDeltaTime;
+        UnityEngine.Vector3 displacement = (startingPosition + (steps * steps + steps) * a / 2f - targetPosition) * -1f / steps;
+        return displacement / fixedDeltaTime;
     }
 
     public virtual void FireProjectile()
@@ -1186,7 +1180,7 @@ public class Bomba : UnityEngine.MonoBehaviour
         UnityEngine.Rigidbody rigidbody = transform.rigidbody;
         ((UnityEngine.Component)rigidbody).transform.position = spawnTarget.position;
         rigidbody.velocity = startingVelocity;
-        if (mainScript.numeroJugadores == 1 || ((IslaBombaScript)mainScript).GetCharacters() == 1)
+        if (mainScript.numeroJugadores == 1 || mainScript.GetCharacters() == 1)
         {
             ((SmoothFollow2D)mainScript.gameObject.GetComponent(typeof(SmoothFollow2D))).SetTarget(transform);
             mainScript.BackToTargetDelayed();

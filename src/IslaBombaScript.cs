@@ -189,7 +189,7 @@ protected System.Collections.ArrayList _a_;
     public int bombasRestantes = 1000;
     protected GroundScript.TimeOfDay timeOfDay;
     public Material skyBoxIntro;
-    public Vector3 explosition;
+    public Vector3 explosion;
     public int bombasMax = 4;
     public int penguinsMax = 1;
     public int conejosMax = 2;
@@ -404,9 +404,9 @@ public virtual void SetBombas ( int n )
 {
     this.bombas = n;
 }
-public virtual Vector3 GetExplosition ()
+public virtual Vector3 GetExplosion ()
 {
-    return this.explosition;
+    return this.explosion;
 }
 public virtual int GetCharacters ()
 {

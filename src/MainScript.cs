@@ -1540,7 +1540,7 @@ public class MainScript : IslaBombaScript
             vidas--;
             muertes[level] = muertes[level] + 1;
 
-            explosition = o;
+            explosion = o;
             
             Debug.Log("Derrota");
 

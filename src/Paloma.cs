@@ -251,7 +251,7 @@ public partial class Paloma : MonoBehaviour
 			
 			// On defeat with an explosion point set, the bird becomes a physics body and is thrown
 			// up and away. It runs only while kinematic, so it fires once.
-			if(rigidbody.isKinematic && mainScript.derrota && mainScript.explosition != Vector3.zero) {
+			if(rigidbody.isKinematic && mainScript.derrota && mainScript.explosion != Vector3.zero) {
 				rigidbody.isKinematic 								= false;
 				rigidbody.useGravity 								= true;
 				transform.gameObject.layer 							= 19;

@@ -2024,7 +2024,7 @@ public class Penguin : Player {
 		rigidbody.constraints = RigidbodyConstraints.None;
 		
 		// Launched up and away on Z from the explosion, with constraints removed and a fixed spin.
-		if(mainScript.GetExplosition().z > transform.position.z)
+		if(mainScript.GetExplosion().z > transform.position.z)
 			transform.rigidbody.velocity = new Vector3(-10, 15, -5);	
 		else
 			transform.rigidbody.velocity = new Vector3(-10, 15, 5);	

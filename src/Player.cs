@@ -486,7 +486,7 @@ public class Player : IBPlayer
 				intro();
 		}
 
-		if(mainScript.GetDerrota() && !derrotaDone && mainScript.GetExplosition() != Vector3.zero)
+		if(mainScript.GetDerrota() && !derrotaDone && mainScript.GetExplosion() != Vector3.zero)
 		{
 			derrota();
 		}

@@ -861,7 +861,7 @@ public class Rabbit : IBPlayer {
 					}
 				}
 				// Defeat by explosion frees the rabbit from the spider.
-				if (this.mainScript.GetDerrota() && this.mainScript.explosition != Vector3.zero) {
+				if (this.mainScript.GetDerrota() && this.mainScript.explosion != Vector3.zero) {
 					this.UnTakeBySpider();
 					this.DejarDeEmpujar();
 					return;
@@ -1507,7 +1507,7 @@ public class Rabbit : IBPlayer {
 						// Defeat from an explosion runs once, guarded by derrotaDone. It frees all
 						// constraints and flings the rabbit up and back, with the z sign chosen to
 						// move away from the explosion's z.
-						if (this.mainScript.GetDerrota() && !this.derrotaDone && this.mainScript.GetExplosition() != Vector3.zero) {
+						if (this.mainScript.GetDerrota() && !this.derrotaDone && this.mainScript.GetExplosion() != Vector3.zero) {
 							Debug.Log ("Conejo derrota");
 							this.transform.gameObject.transform.parent = null;
 							this.transform.rigidbody.isKinematic = false;
@@ -1515,8 +1515,8 @@ public class Rabbit : IBPlayer {
 							this.transform.gameObject.layer = 19;
 							this.derrotaDone = true;
 							this.rigidbody.constraints = RigidbodyConstraints.None;
-							Vector3 explosition = this.mainScript.GetExplosition ();
-							if (!(explosition.z <= this.transform.position.z)) {
+							Vector3 explosion = this.mainScript.GetExplosion ();
+							if (!(explosion.z <= this.transform.position.z)) {
 								this.transform.rigidbody.velocity = new Vector3 (-10f, 15f, -5f);
 							} else {
 								this.transform.rigidbody.velocity = new Vector3 (-10f, 15f, 5f);

@@ -546,7 +546,7 @@ public class Spider : MonoBehaviour {
 		
 		// On defeat with an explosion point set, the spider gets physics and flies away from the
 		// blast in z. Layer 19 then marks it as thrown for the rest of its life.
-		if(!isNegro && mainScript.derrota && mainScript.explosition != Vector3.zero) {
+		if(!isNegro && mainScript.derrota && mainScript.explosion != Vector3.zero) {
 			isNegro = true;
 			shapeKeys.SetBlendShapeWeight(0, 0);
 			shapeKeys.SetBlendShapeWeight(1, 0);
@@ -557,8 +557,8 @@ public class Spider : MonoBehaviour {
 
 			gameObject.transform.gameObject.layer = 19;
 			rigidbody.constraints = RigidbodyConstraints.None;
-			var explosition = mainScript.GetExplosition();
-			if(explosition.z > transform.position.z)
+			var explosion = mainScript.GetExplosion();
+			if(explosion.z > transform.position.z)
 				transform.rigidbody.velocity = new Vector3(-10, 0, -5);
 			else
 				transform.rigidbody.velocity = new Vector3(-10, 0, 5);

@@ -875,14 +875,14 @@ public partial class Turtle : IBPlayer
 					}
 					// Defeat by explosion happens once. The turtle is freed and moved to layer 19,
 					// and it is knocked away from the blast along z.
-					if(mainScript.GetDerrota() && !derrotaDone && mainScript.GetExplosition() != Vector3.zero){
+					if(mainScript.GetDerrota() && !derrotaDone && mainScript.GetExplosion() != Vector3.zero){
 						transform.parent = null;
 						transform.gameObject.layer = 19;
 						derrotaDone = true;
 						rigidbody.constraints = RigidbodyConstraints.None;
 						cabeza.collider.enabled = false;
-						var exploted = mainScript.GetExplosition();
-						if(exploted.z > this.transform.position.z)
+						var explosion = mainScript.GetExplosion();
+						if(explosion.z > this.transform.position.z)
 							transform.rigidbody.velocity = new Vector3(-10, 15, -5);
 						else
 							transform.rigidbody.velocity = new Vector3(-10, 15, 5);

@@ -737,15 +737,13 @@ public class Rabbit : IBPlayer {
 			this.transform.collider.isTrigger = false;
 			if (this.isOnTurtle) {
 				Quaternion a = Quaternion.LookRotation (-Vector3.forward, Vector3.up);
-				float num12 = this.transform.rotation.eulerAngles.x;
-				Vector3 eulerAngles10 = a.eulerAngles;
-				eulerAngles10.x = num12;
-				a.eulerAngles = eulerAngles10;
+				Vector3 eulerA = a.eulerAngles;
+				eulerA.x = this.transform.rotation.eulerAngles.x;
+				a.eulerAngles = eulerA;
 				Quaternion b = Quaternion.LookRotation (Vector3.forward, Vector3.up);
-				float num13 = this.transform.rotation.eulerAngles.x;
-				Vector3 eulerAngles11 = b.eulerAngles;
-				eulerAngles11.x = num13;
-				b.eulerAngles = eulerAngles11;
+				Vector3 eulerB = b.eulerAngles;
+				eulerB.x = this.transform.rotation.eulerAngles.x;
+				b.eulerAngles = eulerB;
 				if (this.angle == 0 && !(Quaternion.Angle (this.transform.rotation, a) <= 5f)) {
 					this.transform.rotation = Quaternion.identity;
 					this.transform.rotation = b;
@@ -774,9 +772,8 @@ public class Rabbit : IBPlayer {
 			shapekeys.SetBlendShapeWeight(3, 0);
 			shapekeys.SetBlendShapeWeight(4, 0);
 			shapekeys.SetBlendShapeWeight(5, 0);
-			int num14 = 0;
 			Vector3 velocity11 = this.transform.rigidbody.velocity;
-			velocity11.z = num14;
+			velocity11.z = 0;
 			this.transform.rigidbody.velocity = velocity11;
 			this.transform.RotateAround(this.transform.position, this.transform.up, (float) (this._characterDirection != RabbitDirection.Right ? -0.75 : 0.75));
 			return;
@@ -918,41 +915,41 @@ public class Rabbit : IBPlayer {
 							// out.
 							if (shapekeys.GetBlendShapeWeight (4) > 0) {
 								float blendShapeWeight = shapekeys.GetBlendShapeWeight (4);
-								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
-								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight - num5));
+								float fade = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight - fade));
 							} else if (shapekeys.GetBlendShapeWeight (3) < 100.0f) {
 								float blendShapeWeight = shapekeys.GetBlendShapeWeight (3);
-								float num5 = Mathf.Min (100.0f - blendShapeWeight, Time.deltaTime * 200.0f);
-								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight + num5));
+								float fade = Mathf.Min (100.0f - blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight + fade));
 							}
 							shapekeys.SetBlendShapeWeight (1, 0);
 						} else if (this.animation.IsPlaying (empujarLeftAnimation.name)) {
 							if (shapekeys.GetBlendShapeWeight (3) > 0) {
 								float blendShapeWeight = shapekeys.GetBlendShapeWeight (3);
-								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
-								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight - num5));
+								float fade = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight - fade));
 							} else if (shapekeys.GetBlendShapeWeight (4) < 100.0f) {
 								float blendShapeWeight = shapekeys.GetBlendShapeWeight (4);
-								float num5 = Mathf.Min (100.0f - blendShapeWeight, Time.deltaTime * 200.0f);
-								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight + num5));
+								float fade = Mathf.Min (100.0f - blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight + fade));
 							}
 							shapekeys.SetBlendShapeWeight (1, 0);
 						} else {
 							if (shapekeys.GetBlendShapeWeight (3) > 0) {
 								float blendShapeWeight = shapekeys.GetBlendShapeWeight (3);
-								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
-								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight - num5));
+								float fade = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (3, (blendShapeWeight - fade));
 								// When a push face finishes fading out, the next blink is
 								// rescheduled so it does not start at once.
-								if (num5 == blendShapeWeight) {
+								if (fade == blendShapeWeight) {
 									setNextEye ();
 								}
 							}
 							if (shapekeys.GetBlendShapeWeight (4) > 0) {
 								float blendShapeWeight = shapekeys.GetBlendShapeWeight (4);
-								float num5 = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
-								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight - num5));
-								if (num5 == blendShapeWeight) {
+								float fade = Mathf.Min (blendShapeWeight, Time.deltaTime * 200.0f);
+								shapekeys.SetBlendShapeWeight (4, (blendShapeWeight - fade));
+								if (fade == blendShapeWeight) {
 									setNextEye ();
 								}
 							}
@@ -1174,9 +1171,8 @@ public class Rabbit : IBPlayer {
 								if (this._characterState == RabbitState.Falling) {
 									this.horizontalForce = 0;
 								}
-								int num6 = 0;
 								Vector3 velocity11 = this.rigidbody.velocity;
-								velocity11.z = num6;
+								velocity11.z = 0;
 								this.rigidbody.velocity = velocity11;
 							} else if (wallAhead) {
 								float z2 = this.transform.position.z + (!this._characterDirection.Equals (RabbitDirection.Right) ? -0.1f : 0.1f);
@@ -1186,9 +1182,8 @@ public class Rabbit : IBPlayer {
 								if (this._characterState == RabbitState.Falling) {
 									this.horizontalForce = 0;
 								}
-								int num7 = 0;
 								Vector3 velocity12 = this.rigidbody.velocity;
-								velocity12.z = num7;
+								velocity12.z = 0;
 								this.rigidbody.velocity = velocity12;
 							} else if (!wallAheadMid) {
 								float velocity13 = this.horizontalForce;
@@ -1436,9 +1431,8 @@ public class Rabbit : IBPlayer {
 										// is skipped on a turtle or when kinematic, where the
 										// parent or a script moves it.
 										if (!this.isOnTurtle && !this.rigidbody.isKinematic) {
-											int num17 = 0;
 											Vector3 velocity15 = this.transform.rigidbody.velocity;
-											velocity15.z = num17;
+											velocity15.z = 0;
 											this.transform.rigidbody.velocity = velocity15;
 										}
 									}
@@ -1732,9 +1726,8 @@ public class Rabbit : IBPlayer {
 			// Touching a turtle before victory marks the rabbit as riding it and stops its z
 			// motion.
 			this.isOnTurtle = true;
-			float velocity = 0;
 			Vector3 velocity2 = this.transform.rigidbody.velocity;
-			velocity2.z = velocity;
+			velocity2.z = 0;
 			this.transform.rigidbody.velocity = velocity2;
 		}
 	}
@@ -1799,9 +1792,8 @@ public class Rabbit : IBPlayer {
 			Vector3 position = this.transform.position;
 			position.z = z;
 			this.transform.position = position;
-			float velocity4 = 0;
 			Vector3 velocity5 = this.rigidbody.velocity;
-			velocity5.z = velocity4;
+			velocity5.z = 0;
 			this.rigidbody.velocity = velocity5;
 			this.horizontalForce = 0;
 		}
@@ -1841,15 +1833,13 @@ public class Rabbit : IBPlayer {
 		// and flips angle and direction to match. The X tilt is kept.
 		if (this.isOnTurtle) {
 			Quaternion a = Quaternion.LookRotation(-Vector3.forward, Vector3.up);
-			float num12 = this.transform.rotation.eulerAngles.x;
-			Vector3 eulerAngles10 = a.eulerAngles;
-			eulerAngles10.x = num12;
-			a.eulerAngles = eulerAngles10;
+			Vector3 eulerA = a.eulerAngles;
+			eulerA.x = this.transform.rotation.eulerAngles.x;
+			a.eulerAngles = eulerA;
 			Quaternion b = Quaternion.LookRotation(Vector3.forward, Vector3.up);
-			float num13 = this.transform.rotation.eulerAngles.x;
-			Vector3 eulerAngles11 = b.eulerAngles;
-			eulerAngles11.x = num13;
-			b.eulerAngles = eulerAngles11;
+			Vector3 eulerB = b.eulerAngles;
+			eulerB.x = this.transform.rotation.eulerAngles.x;
+			b.eulerAngles = eulerB;
 			if (this.angle == 0f && !(Quaternion.Angle (this.transform.rotation, a) <= 5f)) {
 				this.transform.rotation = Quaternion.identity;
 				this.transform.rotation = b;

@@ -93,13 +93,10 @@ public class Takeable : MonoBehaviour{
 	public virtual void InitLinea(){
 		if(predictionLine)
 			Destroy(predictionLine.gameObject);
-		predictionLine = null;
-		if(!predictionLine){
-			GameObject instance = (Instantiate(Resources.Load("Prefabs/PredictionLine"),Vector3.zero,Quaternion.LookRotation(Vector3.forward,Vector3.up)) as GameObject);
-			predictionLine = instance.GetComponent("LineRenderer")as LineRenderer;
-			((PredictionLine) predictionLine.gameObject.GetComponent(typeof(PredictionLine))).SetBomba(gameObject);
-			disableTrajectory();
-		}
+		GameObject instance = (Instantiate(Resources.Load("Prefabs/PredictionLine"),Vector3.zero,Quaternion.LookRotation(Vector3.forward,Vector3.up)) as GameObject);
+		predictionLine = instance.GetComponent("LineRenderer")as LineRenderer;
+		((PredictionLine) predictionLine.gameObject.GetComponent(typeof(PredictionLine))).SetBomba(gameObject);
+		disableTrajectory();
 	}
 
 	public virtual void  Update (){

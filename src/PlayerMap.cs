@@ -106,7 +106,7 @@ public class PlayerMap : MonoBehaviour
 				this.delta = 1.0f;
 			else
 				this.delta = 0.0f;
-			nuevaPos = camino.GetCaminoCoords(colaCamino[colaCamino.Count - 2], colaCamino[colaCamino.Count - 1], this.delta, this.animal);
+			nuevaPos = camino.GetCaminoCoords(casillaOrigen, casillaDestino, this.delta, this.animal);
 			transform.position = new Vector3(nuevaPos.x, transform.position.y, transform.position.z);
 			transform.position = new Vector3(transform.position.x, transform.position.y, nuevaPos.y);
 			SetCasilla(casillaDestino);

@@ -235,7 +235,7 @@ namespace UnityEngine
 
         static void Broadcast(string message, bool started)
         {
-            foreach (MonoBehaviour mb in Behaviours().OrderBy(b => ExecutionOrder.ContainsKey(b.GetType()) ? ExecutionOrder[b.GetType()] : 0))
+            foreach (MonoBehaviour mb in Behaviours().OrderBy(b => ExecutionOrder.GetValueOrDefault(b.GetType())))
                 if (mb.enabled && mb.awakened && (!started || mb.started) && mb.gameObject.activeInHierarchy && !mb.destroyed)
                     Call(mb, message, null, false);
         }
